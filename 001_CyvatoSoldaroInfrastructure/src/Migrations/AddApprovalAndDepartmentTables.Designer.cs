@@ -1,0 +1,16 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+
+#nullable disable
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20250223185500_AddApprovalAndDepartmentTables")]
+    public partial class AddApprovalAndDepartmentTables : Migration
+    {
+    }
+}

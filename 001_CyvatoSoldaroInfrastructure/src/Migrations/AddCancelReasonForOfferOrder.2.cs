@@ -1,0 +1,13 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20250325164945_AddCancelReasonForOfferOrder")]
+    public partial class AddCancelReasonForOfferOrder : Migration
+    {
+    }
+}

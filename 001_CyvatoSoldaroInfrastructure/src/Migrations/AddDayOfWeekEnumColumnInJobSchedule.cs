@@ -1,0 +1,16 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20241201073743_AddDayOfWeekEnumColumnInJobSchedule")]
+    public partial class AddDayOfWeekEnumColumnInJobSchedule : Migration
+    {
+
+    }
+}

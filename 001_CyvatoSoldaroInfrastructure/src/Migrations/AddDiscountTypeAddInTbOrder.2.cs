@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    /// <inheritdoc />
+    public partial class AddDiscountTypeAddInTbOrder : Migration
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+
+#nullable disable
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations;
+
+[DbContext(typeof(AppDbContext))]
+[Migration("20241117110617_AddEmployeeHoliday")]
+public partial class AddEmployeeHoliday : Migration
+{
+    public AddEmployeeHoliday()
+    {
+    }
+}

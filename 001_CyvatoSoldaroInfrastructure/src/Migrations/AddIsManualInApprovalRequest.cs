@@ -1,0 +1,10 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+#nullable disable
+namespace Cyvato.Soldaro.Infrastructure.Migrations;
+/// <inheritdoc />
+[DbContext(typeof(AppDbContext))]
+[Migration("20250227221709_AddIsManualInApprovalRequest")]
+public partial class AddIsManualInApprovalRequest : Migration {
+}

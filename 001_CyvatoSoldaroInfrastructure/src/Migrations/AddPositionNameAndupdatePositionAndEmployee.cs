@@ -1,0 +1,15 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20250318204302_AddPositionNameAndupdatePositionAndEmployee")]
+    public partial class AddPositionNameAndupdatePositionAndEmployee : Migration
+    {
+    }
+}

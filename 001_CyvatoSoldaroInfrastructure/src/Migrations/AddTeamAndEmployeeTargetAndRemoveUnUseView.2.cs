@@ -1,0 +1,15 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20250115211128_AddTeamAndEmployeeTargetAndRemoveUnUseView")]
+    public partial class AddTeamAndEmployeeTargetAndRemoveUnUseView : Migration
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+
+#nullable disable
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20241108195926_TaskModule")]
+    public partial class TaskModule : Migration
+    {
+        public TaskModule()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+#pragma warning disable 1591
+
+using Cyvato.Soldaro.Infrastructure.Data;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Cyvato.Soldaro.Infrastructure.Migrations
+{
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20241219163537_UpdatePrimaryF")]
+    public partial class UpdatePrimaryF : Migration
+    {
+    }
+}

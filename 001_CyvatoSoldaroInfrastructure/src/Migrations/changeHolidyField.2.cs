@@ -1,0 +1,17 @@
+namespace Cyvato.Soldaro.Infrastructure.Migrations;
+
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Cyvato.Soldaro.Infrastructure.Data;
+
+[DbContext(typeof(AppDbContext))]
+[global::Microsoft.EntityFrameworkCore.Migrations.Migration("20241121160356_changeHolidyField")]
+public partial class changeHolidyField : global::Microsoft.EntityFrameworkCore.Migrations.Migration
+{
+    /// <summary>
+    /// EF Core creates migrations through a public parameterless constructor, so keep this public
+    /// and argument-free.
+    /// </summary>
+    public changeHolidyField()
+    {
+    }
+}

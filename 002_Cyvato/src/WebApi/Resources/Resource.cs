@@ -1,0 +1,6 @@
+namespace WebApi.Resources
+{
+    public class Resource
+    {
+    }
+}

@@ -1,0 +1,51 @@
+using Cyvato.Soldaro.Core.Common;
+using Cyvato.Soldaro.Core.Entities.Sales;
+using System;
+using System.Collections.Generic;
+
+namespace Cyvato.Soldaro.Application.Dtos.Sales
+{
+    // DTO
+    public class GetVisitSummaryDto : IBaseIdNullable
+    {
+        /// <summary>
+        /// Visit plus counts of orders and collections made during it.
+        /// </summary>
+        public int? Id { get; set; }
+        public string? Note { get; set; }
+        public int ClientId { get; set; }
+        public string ClientName { get; set; }
+        public int Sort { get; set; }
+        public DateTime Date { get; set; }
+        public int VisitTypeId { get; set; }
+        public string? VisitTypeNameEn { get; set; }
+        public string? VisitTypeNameAr { get; set; }
+        public VisitStatus Status { get; set; }
+        public string? StatusValue { get; set; }
+        public string SalesPersonNote { get; set; }
+        public int RepresentativeVisitPlanMasterId { get; set; }
+        public string? RepresentativeVisitPlanMasterName { get; set; }
+        public List<string>? VisitObjectivePlans { get; set; }
+        public TypeStatusVisit Type { get; set; }
+        public string TypeValue { get; set; }
+        public int? VisitCancelReasonId { get; set; }
+        public string VisitCancelReasonNameAr { get; set; }
+        public string VisitCancelReasonNameEn { get; set; }
+        public int? VisitRescheduleReasonId { get; set; }
+        public string VisitRescheduleReasonNameAr { get; set; }
+        public string VisitRescheduleReasonNameEn { get; set; }
+        public string? Path { get; set; }
+        public List<VisitCommentDto>? VisitComments { get; set; }
+        public int OrdersCount { get; set; }
+        public int CollectionCount { get; set; }
+    }
+    /// <summary>
+    /// Per-visit action counts used in summaries.
+    /// </summary>
+    public class VisitActionDto
+    {
+        public int OrdersCount { get; set; }
+        public int NewCustomerCount { get; set; }
+        public int CollectionCount { get; set; }
+    }
+}

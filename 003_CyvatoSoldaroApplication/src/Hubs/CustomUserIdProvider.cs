@@ -1,0 +1,13 @@
+using Microsoft.AspNetCore.SignalR;
+using System.Security.Claims;
+
+namespace Cyvato.Soldaro.Application.Hubs;
+
+public class CustomUserIdProvider : IUserIdProvider
+{
+    public string? GetUserId(HubConnectionContext connection)
+    {
+        return connection.User?.FindFirst("employeeId")?.Value
+               ?? connection.User?.FindFirst(ClaimTypes.NameIdentifier)?.Value;
+    }
+}

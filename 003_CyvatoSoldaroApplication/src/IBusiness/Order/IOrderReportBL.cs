@@ -1,0 +1,20 @@
+using Cyvato.Soldaro.Application.Dtos.Order;
+using Cyvato.Soldaro.Core.Common.Response;
+using Cyvato.Soldaro.Core.IBusiness.Common;
+using Cyvato.Soldaro.Core.Entities.Clint;
+using Cyvato.Soldaro.Infrastructure.BusinessLogic.Common.Interface;
+
+
+
+
+namespace Cyvato.Soldaro.Application.IBusiness.Order
+{
+    /// <summary>
+    /// Report contract for orders; the invoice view is filtered by OrderFilterParams.
+    /// </summary>
+    public interface IOrderReportBL
+    {
+        Task<GeneralResponse> GetCityWithOrdersAndTeamsInvoiceAsync(OrderFilterParams filterParams);
+        Task<GeneralResponse> DailyLookups();
+    }
+}

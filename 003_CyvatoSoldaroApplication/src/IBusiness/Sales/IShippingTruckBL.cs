@@ -1,0 +1,21 @@
+using Cyvato.Soldaro.Application.Dtos.Sales;
+using Cyvato.Soldaro.Application.Dtos.Visit;
+using Cyvato.Soldaro.Core.Common.Response;
+using Cyvato.Soldaro.Core.Entities.Sales;
+using Cyvato.Soldaro.Core.IBusiness.Common;
+using Cyvato.Soldaro.Core.Entities.Clint;
+using Cyvato.Soldaro.Infrastructure.BusinessLogic.Common.Interface;
+
+namespace Cyvato.Soldaro.Application.IBusiness.Sales
+{
+    /// <summary>
+    /// Shipping truck contract, built on the common CRUD contract.
+    /// </summary>
+    public interface IShippingTruckBL : IEntitiesBusinessCommon<ShippingTruck, ShippingTruckDto, EditShippingTruckDto, ShippingTruckParam>
+    {
+        /// <summary>
+        /// Returns the truck list wrapped in a GeneralResponse.
+        /// </summary>
+        Task<GeneralResponse> ShippingTruckList();
+    }
+}

@@ -1,0 +1,14 @@
+namespace Cyvato.Soldaro.Core.Entities.Sales
+{
+
+    /// <summary>
+    /// Starts at 20, so 0 and 10 are not members.
+    /// </summary>
+    public enum RequestPersonStatus
+    {
+        UnderReview = 20,
+        Accept = 30,
+        Reject = 40,
+        Return = 50,
+    }
+}

@@ -1,0 +1,94 @@
+using Cyvato.Soldaro.Core.Common;
+using Cyvato.Soldaro.Core.Entities.Hr;
+using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Cyvato.Soldaro.Core.Entities.Store;
+
+/// <summary>
+/// Approval configuration for one transaction type, with the steps that must be passed.
+/// </summary>
+[Table("ApprovalSettings", Schema = "Approval")]
+public class ApprovalSetting : BaseEntity
+{
+    public int ApprovalTransactionTypeId { get; set; }
+    public bool IsHierarchy { get; set; }
+    /// <summary>
+    /// New settings start unreviewed, not pending; requests start at Pending instead.
+    /// </summary>
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.NoneReview;
+
+    //Navigation property
+    public ApprovalTransactionType ApprovalTransactionType { get; set; } = null!;
+    public ICollection<ApprovalSettingStep> ApprovalSettingSteps { get; set; } = new List<ApprovalSettingStep>();
+}
+
+[Table("ApprovalSettingSteps", Schema = "Approval")]
+public class ApprovalSettingStep : BaseEntity
+{
+    public int ApprovalSettingId { get; set; }
+    public int ApprovalStepId { get; set; }
+    public int PositionId { get; set; }
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.NoneReview;
+
+    public string? Notes { get; set; }
+    public DateTime? ApprovedAt { get; set; }
+
+    //Navigation property
+    public ApprovalSetting ApprovalSetting { get; set; } = null!;
+    public ApprovalStep ApprovalStep { get; set; } = null!;
+    public Position Position { get; set; } = null!;
+}
+
+[Table("ApprovalRequests", Schema = "Approval")]
+public class ApprovalRequest : BaseEntity
+{
+    public int PositionId { get; set; }
+    public int ApprovalTransactionTypeId { get; set; }
+    public string Details { get; set; } = null!;
+    /// <summary>
+    /// A new request starts as Pending, unlike settings and steps which start as NoneReview.
+    /// </summary>
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.Pending;
+    public RequestType Type { get; set; }
+
+    //Navigation property
+    public Position Position { get; set; } = null!;
+    public ApprovalTransactionType ApprovalTransactionType { get; set; } = null!;
+    public ICollection<ApprovalRequestStep> ApprovalRequestSteps { get; set; } = new List<ApprovalRequestStep>();
+}
+
+
+[Table("ApprovalRequestSteps", Schema = "Approval")]
+public class ApprovalRequestStep : BaseEntity
+{
+    public int ApprovalRequestId { get; set; }
+    /// <summary>
+    /// Nullable, so a request step can exist without a configured approval step behind it.
+    /// </summary>
+    public int? ApprovalStepId { get; set; }
+    public int PositionId { get; set; }
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.NoneReview;
+    public string? Notes { get; set; }
+    /// <summary>
+    /// Stays null until the step is decided.
+    /// </summary>
+    public DateTime? ApprovedAt { get; set; }
+
+    //Navigation property
+    public ApprovalRequest ApprovalRequest { get; set; } = null!;
+    public ApprovalStep? ApprovalStep { get; set; }
+    public Position Position { get; set; } = null!;
+}
+
+
+/// <summary>
+/// Values start at 1, so a zero status from default initialisation matches no member.
+/// </summary>
+public enum ApprovalStatus
+{
+    NoneReview = 1,
+    Pending = 2,
+    Reject = 3,
+    Accept = 4
+}

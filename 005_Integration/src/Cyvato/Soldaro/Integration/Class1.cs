@@ -1,0 +1,10 @@
+namespace Cyvato.Soldaro.Integration
+{
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    public class Class1
+    {
+
+    }
+}
