@@ -1,7 +1,5 @@
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Dto;
-using Cyvato.Soldaro.Core.Dto.Sales;
-using Cyvato.Soldaro.Core.Dtos.Lookup;
 using Cyvato.Soldaro.Core.Dtos.message;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Order;

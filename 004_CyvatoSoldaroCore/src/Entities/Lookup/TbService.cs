@@ -1,4 +1,3 @@
-using Cyvato.Soldaro.Application.Business.Lookup;
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Entities.Evaluation;

@@ -3,7 +3,7 @@ using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Cyvato.Soldaro.Core.Entities.Store;
+namespace Cyvato.Soldaro.Core.Entities.Stores;
 
 /// <summary>
 /// Approval configuration for one transaction type, with the steps that must be passed.
@@ -81,14 +81,3 @@ public class ApprovalRequestStep : BaseEntity
     public Position Position { get; set; } = null!;
 }
 
-
-/// <summary>
-/// Values start at 1, so a zero status from default initialisation matches no member.
-/// </summary>
-public enum ApprovalStatus
-{
-    NoneReview = 1,
-    Pending = 2,
-    Reject = 3,
-    Accept = 4
-}

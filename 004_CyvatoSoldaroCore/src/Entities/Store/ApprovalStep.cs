@@ -3,7 +3,7 @@ using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Cyvato.Soldaro.Core.Entities.Store;
+namespace Cyvato.Soldaro.Core.Entities.Stores;
 
 [Table("ApprovalSteps", Schema = "Approval")]
 public class ApprovalStep : BaseEntity

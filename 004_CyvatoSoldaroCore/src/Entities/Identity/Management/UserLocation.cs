@@ -1,5 +1,4 @@
 using Cyvato.Soldaro.Core.Common;
-using Cyvato.Soldaro.Core.Common.Identity;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;

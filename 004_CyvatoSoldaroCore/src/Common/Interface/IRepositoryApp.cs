@@ -1,0 +1,28 @@
+using System.Linq.Expressions;
+
+namespace Cyvato.Soldaro.Core.Common.Interface;
+
+/// <summary>
+/// Generic data access over one entity set: queries with optional includes, the tracked writes and
+/// the commit calls.
+/// </summary>
+public interface IRepositoryApp<T> where T : class
+{
+    IQueryable<T> GetAll();
+    IQueryable<T> GetAll(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes);
+
+    T GetById(object id);
+    T GetById(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes);
+    Task<T> GetByIdAsync(object id);
+    Task<T> GetByIdAsync(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes);
+
+    void Add(T entity);
+    void AddRange(IEnumerable<T> entities);
+    void Update(T entity);
+    void UpdateRange(IEnumerable<T> entities);
+    void Delete(T entity);
+    void DeleteRange(IEnumerable<T> entities);
+
+    bool SaveAll();
+    Task<bool> SaveAllAsync();
+}

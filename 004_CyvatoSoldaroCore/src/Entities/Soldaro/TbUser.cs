@@ -1,0 +1,25 @@
+using Cyvato.Soldaro.Core.Entities.Lookup;
+using Cyvato.Soldaro.Core.Identity.Management;
+using Microsoft.AspNetCore.Identity;
+
+namespace Cyvato.Soldaro.Core.Entities.Soldaro;
+
+/// <summary>
+/// Sign-in account. UserCode is the key its roles point to; EmployeeCode links the employee behind it.
+/// </summary>
+public class TbUser : IdentityUser<int>
+{
+    public int UserCode { get; set; }
+
+    public string Name { get; set; }
+
+    public int? EmployeeCode { get; set; }
+
+    public bool IsActive { get; set; }
+
+    public bool IsDeleted { get; set; }
+
+    public virtual TbEmployee EmployeeCodeNavigation { get; set; }
+
+    public virtual ICollection<UserRole> UserRole { get; set; } = new List<UserRole>();
+}

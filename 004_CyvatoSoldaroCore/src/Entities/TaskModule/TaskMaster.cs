@@ -1,0 +1,38 @@
+using Cyvato.Soldaro.Core.Common;
+using Cyvato.Soldaro.Core.Entities.Lookup;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Cyvato.Soldaro.Core.Entities.TaskModule
+{
+    /// <summary>
+    /// A task with the employees assigned to it and the employees following it.
+    /// </summary>
+    [Table("TaskMasters", Schema = "Task")]
+    public partial class TaskMaster : BaseEntity
+    {
+        public virtual ICollection<TaskMasterAssignee> TaskMasterAssignees { get; set; } = new List<TaskMasterAssignee>();
+        public virtual ICollection<TaskMasterFollower> TaskMasterFollowers { get; set; } = new List<TaskMasterFollower>();
+    }
+
+    /// <summary>
+    /// An employee assigned to a task; keyed by the pair in TaskMasterAssigneeConfiguration.
+    /// </summary>
+    public class TaskMasterAssignee
+    {
+        public int UserId { get; set; }
+        public int TaskMasterId { get; set; }
+        public virtual TbEmployee User { get; set; }
+        public virtual TaskMaster TaskMaster { get; set; }
+    }
+
+    /// <summary>
+    /// An employee following a task; keyed by the pair in TaskMasterFollowerConfiguration.
+    /// </summary>
+    public class TaskMasterFollower
+    {
+        public int UserId { get; set; }
+        public int TaskMasterId { get; set; }
+        public virtual TbEmployee User { get; set; }
+        public virtual TaskMaster TaskMaster { get; set; }
+    }
+}
