@@ -9,7 +9,7 @@ using Cyvato.Soldaro.Core.Entities.Invoice;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Entities.Sales;
-using Cyvato.Soldaro.Core.Entities.Store;
+using Cyvato.Soldaro.Core.Entities.Stores;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Core.Identity.Management;
@@ -272,7 +272,7 @@ namespace Cyvato.Soldaro.Infrastructure.Data
 
 
         /******************************* ******* Store *******************************/
-        public DbSet<Core.Entities.Store.Store> Stores { get; set; }
+        public DbSet<Core.Entities.Stores.Store> Stores { get; set; }
         public DbSet<StoreItem> StoreItems { get; set; }
 
         public DbSet<StockingMaster> StockingMasters { get; set; }

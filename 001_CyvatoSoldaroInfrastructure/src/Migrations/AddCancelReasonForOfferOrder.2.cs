@@ -5,8 +5,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250325164945_AddCancelReasonForOfferOrder")]
     public partial class AddCancelReasonForOfferOrder : Migration
     {
     }

@@ -16,9 +16,6 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations
         {
         }
 
-        /// <inheritdoc />
-        protected override void Down(MigrationBuilder migrationBuilder)
-        {
-        }
+
     }
 }

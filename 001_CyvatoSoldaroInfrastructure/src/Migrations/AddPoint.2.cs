@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(Data.AppDbContext))]
-    [Migration("20241215121259_AddPoint")]
     public partial class AddPoint : Migration
     {
     }

@@ -11,16 +11,8 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations
     [Migration("20241215153025_AddValueReview")]
     public partial class AddValueReview : Migration
     {
-        /// <inheritdoc />
-        protected override void Up(MigrationBuilder migrationBuilder)
-        {
-            
-        }
 
-        /// <inheritdoc />
-        protected override void Down(MigrationBuilder migrationBuilder)
-        {
-            
-        }
+
+
     }
 }

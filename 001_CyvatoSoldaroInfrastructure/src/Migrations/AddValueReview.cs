@@ -5,8 +5,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20241215153025_AddValueReview")]
     public partial class AddValueReview : Migration
     {
         /// <inheritdoc />

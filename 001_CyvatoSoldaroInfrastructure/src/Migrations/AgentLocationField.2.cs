@@ -9,15 +9,8 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations
     [Migration("20250109012130_AgentLocationField")]
     public partial class AgentLocationField : Migration
     {
-        /// <inheritdoc />
-        protected override void Up(MigrationBuilder migrationBuilder)
-        {
 
-        }
 
-        /// <inheritdoc />
-        protected override void Down(MigrationBuilder migrationBuilder)
-        {
-        }
+
     }
 }

@@ -7,8 +7,6 @@ using Cyvato.Soldaro.Infrastructure.Data;
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250109012130_AgentLocationField")]
     public partial class AgentLocationField : Migration
     {
         /// <inheritdoc />

@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250101212040_ChangeDeleteOrderRelation")]
     partial class ChangeDeleteOrderRelation
     {
         /// <inheritdoc />

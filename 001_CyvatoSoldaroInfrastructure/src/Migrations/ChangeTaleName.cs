@@ -9,8 +9,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20241123154443_ChangeTaleName")]
     public partial class ChangeTaleName : Migration
     {
         /// <inheritdoc />

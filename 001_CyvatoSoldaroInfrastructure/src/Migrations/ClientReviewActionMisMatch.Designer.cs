@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20241225114214_ClientReviewActionMisMatch")]
     public partial class ClientReviewActionMisMatch : Migration
     {
     }

@@ -7,8 +7,6 @@ using Cyvato.Soldaro.Infrastructure.Data;
 
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20241219173312_ClientReviewAnswerActionF")]
     public partial class ClientReviewAnswerActionF : Migration
     {
     }

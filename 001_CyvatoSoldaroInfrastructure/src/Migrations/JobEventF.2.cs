@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20241218011343_JobEventF")]
     public partial class JobEventF : Migration
     {
     }

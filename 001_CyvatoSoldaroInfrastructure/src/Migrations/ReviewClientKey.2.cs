@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 namespace Cyvato.Soldaro.Infrastructure.Migrations;
 
 /// <inheritdoc />
-[DbContext(typeof(Data.AppDbContext))]
-[Migration("20241215154634_ReviewClientKey")]
 public partial class ReviewClientKey : Migration
 {
 }

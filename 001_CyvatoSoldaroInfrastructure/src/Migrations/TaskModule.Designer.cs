@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20241108195926_TaskModule")]
     public partial class TaskModule : Migration
     {
         public TaskModule()

@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250117141731_UpdateColumnNameInOrderTrackerTable")]
     public partial class UpdateColumnNameInOrderTrackerTable : Migration
     {
     }

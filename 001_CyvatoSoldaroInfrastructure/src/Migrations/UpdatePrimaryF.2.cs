@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20241219163537_UpdatePrimaryF")]
     public partial class UpdatePrimaryF : Migration
     {
     }

@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250102232138_UpdateWhtsAppTemplateTableIsActiveToBoolean")]
     partial class UpdateWhtsAppTemplateTableIsActiveToBoolean
     {
     }

@@ -3,8 +3,6 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Cyvato.Soldaro.Infrastructure.Data;
 
-[DbContext(typeof(AppDbContext))]
-[global::Microsoft.EntityFrameworkCore.Migrations.Migration("20241121160356_changeHolidyField")]
 public partial class changeHolidyField : global::Microsoft.EntityFrameworkCore.Migrations.Migration
 {
     /// <summary>

@@ -4,8 +4,6 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations
     using Microsoft.EntityFrameworkCore;
     using Microsoft.EntityFrameworkCore.Infrastructure;
     using Microsoft.EntityFrameworkCore.Migrations;
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250323153936_updateOnOfferOrderDetail")]
     public partial class updateOnOfferOrderDetail : Migration
     {
     }

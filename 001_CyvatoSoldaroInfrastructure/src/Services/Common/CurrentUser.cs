@@ -68,6 +68,13 @@ namespace Cyvato.Soldaro.Infrastructure.Services.Common
             }
         }
 
+        public virtual int? Positionid => IntClaim("PositionId");
+        public virtual int? StoreId => IntClaim("StoreId");
+        public virtual int? JobId => IntClaim("JobId");
+
+        private int? IntClaim(string claimType)
+            => int.TryParse(_principalAccessor.HttpContext.User.FindFirstValue(claimType), out var result) ? result : null;
+
         public virtual int? TeamCode
         {
             get

@@ -1,4 +1,4 @@
-using Cyvato.Soldaro.Application.IBusiness.Common;
+using Application.IBusiness.Common;
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Dto;
 using Cyvato.Soldaro.Core.Common.Helper;

@@ -3,7 +3,7 @@ using System.Reflection;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using Core.Common.Dto;
-using Cyvato.Soldaro.Application.IBusiness.Common;
+using Application.IBusiness.Common;
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Dto;
 using Cyvato.Soldaro.Core.Common.Helper;

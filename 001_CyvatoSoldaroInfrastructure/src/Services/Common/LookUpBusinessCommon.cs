@@ -2,7 +2,6 @@ using AutoMapper;
 using Core.Common.Dto;
 using Application.IBusiness.Common;
 using Cyvato.Soldaro.Core.Common.Dto;
-using Cyvato.Soldaro.Core.Common.Extension;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;

@@ -1,9 +1,0 @@
-using Microsoft.EntityFrameworkCore.Migrations;
-
-namespace Cyvato.Soldaro.Infrastructure.Migrations
-{
-    /// <inheritdoc />
-    public partial class AddOfferOrderTables : Migration
-    {
-    }
-}
