@@ -19,6 +19,13 @@ public class TbUser : IdentityUser<int>
 
     public bool IsDeleted { get; set; }
 
+    /// <summary>
+    /// The last verification code mailed to the user and when it stops being valid.
+    /// </summary>
+    public string? ForgetPasswordCode { get; set; }
+
+    public DateTime? ExpireDateCode { get; set; }
+
     public virtual TbEmployee EmployeeCodeNavigation { get; set; }
 
     public virtual ICollection<UserRole> UserRole { get; set; } = new List<UserRole>();

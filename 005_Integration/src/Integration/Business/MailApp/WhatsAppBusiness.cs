@@ -2,7 +2,6 @@ using AutoMapper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities;
-using Cyvato.Soldaro.Core.Entities.Access;
 using Cyvato.Soldaro.Core.Entities.Integration;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Infrastructure.Services.Common;

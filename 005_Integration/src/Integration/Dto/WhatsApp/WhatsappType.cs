@@ -6,6 +6,7 @@ namespace Integration.Dto.WhatsApp
 	public enum WhatsappType
 	{
 		Service,
-		Sales
+		Sales,
+		Other
 	}
 }

@@ -1,7 +1,5 @@
-using Core.Common.Pagination;
 using Cyvato.Soldaro.Core.Entities;
 using Cyvato.Soldaro.Core.Entities.Integration;
-using Cyvato.Soldaro.Core.Entities.RulesEngine;
 using Cyvato.Soldaro.Infrastructure.Migrations;
 using Integration.Dto.MailApp;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Cyvato.Soldaro.Core.Entities.Integration;
-using Cyvato.Soldaro.Core.LocalCode.URL.Common;
 using Cyvato.Soldaro.Infrastructure.Migrations;
 using Integration.Dto.MailApp;
 using System.Net.Mail;

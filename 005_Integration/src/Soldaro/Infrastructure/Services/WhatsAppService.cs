@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 using System.Web;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.Integration;
-using Cyvato.Soldaro.Integration.Dto.WhatsApp;
+using Integration.Dto.WhatsApp;
 using Cyvato.Soldaro.Integration.Interfaces;
 using Microsoft.Extensions.Options;
 namespace Soldaro.Infrastructure.Services

@@ -1,12 +1,10 @@
 using System.Text;
-using Cyvato.Soldaro.Integration.Dto.KashierDtos;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.Integration;
 using Cyvato.Soldaro.Integration.Dto.OutSystem;
 using Cyvato.Soldaro.Integration.Interfaces;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
-using Cyvato.Soldaro.Core.Entities.Authentication;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 
 namespace Cyvato.Soldaro.Integration.Services

@@ -1,5 +1,4 @@
 using Core.Common;
-using Core.Dtos.CoreDtos;
 using Cyvato.Soldaro.Core.Common.Interface;
 
 namespace Cyvato.Soldaro.Integration.Dto.OutSystem
