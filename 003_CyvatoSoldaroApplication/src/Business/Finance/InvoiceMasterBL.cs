@@ -604,7 +604,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
     , string type = "PDF")
     {
         LocalReport localReport = new LocalReport();
-        using var fs = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath + "\\reports\\" + reportName), FileMode.Open);
+        using var fs = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName), FileMode.Open);
         localReport.LoadReportDefinition(fs);
         localReport.DataSources.Add(new ReportDataSource("DsReport", dataset));
         if (reportParams != null)

@@ -264,7 +264,7 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
 
         // The report file is loaded from the reports folder under the web root. The data source
         // name must match the one used inside the report definition.
-        using (var fileStream = new FileStream(_iWebHostEnvironment.WebRootPath + @"\reports\" + reportName,
+        using (var fileStream = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName),
                    FileMode.Open))
         {
             localreport.LoadReportDefinition(fileStream);

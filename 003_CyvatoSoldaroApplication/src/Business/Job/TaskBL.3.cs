@@ -226,7 +226,7 @@ public partial class TaskBL
     private byte[] Report(string reportName, object dataset, List<Microsoft.Reporting.NETCore.ReportParameter> reportParams = null, string type = "PDF")
     {
         Microsoft.Reporting.NETCore.LocalReport rpt = new Microsoft.Reporting.NETCore.LocalReport();
-        using (FileStream wad = new FileStream(_iWebHostEnvironment.WebRootPath + "\\reports\\" + reportName, FileMode.Open))
+        using (FileStream wad = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName), FileMode.Open))
         {
             rpt.LoadReportDefinition(wad);
             rpt.DataSources.Add(new Microsoft.Reporting.NETCore.ReportDataSource("DsReport", dataset));

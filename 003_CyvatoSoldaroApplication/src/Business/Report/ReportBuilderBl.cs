@@ -649,8 +649,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             var report = new LocalReport();
             // The report definition is read from wwwroot\reports under the given file name. A file
             // that is missing throws before anything is rendered.
-            using (var fs = new FileStream(_iWebHostEnvironment.WebRootPath +
-            "\\reports\\" + reportName, FileMode.Open))
+            using (var fs = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName), FileMode.Open))
             {
                 report.LoadReportDefinition(fs);
                 // The data source name must match the dataset name that the RDL files declare.

@@ -361,7 +361,7 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
     private byte[] Report(string reportName, object dataset, List<ReportParameter>? reportParams = null,string type ="PDF")
     {
         var report = new LocalReport();
-        using (FileStream fs = new FileStream(_iWebHostEnvironment.WebRootPath + "\\reports\\" + reportName, FileMode.Open))
+        using (FileStream fs = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName), FileMode.Open))
         {
             report.LoadReportDefinition(fs);
             report.DataSources.Add(new ReportDataSource("DsReport", dataset));

@@ -390,7 +390,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
     {
         Microsoft.Reporting.NETCore.LocalReport localReport = new();
 
-        using (FileStream fs = new FileStream(_iWebHostEnvironment.WebRootPath + "\\reports\\" + reportName, FileMode.Open))
+        using (FileStream fs = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName), FileMode.Open))
         {
             localReport.LoadReportDefinition(fs);
 

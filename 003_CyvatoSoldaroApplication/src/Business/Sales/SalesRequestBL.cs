@@ -512,7 +512,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         {
 
             LocalReport lr = new LocalReport();
-            string path = _iWebHostEnvironment.WebRootPath + "\\reports\\" + reportName;
+            string path = Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName);
 
             using (FileStream fs = new FileStream(path, FileMode.Open))
             {

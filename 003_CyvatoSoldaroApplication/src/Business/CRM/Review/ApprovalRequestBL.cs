@@ -916,7 +916,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
         {
             var report = new LocalReport();
 
-            using var fs = new FileStream($"{_iWebHostEnvironment.WebRootPath}\\reports\\{reportName}", FileMode.Open);
+            using var fs = new FileStream(Path.Combine(_iWebHostEnvironment.WebRootPath, "reports", reportName), FileMode.Open);
 
             report.LoadReportDefinition(fs);
             report.DataSources.Add(
