@@ -29,6 +29,19 @@ namespace Cyvato.Soldaro.Infrastructure.Repository
         public IQueryable<T> GetAll(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes)
             => Include(_db.Set<T>().Where(predicate), includes);
 
+        public IQueryable<T> GetAllWithIncludeAsync(Expression<Func<T, bool>> predicate, params string[] includes)
+            => includes.Aggregate(_db.Set<T>().Where(predicate), (query, path) => query.Include(path));
+
+        public Task<List<T>> GetAllAsync(params Expression<Func<T, object>>[] includes) => GetAll(includes).ToListAsync();
+
+        public Task<List<T>> GetAllAsync(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes)
+            => GetAll(predicate, includes).ToListAsync();
+
+        public Task<List<T>> SelectAllAsync(Expression<Func<T, bool>> predicate) => GetAll(predicate).ToListAsync();
+
+        public Task<List<T>> GetAllAsyncActiveOnly(Expression<Func<T, bool>> predicate = null)
+            => GetAll(predicate ?? (_ => true)).Where(e => EF.Property<bool>(e, "IsActive")).ToListAsync();
+
         public T GetById(object id) => _db.Set<T>().Find(id);
 
         public T GetById(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes)
@@ -39,9 +52,44 @@ namespace Cyvato.Soldaro.Infrastructure.Repository
         public Task<T> GetByIdAsync(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes)
             => GetAll(predicate, includes).FirstOrDefaultAsync();
 
+        public Task<T> GetByIdWithIncludeAsync(Expression<Func<T, bool>> predicate, params string[] includes)
+            => GetAllWithIncludeAsync(predicate, includes).FirstOrDefaultAsync();
+
+        public Task<T> GetByIdWithIncludeAsNoTrack(Expression<Func<T, bool>> predicate, params string[] includes)
+            => GetAllWithIncludeAsync(predicate, includes).AsNoTracking().FirstOrDefaultAsync();
+
+        public Task<T> GetEntityByCodeAsync(int code)
+        {
+            var codeProperty = typeof(T).GetProperties().First(p => p.Name.EndsWith("Code") && p.PropertyType == typeof(int));
+            var parameter = Expression.Parameter(typeof(T), "entity");
+            var equals = Expression.Equal(Expression.Property(parameter, codeProperty), Expression.Constant(code));
+            return Get(Expression.Lambda<Func<T, bool>>(equals, parameter));
+        }
+
         public Task<T> Get(Expression<Func<T, bool>> predicate) => _db.Set<T>().FirstOrDefaultAsync(predicate);
 
+        public Task<T> GetOneAsync(Expression<Func<T, bool>> predicate) => Get(predicate);
+
+        public Task<T> GetFirstOrDefaultAsync(Expression<Func<T, bool>> predicate) => Get(predicate);
+
+        public T SingleOrDefault(Expression<Func<T, bool>> predicate) => _db.Set<T>().SingleOrDefault(predicate);
+
         public Task<T> SingleOrDefaultAsync(Expression<Func<T, bool>> predicate) => _db.Set<T>().SingleOrDefaultAsync(predicate);
+
+        public T First() => _db.Set<T>().First();
+
+        public Task<T> FirstAsync() => _db.Set<T>().FirstAsync();
+
+        public TResult Max<TResult>(Expression<Func<T, TResult>> selector) => _db.Set<T>().Max(selector);
+
+        public Task<TResult> MaxAsync<TResult>(Expression<Func<T, TResult>> selector) => _db.Set<T>().MaxAsync(selector);
+
+        public Task<int> CountAsync(Expression<Func<T, bool>> predicate) => _db.Set<T>().CountAsync(predicate);
+
+        public Task<decimal> SumAsync(Expression<Func<T, bool>> predicate, Expression<Func<T, decimal>> selector)
+            => _db.Set<T>().Where(predicate).SumAsync(selector);
+
+        public Task<bool> AnyAsync(Expression<Func<T, bool>> predicate) => _db.Set<T>().AnyAsync(predicate);
 
         public void Add(T entity) => _db.Set<T>().Add(entity);
 
@@ -50,6 +98,12 @@ namespace Cyvato.Soldaro.Infrastructure.Repository
         public void Update(T entity) => _db.Set<T>().Update(entity);
 
         public void UpdateRange(IEnumerable<T> entities) => _db.Set<T>().UpdateRange(entities);
+
+        public async Task UpdateSave(T entity)
+        {
+            Update(entity);
+            await SaveAllAsync();
+        }
 
         public void Delete(T entity) => _db.Set<T>().Remove(entity);
 

@@ -1,10 +1,5 @@
-using Application.Business.Crm;
-using Application.Business.Evaluation;
 using Cyvato.Soldaro.Application.Business.Hr;
-using Cyvato.Soldaro.Application.Business.Integration;
 using Cyvato.Soldaro.Application.Business.Lookup;
-using Cyvato.Soldaro.Application.Business.Setting;
-using Cyvato.Soldaro.Application.Business.Soldaro;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.BasicData;
 using Cyvato.Soldaro.Core.Entities.Crm;
@@ -61,11 +56,7 @@ namespace Cyvato.Soldaro.Application.IUOW
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Lookup.TbServiceType> ServiceTypeRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Lookup.TbTeamEmployee> TeamEmployeeRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Lookup.TbService> ServiceRepo { get; }
-        IRepositoryApp<Cyvato.Soldaro.Application.Business.Lookup.ServiceUnit> ServiceUnitRepo { get; }
-        /// <summary>
-        /// ServiceUnit is typed from the Application business layer, not from Core entities like
-        /// the other repositories, so this repository depends on that layer's type.
-        /// </summary>
+        IRepositoryApp<Cyvato.Soldaro.Core.Entities.Lookup.ServiceUnit> ServiceUnitRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Order.TbOrderService> OrderServiceRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Lookup.TbReturnReason> ReturnReasonRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Order.TbPaymentType> PaymentTypeRepo { get; }

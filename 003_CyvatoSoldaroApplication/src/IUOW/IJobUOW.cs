@@ -1,8 +1,5 @@
-using Application.Business.Order;
 using Cyvato.Soldaro.Application.Business.Hr;
 using Cyvato.Soldaro.Application.Business.Lookup;
-using Cyvato.Soldaro.Application.Business.Setting;
-using Cyvato.Soldaro.Application.Business.Soldaro;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.BasicData;
 

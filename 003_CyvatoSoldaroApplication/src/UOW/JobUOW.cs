@@ -5,7 +5,6 @@ using Cyvato.Soldaro.Core.Entities.BasicData;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.Policy;
 using Cyvato.Soldaro.Core.Entities.Stores;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
