@@ -12,6 +12,11 @@ namespace Cyvato.Soldaro.Infrastructure.Data
     /// </summary>
     public partial class AppDbContext
     {
+        public DbSet<FiscalPosition> FiscalPositions { get; set; }
+        public DbSet<BranchPositions> BranchPositions { get; set; }
+        public DbSet<TaxesID> TaxesIDs { get; set; }
+        public DbSet<BranchTaxes> BranchTaxes { get; set; }
+
         protected override void OnModelCreating(ModelBuilder builder)
         {
             base.OnModelCreating(builder);

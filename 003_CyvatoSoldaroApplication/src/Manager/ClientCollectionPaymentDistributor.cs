@@ -39,7 +39,7 @@ namespace Cyvato.Soldaro.Application.Manager
                 remainingAmount -= payAmount;
 
                 if (invoice.PaidAmount == 0)
-                    invoice.Status = InvoiceStatus.New;
+                    invoice.Status = InvoiceStatus.Unpaid;
                 else if (invoice.PaidAmount < invoice.Net)
                     invoice.Status = InvoiceStatus.PartiallyPaid;
                 else

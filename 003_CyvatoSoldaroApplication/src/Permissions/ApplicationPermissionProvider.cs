@@ -1,6 +1,3 @@
-using Cyvato.Soldaro.Core.Constants.Permission;
-using Cyvato.Soldaro.Core.Dtos.Security;
-using Cyvato.Soldaro.Core.Helpers;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 
 namespace Cyvato.Soldaro.Application.Permissions;

@@ -20,5 +20,18 @@ namespace Cyvato.Soldaro.Infrastructure.Services.Common
             var code = Expression.Convert(Expression.Property(parameter, propertyName), typeof(int?));
             return _repo.GetAll().Max(Expression.Lambda<Func<T, int?>>(code, parameter)) ?? 0;
         }
+
+        /// <summary>
+        /// The row with the given code, with every navigation of the row loaded.
+        /// </summary>
+        protected T GetEntityByCodeWithIncludeAsync(int code)
+        {
+            var codeProperty = typeof(T).GetProperties().First(p => p.Name.EndsWith("Code") && p.PropertyType == typeof(int));
+            var parameter = Expression.Parameter(typeof(T), "entity");
+            var equals = Expression.Equal(Expression.Property(parameter, codeProperty), Expression.Constant(code));
+            var navigations = typeof(T).GetProperties().Where(p => p.GetGetMethod().IsVirtual && p.PropertyType != typeof(string))
+                .Select(p => { var e = Expression.Parameter(typeof(T), "e"); return Expression.Lambda<Func<T, object>>(Expression.Property(e, p), e); });
+            return _repo.GetAll(Expression.Lambda<Func<T, bool>>(equals, parameter), navigations.ToArray()).FirstOrDefault();
+        }
     }
 }

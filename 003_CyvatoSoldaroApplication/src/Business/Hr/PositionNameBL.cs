@@ -2,7 +2,6 @@ using AutoMapper;
 using Cyvato.Soldaro.Application.Business.Lookup;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
-using Cyvato.Soldaro.Application.IRepositories.Lookup;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;

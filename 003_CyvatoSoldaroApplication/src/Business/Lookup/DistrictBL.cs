@@ -54,7 +54,7 @@ namespace Cyvato.Soldaro.Application.Business.Lookup
             var record = await _repo.GetAll(a => !a.IsDeleted && a.IsActive && a.CityCode == id)
                 .Select(e => new
                 {
-                    id = e.CityCode,
+                    id = e.DistrictCode,
                     name = e.DistrictName
                 }).ToListAsync();
             return _iGeneralResponseMessageService.SuccessMessage(record);

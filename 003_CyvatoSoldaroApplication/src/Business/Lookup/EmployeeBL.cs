@@ -2,7 +2,6 @@ using AutoMapper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Application.IServices.common;
 using Cyvato.Soldaro.Application.IBusiness.Lookup;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Core.Entities.Lookup;

@@ -18,7 +18,6 @@ using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
 using Cyvato.Soldaro.Infrastructure.Repository.Lookup;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Infrastructure.Services.Lookup;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 

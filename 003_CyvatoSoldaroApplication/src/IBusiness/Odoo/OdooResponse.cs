@@ -1,3 +1,3 @@
 namespace Cyvato.Soldaro.Application.IBusiness.Odoo;
 
-public record OdooResponse(bool Success, string Message, object Data);
+public record OdooResponse(bool Success, string Message, object Data = null);

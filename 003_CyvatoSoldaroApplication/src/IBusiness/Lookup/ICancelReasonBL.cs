@@ -1,0 +1,8 @@
+using Application.Common.Pagination;
+using Cyvato.Soldaro.Application.Dtos.Lookup;
+using Cyvato.Soldaro.Core.Common.Interface;
+using Cyvato.Soldaro.Core.Entities.Lookup;
+
+namespace Cyvato.Soldaro.Application.IBusiness.Lookup;
+
+public interface ICancelReasonBL : ILookUpBusinessCommon<TbCancelReason, CancelReasonDto, CancelReasonEditDto, PaginationParam> { }

@@ -1,0 +1,7 @@
+using Cyvato.Soldaro.Application.Dtos.Lookup;
+using Cyvato.Soldaro.Core.Common.Interface;
+using Cyvato.Soldaro.Core.Entities.Lookup;
+
+namespace Cyvato.Soldaro.Application.IBusiness.Lookup;
+
+public interface ITeamEmployeeBL : ILookUpBusinessCommon<TbTeamEmployee, TeamEmployeeDto, TeamEmployeeEditDto, TeamEmployeeParam> { }

@@ -1,0 +1,19 @@
+namespace Cyvato.Soldaro.Core.Common.Helper
+{
+    /// <summary>
+    /// Status codes the business classes put in their responses.
+    /// </summary>
+    public static class Enums
+    {
+        public enum Erequest
+        {
+            success = 200
+        }
+
+        public enum ERequestErrorStatuCode
+        {
+            Status200OK = 200,
+            Status400BadRequest = 400
+        }
+    }
+}
