@@ -15,7 +15,6 @@ using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.Interfaces.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
@@ -84,7 +83,7 @@ namespace Cyvato.Soldaro.Application.Manager
                     PositionId = positionId,
                     Details = requestDto.Details,
                     MasterId = requestDto.MasterId,
-                    Status = ApprovalStatus.Pending,
+                    Status = ApprovalStatus.WaitingForApproval,
                     Type = requestDto.Type
                 };
                 LogRowRegister(approvalRequest);
@@ -95,7 +94,7 @@ namespace Cyvato.Soldaro.Application.Manager
 
                 int Key = 1;
                 // Steps are numbered by ApprovalStep.Order and not by insertion order. The first
-                // one (Key == 1) becomes Pending and all others Waiting, so only one approver is
+                // one (Key == 1) becomes WaitingForApproval and all others PreSteps, so only one approver is
                 // notified when the request is created. If the setting has no steps, nothing is
                 // created and nobody is notified.
                 foreach (var step in approvalSetting.ApprovalSettingSteps.OrderBy(s => s.ApprovalStep.Order))
@@ -106,11 +105,11 @@ namespace Cyvato.Soldaro.Application.Manager
                         ApprovalStepId = step.ApprovalStepId,
                         PositionId = step.PositionId,
                         Notes = step.Notes,
-                        Status = (Key == 1) ? ApprovalStatus.Pending : ApprovalStatus.Waiting
+                        Status = (Key == 1) ? ApprovalStatus.WaitingForApproval : ApprovalStatus.PreSteps
                     };
                     LogRowRegister(requestStep);
                     _commonUOW.ApprovalRequestStepRepo.Add(requestStep);
-                    if (requestStep.Status == ApprovalStatus.Pending)
+                    if (requestStep.Status == ApprovalStatus.WaitingForApproval)
                     {
                         var user = await _commonUOW.PositionRepo.GetByIdAsync(i => i.Id == requestStep.PositionId, e => e.Employee);
 
@@ -134,8 +133,8 @@ namespace Cyvato.Soldaro.Application.Manager
                 }
                 GeneralResponse result;
                 // In hierarchy mode the department-head steps are added after any configured
-                // steps, and their Pending/Waiting numbering starts again at 1. A request can
-                // therefore end up with two Pending steps.
+                // steps, and their WaitingForApproval/PreSteps numbering starts again at 1. A request can
+                // therefore end up with two WaitingForApproval steps.
                 if (approvalSetting.IsHierarchy)
                 {
                     var hierarchyResult = await ProcessHierarchicalApproval(approvalRequest.Id);
@@ -204,7 +203,7 @@ namespace Cyvato.Soldaro.Application.Manager
                     NetPrice = salesRequestMaster.NetPrice,
                     Notes = salesRequestMaster.Notes,
                     Terms = salesRequestMaster.Terms,
-                    OfferOrderStatus = OfferOrderStatus.ApprovedSalesRequest,
+                    OfferOrderStatus = OfferOrderStatus.Approved,
                     SalsePersonId = salesRequestMaster.SalsePersonId,
                     ChangeQuantityMessage = salesRequestMaster.ChangeQuantityMessage,
                     DateChangeQuantityMessage = salesRequestMaster.DateChangeQuantityMessage,
@@ -293,7 +292,7 @@ namespace Cyvato.Soldaro.Application.Manager
 
             // Walks up through ParentDepartmentId until a department has no parent in the loaded
             // list. Departments without a head are skipped without using up a step number, so the
-            // first head found is always the Pending one and every later head is Waiting.
+            // first head found is always the WaitingForApproval one and every later head is PreSteps.
             while (currentDepartment != null)
             {
                 if (currentDepartment.HeadOfDepartment != null)
@@ -302,7 +301,7 @@ namespace Cyvato.Soldaro.Application.Manager
                     {
                         ApprovalRequestId = approvalRequestId,
                         PositionId = currentDepartment.HeadOfDepartment.Id,
-                        Status = stepOrder == 1 ? ApprovalStatus.Pending : ApprovalStatus.Waiting
+                        Status = stepOrder == 1 ? ApprovalStatus.WaitingForApproval : ApprovalStatus.PreSteps
                     });
 
                     stepOrder++;
@@ -457,7 +456,7 @@ namespace Cyvato.Soldaro.Application.Manager
                     DealAgreementPath = request.DealAgreementPath,
                     WalletBalance = 0,  
                     CreditLimit = clientGroup==null ? 0: clientGroup.ClientLimitDefault, 
-                    ClientType = ClientType.Agent, 
+                    ClientType = ClientType.Company, 
                     IsAgentCare = false, 
                     IsDisabled = false, 
                     Notes = "Created from CustomerRequest activation", 

@@ -8,14 +8,14 @@ using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Entities.Store;
+using Cyvato.Soldaro.Core.Entities.Stores;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using LinqKit;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using Application.IBusiness.Common;
 
 namespace Cyvato.Soldaro.Application.Business.Hr

@@ -1,5 +1,5 @@
 using Cyvato.Soldaro.Core.Common;
-using Cyvato.Soldaro.Core.Entities.Store;
+using Cyvato.Soldaro.Core.Entities.Stores;
 
 namespace Cyvato.Soldaro.Application.Dtos.Store;
 

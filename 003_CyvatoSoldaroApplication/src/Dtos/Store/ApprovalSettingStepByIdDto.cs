@@ -19,5 +19,7 @@ namespace Cyvato.Soldaro.Application.Dtos.Store
         public int PositionId { get; set; }
         public string NameEn { get; set; }
         public string NameAr { get; set; }
+        public string PositionName { get; set; }
+        public string PositionNameAr { get; set; }
     }
 }

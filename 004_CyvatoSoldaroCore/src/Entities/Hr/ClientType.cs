@@ -32,6 +32,7 @@ namespace Cyvato.Soldaro.Core.Entities.Hr
         CustomerOpen=50,
         Items=60,
         Collection=70,
+        OrderMaintenance=80,
     }
 
     public enum RepeatType

@@ -1,7 +1,7 @@
 namespace Cyvato.Soldaro.Core.Entities.Sales
 {
     /// <summary>
-    /// Spaced by tens, with 5 and 32 in between. Draft is the 0 default. The numbers match
+    /// Spaced by tens, with 5, 25 and 32 in between. Draft is the 0 default. The numbers match
     /// SalesRequestStatus.
     /// </summary>
     public enum OfferOrderStatus
@@ -10,6 +10,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
         ChangeQuantity=5,
         Pending = 10,
         UnderReview = 20,
+        Approved = 25,
         StoreDeliveryOrder = 30,
         RepareOrder=32,
         Cancel = 40,

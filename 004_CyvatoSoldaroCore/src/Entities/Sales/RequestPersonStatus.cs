@@ -7,8 +7,8 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
     public enum RequestPersonStatus
     {
         UnderReview = 20,
-        Accept = 30,
-        Reject = 40,
+        Approved = 30,
+        Rejected = 40,
         Return = 50,
     }
 }

@@ -10,6 +10,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
         ChangeQuantity=5,
         Pending = 10,
         UnderReview = 20,
+        Approved = 25,
         StoreDeliveryOrder = 30,
         RepareOrder = 32,
         Cancel = 40,

@@ -14,9 +14,9 @@ public class ApprovalSetting : BaseEntity
     public int ApprovalTransactionTypeId { get; set; }
     public bool IsHierarchy { get; set; }
     /// <summary>
-    /// New settings start unreviewed, not pending; requests start at Pending instead.
+    /// New settings start unreviewed (PreSteps), not waiting; requests start at WaitingForApproval instead.
     /// </summary>
-    public ApprovalStatus Status { get; set; } = ApprovalStatus.NoneReview;
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.PreSteps;
 
     //Navigation property
     public ApprovalTransactionType ApprovalTransactionType { get; set; } = null!;
@@ -29,7 +29,7 @@ public class ApprovalSettingStep : BaseEntity
     public int ApprovalSettingId { get; set; }
     public int ApprovalStepId { get; set; }
     public int PositionId { get; set; }
-    public ApprovalStatus Status { get; set; } = ApprovalStatus.NoneReview;
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.PreSteps;
 
     public string? Notes { get; set; }
     public DateTime? ApprovedAt { get; set; }
@@ -43,17 +43,22 @@ public class ApprovalSettingStep : BaseEntity
 [Table("ApprovalRequests", Schema = "Approval")]
 public class ApprovalRequest : BaseEntity
 {
-    public int PositionId { get; set; }
+    public int? PositionId { get; set; }
     public int ApprovalTransactionTypeId { get; set; }
     public string Details { get; set; } = null!;
     /// <summary>
-    /// A new request starts as Pending, unlike settings and steps which start as NoneReview.
+    /// Id of the record the request is about (sales request, customer request ...), read with Type.
     /// </summary>
-    public ApprovalStatus Status { get; set; } = ApprovalStatus.Pending;
+    public int? MasterId { get; set; }
+    public string? RollbackReason { get; set; }
+    /// <summary>
+    /// A new request starts as WaitingForApproval, unlike settings and steps which start as PreSteps.
+    /// </summary>
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.WaitingForApproval;
     public RequestType Type { get; set; }
 
     //Navigation property
-    public Position Position { get; set; } = null!;
+    public Position? Position { get; set; }
     public ApprovalTransactionType ApprovalTransactionType { get; set; } = null!;
     public ICollection<ApprovalRequestStep> ApprovalRequestSteps { get; set; } = new List<ApprovalRequestStep>();
 }
@@ -68,7 +73,7 @@ public class ApprovalRequestStep : BaseEntity
     /// </summary>
     public int? ApprovalStepId { get; set; }
     public int PositionId { get; set; }
-    public ApprovalStatus Status { get; set; } = ApprovalStatus.NoneReview;
+    public ApprovalStatus Status { get; set; } = ApprovalStatus.PreSteps;
     public string? Notes { get; set; }
     /// <summary>
     /// Stays null until the step is decided.

@@ -6,7 +6,7 @@ namespace Cyvato.Soldaro.Core.Entities.Stores
     /// </summary>
     public enum RejectAction
     {
-        ReturnToPreviousStep = 10,
-        ReturnToCreator = 20
+        GoBackOneStep = 10,
+        CancelCompletely = 20
     }
 }

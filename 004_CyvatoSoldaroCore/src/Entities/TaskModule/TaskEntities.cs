@@ -36,5 +36,15 @@ namespace Cyvato.Soldaro.Core.Entities.TaskModule
     [Table("Projects", Schema = "Task")]
     public partial class Project : BaseEntity
     {
+        public string NameAr { get; set; }
+        public string NameEn { get; set; }
+        public string? DescriptionAr { get; set; }
+        public string? DescriptionEn { get; set; }
+        public bool IsActive { get; set; }
+        public DateTime StartDate { get; set; }
+        /// <summary>
+        /// Null while the project has no planned end.
+        /// </summary>
+        public DateTime? EndDate { get; set; }
     }
 }

@@ -83,7 +83,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
         public async Task<GeneralResponse> CreateApprovalRequestAsync(EditApprovalRequestDto requestDto)
         {
             var approvalTransactionType = _commonUOW.ApprovalTransactionTypeRepo
-                                        .GetById(t => t.Type == (ApprovalTransactionType.TransactionType)(requestDto.Type)
+                                        .GetById(t => t.Type == requestDto.Type
                                         && t.IsActive);
             if (approvalTransactionType == null)
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["ApprovalTransactionTypeNotFound"], 400);
@@ -144,7 +144,6 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             var firstStep = steps.FirstOrDefault();
             if (firstStep != null)
             {
-                firstStep.Status = ApprovalStatus.Approved;
                 LogRowEdit(firstStep);
                 _commonUOW.ApprovalRequestStepRepo.Update(firstStep);
                 await _commonUOW.SaveAllAsync();
@@ -326,7 +325,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             {
                 return await _iApprovalRequestManager.ApproveCustomerLimit(approvalRequest.MasterId.Value);
             }
-            else if (approvalRequest.Type == RequestType.NewCustomerRequest)
+            else if (approvalRequest.Type == RequestType.OpenCustomerAccount)
             {
                 return await _iApprovalRequestManager.OpenCustomerAccount(approvalRequest.MasterId.Value);
             }
@@ -482,7 +481,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             {
                 await BackCustomerLimitRequestAsync(approvalRequest, status);
             }
-            if (approvalRequest.Type == RequestType.NewCustomerRequest)
+            if (approvalRequest.Type == RequestType.OpenCustomerAccount)
             {
                 await BackOpenCustomerAccountAsync(approvalRequest, status);
             }
@@ -494,14 +493,14 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             switch (status)
             {
                 case ApprovalStatus.Approved:
-                    salesRequest.SalesRequestStatus = SalesRequestStatus.SalesEngineerMarkup;
+                    salesRequest.SalesRequestStatus = SalesRequestStatus.Approved;
                     break;
                 case ApprovalStatus.Cancelled:
-                    salesRequest.SalesRequestStatus = SalesRequestStatus.AddDraft;
+                    salesRequest.SalesRequestStatus = SalesRequestStatus.Draft;
                     salesRequest.ChangeQuantityMessage = approvalRequest.RollbackReason;
                     break;
                 case ApprovalStatus.Rejected:
-                    salesRequest.SalesRequestStatus = SalesRequestStatus.CostDocReject;
+                    salesRequest.SalesRequestStatus = SalesRequestStatus.Cancel;
                     break;
                 default:
                     break;
@@ -514,11 +513,11 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             var customerRequest = await _commonUOW.RequestPersonSalesRepo.GetByIdAsync(approvalRequest.MasterId.Value);
             if (ApprovalStatus.Rejected == status)
             {
-                customerRequest.RequestPersonStatus = RequestPersonStatus.SalesEngineerConfirmation;
+                customerRequest.RequestPersonStatus = RequestPersonStatus.Rejected;
             }
             if (ApprovalStatus.Cancelled == status)
             {
-                customerRequest.RequestPersonStatus = RequestPersonStatus.SalesManagerConfirmation;
+                customerRequest.RequestPersonStatus = RequestPersonStatus.Return;
             }
             customerRequest.Notes = customerRequest.Notes + approvalRequest.RollbackReason;
             _commonUOW.RequestPersonSalesRepo.Update(customerRequest);
@@ -530,8 +529,8 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             customerRequest.Status = status switch
             {
                 ApprovalStatus.Approved => RequestPersonStatus.Approved,
-                ApprovalStatus.Cancelled => RequestPersonStatus.SalesManagerConfirmation,
-                ApprovalStatus.Rejected => RequestPersonStatus.SalesEngineerConfirmation,
+                ApprovalStatus.Cancelled => RequestPersonStatus.Return,
+                ApprovalStatus.Rejected => RequestPersonStatus.Rejected,
                 _ => customerRequest.Status
             };
             _commonUOW.CustomerRequestRepo.Update(customerRequest);

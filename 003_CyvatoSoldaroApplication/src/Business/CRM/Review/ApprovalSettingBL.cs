@@ -5,7 +5,6 @@ using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Common.Params;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Stores;
@@ -50,7 +49,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                 var approvalSetting = new ApprovalSetting
                 {
                     ApprovalTransactionTypeId = requestDto.ApprovalTransactionTypeId,
-                    Status = ApprovalStatus.Active,
+                    Status = ApprovalStatus.Approved,
                     IsHierarchy = requestDto.IsHierarchy
 
                 };
@@ -93,7 +92,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                             ApprovalSettingId = approvalSetting.Id,
                             ApprovalStepId = approvalStep.Id,
                             PositionId = stepDto.PositionId,
-                            Status = ApprovalStatus.Active
+                            Status = ApprovalStatus.Approved
                         };
                         LogRowEdit(approvalSettingStep);
                         _unitOfWork.ApprovalSettingStepRepo.Add(approvalSettingStep);
@@ -195,7 +194,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                             ApprovalStepId = approvalStep.Id,
                             PositionId = stepDto.PositionId,
                             Notes = stepDto.Notes,
-                            Status = ApprovalStatus.Active
+                            Status = ApprovalStatus.Approved
                         };
                         LogRowEdit(newApprovalSettingStep);
                         _unitOfWork.ApprovalSettingStepRepo.Add(newApprovalSettingStep);

@@ -1,5 +1,4 @@
 using AutoMapper;
-using Cyvato.Soldaro.Core.Context;
 using Cyvato.Soldaro.Core.Entities.Stores;
 using Cyvato.Soldaro.Core.Common;
 using Application.IBusiness.Common;
@@ -10,7 +9,6 @@ using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Integration;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Application.IBusiness.CRM.Configuration;
 using Cyvato.Soldaro.Application.Dtos.Store;
 using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Cyvato.Soldaro.Application.IUOW;

@@ -9,9 +9,7 @@ using Cyvato.Soldaro.Core.Entities.Crm;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Enums;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Core.IBusiness.Total;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Infrastructure.Mapper.Services;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 using LinqKit;
@@ -167,7 +165,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             {
                 var question = await _iCommonUOW.ReviewQuestionRepo.GetAll(a => !a.IsDeleted && a.Id == clientReviewAnswer.ReviewQuestionId).Select(a => a.AnswerType).FirstOrDefaultAsync();
 
-                if (question == AnswerType.textArea || question == AnswerType.yesOrNo)
+                if (question == AnswerType.star || question == AnswerType.radio)
                 {
                     var answerValue = int.Parse(clientReviewAnswer.Value);
                     var query = await _iCommonUOW.ClientReviewFinalResultRepo.GetAll(a => !a.IsDeleted
@@ -177,7 +175,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                     clientReviewAnswer.StartStatusId = clientReviewAnswer.EndStatusId = query;
                 }
 
-                if (question == AnswerType.scale)
+                if (question == AnswerType.text)
                 {
                     var answerValue = string.IsNullOrEmpty(clientReviewAnswer.Value) ? 0 : 10;
                     var query = await _iCommonUOW.ClientReviewFinalResultRepo.GetAll(a => !a.IsDeleted

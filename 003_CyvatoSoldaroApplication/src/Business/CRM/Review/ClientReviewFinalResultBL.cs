@@ -3,7 +3,6 @@ using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.Crm;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.IRepository;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Application.IBusiness.Common;
 using AutoMapper;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
-using Cyvato.Soldaro.Application.IBusiness.Orders;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Exceptions;
 using Cyvato.Soldaro.Core.Common.Helper;

@@ -4,7 +4,6 @@ using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Crm;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.IRepository;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Application.IBusiness.Common;

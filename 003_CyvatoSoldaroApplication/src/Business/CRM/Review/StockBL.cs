@@ -1,8 +1,8 @@
 using AutoMapper;
 using Cyvato.Soldaro.Core.Common;
 using Application.IBusiness.Common;
+using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Context;
 using Cyvato.Soldaro.Core.Dtos.Helper;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.Core.Entities.Stores;
@@ -10,7 +10,6 @@ using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Cyvato.Soldaro.Application.Dtos.Store;
-using Infrastructure.IBusiness.Common;
 using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Cyvato.Soldaro.Application.IUOW;
 using System.Reflection;
@@ -36,9 +35,9 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
         public virtual async Task<Core.Common.Response.GeneralResponsePagination> GetByIdAsync(int id, StockDetailParam paginationParam)
         {
             // Fetch the StockingMaster record based on the provided Id
-            var entity = await _repo.GetByIdAsync(
+            var entity = await _repo.GetByIdWithIncludeAsync(
                 s => s.Id == id,
-                s => s.StockingDetails // Include related StockingDetails
+                "StockingDetails.StoreItem" // Include related StockingDetails with their items
             );
 
             // Convert StockingMaster entity to DTO
@@ -54,14 +53,14 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             Sort(ref detailsQuery, paginationParam);
 
             // Paginate StockingDetails separately
-            PagedList<StockingDetail> paginatedDetails = PagedList<StockingDetail>.ToPagedList(
+            PagedList<StockingDetail> paginatedDetails = PagedList<StockingDetail>.Create(
                 detailsQuery,
                 paginationParam.PageNumber,
                 paginationParam.PageSize
             );
 
             // Map paginated StockingDetails to DTO
-            var detailsDto = _mapper.Map<List<StockingDetailDto>>(paginatedDetails);
+            var detailsDto = _mapper.Map<List<StockingDetailGetDto>>(paginatedDetails);
 
             // Calculate total pages
             var totalItems = detailsQuery.Count(); // Total number of items
@@ -81,7 +80,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                     PageNumber = paginationParam.PageNumber,
                     TotalPages = totalPages
                 }
-            }, "", 200);
+            }, totalItems, "", 200);
         }
         /// <summary>
         /// Creating a stock-take is refused while any other stock-take is still open.
@@ -91,7 +90,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             try
             {
                 // Check if there's an open stock
-                var openStock = await _repo.GetByIdAsync(sm => sm.StockingStatus == StockingStatus.Open);
+                var openStock = await _repo.GetByIdAsync(sm => sm.StockingStatus == StockingStatus.open);
                 // Any open record blocks creation, whatever its store or date.
                 if (openStock != null)
                 {
@@ -152,7 +151,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                     stockingMaster.StockingDetails.Add(detailEntity);
                 }
                 // After finish add details, every time the employee will add the StockingDetails it will set status =Close
-                stockingMaster.StockingStatus = StockingStatus.Close;
+                stockingMaster.StockingStatus = StockingStatus.close;
 
                 // The new details and the Close status are saved together.
                 await _repo.SaveAllAsync();
@@ -170,10 +169,10 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                 // The single-open rule is checked only when the edit sets the status to Open. The
                 // record being edited is excluded, so re-saving the open stock-take itself is
                 // allowed.
-                if (entityEdit.StockingStatus == StockingStatus.Open)
+                if (entityEdit.StockingStatus == StockingStatus.open)
                 {
                     // Check if there's an open stock
-                    var openStock = await _repo.GetByIdAsync(sm => (sm.StockingStatus == StockingStatus.Open && sm.Id != id));
+                    var openStock = await _repo.GetByIdAsync(sm => (sm.StockingStatus == StockingStatus.open && sm.Id != id));
                     if (openStock != null)
                     {
                         return _iGeneralResponseMessageService.ErrorMessage(_localizer["findOpenStock"]);

@@ -2,7 +2,6 @@ using AutoMapper;
 using Cyvato.Soldaro.Core.Common;
 using Application.IBusiness.Common;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Context;
 using Cyvato.Soldaro.Core.Dtos.Helper;
 using Cyvato.Soldaro.Core.Entities.Stores;
 using Cyvato.Soldaro.Core.Interfaces.Common;

@@ -98,7 +98,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                 LogRowRegister(ref newRecord);
                 // The image is written before the row is saved. If SaveAllAsync then fails, the
                 // file stays on disk with no row pointing to it.
-                newRecord.ImagePath = _image.CreateImage(TRegister.File, ImageType.StoreItemImage);
+                newRecord.ImagePath = _image.CreateImage(TRegister.File, ImageType.StoreItem);
                 _repo.Add(newRecord);
                 await _repo.SaveAllAsync();
                 return _iGeneralResponseMessageService.SuccessMessage(null, "", (short)Enums.Erequest.success);
@@ -127,7 +127,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             {
                 // The new path replaces the old one, but the old file is not removed in this
                 // method.
-                result.ImagePath =  _image.CreateImage(entityEdit.File, ImageType.StoreItemImage);
+                result.ImagePath =  _image.CreateImage(entityEdit.File, ImageType.StoreItem);
             }
             LogRowEdit(ref result);
             _repo.Update(result);

@@ -13,7 +13,7 @@ using Cyvato.Soldaro.Infrastructure.Services.Common;
 using LinqKit;
 using Microsoft.AspNetCore.Http;
 using System;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -47,7 +47,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             try
             {
 
-                Team team = _commonUOW.TeamRepo.GetById(TRegister.TeamId);
+                var team = _commonUOW.TeamRepo.GetById(TRegister.TeamId);
                 if (team == null)
                 {
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["teamNotFound"], StatusCodes.Status400BadRequest);
@@ -88,7 +88,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], StatusCodes.Status400BadRequest);
             }
-            Team team = _commonUOW.TeamRepo.GetById(entityEdit.TeamId);
+            var team = _commonUOW.TeamRepo.GetById(entityEdit.TeamId);
             if (team == null)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["teamNotFound"], StatusCodes.Status400BadRequest);

@@ -1,0 +1,10 @@
+using Cyvato.Soldaro.Application.Dtos.CRM.Review;
+using Cyvato.Soldaro.Core.Entities.Crm;
+using Cyvato.Soldaro.Core.IBusiness.Common;
+
+namespace Cyvato.Soldaro.Application.IBusiness.CRM.Review
+{
+    public interface IClientReviewActionDoingBL : IEntitiesBusinessCommon<ClientReviewActionDoing, ClientReviewActionDoingGetDto, ClientReviewActionDoingEditDto, ClientReviewActionDoingParam>
+    {
+    }
+}
