@@ -15,6 +15,11 @@ public class TbUser : IdentityUser<int>
 
     public int? EmployeeCode { get; set; }
 
+    /// <summary>
+    /// The UserType value of the account (0 when not set).
+    /// </summary>
+    public int UserType { get; set; }
+
     public bool IsActive { get; set; }
 
     public bool IsDeleted { get; set; }

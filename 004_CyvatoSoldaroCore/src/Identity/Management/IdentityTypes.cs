@@ -9,6 +9,8 @@ namespace Cyvato.Soldaro.Core.Identity.Management
     public class Role : IdentityRole<int>
     {
         public bool IsDeleted { get; set; }
+        public string? NameAr { get; set; }
+        public string? NameEn { get; set; }
         public virtual ICollection<UserRole> UserRole { get; set; } = new List<UserRole>();
     }
 
