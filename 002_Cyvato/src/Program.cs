@@ -16,6 +16,7 @@ using Cyvato.Soldaro.CoreWebApi.Permissions;
 using Cyvato.Soldaro.Infrastructure.Data;
 using Cyvato.Soldaro.Infrastructure.Services.Middlewares;
 using Hangfire;
+using Hangfire.PostgreSql;
 using Microsoft.AspNetCore.Diagnostics;
 using Microsoft.AspNetCore.Localization;
 using Serilog;
@@ -36,11 +37,24 @@ internal class Program
         try
         {
             // Add services to the container.
-            builder.Services.AddInfrastructureProgram(options => options.UseSqlServer(builder.Configuration.GetConnectionString("DevelopmentConnection"), o => o.UseCompatibilityLevel(120)), builder.Configuration.GetSection("AppSettings:Token").Value);
-            builder.Services.AddDbContext<AppHelperContext>(
-                options => options.UseSqlServer(
-                    builder.Configuration.GetConnectionString("HelperConnection"),
-                    o => o.UseCompatibilityLevel(120)));
+            // DatabaseProvider: SqlServer (the product's database) or PostgreSql (its stand-in here).
+            var usePostgreSql = builder.Configuration["DatabaseProvider"] == "PostgreSql";
+            if (usePostgreSql)
+            {
+                // The code writes local DateTime values, which Npgsql only takes in its legacy mode.
+                AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+                builder.Services.AddInfrastructureProgram(options => options.UseNpgsql(builder.Configuration.GetConnectionString("DevelopmentConnection")), builder.Configuration.GetSection("AppSettings:Token").Value);
+                builder.Services.AddDbContext<AppHelperContext>(
+                    options => options.UseNpgsql(builder.Configuration.GetConnectionString("HelperConnection")));
+            }
+            else
+            {
+                builder.Services.AddInfrastructureProgram(options => options.UseSqlServer(builder.Configuration.GetConnectionString("DevelopmentConnection"), o => o.UseCompatibilityLevel(120)), builder.Configuration.GetSection("AppSettings:Token").Value);
+                builder.Services.AddDbContext<AppHelperContext>(
+                    options => options.UseSqlServer(
+                        builder.Configuration.GetConnectionString("HelperConnection"),
+                        o => o.UseCompatibilityLevel(120)));
+            }
 
             builder.Services.Configure<MailSettings>(builder.Configuration.GetSection("MailSettings"));
 
@@ -53,7 +67,10 @@ internal class Program
                 client.Timeout = TimeSpan.FromSeconds(settings.TimeOutInSeconds);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             });
-            builder.Services.AddHangfire(x => x.UseSqlServerStorage(builder.Configuration.GetConnectionString("DevelopmentConnection")));
+            if (usePostgreSql)
+                builder.Services.AddHangfire(x => x.UsePostgreSqlStorage(o => o.UseNpgsqlConnection(builder.Configuration.GetConnectionString("DevelopmentConnection"))));
+            else
+                builder.Services.AddHangfire(x => x.UseSqlServerStorage(builder.Configuration.GetConnectionString("DevelopmentConnection")));
             builder.Services.AddHangfireServer();
             builder.Services.AddMemoryCache();
 
@@ -78,6 +95,9 @@ internal class Program
             var app = builder.Build();
 
             using var scope = app.Services.CreateScope();
+            // A new database gets its schema from the model (the migrations are an incomplete history).
+            scope.ServiceProvider.GetRequiredService<AppDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<AppHelperContext>().Database.EnsureCreated();
             var logCustom = scope.ServiceProvider.GetRequiredService<ILogCustom>();
             logCustom.AppStartClose("appstart", true);
 

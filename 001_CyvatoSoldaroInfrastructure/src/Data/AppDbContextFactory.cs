@@ -15,6 +15,7 @@ namespace Cyvato.Soldaro.Infrastructure.Data
             var configuration = new ConfigurationBuilder()
               .SetBasePath(Directory.GetCurrentDirectory())
               .AddJsonFile("appsettings.json")
+              .AddJsonFile($"appsettings.{Environment.GetEnvironmentVariable("ASPNETCORE_ENVIRONMENT")}.json", optional: true)
               .Build();
 
             var optionsBuilder = new DbContextOptionsBuilder<AppDbContext>();
@@ -22,7 +23,14 @@ namespace Cyvato.Soldaro.Infrastructure.Data
             // A missing "DevelopmentConnection" entry yields null and fails only when the context
             // first connects.
             var connectionString = configuration.GetConnectionString("DevelopmentConnection");
-            optionsBuilder.UseSqlServer(connectionString);
+            // DatabaseProvider: SqlServer (the product's database) or PostgreSql (its stand-in here).
+            if (configuration["DatabaseProvider"] == "PostgreSql")
+            {
+                AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+                optionsBuilder.UseNpgsql(connectionString);
+            }
+            else
+                optionsBuilder.UseSqlServer(connectionString);
 
             return new AppDbContext(optionsBuilder.Options);
         }
