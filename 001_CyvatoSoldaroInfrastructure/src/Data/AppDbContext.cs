@@ -319,6 +319,7 @@ namespace Cyvato.Soldaro.Infrastructure.Data
         /// under convention, so a rename needs a matching mapping or migration.
         /// </summary>
         public DbSet<TruckDriver> TruckDriveres { get; set; }
+        public DbSet<Cyvato.Soldaro.Core.Entities.Marketing.ProductOffer> ProductOffers { get; set; }
 
         /******************************* ******* Finance ******** *******************************/
         public DbSet<InvoiceMaster> InvoiceMasters { get; set; }

@@ -125,6 +125,9 @@ namespace Cyvato.Soldaro.Infrastructure.Repository
             return saved;
         }
 
+        public Task<T> SingleOrDefaultAsync(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes)
+            => GetAll(predicate, includes).SingleOrDefaultAsync();
+
         private static IQueryable<T> Include(IQueryable<T> query, Expression<Func<T, object>>[] includes)
         {
             foreach (var include in includes)

@@ -1,5 +1,4 @@
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Clint;
 using Cyvato.Soldaro.Core.Entities.Finance;
 using Cyvato.Soldaro.Core.Entities.Sales;
 

@@ -56,8 +56,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                               paginationParam.PageNumber, paginationParam.PageSize);
             return _iGeneralResponseMessageService.SuccessMessagePagination(paginatedEntities,
                                                                             paginatedEntities.TotalItems,
-                                                                            "DataFound",
-                                                                            (short)200);
+                                                                            "DataFound");
         }
 
         /// <summary>
@@ -193,7 +192,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
 
             return discountType switch
             {
-                DiscountType.Percentage => originalPrice - (originalPrice * discount / 100),  // Percentage discount
+                DiscountType.Precentage => originalPrice - (originalPrice * discount / 100),  // Percentage discount
                 _ => originalPrice - discount  // Fixed discount amount
             };
         }

@@ -1,12 +1,13 @@
 using System.Linq.Expressions;
 using Application.IBusiness.Common;
-using Cyvato.Soldaro.Application.DbContext;
+using Core.Common.Extensions;
 using Cyvato.Soldaro.Application.Dtos.Report;
 using Cyvato.Soldaro.Application.IBusiness.Report;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
+using Cyvato.Soldaro.Core.Entities.Hr;
+using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Enums;
-using Cyvato.Soldaro.Integration.OdooIntegration.Dtos.Response;
 using LinqKit;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.SignalR;
@@ -67,7 +68,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             }
             var x = _commonUOW.EmployeeRepo
                 .GetAll(a => !a.IsDeleted && a.IsActive &&
-                (UserType?)a.EmployeeGroup == UserType.Sales_Person);
+                (UserType?)a.EmployeeGroup == UserType.SalesPerson);
             // An empty list means every active salesperson is included, not none of them.
             if (SalesPersons.Any())
                 x = x.Where(a => SalesPersons.Contains(a.EmployeeCode));
@@ -90,7 +91,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                 !a.IsDeleted &&
                 a.DateFrom <= param.DateFrom &&
                 a.DateTo >= param.DateTo &&
-                (ItemCategory?)a.TargetType == ItemCategory.Items
+                a.TargetType == TargetType.Items
                 ).Select(a => new { a.Cost, a.DateFrom, a.DateTo }).FirstOrDefaultAsync();
 
                 // This takes the same period rule as the item target. When no collection target
@@ -100,7 +101,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                 !a.IsDeleted &&
                 a.DateFrom <= param.DateFrom &&
                 a.DateTo >= param.DateTo &&
-                (ItemCategory?)a.TargetType == ItemCategory.Collection
+                a.TargetType == TargetType.Collection
                 )
                 .Select(a => a.Cost).FirstOrDefaultAsync();
                 // Without an item target, every sales figure is zeroed rather than computed. The
@@ -139,7 +140,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                         a.SalsePersonId == person.EmployeeCode && !a.IsDeleted
                         && a.CreationTime >= param.DateFrom
                         && a.CreationTime <= param.DateTo
-                        && (OfferOrderStatus?)a.OfferOrderStatus == OfferOrderStatus.ShippingProcessDone,
+                        && (OfferOrderStatus?)a.OfferOrderStatus == OfferOrderStatus.Finished,
                             a => a.Client, s => s.Client.CityCodeNavigation)
                         .WhereIf(cities.Any(),
                             a => cities.Contains(a.Client.CityCode))
@@ -149,16 +150,16 @@ namespace Cyvato.Soldaro.Application.Business.Report
                         a.SalsePersonId == person.EmployeeCode && !a.IsDeleted
                         && a.CreationTime >= param.DateFrom
                         && a.CreationTime <= param.DateTo
-                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.ShippingProcessDone
-                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.POCancelled)
+                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Finished
+                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Cancel)
                         .SumAsync(a => a.TotalPriceBeforVAT - a.TotalDiscount);
                     dto.SalesOrderToDate =
                         await _commonUOW.OfferOrderMasterRepo.GetAll(a =>
                         a.SalsePersonId == person.EmployeeCode && !a.IsDeleted
                         && a.CreationTime >= param.DateFrom
                         && a.CreationTime <= param.DateTo
-                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.ShippingProcessDone
-                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.POCancelled,
+                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Finished
+                        && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Cancel,
                             a => a.Client, s => s.Client.CityCodeNavigation)
                         .WhereIf(cities.Any(),
                             a => cities.Contains(a.Client.CityCode))
@@ -267,7 +268,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             // instant.
             var now = _iClockService.Now;
 
-            var customers = _commonUOW.AgentRepo.GetAll(c => !c.IsDeleted && c.ClientType == ClientType.Customer,
+            var customers = _commonUOW.AgentRepo.GetAll(c => !c.IsDeleted && c.ClientType == ClientType.Company,
                 c => c.InvoiceMasters);
 
             if (param.CustomerIds != null && param.CustomerIds.Any())
@@ -324,7 +325,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             var threeMonthsAgo = _iClockService.Now.AddMonths(-3);
             var customers = _commonUOW.AgentRepo.GetAll(c =>
                 !c.IsDeleted
-                && c.ClientType == ClientType.Customer
+                && c.ClientType == ClientType.Company
                 && c.CreatedDate >= threeMonthsAgo);
 
             if (param.CustomerIds != null && param.CustomerIds.Any())
@@ -376,7 +377,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                 }).ToListAsync();
 
             var customers = _commonUOW.AgentRepo
-                .GetAll(c => !c.IsDeleted && c.ClientType == ClientType.Customer);
+                .GetAll(c => !c.IsDeleted && c.ClientType == ClientType.Company);
 
             if (!string.IsNullOrWhiteSpace(param.SalesPersonId))
                 customers = customers.Where(c =>

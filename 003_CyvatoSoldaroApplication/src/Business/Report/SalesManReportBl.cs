@@ -64,7 +64,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
             // Only a target row whose period covers the whole range counts. With no match
             // FirstOrDefault yields 0, which the percentage below guards against.
-            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId && a.TargetType == EmployeeTargetType.SALES_TARGET
+            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId && a.TargetType == TargetType.Items
              && a.DateFrom <= firstDay && a.DateTo >= lastDay).Select(a => a.Cost).FirstOrDefaultAsync();
 
             // A negative value means sales have passed the target.
@@ -100,7 +100,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             var totalDaysNow = (now - firstDay).Days + 1;
 
             var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId 
-            && a.TargetType == EmployeeTargetType.Collection_TARGET && a.DateFrom <= firstDay && a.DateTo >= lastDay)
+            && a.TargetType == TargetType.Collection && a.DateFrom <= firstDay && a.DateTo >= lastDay)
                 .Select(a => a.Cost).FirstOrDefaultAsync();
 
             var debtAmount = target - totalInvoice;
@@ -125,7 +125,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             var now = DateTime.Now.Date;
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1);
-            var list = await _commonUOW.InvoiceMasterRepo.GetAll(a => a.OfferOrder.SalsePersonId == _currentUser.EmployeeId && !a.IsDeleted && (a.Status ==0||a.Status==2))
+            var list = await _commonUOW.InvoiceMasterRepo.GetAll(a => a.OfferOrder.SalsePersonId == _currentUser.EmployeeId && !a.IsDeleted && (a.Status ==0||(int)a.Status==2))
                 .Select(a => new {a.Id, Name=a.Client.AgentName,a.ClientId, a.Net,a.DueDate , a.CreationTime, 
                 Day=(a.DueDate.Value-a.CreationTime.Value).Days+1}).ToListAsync();
             var model = new
@@ -154,7 +154,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
   
 
-            var all =await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.ClientType == ClientType.Client && a.SalesPersonId == _currentUser.EmployeeId ).CountAsync();
+            var all =await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.ClientType == ClientType.Company && a.SalesPersonId == _currentUser.EmployeeId ).CountAsync();
             // No clients means nothing to split, so zeros are returned without running the other
             // queries.
             if (all == 0)
@@ -164,7 +164,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             }
                    
 
-            var clientNew = await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay && a.ClientType == ClientType.Client && a.SalesPersonId == _currentUser.EmployeeId).CountAsync();
+            var clientNew = await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay && a.ClientType == ClientType.Company && a.SalesPersonId == _currentUser.EmployeeId).CountAsync();
 
             var q2 =await _commonUOW.InvoiceMasterRepo.GetAll(a => a.CreatorId == _currentUser.EmployeeId && a.CreationTime.Value.Date >= threeMonthsAgo 
             && a.CreationTime.Value.Date <= lastDay && !a.IsDeleted).Select(a => a.ClientId).ToListAsync();
@@ -190,18 +190,18 @@ namespace Cyvato.Soldaro.Application.Business.Report
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1);
 
-            var targetVisit = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId && a.TargetType == EmployeeTargetType.Visit_TARGET
+            var targetVisit = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId && a.TargetType == TargetType.CustomerVisit
             && a.DateFrom <= firstDay && a.DateTo >= lastDay).Select(a => a.Quantity).FirstOrDefaultAsync();
 
             // This stays an unexecuted query, so each CountAsync below runs as its own database
             // count.
             var visitsQ = _commonUOW.RepresentativeVisitPlanDetailRepo.GetAll(a => a.Date >= firstDay && a.Date <= lastDay && !a.IsDeleted && a.RepresentativeVisitPlanMaster.SalesPersonId == _currentUser.EmployeeId);
 
-            var schedule = await visitsQ.CountAsync(a => a.Status == RepresentativeVisitPlanDetailStatus.Active);
+            var schedule = await visitsQ.CountAsync(a => a.Status == VisitStatus.Schedule);
 
 
-            var complete = await visitsQ.CountAsync(a => a.Status == RepresentativeVisitPlanDetailStatus.VisitCompleted);
-            var overdue = await visitsQ.CountAsync(a => a.Status == RepresentativeVisitPlanDetailStatus.Overdued);
+            var complete = await visitsQ.CountAsync(a => a.Status == VisitStatus.Complete);
+            var overdue = await visitsQ.CountAsync(a => a.Status == VisitStatus.Delay);
 
             
             // The cast to decimal keeps the fraction, e.g. 7 completed of 20 gives 35.
@@ -224,10 +224,10 @@ namespace Cyvato.Soldaro.Application.Business.Report
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1);
             var clientNew = await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay 
-            && a.ClientType == ClientType.Client && a.SalesPersonId == _currentUser.EmployeeId ).CountAsync();
+            && a.ClientType == ClientType.Company && a.SalesPersonId == _currentUser.EmployeeId ).CountAsync();
 
             var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId 
-            && a.TargetType == EmployeeTargetType.CUSTOMER_TARGET && a.DateFrom <= firstDay && a.DateTo >= lastDay).Select(a=>a.Quantity)
+            && a.TargetType == TargetType.CustomerOpen && a.DateFrom <= firstDay && a.DateTo >= lastDay).Select(a=>a.Quantity)
                 .FirstOrDefaultAsync();
 
            var totalDaysTarget = (lastDay - firstDay).Days + 1;

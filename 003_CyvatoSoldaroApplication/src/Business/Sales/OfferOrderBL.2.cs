@@ -1,3 +1,4 @@
+using Application.Common.Pagination;
 using AutoMapper;
 using Core.Common.Extensions;
 using Cyvato.Soldaro.Application.Dtos.Sales;
@@ -6,7 +7,6 @@ using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Common;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
@@ -19,21 +19,14 @@ using Microsoft.Reporting.NETCore;
 using static System.Net.Mime.MediaTypeNames;
 using Microsoft.AspNetCore.Http.HttpResults;
 using Microsoft.Extensions.Localization;
-using Core.Common.Proto;
-using System.Linq.Dynamic.Core;
 using Cyvato.Soldaro.Core.Enums;
 using Core;
 using System.Linq.Expressions;
 namespace Cyvato.Soldaro.Application.Business.Sales;
 
-public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderDto,
+public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderDto,
     EditOfferOrderDto, OfferOrderParam>, IOfferOrderBL
 {
-    private readonly ICommonUOW _commonUOW;
-    private readonly IRolePermission _iRolePermission;
-    private readonly ICurrentUser _currentUser;
-    private readonly IWebHostEnvironment _iWebHostEnvironment;
-
     #region update qunatitly
     
     private OfferOrderMaster InitializeOfferOrder(EditOfferOrderDto input)
@@ -52,7 +45,7 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
         foreach (var item in offerOrder.OfferOrderDetails)
         {
             item.ApprovedQuantity = isRegister ? item.ClientQuantity : item.ApprovedQuantity;
-            var discount = item.DiscountType == DiscountType.Value ? item.Discount : item.Price * item.Discount / 100;
+            var discount = item.DiscountType == DiscountType.Cost ? item.Discount : item.Price * item.Discount / 100;
             var total = item.Price * item.ApprovedQuantity - discount;
             offerOrder.TotalQuantity += item.ApprovedQuantity;
             offerOrder.TotalDiscount += discount;
@@ -62,9 +55,9 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
     }
     private void ApplyAdditionalDiscount(OfferOrderMaster offerOrder)
     {
-        decimal totalAddDiscountValue = offerOrder.TotalAddDiscountType == DiscountType.Value
+        decimal totalAddDiscountValue = offerOrder.TotalAddDiscountType == DiscountType.Cost
             ? offerOrder.TotalAddDiscount
-            : offerOrder.TotalAddDiscountType == DiscountType.Percentage
+            : offerOrder.TotalAddDiscountType == DiscountType.Precentage
                 ? offerOrder.TotalPriceBeforVAT * offerOrder.TotalAddDiscount / 100
                 : 0m;
         offerOrder.TotalDiscount += totalAddDiscountValue;
@@ -131,13 +124,13 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
         }
         if (_iRolePermission.CheckRoleFound("salesOrder.viewBySalesManager"))
         {
-            predicate.And(o => o.OfferOrderStatus == OfferOrderStatus.Applied);
+            predicate.And(o => o.OfferOrderStatus == OfferOrderStatus.UnderReview);
         }
-        if (_iCurrentUser.UserType == UserType.Supervisor && _iRolePermission.CheckRoleFound("salesOrder.viewByAssign"))
+        if (_iCurrentUser.UserType == UserType.SalesPerson && _iRolePermission.CheckRoleFound("salesOrder.viewByAssign"))
         {
             predicate.And(o => o.SalsePersonId == _currentUser.EmployeeId);
         }
-        if (_iCurrentUser.UserType == UserType.StoreSupervisor && _iRolePermission.CheckRoleFound("salesOrderStore.viewByAssign"))
+        if (_iCurrentUser.UserType == UserType.StoreKepper && _iRolePermission.CheckRoleFound("salesOrderStore.viewByAssign"))
         {
             predicate.And(o => o.StoreId == _currentUser.StoreId);
         }
@@ -212,7 +205,7 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
     }
     public async Task<GeneralResponse> GetTrucks(TruckGetParam param)
     {
-        var result = await base.GetAll(new OfferOrderParam()
+        var result = await Get(new OfferOrderParam()
         {
             ClientName = param.ClientName,
             StoreId = param.StoreId,
@@ -221,28 +214,28 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
             VisitDateTo = param.ToDate,
             TrunckStatus = param.Status,
         });
-        if (result.Status == ResponseStatus.Success)
+        if (result.Success)
         {
-            var data = (IAsyncOLPagination<OfferOrderMaster, OfferOrderDto>)result.Data;
-            var items = _mapper.Map<List<OfferOrderDto>>(data.Data);
+            var data = (PagedList<OfferOrderDto>)result.Data;
+            var items = data.ToList();
 
             return _iGeneralResponseMessageService.SuccessMessage(new TrucksResponseDto()
             {
-                PageCount = (int)data.TotalPages,
-                PˇageNumber = data.CurrentPage,
+                PageCount = data.TotalPages,
+                PageNumber = data.CurrentPage,
                 PageSize = data.PageSize,
                 Trucks = items,
                 Statuses = Enum.GetValues(typeof(TrunckStatus)).Cast<TrunckStatus>()
                                                                .Select(a => new EnumDto()
                                                                {
-                                                                   Id = a,
+                                                                   Id = (int)a,
                                                                    Name = a.GetEnumTitle()
                                                                })
                                                                .ToList()
           });
         }
 
-        return _iGeneralResponseMessageService.ErrorMessage(result.Message, result.Code);
+        return _iGeneralResponseMessageService.ErrorMessage(result.Message, result.StatusCode);
     }
 
     #region sort
@@ -275,7 +268,8 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
     {
         try
         {
-            var clientIds = (await _commonUOW.ClientRepo.GetAll(a => a.SalesPersonId == _iCurrentUser.EmployeeId).ToListAsync()).Select(r => r.Id).ToList();
+            var clientIds = (await _commonUOW.AgentRepo.GetAll(a => a.SalesPersonId == _iCurrentUser.EmployeeId).ToListAsync()).Select(r => r.AgentCode).ToList();
+            var page = new PaginationParam();
 
             var orders = await _commonUOW.OfferOrderMasterRepo.GetAll(a => clientIds.Contains(a.ClientId)).OrderByDescending(a => a.CreationTime).
                 Select(a => new
@@ -287,7 +281,7 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
                     TotalQuantity = a.TotalQuantity,
                     NetPrice = a.NetPrice,
                     OfferOrderStatus = a.OfferOrderStatus
-                }).ToPagedListAsync(_iPagination.PageNumber.Value, _iPagination.PageSize.Value);
+                }).ToPagedListAsync(page.PageNumber, page.PageSize);
 
             return _iGeneralResponseMessageService.SuccessMessage(new
             {
@@ -300,7 +294,7 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
                                                        Name = x.GetEnumTitle()
                                                    })
                                                    .ToList(),
-                Orders = orders.Data
+                Orders = orders
             });
         }
         catch (Exception ex)
@@ -316,7 +310,7 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], 400);
         }
-        item.OfferOrderStatus = OfferOrderStatus.EditQuantity;
+        item.OfferOrderStatus = OfferOrderStatus.ChangeQuantity;
         item.ChangeQuantityMessage = dto.ChangeQuantityMessage;
         LogRowEdit(ref item);
         _commonUOW.OfferOrderMasterRepo.Update(item);
@@ -325,16 +319,49 @@ public class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, OfferOrderD
     }
 
     #region print
-    public async Task<byte[]> PrintStoreReport(int id)
-    {
-        var items = await GetMainPrice(await _commonUOW.SaleOrderReportRepo.GetStoreReport(id));
-        return Report("SaleOrderPrint.rdlc", new { Orders = items});
-    }
-
     public async Task<byte[]> PrintSalesOrder(int id)
     {
-        var items = await GetMainPrice(await _commonUOW.SaleOrderReportRepo.GetSaleReport(id));
+        var items = await GetMainPrice(await GetSaleReport(id));
         return Report("SaleOrderForSalesManPrint.rdlc", new { Orders = items},null,"Excel");
+    }
+    /// <summary>
+    /// One row per line of the order, carrying the order's header and totals.
+    /// </summary>
+    private async Task<List<SaleOrderReportDto>> GetSaleReport(int id)
+    {
+        return await _commonUOW.OfferOrderDetailRepo.GetAll(a => a.OfferOrderMasterId == id && !a.IsDeleted)
+            .Select(a => new SaleOrderReportDto
+            {
+                Id = a.OfferOrderMasterId,
+                DeliveryDate = a.OfferOrderMaster.AcutalVisitDate,
+                ClientName = a.OfferOrderMaster.Client.AgentName,
+                PriceListId = a.OfferOrderMaster.Client.PriceListId,
+                PriceListName = a.OfferOrderMaster.Client.PriceList.Name,
+                ClientLocation = a.OfferOrderMaster.ClientLocation.Name,
+                SalsePerson = a.OfferOrderMaster.SalsePerson.EmployeeName,
+                Region = a.OfferOrderMaster.Client.CityCodeNavigation.Region.NameAr,
+                OdooId = a.OfferOrderMaster.Client.OdooId,
+                ClientGroup = a.OfferOrderMaster.Client.ClientGroup.NameAr,
+                ShippingTruckName = a.OfferOrderMaster.ShippingTruck.Name,
+                TotalQuantity = a.OfferOrderMaster.TotalQuantity,
+                ItemId = a.ItemId,
+                ItemName = a.Item.ServiceName,
+                SKU = "VZ" + a.Item.SKU,
+                UnitName = a.Unit.NameAr,
+                Quantity = a.ApprovedQuantity,
+                Price = a.Price,
+                Discount = a.Discount,
+                IsPrecentage = a.DiscountType == DiscountType.Precentage,
+                IsFree = a.IsFree,
+                Net = a.OfferOrderMaster.NetPrice,
+                VAT = a.OfferOrderMaster.TotalTax,
+                TotalDiscount = a.OfferOrderMaster.TotalDiscount,
+                TotalPriceBeforVAT = a.OfferOrderMaster.TotalPriceBeforVAT,
+                Total = a.OfferOrderMaster.TotalPriceBeforVAT + a.OfferOrderMaster.TotalDiscount,
+                CreationDate = a.OfferOrderMaster.CreationTime,
+                PrintDate = _iClockService.Now,
+                PrintUser = _iCurrentUser.Id ?? 0
+            }).ToListAsync();
     }
     private async Task<List<SaleOrderReportDto>> GetMainPrice(List<SaleOrderReportDto> items)
     {

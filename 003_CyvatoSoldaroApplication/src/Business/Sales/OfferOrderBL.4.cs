@@ -1,16 +1,10 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.Business.Base;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
 using Cyvato.Soldaro.Core.Common;
-using Cyvato.Soldaro.Core.Common.Caching;
-using Cyvato.Soldaro.Core.Common.Platform_Server;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Core.Entities.Parameters;
 using Cyvato.Soldaro.Core.Entities.Sales;
-using Cyvato.Soldaro.Core.Entities.Settings;
-using Cyvato.Soldaro.Core.IBusiness.MenuSetup;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using LinqKit;
 using MediatR;
@@ -45,7 +39,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     s.TruckNumber,
                     s.Name,
                     TruckDriver = s.TruckDriver.EmployeeName,
-                    Orders = s.OfferOrders.Where(s =>  s.OfferOrderStatus == OfferOrderStatus.Delivered)
+                    Orders = s.OfferOrders.Where(s =>  s.OfferOrderStatus == OfferOrderStatus.Finished)
                     .OrderBy(a => a.AcutalVisitDate)
                     .Select(e => new
                     {

@@ -1,30 +1,19 @@
 using Cyvato.Soldaro.Application.IBusiness.Sales;
 using Cyvato.Soldaro.Application.Dtos.Sales;
-using Cyvato.Soldaro.Core.Repositories;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Cyvato.Soldaro.Core.Entities.Sales;
-using static Cyvato.Soldaro.Core.Common.Helper.Helper;
 using Microsoft.Data.SqlClient;
 using Cyvato.Soldaro.Core.Common.Exceptions;
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Common.Contracts;
-using Cyvato.Soldaro.Core.Entities.Personnel;
 using Cyvato.Soldaro.Core.Enums;
 using System.Data;
 using System.Net;
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using Cyvato.Soldaro.Core.Repositories.Sales;
-using Cyvato.Soldaro.Infrastructure.Repositories.Sales;
-using Cyvato.Soldaro.Infrastructure.Repositories.Common;
-using Cyvato.Soldaro.Application.Dtos.Common;
-using Cyvato.Soldaro.Application.Dtos.Notification;
-using Cyvato.Soldaro.Application.IBusiness.Notification;
-using Cyvato.Soldaro.Application.IBusiness.Personnel;
 
 namespace Cyvato.Soldaro.Application.Business.Sales
 {
@@ -49,10 +38,10 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             if (_iRolePermission.CheckRoleFound("salesOrder.viewBySalesManager"))
                 query = query.Where(o => (int)o.OfferOrderStatus == 20);
 
-            if (_iCurrentUser.UserType == UserType.CE && _iRolePermission.CheckRoleFound("salesOrder.viewByAssign"))
+            if (_iCurrentUser.UserType == UserType.SalesPerson && _iRolePermission.CheckRoleFound("salesOrder.viewByAssign"))
                 query = query.Where(o => o.SalsePersonId == _currentUser.EmployeeId);
 
-            if (_iCurrentUser.UserType == UserType.StoreMan && _iRolePermission.CheckRoleFound("salesOrderStore.viewByAssign"))
+            if (_iCurrentUser.UserType == UserType.StoreKepper && _iRolePermission.CheckRoleFound("salesOrderStore.viewByAssign"))
                 query = query.Where(o => o.StoreId == _currentUser.StoreId);
 
             // Grouping on a constant puts every row in one group, so the three counts come back

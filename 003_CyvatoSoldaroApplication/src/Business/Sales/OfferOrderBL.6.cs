@@ -1,22 +1,14 @@
 using Microsoft.EntityFrameworkCore;
 
-using Cyvato.Soldaro.Application.Business.Exceptions;
-using Cyvato.Soldaro.Core.IBusiness.Lookup;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Integration.Order;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Application.Dtos.Lookup;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Application.Dtos.Sales;
-using Cyvato.Soldaro.Application.DTOs.BNPL;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Core.Entities.Integration.Client_Risk;
-using Cyvato.Soldaro.Core.Entities.Integration.Floor;
-using Cyvato.Soldaro.Core.Entities.Integration.SalesTruck;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Integration.Service.AX;
 
 
 namespace Cyvato.Soldaro.Application.Business.Sales
@@ -67,7 +59,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             // A missing order is reported with the localized "notfound" message and a 400 status,
             // not 404.
             if (cat == null)
-                return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], System.Net.HttpStatusCode.BadRequest);
+                return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], 400);
 
 
 
@@ -92,7 +84,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
 
             // The success message is an empty string; callers get the projected object as data.
-            return _iGeneralResponseMessageService.SuccessMessage(cat, "", System.Net.HttpStatusCode.OK);
+            return _iGeneralResponseMessageService.SuccessMessage(cat, "", 200);
         }
     }
 }

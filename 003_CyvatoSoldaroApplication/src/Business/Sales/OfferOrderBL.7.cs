@@ -1,17 +1,9 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
-using Cyvato.Soldaro.Core.Common.Infrastructure.UserContext;
-using Cyvato.Soldaro.Core.Common.Infrastructure.UserService;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Common.ResponseHandling.GeneralResponse;
-using Cyvato.Soldaro.Core.Common.Services.GeneralResponse;
-using Cyvato.Soldaro.Core.Common.SqlServerCommon;
-using Cyvato.Soldaro.Core.Common.UnitOfWork;
 using Cyvato.Soldaro.Core.Entities.Sales;
-using Cyvato.Soldaro.Infrastructure.SqlServer.UnitOfWork;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Integration.Exceptions;
 using LinqKit;
 using MediatR;
 using Microsoft.AspNetCore.Http;
@@ -22,14 +14,10 @@ using Microsoft.Extensions.Localization;
 using Microsoft.Reporting.NETCore;
 using Microsoft.SqlServer.Server;
 using Cyvato.Soldaro.Application.Business.Lookup;
-using Cyvato.Soldaro.Application.CQS.Queries.Common;
-using Cyvato.Soldaro.Core.Common.CQS;
 using Microsoft.EntityFrameworkCore.Query;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Cyvato.Soldaro.Core.IBusiness.SystemObjects;
-using Cyvato.Soldaro.Core.Common.LogErrorLogic;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Core.Entities.Order;
 
@@ -108,7 +96,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 // Delivery locations are matched on AgentCode against the order's client id, which
                 // means locations are looked up per client rather than per order.
                 var cities = await _commonUOW.AgentLocationRepo.GetAll(a => a.AgentCode == order.clientId).Select(a => new
-                { id = a.Id, name = a.Name }).ToListAsync();
+                { id = a.AgentLocationCode, name = a.Name }).ToListAsync();
 
                 param.AcutalVisitDate = param.AcutalVisitDate ?? order.acutalVisitDate;
 
@@ -127,7 +115,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
                 // The response bundles trucks as list, the order with its remaining lines as data,
                 // and the client's locations as cities.
-                var message = _iGeneralResponseMessageService.SuccessMessage(new { list = truks, data = order, cities = cities }, messageL: "", messageCode: 200);
+                var message = _iGeneralResponseMessageService.SuccessMessage(new { list = truks, data = order, cities = cities }, message: "", statusCode: 200);
                 return message;
 
             }

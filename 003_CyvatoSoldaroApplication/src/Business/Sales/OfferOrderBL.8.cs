@@ -1,34 +1,11 @@
 using AutoMapper;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Common.NodeTree;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Accounting;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Core.Entities.Inventory;
-using Cyvato.Soldaro.Core.Entities.Manufacturing;
-using Cyvato.Soldaro.Core.Entities.POS;
-using Cyvato.Soldaro.Core.Entities.Preferences;
-using Cyvato.Soldaro.Core.Entities.Purchase;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Enums;
-using Cyvato.Soldaro.Core.IBusiness.Accounting;
-using Cyvato.Soldaro.Core.IBusiness.Manufacturing;
-using Cyvato.Soldaro.Core.IBusiness.Maintenance;
-using Cyvato.Soldaro.Core.IBusiness.POS;
-using Cyvato.Soldaro.Core.IBusiness.Preferences;
-using Cyvato.Soldaro.Core.IBusiness.Sales;
-using Cyvato.Soldaro.Core.IBusiness.Store;
-using Cyvato.Soldaro.Core.Services.Accounting;
-using Cyvato.Soldaro.Core.Services.Common;
-using Cyvato.Soldaro.Integration.Controll;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Application.Dtos.Accounting;
 using Cyvato.Soldaro.Application.Dtos.Hr;
-using Cyvato.Soldaro.Application.Dtos.Inventory;
-using Cyvato.Soldaro.Application.Dtos.Manufacturing;
-using Cyvato.Soldaro.Application.Dtos.POS;
-using Cyvato.Soldaro.Application.Dtos.Preferences;
-using Cyvato.Soldaro.Application.Dtos.Purchase;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
@@ -37,7 +14,6 @@ using Microsoft.EntityFrameworkCore;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Cyvato.Soldaro.Core.Enums.Sales;
 
 namespace Cyvato.Soldaro.Application.Business.Sales
 {
@@ -71,7 +47,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 q = q.Where(o => o.SalsePersonId == _currentUser.EmployeeId);
             }
             //بائع التجزئة
-            if (_iCurrentUser.UserType == UserType.RetailPerson && _iRolePermission.CheckRoleFound("salesOrderStore.viewByAssign"))
+            if (_iCurrentUser.UserType == UserType.StoreKepper && _iRolePermission.CheckRoleFound("salesOrderStore.viewByAssign"))
             {
                 // This filter needs the RetailPerson user type together with the store role.
                 // Orders are matched on the user's StoreId.
@@ -84,10 +60,10 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 Draft = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.Draft),
                 Pending = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.Pending),
                 UnderReview = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.UnderReview),
-                Approved = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.Approved),
+                Approved = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.StoreDeliveryOrder),
                 Assign = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.Assign),
                 Cancel = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.Cancel),
-                RepareOrder = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.Approved || (int)a.OfferOrderStatus == (int)OfferOrderStatus.RepareOrder),
+                RepareOrder = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.StoreDeliveryOrder || (int)a.OfferOrderStatus == (int)OfferOrderStatus.RepareOrder),
                 Finished = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.Finished),
                 ChangeQuantity = g.Count(a => (int)a.OfferOrderStatus == (int)OfferOrderStatus.ChangeQuantity),
                 All = g.Count(),

@@ -1,15 +1,9 @@
-using Cyvato.Soldaro.Application.Common.Extensions;
 using Cyvato.Soldaro.Application.Dtos.Sales;
-using Cyvato.Soldaro.Core.Data;
 using Cyvato.Soldaro.Core.Dtos;
-using Cyvato.Soldaro.Core.HelperObjects;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
 using Cyvato.Soldaro.Core.Entities.Lookup;
-using Cyvato.Soldaro.Core.Entities.Review;
 using Cyvato.Soldaro.Core.Entities;
-using Cyvato.Soldaro.Core.Entities.Security;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Integration.AgentIntegration.IServices;
 using AutoMapper;
 using Hangfire;
 using Microsoft.EntityFrameworkCore;

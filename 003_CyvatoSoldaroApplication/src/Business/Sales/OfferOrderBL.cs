@@ -2,7 +2,6 @@ using Application.IBusiness.Common;
 using AutoMapper;
 using Core.Common;
 using Core.Common.Dto;
-using Core.Common.Helper;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.Dtos.Store;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
@@ -23,7 +22,6 @@ using LinqKit;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.EntityFrameworkCore;
 using System.Runtime.CompilerServices;
-using Utilities.PagingInfo;
 
 namespace Cyvato.Soldaro.Application.Business.Sales;
 
@@ -59,7 +57,7 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
         Filter(ref list, paginationParam);
         Sort(ref list, paginationParam);
         var pageList = await PagedList<OfferOrderDto>.CreateAsync(_mapper.ProjectTo<OfferOrderDto>(list), paginationParam.PageNumber, paginationParam.PageSize);
-        var s =  _iGeneralResponseMessageService.SuccessMessagePagination(pageList, pageList.TotalItems, "DataFound", 200);
+        var s =  _iGeneralResponseMessageService.SuccessMessagePagination(pageList, pageList.TotalItems, "DataFound");
         return s;
     }
     public override async Task<GeneralResponse> GetByIdAsync(int id)
@@ -88,7 +86,7 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
             nameof(OfferOrderMaster.Client),
             nameof(OfferOrderMaster.ClientLocation),
             $"{nameof(OfferOrderMaster.OfferOrderDetails)}.{nameof(OfferOrderDetail.Item)}");
-            var dto = _mapper.Map<OfferOrderMasterDto>(offerOrder);
+            var dto = _mapper.Map<OfferOrderDto>(offerOrder);
         if (dto == null)
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], 400);
         ooData.OfferOrderMaster = dto;
@@ -120,10 +118,10 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
         customerOrderCounter.AllProcessing = query.Where(a => a.customerOrderStatus == OfferOrderStatus.Pending).Count();
 
         //count all Approval
-        customerOrderCounter.AllApproval = query.Where(a => a.customerOrderStatus == OfferOrderStatus.Approved).Count();
+        customerOrderCounter.AllApproval = query.Where(a => a.customerOrderStatus == OfferOrderStatus.StoreDeliveryOrder).Count();
 
         //count all Rejected
-        customerOrderCounter.AllRejected = query.Where(a => a.customerOrderStatus == OfferOrderStatus.Rejected).Count();
+        customerOrderCounter.AllRejected = query.Where(a => a.customerOrderStatus == OfferOrderStatus.Cancel).Count();
 
         //count all A la carte
         customerOrderCounter.AlaCrate = query.Where(a => a.deliveryType == DeliveryType.AlaCrate).Count();
@@ -228,13 +226,13 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
         {
             OfferOrderId = offerOrder.Id,
             OldStatus = offerOrder.OfferOrderStatus,
-            NewStatus = OfferOrderStatus.Cancelled
+            NewStatus = OfferOrderStatus.Cancel
         };
 
         LogRowRegister(history);
         _commonUOW.OfferOrderHistoryRepo.Add(history);
 
-        offerOrder.OfferOrderStatus = OfferOrderStatus.Cancelled;
+        offerOrder.OfferOrderStatus = OfferOrderStatus.Cancel;
         offerOrder.CancelReasonId = dto.CancelReasonId;
 
         _commonUOW.OfferOrderMasterRepo.Update(offerOrder);
@@ -255,11 +253,11 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
         {
             OfferOrderId = offerOrder.Id,
             OldStatus = offerOrder.OfferOrderStatus,
-            NewStatus = dto.NewStatus
+            NewStatus = dto.Status
         };
 
         LogRowRegister(history);
-        offerOrder.OfferOrderStatus = dto.NewStatus;
+        offerOrder.OfferOrderStatus = dto.Status;
 
         _commonUOW.OfferOrderHistoryRepo.Add(history);
         _commonUOW.OfferOrderMasterRepo.Update(offerOrder);
@@ -335,7 +333,7 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
                 .And(x => clientIds.Contains(x.AgentCode))
                 ;
 
-            var query = _commonUOW.AgentLocationRepo.GetAll(predicate).Select(x => new { x.Id,x.Name,x.Address }).ToList();
+            var query = _commonUOW.AgentLocationRepo.GetAll(predicate).Select(x => new { Id = x.AgentLocationCode,x.Name,x.Address }).ToList();
 
             return _iGeneralResponseMessageService.SuccessMessage(query);
 

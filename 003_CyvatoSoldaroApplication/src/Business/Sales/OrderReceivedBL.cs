@@ -136,9 +136,9 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
 
         var orderMaster = _commonUOW.OfferOrderMasterRepo.GetById(a => a.Id == orderN.OfferOrderMasterId);
         var employeId = _commonUOW.ShippingTruckRepo.GetAll(a => a.Id == orderN.ShippingTruckId).Select(a => a.TruckDriverId).FirstOrDefault();
-        orderMaster.OfferOrderStatus = OfferOrderStatus.UnderWay;
+        orderMaster.OfferOrderStatus = OfferOrderStatus.Assign;
         orderMaster.ShippingTruckId = orderN.ShippingTruckId;
-        orderMaster.OfferOrderStatus = OfferOrderStatus.UnderWay;
+        orderMaster.OfferOrderStatus = OfferOrderStatus.Assign;
         orderMaster.TruckDriverId = employeId;
 
         orderR.TruckDriverId = employeId;
@@ -148,7 +148,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
         if (orderMaster.SalesRequestMasterId != null)
         {
             SalesRequestMaster sales = _commonUOW.SalesRequestMasterRepo.GetAll(a => a.Id == orderMaster.SalesRequestMasterId).FirstOrDefault();
-            sales.SalesRequestStatus = orderMaster.OfferOrderStatus;
+            sales.SalesRequestStatus = (SalesRequestStatus)orderMaster.OfferOrderStatus;
             _commonUOW.SalesRequestMasterRepo.Update(sales);
         }
 
@@ -314,7 +314,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
 
     public async Task<GeneralResponsePagination> OrderAssignTrunk(OrderReceivedMasterParam dto)
     {
-        IQueryable<SalesOrderReceivedMaster> entities = _commonUOW.SalesOrderReceivedMasterRepo.GetAll(x => !x.IsDeleted && x.TrunckStatus != TrunckStatus.FinalDelivery && x.TrunckStatus != TrunckStatus.Completed)
+        IQueryable<SalesOrderReceivedMaster> entities = _commonUOW.SalesOrderReceivedMasterRepo.GetAll(x => !x.IsDeleted && x.TrunckStatus != TrunckStatus.DeliveryClient && x.TrunckStatus != TrunckStatus.FinishedOrder)
             .Include(a => a.OfferOrderMaster.Client)
             .Include(a => a.ClientLocation)
             .Include(a => a.ShippingTruck)

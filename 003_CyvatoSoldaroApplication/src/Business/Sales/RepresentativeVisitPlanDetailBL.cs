@@ -9,6 +9,7 @@ using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Finance;
+using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.Core.Entities.Integration;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.IBusiness.Common;
@@ -46,7 +47,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             Filter(ref query, paginationParam);
             Sort(ref query, paginationParam);
             var result = await PagedList<RepresentativeVisitPlanDetailDto>.CreateAsync(_mapper.ProjectTo<RepresentativeVisitPlanDetailDto>(query), paginationParam.PageNumber, paginationParam.PageSize);
-            return _iGeneralResponseMessageService.SuccessMessagePagination(result, result.TotalItems, "DataFound", StatusCodes.Status200OK);
+            return _iGeneralResponseMessageService.SuccessMessagePagination(result, result.TotalItems, "DataFound");
         }
         public override async Task<GeneralResponse> GetByIdAsync(int id)
         {
@@ -101,7 +102,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             Filter(ref query, param);
             Sort(ref query, param);
             var pagedResult = await PagedList<RepresentativeVisitPlanDetailDto>.CreateAsync(_mapper.ProjectTo<RepresentativeVisitPlanDetailDto>(query), param.PageNumber, param.PageSize);
-            return _iGeneralResponseMessageService.SuccessMessagePagination(pagedResult, pagedResult.TotalItems, "DataFound", StatusCodes.Status200OK);
+            return _iGeneralResponseMessageService.SuccessMessagePagination(pagedResult, pagedResult.TotalItems, "DataFound");
         }
         public override async Task<GeneralResponse> Register(EditRepresentativeVisitPlanDetailDto dto)
         {
@@ -119,7 +120,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["ScheduleConflict"], StatusCodes.Status400BadRequest);
             }
             var visit = _mapper.Map<RepresentativeVisitPlanDetail>(dto);
-            visit.Status = VisitStatus.Draft;
+            visit.Status = VisitStatus.Schedule;
             _repo.Add(visit);
             await _repo.SaveAllAsync();
             return _iGeneralResponseMessageService.SuccessMessage(visit.Id);
@@ -131,7 +132,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], StatusCodes.Status400BadRequest);
             }
-            plan.Path = _imageManager.CreateImage(dto.File, Core.Dtos.Helper.ImageType.Visit);
+            plan.Path = _imageManager.CreateImage(dto.File, Core.Dtos.Helper.ImageType.VisitDetail);
             _repo.Update(plan);
             LogRowEdit(ref plan);
             await _repo.SaveAllAsync();
@@ -172,14 +173,14 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], StatusCodes.Status400BadRequest);
             }
-            if (visit.Status == VisitStatus.Completed || visit.Status == VisitStatus.Canceled)
+            if (visit.Status == VisitStatus.Complete || visit.Status == VisitStatus.Cancel)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["CannotModifyCompleted"], StatusCodes.Status400BadRequest);
             }
             visit.Status = dto.Status;
             visit.SalesPersonNote = dto.Note;
             await _repo.SaveAllAsync();
-            if (dto.Status == VisitStatus.Postponed)
+            if (dto.Status == VisitStatus.Delay)
                 await _notificationRepo.CreateNotification(_localizer["VisitPostponedTitle"], string.Format(_localizer["VisitPostponedDescription"], visit.Client?.AgentName), NotificationType.AdminAlert, visit.RepresentativeVisitPlanMaster.SalesPerson.EmployeeCode, null);
             return _iGeneralResponseMessageService.SuccessMessage();
         }
@@ -190,11 +191,11 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], StatusCodes.Status400BadRequest);
             }
-            if (visit.Status == VisitStatus.Completed || visit.Status == VisitStatus.Canceled)
+            if (visit.Status == VisitStatus.Complete || visit.Status == VisitStatus.Cancel)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["CannotModifyCompleted"], StatusCodes.Status400BadRequest);
             }
-            visit.Status = VisitStatus.Canceled;
+            visit.Status = VisitStatus.Cancel;
             visit.SalesPersonNote = dto.Note;
             visit.VisitCancelReasonId = dto.CancelReasonId;
             visit.CancelReasonNote = dto.Note;
@@ -208,11 +209,11 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], StatusCodes.Status400BadRequest);
             }
-            if (visit.Status == VisitStatus.Completed || visit.Status == VisitStatus.Canceled)
+            if (visit.Status == VisitStatus.Complete || visit.Status == VisitStatus.Cancel)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["CannotModifyCompleted"], StatusCodes.Status400BadRequest);
             }
-            visit.Status = VisitStatus.Draft;
+            visit.Status = VisitStatus.Schedule;
             visit.SalesPersonNote = dto.Note;
             visit.Date = dto.Date;
             visit.LastModifierId = _iCurrentUser.Id;
@@ -356,7 +357,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
         private async Task<decimal> CalculateCurrentDebt(int clientId)
         {
-            var totals = await _commonUOW.InvoiceMasterRepo.GetAll(i => i.ClientId == clientId && i.Status == InvoiceStatus.UnPaid).Select(i => new { i.Net, i.PaidAmount }).ToListAsync();
+            var totals = await _commonUOW.InvoiceMasterRepo.GetAll(i => i.ClientId == clientId && i.Status == InvoiceStatus.Unpaid).Select(i => new { i.Net, i.PaidAmount }).ToListAsync();
             return Math.Round(totals.Sum(i => i.Net - i.PaidAmount), 2);
         }
 
@@ -364,7 +365,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         {
             return await _commonUOW.InvoiceMasterRepo.SumAsync(
                 i => i.ClientId == clientId &&
-                     i.Status == InvoiceStatus.UnPaid &&
+                     i.Status == InvoiceStatus.Unpaid &&
                      i.CreationTime < _iClockService.Now,
                 i => i.Net);
         }
@@ -373,7 +374,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         {
             return await _commonUOW.InvoiceMasterRepo.SumAsync(
                 i => i.ClientId == clientId &&
-                     i.Status == InvoiceStatus.UnPaid &&
+                     i.Status == InvoiceStatus.Unpaid &&
                      i.CreationTime < _iClockService.Now.AddDays(-30),
                 i => i.Net);
         }
@@ -456,7 +457,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             const int targetVisits = 25;
             var successfulVisits = await _commonUOW.RepresentativeVisitPlanDetailRepo.CountAsync(v =>
                 v.RepresentativeVisitPlanMaster.SalesPersonId == salesPersonId &&
-                v.Status == VisitStatus.Completed &&
+                v.Status == VisitStatus.Complete &&
                 v.Date >= monthStart &&
                 v.Date <= monthEnd);
 
@@ -476,17 +477,17 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 Scheduled = await _commonUOW.RepresentativeVisitPlanDetailRepo.CountAsync(v =>
                     v.RepresentativeVisitPlanMaster.SalesPersonId == salesPersonId &&
                     v.Date.Date == currentDate &&
-                    v.Status == VisitStatus.Draft),
+                    v.Status == VisitStatus.Schedule),
 
                 Completed = await _commonUOW.RepresentativeVisitPlanDetailRepo.CountAsync(v =>
                     v.RepresentativeVisitPlanMaster.SalesPersonId == salesPersonId &&
                     v.Date.Date == currentDate &&
-                    v.Status == VisitStatus.Completed),
+                    v.Status == VisitStatus.Complete),
 
                 Overdue = await _commonUOW.RepresentativeVisitPlanDetailRepo.CountAsync(v =>
                     v.RepresentativeVisitPlanMaster.SalesPersonId == salesPersonId &&
                     v.Date < currentDate &&
-                    v.Status == VisitStatus.Postponed)
+                    v.Status == VisitStatus.Delay)
             };
         }
 
@@ -511,7 +512,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             UpcomingFilter(ref residents, paginationParam);
             Sort(ref residents, paginationParam);
             var result = await PagedList<RepresentativeVisitPlanDetailDto>.CreateAsync(_mapper.ProjectTo<RepresentativeVisitPlanDetailDto>(residents), paginationParam.PageNumber, paginationParam.PageSize);
-            return _iGeneralResponseMessageService.SuccessMessagePagination(result, result.TotalItems, "DataFound", StatusCodes.Status200OK);
+            return _iGeneralResponseMessageService.SuccessMessagePagination(result, result.TotalItems, "DataFound");
         }
 
         private void UpcomingFilter(ref IQueryable<RepresentativeVisitPlanDetail> query, UpcomingVisitsParam filter)
@@ -519,7 +520,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             var predicate = PredicateBuilder.New<RepresentativeVisitPlanDetail>(true);
 
             // Default to today or later dates
-            predicate = predicate.And(x => x.Date >= DateTime.Today && x.Status == VisitStatus.Draft);
+            predicate = predicate.And(x => x.Date >= DateTime.Today && x.Status == VisitStatus.Schedule);
 
             if (filter.ClientId.HasValue) predicate = predicate.And(x => x.ClientId == filter.ClientId.Value);
 

@@ -45,12 +45,12 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         }
         public override async Task<GeneralResponse> Register(EditRepresentativeVisitPlanMasterDto dto)
         {
-            if (await _repo.AnyAsync(p => !p.IsDeleted && p.SalesPersonId == dto.SalesPersonId && ((p.DateFrom <= dto.DateTo && p.DateTo >= dto.DateFrom) && p.Status != PlanStatus.Cancel)))
+            if (await _repo.AnyAsync(p => !p.IsDeleted && p.SalesPersonId == dto.SalesPersonId && ((p.DateFrom <= dto.DateTo && p.DateTo >= dto.DateFrom) && p.Status != PlanStatus.Cancelled)))
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["DateConflict"]);
             }
             var plan = _mapper.Map<RepresentativeVisitPlanMaster>(dto);
-            plan.Status =    PlanStatus.New;
+            plan.Status =    PlanStatus.Draft;
             _repo.Add(plan);
             LogRowRegister(ref plan);
             if (await _repo.SaveAllAsync(false))
@@ -66,7 +66,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["NotFound"]);
             }
-            if (plan.Status != PlanStatus.New)
+            if (plan.Status != PlanStatus.Draft)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["CannotApproveCurrent"]);
             }
@@ -90,7 +90,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             }
 
             if (await _repo.AnyAsync(p => p.SalesPersonId == sourcePlan.SalesPersonId && ((p.DateFrom <= dto.DateTo) && (p.DateTo >= dto.DateFrom)
-                                                                                          && p.Status != PlanStatus.Cancel )))
+                                                                                          && p.Status != PlanStatus.Cancelled )))
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["DateConflict"]);
             }
@@ -144,7 +144,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         }
         public async Task<GeneralResponse> GetVisitDashboardCountsAsync(int salesPersonId)
         {
-            var visits = _commonUOW.RepresentativeVisitPlanDetailRepo.GetAll(a => !a.IsDeleted, include: p => p.RepresentativeVisitPlanMaster);
+            var visits = _commonUOW.RepresentativeVisitPlanDetailRepo.GetAll(a => !a.IsDeleted, p => p.RepresentativeVisitPlanMaster);
             visits = visits.Where(v => v.RepresentativeVisitPlanMaster.SalesPersonId == salesPersonId);
 
             var now = DateTime.Now;
@@ -152,9 +152,9 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             var dashboard = new VisitDashboardCountsDto
             {
                 TotalVisits = visits.Count(),
-                Scheduled = visits.Where(v => v.Status == VisitStatus.New).Count(),
-                Completed = visits.Where(v => v.Status == VisitStatus.Done).Count(),
-                Overdue = visits.Where(v => v.Status == VisitStatus.New && v.Date < now).Count()
+                Scheduled = visits.Where(v => v.Status == VisitStatus.Schedule).Count(),
+                Completed = visits.Where(v => v.Status == VisitStatus.Complete).Count(),
+                Overdue = visits.Where(v => v.Status == VisitStatus.Schedule && v.Date < now).Count()
                                                       
             };
 
@@ -204,7 +204,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         public async Task<GeneralResponse> GetLookups()
         {
 
-            var Regions = await _commonUOW.EmployeeRepo.GetAll(a => !a.IsDeleted && a.EmployeeGroup == (int?)UserType.Representative).Select(a => new { id = a.EmployeeCode , name = a.EmployeeName }).ToListAsync();
+            var Regions = await _commonUOW.EmployeeRepo.GetAll(a => !a.IsDeleted && a.EmployeeGroup == UserType.SalesPerson).Select(a => new { id = a.EmployeeCode , name = a.EmployeeName }).ToListAsync();
             var ClientObjectiveGroups = await _commonUOW.ClientGroupRepo.GetAll(a => !a.IsDeleted).Select(a => new { id = a.Id, name = a.NameAr }).ToListAsync();
             var Zones = await _commonUOW.RegionRepo.GetAll(a => !a.IsDeleted).Select(a => new { id = a.Id, name = a.NameAr }).ToListAsync();
             var visitTypes = await _commonUOW.VisitTypeRepo.GetAll(a => !a.IsDeleted).Select(a => new { id = a.Id, name = a.NameAr }).ToListAsync();
@@ -316,7 +316,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                         Lat = client.Lat,
                         Lng = client.Lng,
                         Sort = visits.Count + 1,
-                        Status = VisitStatus.New,
+                        Status = VisitStatus.Schedule,
                         Note = ""
                     });
 
@@ -379,8 +379,8 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             }
             var totalCount = await plans.CountAsync();
             var approvedCount  = await plans.CountAsync(v => v.Status == PlanStatus.Approved);
-            var cancelCount = await plans.CountAsync(v => v.Status == PlanStatus.Cancel);
-            var newCount = await plans.CountAsync(v => v.Status == PlanStatus.New);
+            var cancelCount = await plans.CountAsync(v => v.Status == PlanStatus.Cancelled);
+            var newCount = await plans.CountAsync(v => v.Status == PlanStatus.Draft);
             var result = new
             {
                 totalCount = totalCount,
@@ -399,7 +399,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             VisitPlan.DateTo = newDto.DateTo;
             VisitPlan.SalesPersonId = dto.SalesPersonId;
             VisitPlan.TotalVisitDaily = dto.TotalVisitDaily ;
-            VisitPlan.Status = PlanStatus.New;
+            VisitPlan.Status = PlanStatus.Draft;
             VisitPlan.CreationTime = _iClockService.Now;
             VisitPlan.CreatorId = _iCurrentUser.Id;
             VisitPlan.Visits = new List<RepresentativeVisitPlanDetail>();
@@ -409,7 +409,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 newVisit.ClientId = visit.ClientId;
                 newVisit.Date = visit.Date.AddMonths(1);
                 newVisit.VisitTypeId = visit.VisitTypeId;
-                newVisit.Status = VisitStatus.New;
+                newVisit.Status = VisitStatus.Schedule;
                 newVisit.SalesPersonNote = visit.SalesPersonNote;
                 newVisit.Sort = visit.Sort;
                 newVisit.VisitObjectivePlans = new List<VisitObjectivePlan>();

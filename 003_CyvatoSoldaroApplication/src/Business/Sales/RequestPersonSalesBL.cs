@@ -62,7 +62,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
         public override async Task<GeneralResponse> Register(RequestPersonSalesEditDto TRegister)
         {
-            if (_commonUOW.RequestPersonSalesRepo.GetAll(a => a.ClientId == TRegister.ClientId && a.RequestPersonStatus == RequestPersonStatus.Pending).Any())
+            if (_commonUOW.RequestPersonSalesRepo.GetAll(a => a.ClientId == TRegister.ClientId && a.RequestPersonStatus == RequestPersonStatus.UnderReview).Any())
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["FoundRequestPending"]);
             }
@@ -79,7 +79,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
                 await _commonUOW.SaveAllAsync();
 
-                GeneralResponse response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.RequestDiscountModification, TRegister.ApprovalDetails, entity.Id, transaction);
+                GeneralResponse response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.CustomerLimitRequest, TRegister.ApprovalDetails, entity.Id, transaction);
 
                 if (!response.Success)
                 {
@@ -105,7 +105,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             await using ITransaction transaction = await _commonUOW.BeginTransactionAsync();
             try
             {
-                checkFound.RequestPersonStatus = RequestPersonStatus.Pending;
+                checkFound.RequestPersonStatus = RequestPersonStatus.UnderReview;
 
                 LogRowEdit(ref checkFound);
 
@@ -113,7 +113,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
                 await _commonUOW.SaveAllAsync();
 
-                GeneralResponse response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.RequestDiscountModification, "", id, transaction);
+                GeneralResponse response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.CustomerLimitRequest, "", id, transaction);
 
                 if (!response.Success)
                 {
@@ -214,7 +214,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             LogRowEdit(ref request);
             _commonUOW.RequestPersonSalesRepo.Update(request);
 
-            if (updateLimitDto.RequestPersonStatus == RequestPersonStatus.Approved)
+            if (updateLimitDto.RequestPersonStatus == RequestPersonStatus.Accept)
             {
                 var agentFound = await _commonUOW.AgentRepo.SingleOrDefaultAsync(a => a.AgentCode == request.ClientId);
                 agentFound.CreditLimit = updateLimitDto.Cost;
@@ -245,9 +245,9 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             var data = new
             {
                 all = await requestPersonSalesQ.CountAsync(), // عدد الكل
-                pending = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Pending), //عدد تحت الموافقة
-                approved = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Approved), //عدد موافق عليه
-                reject = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Rejected), //عدد مرفوض 
+                pending = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.UnderReview), //عدد تحت الموافقة
+                approved = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Accept), //عدد موافق عليه
+                reject = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Reject), //عدد مرفوض 
             };
 
             return _iGeneralResponseMessageService.SuccessMessage(data);

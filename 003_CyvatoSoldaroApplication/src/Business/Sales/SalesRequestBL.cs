@@ -59,7 +59,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             Filter(ref db, paginationParam);
             Sort(ref db, paginationParam);
             var pagingDb = await PagedList<SalesRequestDto>.CreateAsync(_mapper.ProjectTo<SalesRequestDto>(db), paginationParam.PageNumber, paginationParam.PageSize);
-            return _iGeneralResponseMessageService.SuccessMessagePagination(pagingDb, pagingDb.TotalItems, "DataFound", 200);
+            return _iGeneralResponseMessageService.SuccessMessagePagination(pagingDb, pagingDb.TotalItems, "DataFound");
         }
 
         public override async Task<GeneralResponse> GetByIdAsync(int id)
@@ -95,7 +95,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
                     CalculateNetPrice(ref SalesRequest);
 
-                    SalesRequest.SalesRequestStatus = SalesRequestStatus.InReview;
+                    SalesRequest.SalesRequestStatus = SalesRequestStatus.UnderReview;
                     _commonUOW.SalesRequestMasterRepo.Add(SalesRequest);
                     LogRowRegister(ref SalesRequest);
                     int RowAffected = await _commonUOW.SaveAllAsync();
@@ -107,7 +107,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     }
                     if (SalesRequest.SalesRequestStatus != SalesRequestStatus.Draft)
                     {
-                        var resultApprovalRequest = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.Invoice, input.ApprovalDetails, SalesRequest.Id, transaction);
+                        var resultApprovalRequest = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.SalesRequest, input.ApprovalDetails, SalesRequest.Id, transaction);
                         if (!resultApprovalRequest.Success)
                         {
                             return resultApprovalRequest;
@@ -131,7 +131,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             try
             {
                 var visit = await _commonUOW.RepresentativeVisitPlanDetailRepo.GetAll(a => a.Id == visitId).FirstOrDefaultAsync();
-                visit.Type = TypeStatusVisit.Pending;
+                visit.Type = TypeStatusVisit.Start;
                 await _commonUOW.SaveAllAsync();
             }
             catch (Exception)
@@ -150,13 +150,13 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 try
                 {
 
-                    checkFound.SalesRequestStatus = SalesRequestStatus.InReview;
+                    checkFound.SalesRequestStatus = SalesRequestStatus.UnderReview;
 
 
                     LogRowEdit(ref checkFound);
                     _repo.Update(checkFound);
                     await _commonUOW.SaveAllAsync();
-                    var resultApprovalRequest = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.CreditOrder, "", id, transaction);
+                    var resultApprovalRequest = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.SalesRequest, "", id, transaction);
                     if (!resultApprovalRequest.Success)
                     {
                         return resultApprovalRequest;
@@ -271,7 +271,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             foreach (var detail in SalesRequest.SalesRequestDetails)
             {
                 detail.ApprovedQuantity = isRegister ? detail.ClientQuantity : detail.ApprovedQuantity;
-                decimal discount = (detail.DiscountType == Core.Entities.Order.DiscountType.Amount)
+                decimal discount = (detail.DiscountType == Core.Entities.Order.DiscountType.Cost)
                     ? detail.Discount
                     : (detail.Price * (detail.Discount / 100));
                 decimal OrderPriceBeforVAT = (detail.Price * detail.ApprovedQuantity) - discount;
@@ -287,8 +287,8 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         {
             decimal additionalDiscountAmount = SalesRequest.TotalAddDiscountType switch
             {
-                Core.Entities.Order.DiscountType.Amount => SalesRequest.TotalAddDiscount,
-                Core.Entities.Order.DiscountType.Percentage => SalesRequest.TotalPriceBeforVAT * (SalesRequest.TotalAddDiscount / 100),
+                Core.Entities.Order.DiscountType.Cost => SalesRequest.TotalAddDiscount,
+                Core.Entities.Order.DiscountType.Precentage => SalesRequest.TotalPriceBeforVAT * (SalesRequest.TotalAddDiscount / 100),
                 _ => 0
             };
 
@@ -375,10 +375,10 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
             if (_iRolePermission.CheckRoleFound("salesRequest.viewBySalesManager"))
             {
-                queryWhereBuilder.And(o => (int?)o.SalesRequestStatus == (int?)SalesRequestStatus.InReview);
+                queryWhereBuilder.And(o => (int?)o.SalesRequestStatus == (int?)SalesRequestStatus.UnderReview);
             }
 
-            if (_iCurrentUser.UserType == UserType.SalesPersonCompany
+            if (_iCurrentUser.UserType == UserType.SalesPerson
                 && _iRolePermission.CheckRoleFound("salesRequest.viewByAssign"))
             {
                 queryWhereBuilder.And(o => o.SalsePersonId == _currentUser.EmployeeId);
@@ -541,17 +541,17 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 if (_iRolePermission.CheckRoleFound("salesRequest.viewBySalesManager"))
                 {
                     query = query.Where(o =>
-                        (int?)o.SalesRequestStatus == (int?)SalesRequestStatus.InReview
+                        (int?)o.SalesRequestStatus == (int?)SalesRequestStatus.UnderReview
                     );
                 }
 
-                if (_iCurrentUser.UserType == UserType.SalesPersonCompany
+                if (_iCurrentUser.UserType == UserType.SalesPerson
                     && _iRolePermission.CheckRoleFound("salesRequest.viewByAssign"))
                 {
                     query = query.Where(o => o.SalsePersonId == _currentUser.EmployeeId);
                 }
 
-                if (_iCurrentUser.UserType == UserType.StoreManager
+                if (_iCurrentUser.UserType == UserType.StoreKepper
                     && _iRolePermission.CheckRoleFound("salesOrderStore.viewByAssign"))
                 {
                     query = query.Where(o => o.StoreId == _currentUser.StoreId);
@@ -562,11 +562,11 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     {
                         Draft = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Draft),
                         Pending = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Pending),
-                        UnderReview = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.InReview),
-                        Approved = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Approved),
+                        UnderReview = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.UnderReview),
+                        Approved = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.StoreDeliveryOrder),
                         Assign = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Assign),
                         Cancel = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Cancel),
-                        RepareOrder = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Approved || (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.RepareOrder),
+                        RepareOrder = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.StoreDeliveryOrder || (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.RepareOrder),
                         Finished = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Finished),
                         ChangeQuantity = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.ChangeQuantity),
                         All = g.Count()
@@ -606,7 +606,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                         return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], 400);
 
                     // ✅ نتحقق من حد الائتمان
-                    if (dto.Status == SalesRequestStatus.InReview)
+                    if (dto.Status == SalesRequestStatus.UnderReview)
                     {
                         var netPrice = result.NetPrice;
                         var creditLimit = result.Client.CreditLimit;
@@ -622,9 +622,9 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     _commonUOW.SalesRequestMasterRepo.Update(result);
                     bool value = await _commonUOW.SalesRequestMasterRepo.SaveAllAsync(false);
                     // ✅ إنشاء طلب اعتماد الفاتورة
-                    if (result.SalesRequestStatus == SalesRequestStatus.InReview)
+                    if (result.SalesRequestStatus == SalesRequestStatus.UnderReview)
                     {
-                        var invoiceApprovalRequest = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.Invoice, "", result.Id, transaction);
+                        var invoiceApprovalRequest = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.SalesRequest, "", result.Id, transaction);
                         if (!invoiceApprovalRequest.Success)
                         {
                             return invoiceApprovalRequest;

@@ -2,24 +2,19 @@
 #nullable disable
 using System.Linq.Expressions;
 using Application.IBusiness.Common;
+using Core.Common.Extensions;
 using Cyvato.Soldaro.Application.Dtos.Sales;
-using Cyvato.Soldaro.Application.Extensions;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
-using Cyvato.Soldaro.Application.IBusiness.SubscriptionPlan;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Core.Common.AbstractQuery;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Common.StaticData;
-using Cyvato.Soldaro.Core.DTOs.Reports;
 using Cyvato.Soldaro.Core.Entities;
-using Cyvato.Soldaro.Core.Entities.Core;
 using Cyvato.Soldaro.Core.Entities.Finance;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using ExpressionExtensions = LinqKit.ExpressionExtensions;
+using ExpressionExtensions = Cyvato.Soldaro.Application.Business.Sales.ExpressionExtensions;
 namespace Cyvato.Soldaro.Application.Business.Sales;
 
 /// <summary>
@@ -57,7 +52,7 @@ public class SalesStatisticBL : ISalesStatisticBL
             {
                 return _iGeneralResponseMessageService.ErrorMessage(
                     _localizer["QuarterDateConflict"],
-                    (short)HttpRequestErrorCode.BadRequest
+                    400
                 );
             }
         }
@@ -70,7 +65,7 @@ public class SalesStatisticBL : ISalesStatisticBL
             {
                 return _iGeneralResponseMessageService.ErrorMessage(
                     _localizer["QuarterYearRequired"],
-                    (short)HttpRequestErrorCode.BadRequest
+                    400
                 );
             }
         }
@@ -96,7 +91,7 @@ public class SalesStatisticBL : ISalesStatisticBL
         {
             return _iGeneralResponseMessageService.ErrorMessage(
                 _localizer["DateRangeRequired"],
-                (short)HttpRequestErrorCode.BadRequest
+                400
             );
         }
 
@@ -139,7 +134,7 @@ public class SalesStatisticBL : ISalesStatisticBL
         {
             return _iGeneralResponseMessageService.ErrorMessage(
                 _localizer["DateRangeRequired"],
-                (short)HttpRequestErrorCode.BadRequest
+                400
             );
         }
 
@@ -230,7 +225,7 @@ public class SalesStatisticBL : ISalesStatisticBL
         {
             return _iGeneralResponseMessageService.ErrorMessage(
                 _localizer["DateRangeRequired"],
-                (short)HttpRequestErrorCode.BadRequest
+                400
             );
         }
 
@@ -287,14 +282,14 @@ public class SalesStatisticBL : ISalesStatisticBL
         {
             return _iGeneralResponseMessageService.ErrorMessage(
                 _localizer["DateRangeRequired"],
-                (short)HttpRequestErrorCode.BadRequest
+                400
             );
         }
 
         // Unlike GetTopProducts, only approved and non-deleted orders count here. The result is
         // still limited to the five best sellers by amount.
         var allProducts = await _commonUOW.OfferOrderDetailRepo
-            .GetAll(od => !od.OfferOrderMaster.IsDeleted && od.OfferOrderMaster.OfferOrderStatus == (short)OfferOrderStatus.Approved && od.OfferOrderMaster.CreationTime >= dateFrom && od.OfferOrderMaster.CreationTime <= dateTo,
+            .GetAll(od => !od.OfferOrderMaster.IsDeleted && od.OfferOrderMaster.OfferOrderStatus == OfferOrderStatus.StoreDeliveryOrder && od.OfferOrderMaster.CreationTime >= dateFrom && od.OfferOrderMaster.CreationTime <= dateTo,
                 od => od.Item, od => od.Item.ServiceCategoryCodeNavigation, od => od.OfferOrderMaster)
             .WhereIf(request.Region != null, od => od.OfferOrderMaster.Client.CityCodeNavigation.RegionId == request.Region)
             .WhereIf(request.City != null, od => od.OfferOrderMaster.Client.CityCode == request.City)
@@ -344,7 +339,7 @@ public class SalesStatisticBL : ISalesStatisticBL
         {
             return _iGeneralResponseMessageService.ErrorMessage(
                 _localizer["DateRangeRequired"],
-                (short)HttpRequestErrorCode.BadRequest
+                400
             );
         }
 
@@ -426,21 +421,21 @@ public class SalesStatisticBL : ISalesStatisticBL
 
             // 1. Total Sales from OfferOrderMaster
             decimal totalSales = await _commonUOW.OfferOrderMasterRepo
-                .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus == (short)OfferOrderStatus.Approved)
+                .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus == OfferOrderStatus.StoreDeliveryOrder)
                 .SumAsync(a => a.TotalPriceBeforVAT - a.TotalDiscount);
 
             // These are orders that are neither approved nor cancelled. Adding them to the
             // approved sum means the monthly total covers every non-deleted order except cancelled
             // ones.
             var Cancelledle = await _commonUOW.OfferOrderMasterRepo
-               .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus != (short)OfferOrderStatus.Approved && a.OfferOrderStatus != (int)OfferOrderStatus.Cancelle)
+               .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus != OfferOrderStatus.StoreDeliveryOrder && a.OfferOrderStatus != OfferOrderStatus.Cancel)
                .SumAsync(a => a.TotalPriceBeforVAT - a.TotalDiscount);
 
             totalSales = totalSales + Cancelledle;
 
             // 2. Employee Target for this month
             decimal itemTarget = await _commonUOW.EmployeeTargetRepo
-                .GetAll(a => !a.IsDeleted && a.TargetType == (int)TargetType.SalesTarget && a.DateFrom <= to && a.DateTo >= from)
+                .GetAll(a => !a.IsDeleted && a.TargetType == TargetType.Items && a.DateFrom <= to && a.DateTo >= from)
                 .SumAsync(a => a.Cost);
 
             // All twelve months are always returned, with zeros where there is no data.
@@ -472,7 +467,7 @@ public class SalesStatisticBL : ISalesStatisticBL
             // Overlapping targets are counted here in the same way as sales targets: full Cost in
             // every month they touch.
             decimal totalTarget = await _commonUOW.EmployeeTargetRepo
-              .GetAll(a => !a.IsDeleted && a.TargetType == (int)TargetType.Collection && a.DateFrom <= to && a.DateTo >= from)
+              .GetAll(a => !a.IsDeleted && a.TargetType == TargetType.Collection && a.DateFrom <= to && a.DateTo >= from)
               .SumAsync(a => a.Cost);
 
 

@@ -43,7 +43,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
             var PagedResult = await Core.Common.Helper.PagedList<ShippingTruckDto>
                .CreateAsync(_mapper.ProjectTo<ShippingTruckDto>(tasks), paginationParam.PageNumber, paginationParam.PageSize);
-            return _iGeneralResponseMessageService.SuccessMessagePagination(PagedResult, PagedResult.TotalItems, messageKey: "DataFound", statusCode: 200);
+            return _iGeneralResponseMessageService.SuccessMessagePagination(PagedResult, PagedResult.TotalItems, "DataFound");
 
         }
 

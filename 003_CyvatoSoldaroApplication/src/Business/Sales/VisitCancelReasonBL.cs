@@ -37,7 +37,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             var PagedResult = await PagedList<VisitCancelReasonDto>
                .CreateAsync(_mapper.ProjectTo<VisitCancelReasonDto>(tasks), paginationParam.PageNumber, paginationParam.PageSize);
 
-            return _iGeneralResponseMessageService.SuccessMessagePagination(PagedResult, PagedResult.TotalItems, messageKey: "DataFound", statusCode: 200);
+            return _iGeneralResponseMessageService.SuccessMessagePagination(PagedResult, PagedResult.TotalItems, "DataFound");
         }
 
         public override async Task<GeneralResponse> Edit(int id, VisitCancelReasonEditDto entityEdit)

@@ -1,5 +1,4 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.Dtos.Helper;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
 using Cyvato.Soldaro.Application.IManager;
@@ -53,7 +52,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     {
                         var entRegister = _mapper.Map<VisitCategory>(item);
                         if (item.File != null)
-                            entRegister.Path = _imageManager.CreateImage(item.File, ImageType.VisitService);
+                            entRegister.Path = _imageManager.CreateImage(item.File, ImageType.Visitcategory);
                         base.LogRowRegister(ref entRegister);
                         _repo.Add(entRegister);
                     }
@@ -68,7 +67,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                             // DTO maps are overwritten; Path is kept when no new file is sent.
                             var entEdit = _mapper.Map(item, visitCategory);
                             if (item.File != null)
-                                entEdit.Path = _imageManager.CreateImage(item.File, ImageType.VisitService);
+                                entEdit.Path = _imageManager.CreateImage(item.File, ImageType.Visitcategory);
                             _repo.Update(entEdit);
                         }
                     }
@@ -91,7 +90,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 var entRegister = _mapper.Map<VisitCategory>(TRegister);
                 // Unlike the batch version, the image is created even when File is null, so the
                 // outcome for a missing file depends on CreateImage.
-                entRegister.Path = _imageManager.CreateImage(TRegister.File, ImageType.VisitService);
+                entRegister.Path = _imageManager.CreateImage(TRegister.File, ImageType.Visitcategory);
                 base.LogRowRegister(ref entRegister);
                 _repo.Add(entRegister);
                 await _repo.SaveAllAsync();

@@ -41,7 +41,7 @@ public class VisitObjectiveBL : EntitiesBusinessCommon<VisitObjective, VisitObje
         var data = await PagedList<VisitObjectiveDto>
             .CreateAsync(_mapper.ProjectTo<VisitObjectiveDto>(query), paginationParam.PageNumber, paginationParam.PageSize);
 
-        return _iGeneralResponseMessageService.SuccessMessagePagination(data, data.TotalItems, "DataFound", 200);
+        return _iGeneralResponseMessageService.SuccessMessagePagination(data, data.TotalItems, "DataFound");
     }
     /// <summary>
     /// An unknown id gives a 400 with the localized "notfound" text rather than a 404; callers

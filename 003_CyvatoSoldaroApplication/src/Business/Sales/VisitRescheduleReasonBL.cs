@@ -38,7 +38,7 @@ public class VisitRescheduleReasonBL : EntitiesBusinessCommon<VisitRescheduleRea
         var data = await PagedList<VisitRescheduleReasonDto>
             .CreateAsync(_mapper.ProjectTo<VisitRescheduleReasonDto>(query), paginationParam.PageNumber, paginationParam.PageSize);
 
-        return _iGeneralResponseMessageService.SuccessMessagePagination(data, data.TotalItems, "DataFound", 200);
+        return _iGeneralResponseMessageService.SuccessMessagePagination(data, data.TotalItems, "DataFound");
     }
     /// <summary>
     /// A missing id returns a 400 with the localized "notfound" message and saves nothing.

@@ -40,7 +40,7 @@ public class VisitTypeBL : EntitiesBusinessCommon<VisitType, VisitTypeDto, EditV
         var data = await PagedList<VisitTypeDto>
             .CreateAsync(_mapper.ProjectTo<VisitTypeDto>(query), paginationParam.PageNumber, paginationParam.PageSize);
 
-        return _iGeneralResponseMessageService.SuccessMessagePagination(data, data.TotalItems, "DataFound", 200);
+        return _iGeneralResponseMessageService.SuccessMessagePagination(data, data.TotalItems, "DataFound");
     }
     /// <summary>
     /// An unknown id returns a 400 with the localized "notfound" text and makes no change.

@@ -20,7 +20,7 @@ namespace Cyvato.Soldaro.Application.Dtos.Sales
         /// DateTime.Now uses server local time, not UTC.
         /// </summary>
         public DateTime ClientVisitDate { get; set; } = DateTime.Now;
-        public OfferOrderStatus OfferOrderStatus { get; set; } = OfferOrderStatus.New;
+        public OfferOrderStatus OfferOrderStatus { get; set; } = OfferOrderStatus.Pending;
         public string? Notes { get; set; }
         public string? Terms { get; set; }
         public decimal TotalAddDiscount { get; set; }

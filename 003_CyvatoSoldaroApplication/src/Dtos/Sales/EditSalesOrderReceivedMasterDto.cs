@@ -30,7 +30,7 @@ namespace Cyvato.Soldaro.Application.Dtos.Sales
         /// <summary>
         /// New orders start at WISL unless the caller sends another status.
         /// </summary>
-        public TrunckStatus TrunckStatus { get; set; } = TrunckStatus.WISL;
+        public TrunckStatus TrunckStatus { get; set; } = TrunckStatus.WaitTrunk;
 
         /// <summary>
         /// Not initialised; a request body without details leaves this null.

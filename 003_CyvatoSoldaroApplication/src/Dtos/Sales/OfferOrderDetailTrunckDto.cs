@@ -1,4 +1,3 @@
-using Cyvato.Soldaro.Core.Entities.Inventory;
 using Cyvato.Soldaro.Core.Entities.Order;
 using System.Collections.Generic;
 

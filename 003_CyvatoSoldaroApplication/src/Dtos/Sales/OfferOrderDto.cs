@@ -91,4 +91,22 @@ namespace Cyvato.Soldaro.Application.Dtos.Sales
 
         public decimal OriginalPrice { get; set; }
     }
+
+    public class RelatedOfferOrderDetailDto
+    {
+        public OfferOrderDto OfferOrderMaster { get; set; }
+    }
+
+    /// <summary>
+    /// Order counts of the current salesperson by status and by delivery type.
+    /// </summary>
+    public class CountOrderOfferDto
+    {
+        public int Total { get; set; }
+        public int AllProcessing { get; set; }
+        public int AllApproval { get; set; }
+        public int AllRejected { get; set; }
+        public int AlaCrate { get; set; }
+        public int ParkSales { get; set; }
+    }
 }

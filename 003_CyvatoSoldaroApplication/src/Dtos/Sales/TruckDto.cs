@@ -31,4 +31,16 @@ namespace Cyvato.Soldaro.Application.Dtos.Sales
 
         public int orderCount { get; set; }
     }
+
+    /// <summary>
+    /// One page of orders to plan trucks for, with the truck statuses to pick from.
+    /// </summary>
+    public class TrucksResponseDto
+    {
+        public int PageCount { get; set; }
+        public int PageNumber { get; set; }
+        public int PageSize { get; set; }
+        public List<OfferOrderDto> Trucks { get; set; }
+        public List<EnumDto> Statuses { get; set; }
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using Cyvato.Soldaro.Core.Entities.Sales;
 
 namespace Cyvato.Soldaro.Application.Dtos.Sales
 {
@@ -9,5 +10,11 @@ namespace Cyvato.Soldaro.Application.Dtos.Sales
     {
         public int Id { get; set; }
         public DateTime? AcutalVisitDate { get; set; }
+        public string? ClientName { get; set; }
+        public int? StoreId { get; set; }
+        public int? RegionId { get; set; }
+        public DateTime? FromDate { get; set; }
+        public DateTime? ToDate { get; set; }
+        public TrunckStatus? Status { get; set; }
     }
 }

@@ -1,7 +1,5 @@
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Clint;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Infrastructure.BusinessLogic.Common.Interface;
 
 namespace Cyvato.Soldaro.Application.IBusiness.Report
 {

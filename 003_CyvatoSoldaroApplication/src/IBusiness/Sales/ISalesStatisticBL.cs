@@ -1,8 +1,6 @@
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Clint;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Infrastructure.BusinessLogic.Common.Interface;
 
 namespace Cyvato.Soldaro.Application.IBusiness.Sales
 {

@@ -1,10 +1,7 @@
 using Cyvato.Soldaro.Application.Dtos.Sales;
-using Cyvato.Soldaro.Application.Dtos.Visit;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Core.Entities.Clint;
-using Cyvato.Soldaro.Infrastructure.BusinessLogic.Common.Interface;
 
 namespace Cyvato.Soldaro.Application.IBusiness.Sales
 {

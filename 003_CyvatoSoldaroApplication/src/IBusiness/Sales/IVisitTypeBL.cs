@@ -2,8 +2,6 @@ using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Core.Entities.Clint;
-using Cyvato.Soldaro.Infrastructure.BusinessLogic.Common.Interface;
 
 namespace Cyvato.Soldaro.Application.IBusiness.Sales
 {

@@ -56,4 +56,5 @@ public interface IRepositoryApp<T> where T : class
 
     bool SaveAll(bool audit = true);
     Task<bool> SaveAllAsync(bool audit = true);
+    Task<T> SingleOrDefaultAsync(Expression<Func<T, bool>> predicate, params Expression<Func<T, object>>[] includes);
 }

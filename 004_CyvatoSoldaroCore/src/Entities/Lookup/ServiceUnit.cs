@@ -1,4 +1,5 @@
 using Cyvato.Soldaro.Core.Common;
+using Cyvato.Soldaro.Core.Entities.Stores;
 
 namespace Cyvato.Soldaro.Core.Entities.Lookup
 {
@@ -7,9 +8,10 @@ namespace Cyvato.Soldaro.Core.Entities.Lookup
     /// </summary>
     public class ServiceUnit : BaseEntity
     {
-        public int ServiceId { get; set; }
-        public int UnitId { get; set; }
+        public int ItemId { get; set; }
+        public int LargeUnitId { get; set; }
         public int ConversionFactor { get; set; }
-        public virtual TbService Service { get; set; }
+        public virtual TbService Item { get; set; }
+        public virtual Unit LargeUnit { get; set; }
     }
 }

@@ -75,4 +75,5 @@ public class OfferOrderMaster : BaseEntity
     /// Offers start as waiting for a truck until one is assigned.
     /// </summary>
     public TrunckStatus TrunckStatus { get; set; } = TrunckStatus.WaitTrunk;
+    public DeliveryType DeliveryType { get; set; }
 }
