@@ -320,6 +320,7 @@ namespace Cyvato.Soldaro.Infrastructure.Data
         /// </summary>
         public DbSet<TruckDriver> TruckDriveres { get; set; }
         public DbSet<Cyvato.Soldaro.Core.Entities.Marketing.ProductOffer> ProductOffers { get; set; }
+        public DbSet<RequestPersonSales> RequestPersonSales { get; set; }
 
         /******************************* ******* Finance ******** *******************************/
         public DbSet<InvoiceMaster> InvoiceMasters { get; set; }
