@@ -133,7 +133,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                         (target.Cost / (decimal)numOfDays) * (decimal)numOfAvailabelDays, 2);
                     dto.ItemTargetToDate = dd;
 
-                    // Only orders whose status is ShippingProcessDone count as completed sales.
+                    // Only orders whose status is Finished count as completed sales.
                     // The amount is the price before VAT minus the discount.
                     dto.SalesToDate =
                         await _commonUOW.OfferOrderMasterRepo.GetAll(a =>
