@@ -214,7 +214,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             LogRowEdit(ref request);
             _commonUOW.RequestPersonSalesRepo.Update(request);
 
-            if (updateLimitDto.RequestPersonStatus == RequestPersonStatus.Accept)
+            if (updateLimitDto.RequestPersonStatus == RequestPersonStatus.Approved)
             {
                 var agentFound = await _commonUOW.AgentRepo.SingleOrDefaultAsync(a => a.AgentCode == request.ClientId);
                 agentFound.CreditLimit = updateLimitDto.Cost;
@@ -246,8 +246,8 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             {
                 all = await requestPersonSalesQ.CountAsync(), // عدد الكل
                 pending = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.UnderReview), //عدد تحت الموافقة
-                approved = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Accept), //عدد موافق عليه
-                reject = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Reject), //عدد مرفوض 
+                approved = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Approved), //عدد موافق عليه
+                reject = await requestPersonSalesQ.CountAsync(a => a.RequestPersonStatus == RequestPersonStatus.Rejected), //عدد مرفوض 
             };
 
             return _iGeneralResponseMessageService.SuccessMessage(data);
