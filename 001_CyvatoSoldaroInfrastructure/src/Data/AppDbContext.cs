@@ -128,6 +128,10 @@ namespace Cyvato.Soldaro.Infrastructure.Data
 
         public virtual DbSet<TbAgentAddStatus> TbAgentAddStatuses { get; set; }
 
+        public virtual DbSet<TbClientOrganizationType> TbClientOrganizationTypes { get; set; }
+
+        public virtual DbSet<TbClientStatus> TbClientStatuses { get; set; }
+
         public virtual DbSet<TbAgentCare> TbAgentCares { get; set; }
 
         public virtual DbSet<TbAgentCart> TbAgentCarts { get; set; }
@@ -212,6 +216,8 @@ namespace Cyvato.Soldaro.Infrastructure.Data
         public virtual DbSet<TbOrderTeam> TbOrderTeams { get; set; }
 
         public virtual DbSet<TbOrderTeamEmployee> TbOrderTeamEmployees { get; set; }
+
+        public virtual DbSet<TbWorkflow> TbWorkflows { get; set; }
 
         public virtual DbSet<TbPaymentType> TbPaymentTypes { get; set; }
 

@@ -1,12 +1,6 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Core.Args.ClientReview;
-using Cyvato.Soldaro.Core.Args.Integration;
-using Cyvato.Soldaro.Core.Args.Order;
-using Cyvato.Soldaro.Core.Common.Enums;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Common.ViewModels;
-using Cyvato.Soldaro.Core.Entities.Erp;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Integration.Dto.WhatsApp;
 

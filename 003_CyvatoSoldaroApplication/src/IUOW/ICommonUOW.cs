@@ -170,6 +170,9 @@ namespace Cyvato.Soldaro.Application.IUOW
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Lookup.FiscalPosition> FiscalPositionRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Lookup.TaxesID> TaxesIDRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Sales.VisitComment> VisitCommentRepo { get; }
+        IRepositoryApp<Cyvato.Soldaro.Core.Entities.Hr.TbClientOrganizationType> ClientOrganizationTypeRepo { get; }
+        IRepositoryApp<Cyvato.Soldaro.Core.Entities.Hr.TbClientStatus> ClientStatusRepo { get; }
+        IRepositoryApp<Cyvato.Soldaro.Core.Entities.Order.TbWorkflow> WorkflowRepo { get; }
         /// <summary>
         /// Changes made through the repositories are only written when a save method runs; wrap
         /// several saves in this transaction to make them stand or fall together.

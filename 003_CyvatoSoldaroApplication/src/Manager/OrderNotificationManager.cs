@@ -4,14 +4,10 @@ using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.Finance;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Core.Entities.RequestApprovals;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Entities.Stores;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.Interfaces.ManagerInterfaces;
-using Cyvato.Soldaro.Core.Specifications.Common;
-using Cyvato.Soldaro.Core.Specifications.RequestApprovals;
 using Integration.Dto.WhatsApp;
 using Microsoft.EntityFrameworkCore;
 
@@ -45,15 +41,15 @@ namespace Cyvato.Soldaro.Application.Manager
         {
             try
             {
-                // Statuses other than Delivered and Completed send nothing. All errors are
+                // Statuses other than DeliveryClient and FinishedOrder send nothing. All errors are
                 // swallowed, so notifications never fail the status change.
                 switch (newStatus)
                 {
-                    case TrunckStatus.Delivered:
+                    case TrunckStatus.DeliveryClient:
                         await SendDeliveryNotification(order, currentUser);
                         break;
 
-                    case TrunckStatus.Completed:
+                    case TrunckStatus.FinishedOrder:
                         await SendWarehouseNotification(order, currentUser);
                         break;
                 }
@@ -288,7 +284,7 @@ namespace Cyvato.Soldaro.Application.Manager
         }
         public async Task SendDeliveryConfirmationNotification(int orderId, int currentUser)
         {
-            var order = await _commonUOW.SalesOrderReceivedMasterRepo.GetByIdAsync(orderId: orderId);
+            var order = await _commonUOW.SalesOrderReceivedMasterRepo.GetByIdAsync(orderId);
             var driverPosition = await _commonUOW.PositionRepo
                 .GetAll(x => x.Employee.EmployeeCode == order.TruckDriverId)
                 .Include(x => x.Department)
@@ -309,10 +305,10 @@ namespace Cyvato.Soldaro.Application.Manager
             if (driverPosition?.Department?.HeadOfDepartmentId != null)
             {
                 var phones = new List<string>();
-                if (!string.IsNullOrEmpty(driverUser?.Mobile))
-                    phones.Add(driverUser.Mobile);
-                if (!string.IsNullOrEmpty(driverManager?.Mobile))
-                    phones.Add(driverManager.Mobile);
+                if (!string.IsNullOrEmpty(driverUser?.PhoneNumber))
+                    phones.Add(driverUser.PhoneNumber);
+                if (!string.IsNullOrEmpty(driverManager?.PhoneNumber))
+                    phones.Add(driverManager.PhoneNumber);
 
                 try
                 {

@@ -1,5 +1,6 @@
 using Cyvato.Soldaro.Application.IManager;
 using Hangfire;
+using Integration.Dto.WhatsApp;
 
 namespace Cyvato.Soldaro.Application.Manager
 {
@@ -20,7 +21,7 @@ namespace Cyvato.Soldaro.Application.Manager
             // serialized now and the manager is resolved when the job runs, 30 seconds later; the
             // returned string is the Hangfire job id.
             return _backgroundJobClient.Schedule(
-                () => _whatsAppService.SalesOrderMessageAsync(mobiles, id),
+                () => _whatsAppService.SalesOrderMessageAsync(mobiles.Split(',').ToList(), id, WhatsappType.Sales),
                 DateTimeOffset.Now.AddSeconds(30)
             );
         }

@@ -6,7 +6,6 @@ using Cyvato.Soldaro.Core.Dtos.Helper;
 using Cyvato.Soldaro.Core.Entities.BasicData;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Integration.Interfaces;
-using Cyvato.Soldaro.Core.Helpers;
 using Integration.Dto.WhatsApp;
 using Microsoft.Extensions.Options;
 
@@ -43,48 +42,48 @@ public class WhatsAppManager : IWhatsAppManager
 
     public async Task<GeneralResponse> CallCounterSendMessageAsync(int orderCode)
     {
-        return await SendWhatsAppMessageAsync(orderCode, MessageType.CreateOffer, WhatsappType.Message);
+        return await SendWhatsAppMessageAsync(orderCode, MessageType.CallCounter, WhatsappType.Message);
     }
 
     public async Task<GeneralResponse> NewOrderSendMessageAsync(int orderCode)
     {
         var encrypt = Encrypt(orderCode.ToString());
 
-        return await SendWhatsAppMessageAsync(orderCode, MessageType.PackageCode, WhatsappType.Message, encrypt);
+        return await SendWhatsAppMessageAsync(orderCode, MessageType.NewOrder, WhatsappType.Message, encrypt);
     }
 
     public async Task<GeneralResponse> NewOrderSendMessageAsync(string mobile)
     {
         var encrypt = Encrypt(mobile.ToString());
 
-        return await SendWhatsAppMessageAsync(mobile, MessageType.PackageCode, WhatsappType.Message, encrypt);
+        return await SendWhatsAppMessageAsync(mobile, MessageType.NewOrder, WhatsappType.Message, encrypt);
     }
 
     public async Task<GeneralResponse> InvoiceSendMessageAsync(int orderCode)
     {
         string encrypt = Encrypt(orderCode.ToString());
 
-        return await SendWhatsAppMessageAsync(orderCode, MessageType.OrderArrived,type: WhatsappType.Message,additionalContent: encrypt);
+        return await SendWhatsAppMessageAsync(orderCode, MessageType.Invoice,type: WhatsappType.Message,additionalContent: encrypt);
     }
 
     public async Task<GeneralResponse> TestMessageAsync(string mobile)
     {
         var encrypt = Encrypt(mobile.ToString());
 
-        return await SendWhatsAppMessageAsync(mobile, MessageType.OrderArrived, WhatsappType.Message, encrypt);
+        return await SendWhatsAppMessageAsync(mobile, MessageType.Invoice, WhatsappType.Message, encrypt);
     }
 
     public async Task<GeneralResponse> SalesOrderMessageAsync(List<string> mobile,int id, WhatsappType type)
     {
         var fileName = await GenerateAndSaveReport(id);
         
-        return await SendWhatsAppFileMessageAsync(mobile, MessageType.NotfyManagerWithSalesOrder, _appSettings.AppMediaBaseUrl+fileName, type);
+        return await SendWhatsAppFileMessageAsync(mobile, MessageType.SalesOrder, _appSettings.AppMediaBaseUrl+fileName, type);
     }
     public async Task<GeneralResponse> SendInvoicePdfToDriverAndManagerAsync(List<string> mobiles,int id, WhatsappType type)
     {
         var fileName = await GenerateAndSaveInvoicePdfReport(id);
 
-        return await SendWhatsAppFileMessageAsync(mobiles, MessageType.NotfyManagerWithSalesOrder,_appSettings.AppMediaBaseUrl +fileName, type);
+        return await SendWhatsAppFileMessageAsync(mobiles, MessageType.SalesOrder,_appSettings.AppMediaBaseUrl +fileName, type);
     }
     public async Task<GeneralResponse> SendClientCollectionPdfToSalesPersonAndManagerAsync(List<string> mobiles,int id, WhatsappType type)
     {
@@ -223,7 +222,7 @@ public class WhatsAppManager : IWhatsAppManager
     {
         var sm = await _reportManager.PrintOrderReceived(id);
 
-        return _imageManager.SaveReport(sm, ImageType.InvoicePdf, $"InvioceReport{id}.pdf");
+        return _imageManager.SaveReport(sm, ImageType.InvoiceReport, $"InvioceReport{id}.pdf");
     }
 
     public async Task<string> GenerateAndSaveIClientCollectionPdfReport(int serial)

@@ -305,6 +305,12 @@ namespace Cyvato.Soldaro.Application.UOW
         public IRepositoryApp<TaxesID> TaxesIDRepo => _TaxesIDRepo ?? new RepositoryApp<TaxesID>(_Context, _iLogCustom);
         public IRepositoryApp<VisitComment> _VisitCommentRepo;
         public IRepositoryApp<VisitComment> VisitCommentRepo => _VisitCommentRepo ?? new RepositoryApp<VisitComment>(_Context, _iLogCustom);
+        public IRepositoryApp<TbClientOrganizationType> _ClientOrganizationTypeRepo;
+        public IRepositoryApp<TbClientOrganizationType> ClientOrganizationTypeRepo => _ClientOrganizationTypeRepo ?? new RepositoryApp<TbClientOrganizationType>(_Context, _iLogCustom);
+        public IRepositoryApp<TbClientStatus> _ClientStatusRepo;
+        public IRepositoryApp<TbClientStatus> ClientStatusRepo => _ClientStatusRepo ?? new RepositoryApp<TbClientStatus>(_Context, _iLogCustom);
+        public IRepositoryApp<TbWorkflow> _WorkflowRepo;
+        public IRepositoryApp<TbWorkflow> WorkflowRepo => _WorkflowRepo ?? new RepositoryApp<TbWorkflow>(_Context, _iLogCustom);
 
         /// <summary>
         /// The getters above pass this logger into every repository they build. It is assigned in

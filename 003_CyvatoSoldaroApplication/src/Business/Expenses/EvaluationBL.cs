@@ -50,12 +50,12 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             if (db == null)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"],
-                    (short)ResponseStatusCode.BadRequest);
+                    (int)System.Net.HttpStatusCode.BadRequest);
             }
             var Dto = _mapper.Map<EvaluationDto>(db);
 
             return _iGeneralResponseMessageService.SuccessMessage(Dto, "",
-                (short)ResponseStatusCode.Success);
+                (int)System.Net.HttpStatusCode.OK);
         }
 
         #endregion
@@ -73,7 +73,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             var value = await PagedList<EvaluationDto>.CreateAsync(GetQuery(entities), paginationParam.PageNumber, paginationParam.PageSize);
             return _iGeneralResponseMessageService.SuccessMessagePagination(value,
                 value.TotalItems, "DataFound",
-                (short)ResponseStatusCode.Success);
+                (int)System.Net.HttpStatusCode.OK);
         }
         #endregion
 
@@ -86,7 +86,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             var teamLookUp = _commonUOW.TeamRepo.GetAll(a => !a.IsDeleted && a.IsActive).Select(c => new { id = c.TeamCode, name = c.TeamName }).ToList();
 
             return _iGeneralResponseMessageService.SuccessMessage(new { cityLookUp, teamLookUp }, "",
-                (short)ResponseStatusCode.Success);
+                (int)System.Net.HttpStatusCode.OK);
         }
         public GeneralResponse RegisterAsync(EvaluationEditDto TRegister)
         {
@@ -143,10 +143,10 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             if (_commonUOW.SaveAll() <= 0)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["failregister"],
-                (short)ResponseStatusCode.BadRequest);
+                (int)System.Net.HttpStatusCode.BadRequest);
             }
             return _iGeneralResponseMessageService.SuccessMessage(_localizer["successCreated"], "",
-                (short)ResponseStatusCode.Success);
+                (int)System.Net.HttpStatusCode.OK);
         }
         public async Task<GeneralResponse> SaveEvaluationFinish(EvaluationFinishEditDto dto)
         {
@@ -160,7 +160,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             entity.IsNewOrder = true;
 
             if (dto.AttachImage != null)
-                entity.AttachImagePath = _image.CreateImage(dto.AttachImage, ImageType.Evaluation);
+                entity.AttachImagePath = _image.CreateImage(dto.AttachImage, ImageType.EvaluationFinish);
 
             _commonUOW.EvaluationFinishRepo.Add(entity);
 
@@ -175,7 +175,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             _commonUOW.EvaluationRepo.Update(Order);
             await _commonUOW.SaveAllAsync();
             return _iGeneralResponseMessageService.SuccessMessage(_localizer["successCreated"],
-                "", (short)ResponseStatusCode.Success);
+                "", (int)System.Net.HttpStatusCode.OK);
         }
 
         public async Task<GeneralResponse> Edit(int id, EvaluationEditDto entityEdit)
@@ -185,7 +185,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             if (Order == null)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"],
-                (short)ResponseStatusCode.BadRequest);
+                (int)System.Net.HttpStatusCode.BadRequest);
             }
 
             _mapper.Map(entityEdit, Order);
@@ -193,7 +193,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             _commonUOW.EvaluationRepo.Update(Order);
             await _commonUOW.EvaluationRepo.SaveAllAsync();
             return _iGeneralResponseMessageService.SuccessMessage(_localizer["successedit"],
-                "", (short)ResponseStatusCode.Success);
+                "", (int)System.Net.HttpStatusCode.OK);
         }
 
         public async Task<GeneralResponse> ChangeAssignTeam(ChangeAssignTeam dto)
@@ -203,7 +203,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             if (Order == null)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"],
-                (short)ResponseStatusCode.BadRequest);
+                (int)System.Net.HttpStatusCode.BadRequest);
             }
 
             Order.TeamCode = dto.TeamCode;
@@ -214,7 +214,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             _commonUOW.EvaluationRepo.Update(Order);
             await _commonUOW.EvaluationRepo.SaveAllAsync();
             return _iGeneralResponseMessageService.SuccessMessage(_localizer["successedit"],
-                "", (short)ResponseStatusCode.Success);
+                "", (int)System.Net.HttpStatusCode.OK);
         }
         public async Task<GeneralResponse> DeleteById(int id)
         {
@@ -222,13 +222,13 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             if (Order == null)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"],
-                (short)ResponseStatusCode.BadRequest);
+                (int)System.Net.HttpStatusCode.BadRequest);
             }
 
             _commonUOW.EvaluationRepo.Delete(Order);
             await _commonUOW.EvaluationRepo.SaveAllAsync();
             return _iGeneralResponseMessageService.SuccessMessage(_localizer["successdelete"],
-                "", (short)ResponseStatusCode.Success);
+                "", (int)System.Net.HttpStatusCode.OK);
         }
         public virtual async Task<GeneralResponse> DeleteRange(int[] arrayObjects)
         {
@@ -249,7 +249,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
                 await _commonUOW.EvaluationRepo.SaveAllAsync();
             }
             return _iGeneralResponseMessageService.SuccessMessage(null, "",
-                (short)ResponseStatusCode.Success);
+                (int)System.Net.HttpStatusCode.OK);
         }
         #endregion
 
@@ -265,6 +265,12 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             entity.UpdatedDate = _clockService.Now;
             entity.UpdatedBy = _currentUser.Id;
         }
+
+        /// <summary>
+        /// The evaluations as list items, projected in the query.
+        /// </summary>
+        private IQueryable<EvaluationDto> GetQuery(IQueryable<TbEvaluation> entities)
+            => _mapper.ProjectTo<EvaluationDto>(entities);
 
         private void Filter(ref IQueryable<TbEvaluation> entities, EvaluationParam paginationParam)
         {
@@ -349,7 +355,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             order.UpdatedDate = _clockService.Now;
             _commonUOW.EvaluationRepo.Update(order);
             await _commonUOW.SaveAllAsync();
-            return _iGeneralResponseMessageService.SuccessMessage(null, "", (short)ResponseStatusCode.Success);
+            return _iGeneralResponseMessageService.SuccessMessage(null, "", (int)System.Net.HttpStatusCode.OK);
         }
 
         #endregion

@@ -12,7 +12,6 @@ using Cyvato.Soldaro.Core.Dtos.Helper;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Infrastructure.Interfaces.BusinessRule;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
@@ -114,7 +113,7 @@ public class ExpensesOrderBL(ICommonUOW commonUOW, IMapper mapper, IStringLocali
 
         entity.ExpensesOrderCode = _commonUOW.ExpensesOrderRepo.Max<int>(c => c.ExpensesOrderCode) + 1;
 
-        entity.AttachFilePath = _image.CreateImage(TRegister.Image, ImageType.ExpensesOrders);
+        entity.AttachFilePath = _image.CreateImage(TRegister.Image, ImageType.ExpensesOrder);
 
         LogRowRegister(ref entity);
         _commonUOW.ExpensesOrderRepo.Add(entity);
@@ -134,7 +133,7 @@ public class ExpensesOrderBL(ICommonUOW commonUOW, IMapper mapper, IStringLocali
         if (entityEdit.Image != null)
         {
             _image.RemoveFile(entity.AttachFilePath);
-            entity.AttachFilePath = _image.CreateImage(entityEdit.Image, ImageType.ExpensesOrders);
+            entity.AttachFilePath = _image.CreateImage(entityEdit.Image, ImageType.ExpensesOrder);
         }
 
         _ = _mapper.Map(entityEdit, entity);

@@ -1,12 +1,12 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Hr;
+using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Finance;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Core.Entities.ItemUnit;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
@@ -33,8 +33,8 @@ namespace Cyvato.Soldaro.Application.Business.Hr
         {
             // Collections credit the agent and invoice totals are charged against it, both matched
             // on ClientId equal to the agent code; deleted rows are left out.
-            var totalCredit = await _iCommonUOW.ClientCollectionRepo.GetAll(x => x.ClientId == agent.AgentCode && !x.IsDeleted).SumAsync(x => x.Cost);
-            var totalDebit = await _iCommonUOW.InvoiceMasterRepo.GetAll(x => x.ClientId == agent.AgentCode && !x.IsDeleted).SumAsync(x => x.Total);
+            var totalCredit = await _iCommonUOW.ClientCollectionRepo.GetAll(x => x.ClientId == agent.AgentCode && !x.IsDeleted).SumAsync(x => (decimal?)x.Cost);
+            var totalDebit = await _iCommonUOW.InvoiceMasterRepo.GetAll(x => x.ClientId == agent.AgentCode && !x.IsDeleted).SumAsync(x => (decimal?)x.Total);
             // A sum over no rows comes back null, so each side becomes zero. An agent with no
             // collections and no invoices keeps its opening balance.
             var credit = totalCredit ?? 0;
@@ -53,9 +53,8 @@ namespace Cyvato.Soldaro.Application.Business.Hr
         private async Task HandleAgentLocations(AgentEditDto dto, TbAgent agent)
         {
             // The main location is tied to the agent's city and is handled on its own, so the
-            // lists below touch only non-main locations. CityCode must have a value or this
-            // throws.
-            await CheckLocation(agent.AgentCode, dto.Lng, dto.Lat, agent.CityCode.Value);
+            // lists below touch only non-main locations.
+            await CheckLocation(agent.AgentCode, dto.Lng, dto.Lat, agent.CityCode);
 
             // This list of existing extra locations is loaded but never compared against the
             // incoming ones, so a location left out of the request is not removed.
@@ -190,6 +189,15 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             var entity = await _iCommonUOW.AgentRepo.GetEntityByCodeAsync(code);
             BreakingChange(entity);
             return entity;
+        }
+        /// <summary>
+        /// Brings an agent stored before Mobile was always filled up to what the code expects: a
+        /// null Mobile becomes empty. A null agent is left as it is.
+        /// </summary>
+        private static void BreakingChange(TbAgent? entity)
+        {
+            if (entity != null)
+                entity.Mobile ??= "";
         }
         public async Task<GeneralResponse> AgentLookUps()
         {

@@ -2,13 +2,10 @@ using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Dtos.Soldaro;
 using Cyvato.Soldaro.Application.IBusiness;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Application.Specification.Order;
-using Cyvato.Soldaro.Application.Specification.Soldaro;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.Hr;
@@ -273,7 +270,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 // The encrypted payload is the order code when one is given, otherwise the
                 // customer's mobile number.
                 var mobile = locationEditDto.OrderCode == 0 ? locationEditDto.Mobile : locationEditDto.OrderCode.ToString();
-                string body = _iCommonUOW.WhatsAppTemplateRepo.GetById(t => t.Type == TemplateType.InvitationRepresentativePlaceOrder).Body;
+                string body = _iCommonUOW.WhatsAppTemplateRepo.GetById(t => t.Type == MessageType.InvitationRepresentativePlaceOrder).Body;
 
                 body = body + _iWhatsAppManager.EncryptMessage(mobile);
                 // Hangfire runs the send later, outside this request. The recipient number drops
@@ -308,7 +305,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             if (locationEditDto.IsSend)
             {
                 var mobile = locationEditDto.OrderCode == 0 ? locationEditDto.Mobile : locationEditDto.OrderCode.ToString();
-                string body = _iCommonUOW.WhatsAppTemplateRepo.GetById(t => t.Type == TemplateType.InvitationRepresentativePlaceOrder).Body;
+                string body = _iCommonUOW.WhatsAppTemplateRepo.GetById(t => t.Type == MessageType.InvitationRepresentativePlaceOrder).Body;
 
                 body = body + _iWhatsAppManager.EncryptMessage(mobile);
                 BackgroundJob.Enqueue(() => _whatsApp.SendTextMessage("966" + locationEditDto.Mobile.Remove(0, 1), body, WhatsappType.LeadAssign));

@@ -1,14 +1,11 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.Dtos.Common;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Application.Localization;
 using Cyvato.Soldaro.Application.Mediator.Commands;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Dtos.Helper;
-using Cyvato.Soldaro.Core.Entities.Common;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.Core.Entities.Lookup;
@@ -48,11 +45,11 @@ namespace Cyvato.Soldaro.Application.Business.Hr
 
 
             // Admins see every company client. Other users are narrowed only when they have an
-            // employee record whose group is SalesMan; users with no matching employee record are
+            // employee record whose group is SalesPerson; users with no matching employee record are
             // not narrowed.
             if (_iCurrentUser.UserType != UserType.Admin && employee != null)
             {
-                if (employee.EmployeeGroup == UserType.SalesMan)
+                if (employee.EmployeeGroup == UserType.SalesPerson)
                 {
                     // A salesman sees only clients assigned to him through SalesPersonId.
                     clientsQ = clientsQ.Where(s => s.SalesPersonId == _iCurrentUser.EmployeeId);
@@ -127,11 +124,10 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                     Id = cl.Id,
                     Lng = cl.Lng,
                     Lat = cl.Lat,
-                    AreaName = cl.CityCodeNavigation != null ? (CommonLocalization.ArabicCulteure ==
-                    true ? cl.CityCodeNavigation.CityName : cl.CityCodeNavigation.EnName) : "",
+                    AreaName = cl.CityCodeNavigation != null ? (_iCurrentUser.IsArabic ? cl.CityCodeNavigation.CityName : cl.CityCodeNavigation.EnName) : "",
                     PostalCode = cl.PostalCode,
-                    DistrictName = cl.Area != null ? (CommonLocalization.ArabicCulteure == true
-                    ? cl.Area.DistrictAr : cl.Area.DistrictEn) : "",
+                    DistrictName = cl.Area != null ? (_iCurrentUser.IsArabic
+                    ? cl.Area.DistrictName : cl.Area.DistrictEn) : "",
                     BuildingNumber = cl.BuildingNumber,
                     StreetName = cl.StreetName,
                     Area = cl.AreaId,
@@ -184,11 +180,10 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 Id = cl.Id,
                 Lng = cl.Lng,
                 Lat = cl.Lat,
-                AreaName = cl.CityCodeNavigation != null ? (CommonLocalization.ArabicCulteure ==
-                    true ? cl.CityCodeNavigation.CityName : cl.CityCodeNavigation.EnName) : "",
+                AreaName = cl.CityCodeNavigation != null ? (_iCurrentUser.IsArabic ? cl.CityCodeNavigation.CityName : cl.CityCodeNavigation.EnName) : "",
                 PostalCode = cl.PostalCode,
-                DistrictName = cl.Area != null ? (CommonLocalization.ArabicCulteure == true
-                    ? cl.Area.DistrictAr : cl.Area.DistrictEn) : "",
+                DistrictName = cl.Area != null ? (_iCurrentUser.IsArabic
+                    ? cl.Area.DistrictName : cl.Area.DistrictEn) : "",
                 BuildingNumber = cl.BuildingNumber,
                 StreetName = cl.StreetName,
                 Area = cl.AreaId,
@@ -329,7 +324,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 CustomerPaymentTerms = client.CustomerPaymentTerms,
                 LogoPath = client.LogoPath,
                 DiscountType = client.DiscountType,
-                Discount = client.Discount ?? 0,
+                Discount = client.Discount,
                 AlertMessage = client.AlertMessage
             };
 
@@ -480,11 +475,11 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 .FirstOrDefaultAsync(e => e.EmployeeCode == _iCurrentUser.EmployeeId);
 
 
-            // Same visibility rule as the search: only SalesMan employees are limited to their own
+            // Same visibility rule as the search: only SalesPerson employees are limited to their own
             // clients.
             if (_iCurrentUser.UserType != UserType.Admin && employee != null)
             {
-                if (employee.EmployeeGroup == UserType.SalesMan)
+                if (employee.EmployeeGroup == UserType.SalesPerson)
                 {
                     clientsQ = clientsQ.Where(s => s.SalesPersonId == _iCurrentUser.EmployeeId);
                 }
@@ -514,7 +509,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                     a.PaidCreditLimit,
                     a.PaymentMethodId,
                     a.CreditLimit,
-                    a.TotalDebts,
+                    TotalDebts = a.Dept,
                     a.SalesPersonId
                 })
                 .ToListAsync();

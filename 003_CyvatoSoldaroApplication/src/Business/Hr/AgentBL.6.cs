@@ -4,7 +4,6 @@ using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
-using Cyvato.Soldaro.Core.Consts;
 using Cyvato.Soldaro.Core.Entities.Finance;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Microsoft.EntityFrameworkCore;
@@ -15,16 +14,15 @@ using System.Threading.Tasks;
 
 namespace Cyvato.Soldaro.Application.Business.Hr
 {
-    public class AgentBL: LookUpBusinessCommon<TbAgent, AgentDto, AgentEditDto, AgentParam>, IAgentBL
+    public partial class AgentBL: LookUpBusinessCommon<TbAgent, AgentDto, AgentEditDto, AgentParam>, IAgentBL
     {
 
 
-        public async Task<GeneralResponse> UpdateAgentCreditDept()
+        public async Task<GeneralResponse> CalculateAndSaveAllClientsBalanceAsync()
         {
-            // Only non-deleted client-side agents are recalculated; suppliers keep their stored
-            // figures.
+            // Every non-deleted client is recalculated.
             var agents = await _repo.GetAll(x =>
-                !x.IsDeleted && x.ClientType == ClientSide.Client).ToListAsync();
+                !x.IsDeleted).ToListAsync();
 
             // Grouping and summing run in the database, so only one row per client comes back
             // rather than every payment.

@@ -5,7 +5,6 @@ using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Core.Common;
 using Core.Common;
-using Core.Common.Helper.Extentions;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using AutoMapper;
@@ -59,7 +58,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             var region = await _iCommonUOW.RegionRepo.GetAll(a => !a.IsDeleted).Select(a => new { id = a.Id, name = a.NameAr }).ToListAsync();
             var priceList = await _iCommonUOW.PriceListMasterRepo.GetAll(a => !a.IsDeleted).Select(a => new { id = a.Id, name = a.Name }).ToListAsync();
             // Only employees in the sales-persons group are offered as salespeople.
-            var salesEmployee = await _iCommonUOW.EmployeeRepo.GetAll(a=>!a.IsDeleted && a.EmployeeGroup == (int)UserType.SalesPersons).Select(a => new { id = a.EmployeeCode, name = a.EmployeeName }).ToListAsync();
+            var salesEmployee = await _iCommonUOW.EmployeeRepo.GetAll(a=>!a.IsDeleted && a.EmployeeGroup == UserType.SalesPerson).Select(a => new { id = a.EmployeeCode, name = a.EmployeeName }).ToListAsync();
             var data = new
             {
                 priceList,

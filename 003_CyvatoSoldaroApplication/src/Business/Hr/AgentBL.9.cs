@@ -1,23 +1,12 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.Business.Common;
-using Cyvato.Soldaro.Application.Dtos.Admin;
-using Cyvato.Soldaro.Application.Dtos.Dashboard;
 using Cyvato.Soldaro.Application.Dtos.Finance;
 using Cyvato.Soldaro.Application.Dtos.Hr;
-using Cyvato.Soldaro.Application.Dtos.Integration;
-using Cyvato.Soldaro.Application.IBusiness.Admin;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
-using Cyvato.Soldaro.Core.Common.Enums;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Admin;
-using Cyvato.Soldaro.Core.Entities.Dashboard;
 using Cyvato.Soldaro.Core.Entities.Finance;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
-using Cyvato.Soldaro.Core.Extensions;
-using Cyvato.Soldaro.Core.Param;
-using Cyvato.Soldaro.Core.Param.Finance;
 using Cyvato.Soldaro.Infrastructure;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using LinqKit;
@@ -77,7 +66,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 CityName=""
             }).ToListAsync();
 
-            return _location == null? _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], (short)HttpStatusCodeEnum.BadRequest) :
+            return _location == null? _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], (int)System.Net.HttpStatusCode.BadRequest) :
                 _iGeneralResponseMessageService.SuccessMessage(_location);
          
         }

@@ -1,24 +1,18 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.Common.StringService;
 using Cyvato.Soldaro.Application.Dtos.Hr;
-using Cyvato.Soldaro.Application.Dtos.Integration;
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Core.Common.Function;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Core.Entities.Integration.Enum;
-using Cyvato.Soldaro.Core.Entities.Menu.Enum;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Infrastructure.Data;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Infrastructure.Services.Common.HelperService;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 using Cyvato.Soldaro.Integration.Interfaces;
 using MediatR;
@@ -30,7 +24,7 @@ using System.Threading.Tasks;
 
 namespace Cyvato.Soldaro.Application.Business.Hr
 {
-    public class AgentBL : LookUpBusinessCommon<TbAgent, AgentDto, AgentEditDto, AgentParam>, IAgentBL
+    public partial class AgentBL : LookUpBusinessCommon<TbAgent, AgentDto, AgentEditDto, AgentParam>, IAgentBL
     {
         private readonly ICommonUOW _iCommonUOW;
         private readonly AppDbContext _dbContext;
@@ -78,7 +72,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
         public async Task<GeneralResponsePagination> Get(ClientStatementParam paginationParam)
         {
             // The statement summary covers individual clients only and excludes soft-deleted ones.
-            var CityResult = _repo.GetAll(a => a.IsDeleted == false && a.ClientType == TClientType.Individual,
+            var CityResult = _repo.GetAll(a => a.IsDeleted == false && a.ClientType == ClientType.Individual,
                 c => c.CityCodeNavigation);
 
             Filter(ref CityResult, paginationParam);

@@ -90,20 +90,20 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 {
                     var entity = _mapper.Map<CustomerRequest>(TRegister);
                     // الحفظ ادي الصور 
-                    entity.ExternalPhotoPath = _imageManager.CreateImage(TRegister.ExternalPhoto, ImageType.PersonImages);
-                    entity.CommercialRegisterPath = _imageManager.CreateImage(TRegister.CommercialRegister, ImageType.AttachmentFileImages);
-                    entity.MunicipalLicensePath = _imageManager.CreateImage(TRegister.MunicipalLicense, ImageType.AttachmentFileImages);
-                    entity.NationalAddressProofPath = _imageManager.CreateImage(TRegister.NationalAddressProof, ImageType.AttachmentFileImages);
-                    entity.OwnerIdPath = _imageManager.CreateImage(TRegister.OwnerId, ImageType.AttachmentFileImages);
-                    entity.VATCertificatePath = _imageManager.CreateImage(TRegister.VATCertificate, ImageType.AttachmentFileImages);
-                    entity.DealAgreementPath = _imageManager.CreateImage(TRegister.DealAgreement, ImageType.AttachmentFileImages);                   
+                    entity.ExternalPhotoPath = _imageManager.CreateImage(TRegister.ExternalPhoto, ImageType.CustomerRequestProfile);
+                    entity.CommercialRegisterPath = _imageManager.CreateImage(TRegister.CommercialRegister, ImageType.CustomerRequestDocuments);
+                    entity.MunicipalLicensePath = _imageManager.CreateImage(TRegister.MunicipalLicense, ImageType.CustomerRequestDocuments);
+                    entity.NationalAddressProofPath = _imageManager.CreateImage(TRegister.NationalAddressProof, ImageType.CustomerRequestDocuments);
+                    entity.OwnerIdPath = _imageManager.CreateImage(TRegister.OwnerId, ImageType.CustomerRequestDocuments);
+                    entity.VATCertificatePath = _imageManager.CreateImage(TRegister.VATCertificate, ImageType.CustomerRequestDocuments);
+                    entity.DealAgreementPath = _imageManager.CreateImage(TRegister.DealAgreement, ImageType.CustomerRequestDocuments);                   
                     LogRowRegister(ref entity);
                     _commonUOW.CustomerRequestRepo.Add(entity);
                     if (await _commonUOW.SaveAllAsync() <= 0)
                     {
                         return _iGeneralResponseMessageService.ErrorMessage(_localizer["failedit"]);
                     }
-                    var response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.New, "", entity.Id, transaction);
+                    var response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.OpenCustomerAccount, "", entity.Id, transaction);
                     if (!response.Success)
                     {
                         return response;
@@ -127,11 +127,11 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             {
                 try
                 {                   
-                    checkFound.Status = RequestPersonStatus.PreSent;
+                    checkFound.Status = RequestPersonStatus.UnderReview;
                     LogRowEdit(ref checkFound);
                     _repo.Update(checkFound);
                     await _commonUOW.SaveAllAsync();
-                    var response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.PreSent, "", id, transaction);
+                    var response = await _approvalRequestManager.CreateApprovalRequestAsync(RequestType.OpenCustomerAccount, "", id, transaction);
                     if (!response.Success)
                     {
                         return response;
@@ -169,13 +169,13 @@ namespace Cyvato.Soldaro.Application.Business.Hr
 
                 _mapper.Map(TEdit, checkFound);
 
-                checkFound.ExternalPhotoPath = UpdateFile(TEdit.ExternalPhoto, TEdit.ExternalPhotoPath, oldPaths["ExternalPhotoPath"], ImageType.PersonImages);
-                checkFound.CommercialRegisterPath = UpdateFile(TEdit.CommercialRegister, TEdit.CommercialRegisterPath, oldPaths["CommercialRegisterPath"], ImageType.AttachmentFileImages);
-                checkFound.MunicipalLicensePath = UpdateFile(TEdit.MunicipalLicense, TEdit.MunicipalLicensePath, oldPaths["MunicipalLicensePath"], ImageType.AttachmentFileImages);
-                checkFound.NationalAddressProofPath = UpdateFile(TEdit.NationalAddressProof, TEdit.NationalAddressProofPath, oldPaths["NationalAddressProofPath"], ImageType.AttachmentFileImages);
-                checkFound.OwnerIdPath = UpdateFile(TEdit.OwnerId, TEdit.OwnerIdPath, oldPaths["OwnerIdPath"], ImageType.AttachmentFileImages);
-                checkFound.VATCertificatePath = UpdateFile(TEdit.VATCertificate, TEdit.VATCertificatePath, oldPaths["VATCertificatePath"], ImageType.AttachmentFileImages);
-                checkFound.DealAgreementPath = UpdateFile(TEdit.DealAgreement, TEdit.DealAgreementPath, oldPaths["DealAgreementPath"], ImageType.AttachmentFileImages);
+                checkFound.ExternalPhotoPath = UpdateFile(TEdit.ExternalPhoto, TEdit.ExternalPhotoPath, oldPaths["ExternalPhotoPath"], ImageType.CustomerRequestProfile);
+                checkFound.CommercialRegisterPath = UpdateFile(TEdit.CommercialRegister, TEdit.CommercialRegisterPath, oldPaths["CommercialRegisterPath"], ImageType.CustomerRequestDocuments);
+                checkFound.MunicipalLicensePath = UpdateFile(TEdit.MunicipalLicense, TEdit.MunicipalLicensePath, oldPaths["MunicipalLicensePath"], ImageType.CustomerRequestDocuments);
+                checkFound.NationalAddressProofPath = UpdateFile(TEdit.NationalAddressProof, TEdit.NationalAddressProofPath, oldPaths["NationalAddressProofPath"], ImageType.CustomerRequestDocuments);
+                checkFound.OwnerIdPath = UpdateFile(TEdit.OwnerId, TEdit.OwnerIdPath, oldPaths["OwnerIdPath"], ImageType.CustomerRequestDocuments);
+                checkFound.VATCertificatePath = UpdateFile(TEdit.VATCertificate, TEdit.VATCertificatePath, oldPaths["VATCertificatePath"], ImageType.CustomerRequestDocuments);
+                checkFound.DealAgreementPath = UpdateFile(TEdit.DealAgreement, TEdit.DealAgreementPath, oldPaths["DealAgreementPath"], ImageType.CustomerRequestDocuments);
 
                 LogRowEdit(ref checkFound);
 
@@ -194,7 +194,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             try
             {
                 var pendingRequests = _commonUOW.CustomerRequestRepo
-                    .GetAll(cr => cr.Status == RequestPersonStatus.Signed && !string.IsNullOrEmpty(cr.OdooReference),
+                    .GetAll(cr => cr.Status == RequestPersonStatus.Accept && !string.IsNullOrEmpty(cr.OdooReference),
                         cr => cr.City)
                     .ToList();
 
@@ -230,7 +230,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
         }
         private TbAgent MapCustomerRequestToAgent(CustomerRequest request)
         {
-             var maxCode = _commonUOW.AgentRepo.GetAll().Max(a => a.AgentCode) ?? 0;
+             var maxCode = _commonUOW.AgentRepo.GetAll().Max(a => (int?)a.AgentCode) ?? 0;
             var nextCode = maxCode + 1;
             var agent = new TbAgent
             {
@@ -245,7 +245,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 PostalCode = request.PostalCode,
                 CityCode = request.CityId,
                 ClientGroupId = request.ClientGroupId,
-                ClientType = ClientType.Agent,
+                ClientType = ClientType.Company,
                 AgentAddStatusCode = null,
                 ChannelCode = null,
                 NumberMunicipalLicense = request.NumberMunicipalLicense,
@@ -456,9 +456,9 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 customerRequestQ = customerRequestQ.Where(o => o.CreatorId == _iCurrentUser.Id); ;
             }
             var totalCustomerRequest = await customerRequestQ.CountAsync();
-            var PresentRequest = await customerRequestQ.CountAsync(a => a.Status == RequestPersonStatus.PreSent);
-            var SignedRequest = await customerRequestQ.CountAsync(a => a.Status == RequestPersonStatus.Signed);
-            var RejectedAndBlocked = await customerRequestQ.CountAsync(a => a.Status == RequestPersonStatus.RejectedAndBlocked);
+            var PresentRequest = await customerRequestQ.CountAsync(a => a.Status == RequestPersonStatus.UnderReview);
+            var SignedRequest = await customerRequestQ.CountAsync(a => a.Status == RequestPersonStatus.Accept);
+            var RejectedAndBlocked = await customerRequestQ.CountAsync(a => a.Status == RequestPersonStatus.Reject);
 
             var count = new
             {

@@ -5,7 +5,6 @@ using Cyvato.Soldaro.Application.Dtos.Invoice;
 using Cyvato.Soldaro.Application.IBusiness;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Application.Utility;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
@@ -15,11 +14,9 @@ using Cyvato.Soldaro.Core.Entities.Invoice;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
-using Cyvato.Soldaro.Core.Interfaces.BasicData;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Integration.Dto.OutSystem;
 using Cyvato.Soldaro.Integration.Interfaces;
-using EntityFramework.Extensions;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
@@ -304,7 +301,7 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
             decimal discountTotal = 0;
             var baseAmount = total;
 
-            if (invoiceDto.DiscountType == Core.Entities.Order.DiscountType.precentage)
+            if (invoiceDto.DiscountType == Core.Entities.Order.DiscountType.Precentage)
             {
                 discountTotal = Math.Round(total * (discount * 0.01m), 2);
             }
@@ -347,7 +344,7 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
             var attachmentList = new List<TbInvoiceAttachImage>();
             foreach (var attachImage in attachImages)
             {
-                var filePath = _image.CreateImage(attachImage.AttachImage, ImageType.InvoiceImage);
+                var filePath = _image.CreateImage(attachImage.AttachImage, ImageType.Invoice);
                 attachmentList.Add(new TbInvoiceAttachImage
                 {
                     InvoiceCode = invoice.InvoiceCode,
@@ -367,7 +364,7 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
         public GeneralResponse GetOrderServiceAndPaymentAsync(int orderCode)
         {
             var paid = _unitOfWork.OrderPaymentRepo.GetAll(op => op.OrderCode == orderCode)
-                .Sum(op => op.Value) ?? 0;
+                .Sum(op => (decimal?)op.Value) ?? 0;
             var orderDiscount = _unitOfWork.OrderRepo.GetAll(o => o.OrderCode == orderCode)
                .Select(o => new
                {
@@ -396,7 +393,7 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
                 item.PaidValue = paid;
                 item.RemainValue = remindTotal;
                 item.DiscountAdd = discount;
-                item.IsPrecentage = orderDiscount != null && orderDiscount.DiscountType != 0 && orderDiscount.DiscountType != DiscountType.amount;
+                item.IsPrecentage = orderDiscount != null && orderDiscount.DiscountType != 0 && orderDiscount.DiscountType != DiscountType.Cost;
                 item.Notes = orderDiscount.Notes;
                 item.FixedTax = 15;
             }
@@ -483,7 +480,7 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
             order.IsCancel = false;
             order.TeamCode = teamCode != 0 ? teamCode : order.TeamCode;
             order.FinishBy = _currentUser.Id;
-            order.TeamStatus = TeamStatus.Finish;
+            order.TeamStatus = TeamStatus.requestFinished;
             order.FinishDate = _clockService.Now;
             order.UpdatedBy = _currentUser.Id;
             order.UpdatedDate = _clockService.Now;

@@ -79,7 +79,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                             && w.ModuleName == "Order"
                             && (w.Action == "Create" || w.Action=="ReOpen"))
                    .Select(w => (w.CreatedByNavigation != null
-                                  ? w.CreatedByNavigation.FirstName
+                                  ? w.CreatedByNavigation.Name
                                   : "Active Directory"))
                    .FirstOrDefault() ?? "Unknown",
 
@@ -89,7 +89,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                             && w.ModuleName == "Order"
                             && w.Action == "Assign")
                    .Select(w => w.CreatedByNavigation != null
-                                  ? w.CreatedByNavigation.FirstName
+                                  ? w.CreatedByNavigation.Name
                                   : "Unknown")
                    .FirstOrDefault() ?? "Unknown",
 
@@ -99,7 +99,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                             && w.ModuleName == "Order"
                             && w.Action == "Finish")
                    .Select(w => w.CreatedByNavigation != null
-                                  ? w.CreatedByNavigation.FirstName
+                                  ? w.CreatedByNavigation.Name
                                   : "Unknown")
                    .FirstOrDefault() ?? "Unknown",
 
@@ -109,7 +109,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                             && w.ModuleName == "Order"
                             && w.Action == "Update")
                    .Select(w => w.CreatedByNavigation != null
-                                  ? w.CreatedByNavigation.FirstName
+                                  ? w.CreatedByNavigation.Name
                                   : "Unknown")
                    .FirstOrDefault() ?? "Unknown"
            };
@@ -171,7 +171,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                                 && w.ModuleName == "Order"
                                 && (w.Action == "Create" || w.Action == "ReOpen"))
                        .Select(w => (w.CreatedByNavigation != null
-                                      ? w.CreatedByNavigation.FirstName
+                                      ? w.CreatedByNavigation.Name
                                       : "Active Directory"))
                        .FirstOrDefault() ?? "Unknown",
 
@@ -181,7 +181,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                                 && w.ModuleName == "Order"
                                 && w.Action == "Assign")
                        .Select(w => w.CreatedByNavigation != null
-                                      ? w.CreatedByNavigation.FirstName
+                                      ? w.CreatedByNavigation.Name
                                       : "Unknown")
                        .FirstOrDefault() ?? "Unknown",
 
@@ -191,7 +191,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                                 && w.ModuleName == "Order"
                                 && w.Action == "Finish")
                        .Select(w => w.CreatedByNavigation != null
-                                      ? w.CreatedByNavigation.FirstName
+                                      ? w.CreatedByNavigation.Name
                                       : "Unknown")
                        .FirstOrDefault() ?? "Unknown",
 
@@ -201,7 +201,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                                 && w.ModuleName == "Order"
                                 && w.Action == "Update")
                        .Select(w => w.CreatedByNavigation != null
-                                      ? w.CreatedByNavigation.FirstName
+                                      ? w.CreatedByNavigation.Name
                                       : "Unknown")
                        .FirstOrDefault() ?? "Unknown"
             };

@@ -1,10 +1,4 @@
-using Cyvato.Soldaro.Application.Common;
-using Cyvato.Soldaro.Application.Common.Response;
-using Cyvato.Soldaro.Application.Dtos.Commen;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Helpers.ErrorDescriber;
-using Cyvato.Soldaro.Application.Helpers.Message;
-using Cyvato.Soldaro.Application.Helpers.Resolver;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities;
@@ -12,7 +6,6 @@ using MediatR;
 using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Threading.Tasks;
-using FourKay = Cyvato.Soldaro.Integration._4Kay;
 
 namespace Cyvato.Soldaro.Application.Business.Order
 {

@@ -1,17 +1,12 @@
 using Application.IBusiness.Common;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Factories.Order;
-using Cyvato.Soldaro.Application.Factories.Subscriber;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.BasicData;
-using cyvato_soldaro_backend;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.CustomEntities;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.Interfaces.Order;
 using Cyvato.Soldaro.Integration.Interfaces;
 using Hangfire;
 using Integration.Dto.WhatsApp;
@@ -33,7 +28,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
         public async Task<GeneralResponse> EditPendingOrder(int pendingCode)
         {
             var pending = await _commonUOW.PendingRepo
-                .GetByIdAsync(p => p.PendingCode == pendingCode, include: a => a.AgentCodeNavigation);
+                .GetByIdAsync(p => p.PendingCode == pendingCode, a => a.AgentCodeNavigation);
             if (pending == null)
             {
                 return _responseMessageService.ErrorMessage(_localizer["notfound"], 400);
@@ -49,7 +44,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                         pending.CallDate1 = _clockService.Now;
                         pending.UpdatedDate = _clockService.Now;
                         // The WhatsApp message goes out only on the first call.
-                        var body = _commonUOW.WhatsAppTemplateRepo.GetById(t => t.Type == WhatsAppType.NOVAC).Body;
+                        var body = _commonUOW.WhatsAppTemplateRepo.GetById(t => t.Type == MessageType.NOVAC).Body;
                         // The number is rebuilt by dropping the first character and prefixing 966,
                         // so a stored 05xxxxxxxx becomes 9665xxxxxxxx. The send runs as a Hangfire
                         // background job, so a failed send does not fail this request.

@@ -5,33 +5,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using AutoMapper;
 using Core.Common;
-using Core.Common.Country;
 using Core.Common.Dto;
-using Core.Common.Enum;
-using Core.Common.Helper;
-using Core.Common.Response;
-using Core.Common.User;
-using Cyvato.Soldaro.Application.Business.Common;
-using Cyvato.Soldaro.Application.Dtos.Equipment;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Exceptions;
 using Cyvato.Soldaro.Application.IBusiness.Order;
-using Cyvato.Soldaro.Application.IRepositories.Employee;
-using Cyvato.Soldaro.Application.IRepositories.Employee.Team;
-using Cyvato.Soldaro.Application.IRepositories.Invoice;
-using Cyvato.Soldaro.Application.IRepositories.Lookup;
-using Cyvato.Soldaro.Application.IRepositories.Order;
-using Cyvato.Soldaro.Application.IRepositories.Soldaro;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Core.CashFlow;
-using Cyvato.Soldaro.Core.Common.Enum;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Equipment;
 using Cyvato.Soldaro.Core.Entities.Invoice;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.Report;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using LinqKit;
 using MediatR;
@@ -253,7 +235,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             // figures.
             decimal totalAfterDiscount = total.Value - discount - discountAdd;
             decimal tax = totalAfterDiscount * 0.15m;
-            decimal? net = totalAfterDiscount + tax;
+            decimal net = totalAfterDiscount + tax;
 
             // Total stores the amount after discount, not the raw sum of the lines.
             invoice.Total = totalAfterDiscount;
@@ -315,7 +297,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 .Include(o => o.TbOrderAttachments)
                 .Include(o => o.TbOrderEquipments).ThenInclude(oe => oe.EquipmentCodeNavigation)
                 .Include(o => o.CityCodeNavigation).ThenInclude(c => c.TbDistricts).ThenInclude(d => d.TbFeesDistricts)
-                .Include(o => o.TbOrderTeams).ThenInclude(ot => ot.OrderTeamCodeNavigation).ThenInclude(t => t.TbOrderTeamEmployees)
+                .Include(o => o.TbOrderTeams).ThenInclude(t => t.TbOrderTeamEmployees)
                 .Include(o => o.TbOrderPartProducts).ThenInclude(opp => opp.OrderEquipment)
                 .Include(a => a.TbPartProducts)
                 .FirstOrDefaultAsync();
@@ -407,7 +389,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 }),
                 InvoiceData = order.TbInvoices.FirstOrDefault(a => !a.IsCancel),
                 InvoiceServices = order.TbInvoices.FirstOrDefault(a => !a.IsCancel) != null
-                                  ? order.TbInvoices.FirstOrDefault(a => !a.IsCancel).TbInvoiceServices
+                                  ? order.TbInvoiceServices
                                   : null,
                 order.OrderState,
                 order.AgentCode,
@@ -436,7 +418,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
 
 
                 order.TbOrderTeams,
-                order.CancelReason,
+                CancelReason = order.CancelReasonCode,
             };
 
             return _responseMessageService.SuccessMessage(result, "", 200);
@@ -504,14 +486,14 @@ namespace Cyvato.Soldaro.Application.Business.Order
         public virtual async Task<GeneralResponse> UpdateCallCounterAsync(int pendingCode)
         {
             var pendingOrder = await _commonUOW
-                .PendingOrderRepo
+                .PendingRepo
                 .GetByIdAsync(o => o.PendingCode == pendingCode);
 
             // Each call adds one to the counter and records the call time.
             pendingOrder.CallCounter += 1;
             pendingOrder.CallDate = _clockService.Now;
-            _commonUOW.PendingOrderRepo.Update(pendingOrder);
-            await _commonUOW.PendingOrderRepo.SaveAllAsync();
+            _commonUOW.PendingRepo.Update(pendingOrder);
+            await _commonUOW.PendingRepo.SaveAllAsync();
             return _responseMessageService.SuccessMessage(pendingOrder, "", 200);
         }
 

@@ -1,38 +1,20 @@
-using Cyvato.Soldaro.Application.Dtos.Attachment;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Extensions;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Application.Mappers;
-using Cyvato.Soldaro.Application.Shared.Dto;
-using Application.Shared.Dto;
-using Cyvato.Soldaro.Application.Shared.Models;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Entities.Attatchment;
-using Cyvato.Soldaro.Core.Entities.Attendance_report;
-using Cyvato.Soldaro.Core.Entities.Checklist;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Enums;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Infrastructure.Data;
-using Cyvato.Soldaro.Integration.Payamak;
 using Hangfire;
 using LinqKit;
 using MediatR;
-using Application.Dtos.Order;
 using Application.IBusiness.Common;
-using Application.Responses;
-using Application.Shared.Enums;
-using Logging.EF;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
 using AutoMapper;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using Cyvato.Soldaro.Application.IBusiness.Notification;
-using Cyvato.Soldaro.Application.Dtos.Notification;
-using SecurityService;
-using Cyvato.Soldaro.Integration.Firechase;
 using System.Threading.Tasks;
 using Cyvato.Soldaro.Core.Entities.Identity;
 using Microsoft.Data.SqlClient;
@@ -40,11 +22,6 @@ using System.Linq;
 using System.Transactions;
 using Cyvato.Soldaro.Core.Entities.Invoice;
 using System.Linq.Expressions;
-using Application.QueryFilters.Unit;
-using Cyvato.Soldaro.Core.Entities.Media;
-using Cyvato.Soldaro.Application.Business.ActivityTransactionLog;
-using Cyvato.Soldaro.Core.Entities.ActivityTransactionLog;
-using Cyvato.Soldaro.Core.Entities.CashClosure;
 
 namespace Cyvato.Soldaro.Application.Business.Order
 {
@@ -206,7 +183,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                     TotalInvoices = _context.TbInvoices
                         .Where(i => result.OrderCodes.Contains(i.OrderCode))
                         .Count(),
-                    InvoiceAmount = (decimal)_context.TbInvoices
+                    TotalInvoiceAmount = (decimal)_context.TbInvoices
                         .Where(i => result.OrderCodes.Contains(i.OrderCode))
                         .Sum(i => i.Total),
                     UnrealizedRevenue = _context.TbInvoices
@@ -221,7 +198,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             {
                 DailyOrders = new { label = _localizer["DailyOrders"].Value, data = resultDailyOrderInvoice.Select(a => a.TotalOrders).ToList() },
                 TotalInvoices = new { label = _localizer["TotalInvoices"].Value, data = resultDailyOrderInvoice.Select(a => a.TotalInvoices).ToList() },
-                InvoiceAmount = new { label = _localizer["InvoiceAmount"].Value, data = resultDailyOrderInvoice.Select(a => a.InvoiceAmount).ToList() },
+                InvoiceAmount = new { label = _localizer["InvoiceAmount"].Value, data = resultDailyOrderInvoice.Select(a => a.TotalInvoiceAmount).ToList() },
                 UnrealizedRevenue = new { label = _localizer["UnrealizedRevenue"].Value, data = resultDailyOrderInvoice.Select(a => a.UnrealizedRevenue).ToList() },
                 Days = days
             };

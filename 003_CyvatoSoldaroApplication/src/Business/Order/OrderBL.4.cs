@@ -1,13 +1,9 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.DataContracts.Request.Order;
 using Cyvato.Soldaro.Application.IBusiness.Order;
-using Cyvato.Soldaro.Core.Entities.ComplaintManagement;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Infrastructure.Data;
-using Cyvato.Soldaro.Integration.OrderNotificationApi;
-using Cyvato.Soldaro.Integration.OrderNotificationApi.Base;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;

@@ -1,5 +1,4 @@
 using AutoMapper;
-using Cyvato.Soldaro.Core.Dtos.Order.Order;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using LinqKit;
@@ -13,22 +12,13 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Options;
-using Microsoft.ReportingServices.Diagnostics.Internal;
-using Cyvato.Soldaro.Application.Dtos.Common;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.IBusiness.Marketing;
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Exceptions;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Common.PagedList;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Dtos.Common;
-using Cyvato.Soldaro.Core.Entities.Common;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.Servicing;
-using Cyvato.Soldaro.Core.Enums.Common;
-using Cyvato.Soldaro.Core.Enums.Report;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
@@ -66,6 +56,25 @@ namespace Cyvato.Soldaro.Application.Business.Order
             }
             entities = entities.Where(predicate);
 
+        }
+
+        /// <summary>
+        /// Keeps the orders visited within the date range, both days included, and in the city
+        /// when one is given; districts are not filtered.
+        /// </summary>
+        private void BaseFilterOrderWithOutDistrict(ref IQueryable<TbOrder> entities, OrderFilterParams filterParams)
+        {
+            entities = entities.Where(o => o.VisitDate.Date >= filterParams.DateFrom.Date && o.VisitDate.Date <= filterParams.DateTo.Date
+                                           && (!filterParams.CityId.HasValue || o.CityCode == filterParams.CityId));
+        }
+
+        /// <summary>
+        /// Keeps the orders of the team when one is given; the city is left to the base filter.
+        /// </summary>
+        private void FilterOrderDashboardWithOutCity(ref IQueryable<TbOrder> entities, OrderFilterParams filterParams)
+        {
+            if (filterParams.TeamId.HasValue)
+                entities = entities.Where(o => o.TbOrderTeams.Any(t => t.TeamCode == filterParams.TeamId));
         }
 
         /// <summary>
@@ -388,388 +397,6 @@ namespace Cyvato.Soldaro.Application.Business.Order
             entity.UpdatedDate = _clockService.Now;
             entity.UpdatedBy = _currentUser.Id;
         }
-        public async Task<GeneralResponse> GetAvailableTime(AvailableTimeParam availableTimeParam)
-        {
-            // This returns the hours a visit of the requested service takes, as a fraction. Any
-            // service or slot label not listed falls back to 8. The "without working hour" variant
-            // adds one hour, but only for the services that list it; the others also return 8 for
-            // it.
-            float gettimerate(string timeslot = "with working hour")
-            {
-                float a = 8;
-
-                if (availableTimeParam.ServiceId == 148)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 4.3f,
-                        "without working hour" => 4.3f + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 146)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("5.16963333333333"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 149)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("3"),
-                        "without working hour" => float.Parse("3") + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 150)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("1.66971666666667"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 147)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("4.47695"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 151)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("8"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 155)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("1"),
-                        "without working hour" => float.Parse("1") + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 152)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("4.48"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 156)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("3"),
-                        "without working hour" => float.Parse("3") + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 157)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("5"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 153)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("2.8249"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 160)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("3"),
-                        "without working hour" => float.Parse("3") + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 161)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("3.66666666666667"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 158)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("3.49406666666667"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 162)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("3"),
-                        "without working hour" => float.Parse("3") + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 163)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("4"),
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 159)
-                    a = timeslot switch
-                    {
-                        "with working hour" => float.Parse("3.66666666666667"),
-                        _ => a
-                    };
-                return a;
-            }
-            // This is the whole-hour counterpart of gettimerate, used to build the slot text for
-            // the services listed further down. An unknown service or slot label gives 0, so such
-            // a slot ends at its start time.
-            int GettimeToAddHours(string timeslot = "with working hour")
-            {
-                var a = 0;
-                if (availableTimeParam.ServiceId == 148)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 4,
-                        "without working hour" => 4 + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 146)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 5,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 149)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 3,
-                        "without working hour" => 3 + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 150)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 2,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 147)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 5,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 151)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 8,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 155)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 1,
-                        "without working hour" => 1 + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 152)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 5,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 156)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 3,
-                        "without working hour" => 3 + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 157)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 5,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 153)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 3,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 160)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 3,
-                        "without working hour" => 3 + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 161)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 4,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 158)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 4,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 162)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 3,
-                        "without working hour" => 3 + 1,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 163)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 4,
-                        _ => a
-                    };
-                else if (availableTimeParam.ServiceId == 159)
-                    a = timeslot switch
-                    {
-                        "with working hour" => 4,
-                        _ => a
-                    };
-                return a;
-            }
-            var result = new List<AvailableTimeResult>();
-            // A default (unset) FromDateTime means the search starts now.
-            if (availableTimeParam.FromDateTime == default)
-                availableTimeParam.FromDateTime = _clockService.Now;
-
-            // A default ToDateTime covers two days ahead plus one visit length. For an unknown
-            // service that is now + 2 days + 8 hours, which can push the date list onto a third
-            // calendar day.
-            if (availableTimeParam.ToDateTime == default)
-                availableTimeParam.ToDateTime = _clockService.Now.AddDays(2).AddHours(gettimerate());
-
-            // Each entry is one calendar day. Chunk(2) pairs consecutive days into one result row,
-            // so five days give rows [d1,d2], [d3,d4] and [d5]. In the last, odd row First() and
-            // Last() are the same day.
-            var dateForGenerate = GenerateDateList(availableTimeParam.FromDateTime, availableTimeParam.ToDateTime);
-            foreach (var dateChunk in dateForGenerate.Chunk(2))
-            {
-
-                var para =
-                    new AvailableDateTimeMatchTeamsParam()
-                    {
-                        FromDate = Convert.ToDateTime(dateChunk.First()),
-                        ToDate = Convert.ToDateTime(dateChunk.Last()),
-                        CategoryId = availableTimeParam.CategoryId,
-                        ServiceId = availableTimeParam.ServiceId,
-                        CityId = availableTimeParam.CityId,
-                        DistrictId = availableTimeParam.DistrictId,
-                        ServiceCode = availableTimeParam.ServiceCode
-                    };
-                // City capacity rules are looked up only for the first day of each pair. The
-                // second day of a pair is never checked against a city rule.
-                var AvaliableCityRules = await _commonUOW.CityRuleRepo.GetAllIncludeAsync(c => c.CityId == availableTimeParam.CityId && c.IsActive == true && c.Date.Date == DateTime.Parse(dateChunk.First()).Date);
-                var OdersByCityRule = await _commonUOW.OrderRepo.GetAllIncludeAsync(a => a.VisitDate.Date == DateTime.Parse(dateChunk.First()), b =>b.TbOrderServices);
-                if (AvaliableCityRules.Any())
-                {
-                    // These are the work hours already booked in this city on that day. Only
-                    // orders that are assigned and not reopened count, summed over each order's
-                    // services.
-                    var ordersCountInCityDate = (OdersByCityRule.Where(c => !c.IsReopen && c.IsAssign && c.CityCode == availableTimeParam.CityId).ToList().Sum(c => c.TbOrderServices.Sum(c => c.WorkHours)));
-                    // If any active rule has fewer free hours left than this service needs, the
-                    // whole day pair is skipped. For example, with a rule of 10 hours and 6
-                    // booked, 4 free hours is less than the 4.3 that service 148 needs, so no
-                    // slots are offered.
-                    if (AvaliableCityRules.Any(a => (float)(a.Hours - ordersCountInCityDate) <gettimerate()))
-                        continue;
-                }
-
-                // This asks the team repository for teams free in the pair's date range that match
-                // the category, service, city and district. A pair with no such team adds no row
-                // at all.
-                var teams =
-                    await _commonUOW.TeamRepo
-                                    .GetAllAdvancedAsync(a =>a.GetAvailableDateTimeMatchTeams(para));
-                if (!teams.Any())
-                    continue;
-
-                result.Add(new AvailableTimeResult
-                {
-                    Day = Convert.ToDateTime(dateChunk.First()).DayOfWeek.ToString().Substring(0, 3) + "-" + Convert.ToDateTime(dateChunk.Last()).DayOfWeek.ToString().Substring(0, 3),
-                    Date = Convert.ToDateTime(dateChunk.First()).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " | " + Convert.ToDateTime(dateChunk.Last()).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
-                    TimeSlots =
-                     teams.Select(a => a.Code).Distinct().Select(teamcode =>
-                     {
-                         // These orders come from the first day's visit-date query. That lets the
-                         // per-team capacity check reuse them without another database trip.
-                         var OrdersByTeamCode = OdersByCityRule.Where(t => t.TeamCode == teamcode).ToList();
-                         return new TimeSlot()
-                         {
-                             Data = teams.Where(a => a.Code == teamcode).Select(team =>
-                             {
-
-                                 // Each team is assumed to have 8 working hours a day. Booked
-                                 // hours from assigned, non-reopened orders on that date are
-                                 // subtracted from 8. If fewer than one visit length remains, the
-                                 // team is dropped for this day, for example 8 − 5 = 3 < 4.48 for
-                                 // service 152.
-                                 if (OrdersByTeamCode.Any())
-                                 {
-                                     var ordersCountInDateTeam = OrdersByTeamCode.Where(c => !c.IsReopen && c.IsAssign && c.Date.Date == DateTime.Parse(dateChunk.First()).Date).ToList().Sum(c => c.TbOrderServices?.Sum(c => c.WorkHours));
-                                     // If none of the orders have services, the Sum of nulls gives
-                                     // null, so the comparison is false and the team stays listed.
-                                     if ((float)(8 - ordersCountInDateTeam) < gettimerate())
-                                         return null;
-                                 }
-                           
-
-                                 // These services build slots from the start time and whole hours
-                                 // only, without the team's end time. All other services use the
-                                 // fractional rate together with EndWorkTime.
-                                 if (availableTimeParam.ServiceId == 150 || availableTimeParam.ServiceId == 155 || availableTimeParam.ServiceId == 156 ||
-                                     availableTimeParam.ServiceId == 160 || availableTimeParam.ServiceId == 162)
-                                 {
-                                     DateTime? start = team.WorkTimes;
-                                     DateTime date = availableTimeParam.FromDateTime;
-                                     // Both arms of each "ServiceId is null or 0" conditional give
-                                     // the same value, so the service id never changes the
-                                     // duration passed here.
-                                     var d = new TimeSlots()
-                                     {
-                                         TimeSlotWithWorkingHours =
-                                         start!.FormatWorkTime(date, availableTimeParam.ServiceId is null or 0 ? GettimeToAddHours().ToString() : GettimeToAddHours().ToString(), "MM/dd/yyyy HH:mm 'GMT'"),
-                                         TimeSlotWithWorkingHoursCodetd =
-                                         start.FormatWorkTime(date, availableTimeParam.ServiceId is null or 0 ? GettimeToAddHours().ToString() : GettimeToAddHours().ToString(), "yyyy-MM-dd HH:mm"),
-                                         TimeSlotWithoutWorkingHours =
-                                         start.FormatWorkTime(date, availableTimeParam.ServiceId is null or 0 ? (GettimeToAddHours()! + 1).ToString() : (GettimeToAddHours() + 1).ToString(), "MM/dd/yyyy HH:mm 'GMT'") is not null ?
-                                         start.FormatWorkTime(date, availableTimeParam.ServiceId is null or 0 ? (GettimeToAddHours()! + 1).ToString() : (GettimeToAddHours() + 1).ToString(), "MM/dd/yyyy HH:mm 'GMT'")[..^5].Trim() : "",
-                                         TimeSlotWithoutWorkingHourscodetd =
-                                         start.FormatWorkTime(date, availableTimeParam.ServiceId is null or 0 ? (GettimeToAddHours()! + 1).ToString() : (GettimeToAddHours() + 1).ToString(), "yyyy-MM-dd HH:mm")
-                                     };
-                                     d.TimeSlotWithoutWorkingHours += "(+60 Minutes)";
-                                     return d;
-                                 }
-
-                                 DateTime? start1 = team.WorkTimes;
-                                 DateTime date1 = availableTimeParam.FromDateTime;
-                                 DateTime? end = team.EndWorkTime;
-
-                                 // This local shadows the outer result list inside the lambda; the
-                                 // outer list is untouched here.
-                                 var result = new TimeSlots()
-                                 {
-                                     TimeSlotWithWorkingHours =
-                                         start1!.FormatWorkTime(date1, end!, availableTimeParam.ServiceId is null or 0 ? gettimerate().ToString() : gettimerate().ToString(), "MM/dd/yyyy HH:mm 'GMT'"),
-                                     TimeSlotWithWorkingHoursCodetd =
-                                         start1.FormatWorkTime(date1, end!, availableTimeParam.ServiceId is null or 0 ? gettimerate().ToString() : gettimerate().ToString(), "yyyy-MM-dd HH:mm"),
-                                     TimeSlotWithoutWorkingHours =
-                                         start1.FormatWorkTime(date1, availableTimeParam.ServiceId is null or 0 ? (gettimerate()! + 1).ToString() : (gettimerate() + 1).ToString(), "MM/dd/yyyy HH:mm 'GMT'") is not null ?
-                                         start1.FormatWorkTime(date1, availableTimeParam.ServiceId is null or 0 ? (gettimerate()! + 1).ToString() : (gettimerate() + 1).ToString(), "MM/dd/yyyy HH:mm 'GMT'")[..^5].Trim() : "",
-                                     TimeSlotWithoutWorkingHourscodetd =
-                                         start1.FormatWorkTime(date1, availableTimeParam.ServiceId is null or 0 ? (gettimerate()! + 1).ToString() : (gettimerate() + 1).ToString(), "yyyy-MM-dd HH:mm"),
-                                 };
-                                 // result was just constructed, so this check is always true.
-                                 if (result != null)
-                                     result.TimeSlotWithoutWorkingHours += "(+60 Minutes)";
-                                 return result;
-                             }).Where(a => a != null)
-                         };
-
-                     }).Where(a => a is { Data: { } })
-                     .ToList()
-                });
-
-            }
-
-            return new GeneralResponse() { Data = result, Message = "", StatusCode = StatusCodes.Status200OK };
-        }
         /// <summary>
         /// This emits one string per day, keeping fromDate's time of day while stepping forward.
         /// For example, 10:00 on day 1 to 18:00 on day 3 gives three entries, but 18:00 to 10:00
@@ -794,28 +421,28 @@ namespace Cyvato.Soldaro.Application.Business.Order
         {
             // Only orders dated today are loaded, and all counts below are computed in memory from
             // that one result.
-            var OrderStatistic = await _commonUOW.OrderRepo.GetAllAdvancedAsync(c => c.Date.Date == _clockService.Now.Date);
+            var OrderStatistic = await _commonUOW.OrderRepo.GetAllAsync(c => c.CreatedDate.Date == _clockService.Now.Date, c => c.ChannelCodeNavigation);
             // The channel is matched by its exact display text, so a renamed channel drops out of
             // these counts.
-            var ordersCreateByCametltAgents = OrderStatistic.Where(t => t.Channel == "Cametlt Service Agent");
+            var ordersCreateByCametltAgents = OrderStatistic.Where(t => t.ChannelCodeNavigation.ChannelName == "Cametlt Service Agent");
             var cameltAgent = new
             {
                 ReceivedOrders = OrderStatistic.Where(p => !p.IsReopen).Count(),
-                OpenRequest = ordersCreateByCametltAgents.Where(c => c.IsConfirmed && c.TeamStatus != TeamStatus.OnTheWay && string.IsNullOrEmpty(c.CancelReason) && !c.AssignBy.HasValue).Count(),
-                AcceptedRequests = ordersCreateByCametltAgents.Where(c => (c.IsConfirmed || c.IsAssign) && (c.TeamStatus == TeamStatus.Done || c.TeamStatus == TeamStatus.OnTheWay) && string.IsNullOrEmpty(c.CancelReason)).Count(),
-                Reservations = ordersCreateByCametltAgents.Where(c => c.IsReview && string.IsNullOrEmpty(c.CancelReason)).Count(),
-                Cancellation = ordersCreateByCametltAgents.Where(c => (c.IsCancel || !string.IsNullOrEmpty(c.CancelReason)) && c.AssignBy.HasValue).Count(),
+                OpenRequest = ordersCreateByCametltAgents.Where(c => c.IsConfirmed && c.TeamStatus != TeamStatus.enRouteToCustomer && c.CancelReasonCode == null && !c.AssignBy.HasValue).Count(),
+                AcceptedRequests = ordersCreateByCametltAgents.Where(c => (c.IsConfirmed || c.IsAssign) && (c.TeamStatus == TeamStatus.requestFinished || c.TeamStatus == TeamStatus.enRouteToCustomer) && c.CancelReasonCode == null).Count(),
+                Reservations = ordersCreateByCametltAgents.Where(c => c.IsReview && c.CancelReasonCode == null).Count(),
+                Cancellation = ordersCreateByCametltAgents.Where(c => (c.IsCancel || c.CancelReasonCode != null) && c.AssignBy.HasValue).Count(),
                 CancellationOnDay = "",
             };
 
-            var ordersCreateByResidentsAgents = OrderStatistic.Where(t => t.Channel == "Residents Service Agent");
+            var ordersCreateByResidentsAgents = OrderStatistic.Where(t => t.ChannelCodeNavigation.ChannelName == "Residents Service Agent");
             var residentAgent = new
             {
                 ReceivedOrders = OrderStatistic.Where(p => !p.IsReopen).Count(),
-                OpenRequest = ordersCreateByResidentsAgents.Where(c => c.IsConfirmed && c.TeamStatus != TeamStatus.OnTheWay && string.IsNullOrEmpty(c.CancelReason) && !c.AssignBy.HasValue).Count(),
-                AcceptedRequests = ordersCreateByResidentsAgents.Where(c => (c.IsConfirmed || c.IsAssign) && (c.TeamStatus == TeamStatus.Done || c.TeamStatus == TeamStatus.OnTheWay) && string.IsNullOrEmpty(c.CancelReason)).Count(),
-                Reservations = ordersCreateByResidentsAgents.Where(c => c.IsReview && string.IsNullOrEmpty(c.CancelReason)).Count(),
-                Cancellation = ordersCreateByResidentsAgents.Where(c => (c.IsCancel || !string.IsNullOrEmpty(c.CancelReason)) && c.AssignBy.HasValue).Count(),
+                OpenRequest = ordersCreateByResidentsAgents.Where(c => c.IsConfirmed && c.TeamStatus != TeamStatus.enRouteToCustomer && c.CancelReasonCode == null && !c.AssignBy.HasValue).Count(),
+                AcceptedRequests = ordersCreateByResidentsAgents.Where(c => (c.IsConfirmed || c.IsAssign) && (c.TeamStatus == TeamStatus.requestFinished || c.TeamStatus == TeamStatus.enRouteToCustomer) && c.CancelReasonCode == null).Count(),
+                Reservations = ordersCreateByResidentsAgents.Where(c => c.IsReview && c.CancelReasonCode == null).Count(),
+                Cancellation = ordersCreateByResidentsAgents.Where(c => (c.IsCancel || c.CancelReasonCode != null) && c.AssignBy.HasValue).Count(),
                 CancellationOnDay = "",
             };
 
@@ -890,7 +517,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             if (order == null)
                 return _responseMessageService.ErrorMessage(_localizer["notfound"], StatusCodes.Status400BadRequest);
 
-            // Assigning also moves the team status to OnTheWay. That feeds the AcceptedRequests
+            // Assigning also moves the team status to enRouteToCustomer. That feeds the AcceptedRequests
             // count and removes the order from OpenRequest in the daily chart.
             order.IsAssign = true;
             order.UpdatedBy = _currentUser.Id;
@@ -898,7 +525,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
 
             order.AssignBy = _currentUser.Id;
             order.AssignDate = _clockService.Now;
-            order.TeamStatus = (byte)TeamStatus.OnTheWay;
+            order.TeamStatus = TeamStatus.enRouteToCustomer;
 
             _commonUOW.OrderRepo.Update(order);
             await _commonUOW.SaveAllAsync();
@@ -923,7 +550,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
 
             order.AssignBy = null;
             order.AssignDate = null;
-            order.TeamStatus = (byte)TeamStatus.OnTheWay;
+            order.TeamStatus = TeamStatus.enRouteToCustomer;
 
             _commonUOW.OrderRepo.Update(order);
             await _commonUOW.SaveAllAsync();

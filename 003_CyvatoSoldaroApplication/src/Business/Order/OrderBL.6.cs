@@ -19,7 +19,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
     {
         /// <summary>
         /// Undoes an assignment for the order found by OrderCode. It clears who assigned it and
-        /// when, and sets the team status back to New so the order is counted as unassigned again.
+        /// when, and sets the team status back to its first state so the order is counted as unassigned again.
         /// </summary>
         public async Task<GeneralResponse> AssignOrderRollBack(int id)
         {
@@ -37,7 +37,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             order.UpdatedDate = _clockService.Now;
             order.AssignBy=null ;
             order.AssignDate=null;
-            order.TeamStatus = TeamStatus.New;
+            order.TeamStatus = TeamStatus.callClientAndSure;
 
       
           
@@ -162,7 +162,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 CityId = cityCode,
                 Name = name,
                 Mobile = mobile,
-                LeadsTypes=LeadsTypes.Telephone,
+                LeadsTypes=LeadsTypes.Inquiry,
                 ChannelId= channelCode,
                 CreationTime = _clockService.Now,
                 LastModificationTime = _clockService.Now,

@@ -1,30 +1,16 @@
 using AutoMapper;
-using Core.Common.Request;
-using Core.Common.Response;
 using Cyvato.Soldaro.Application.IBusiness.Order;
-using Cyvato.Soldaro.Application.IIntegration.Its;
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Core.Common;
-using Cyvato.Soldaro.Core.Common.DbGeneric;
-using Cyvato.Soldaro.Core.Common.Enum;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities;
-using Cyvato.Soldaro.Core.Entities.BPMN;
-using Cyvato.Soldaro.Core.Entities.Common;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Invoice;
-using Cyvato.Soldaro.Core.Entities.Job;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.Tender;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
-using Cyvato.Soldaro.Core.Entities.Vms;
 using Cyvato.Soldaro.Infrastructure.Data;
-using Cyvato.Soldaro.Infrastructure.Excel;
-using Cyvato.Soldaro.Infrastructure.RepositoryPattern;
-using Cyvato.Soldaro.Integration.Its.Api;
-using Cyvato.Soldaro.Integration.Its.Api.DtoApis;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using System;
@@ -59,11 +45,11 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 TotalOrders = group.TotalOrders,
                 TotalInvoiceAmount = _context.TbInvoices
                     .Where(invoice => group.OrderCodes.Contains(invoice.OrderCode))
-                    .Sum(invoice => invoice.Net).GetValueOrDefault(),
+                    .Sum(invoice => invoice.Net),
 
-                UnrealizedRevenue = (_context.TbInvoices
+                UnrealizedRevenue = _context.TbInvoices
                     .Where(invoice => group.OrderCodes.Contains(invoice.OrderCode))
-                    .Sum(invoice => invoice.Net) - daiilyAppLoose).GetValueOrDefault()
+                    .Sum(invoice => invoice.Net) - daiilyAppLoose
             };
         }
         /// <summary>

@@ -6,21 +6,14 @@ using System.Security.Claims;
 using System.Threading.Tasks;
 using System.Transactions;
 using AutoMapper;
-using Cyvato.Soldaro.Application.Core.Repository.Soldaro;
-using Cyvato.Soldaro.Application.Dtos.Lookup.Occasion;
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using Cyvato.Soldaro.Core;
-using Cyvato.Soldaro.Core.CustomTypes;
 using Cyvato.Soldaro.Core.Common.Exceptions;
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.Users;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
-using Cyvato.Soldaro.Core.Resources.Lookup;
-using Cyvato.Soldaro.Core.Services.MassagingApp;
-using Cyvato.Soldaro.Infrastructure.Helper.Dynamic;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
 using LinqKit;
 using Microsoft.AspNetCore.Http;
@@ -29,8 +22,6 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Localization;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Application.Dtos.Reports.Invoices;
-using Cyvato.Soldaro.Infrastructure.Helper.Resources;
 using Microsoft.Reporting.NETCore;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 
@@ -110,7 +101,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                     var availableT = new AvailableTimeDto();
                     // A team whose day off matches the requested weekday gets a holiday cell with
                     // no Id, TimeId or TeamId, and it cannot be checked.
-                    if (!team.days.Any( a=> a == day))
+                    if (!team.days.Any( a=> (DayOfWeek)a == day))
                     {
                         // Only the first order for a team and work time is used, so a second order
                         // in the same cell is not shown.
@@ -176,7 +167,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             // The team list is returned alongside the grid so the client can build column headers.
             // The message carries the number of rows.
             GeneralResponse response = _responseMessageService.SuccessMessage(new { teamsOfCity,
-                times }, times.Count.ToString(), ResponseCodes.OK);
+                times }, times.Count.ToString(), (int)System.Net.HttpStatusCode.OK);
             return response;
         }
     }

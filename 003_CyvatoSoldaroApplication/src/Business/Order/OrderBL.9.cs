@@ -1,7 +1,4 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.SharedServices;
-using Cyvato.Soldaro.Core.Common.IService.User;
-using Cyvato.Soldaro.Core.DataModel;
 using Cyvato.Soldaro.Core.Common.Response;
 using System;
 using System.Data.Common;
@@ -14,16 +11,13 @@ using LinqKit;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Microsoft.AspNetCore.Hosting;
 
-using Cyvato.Soldaro.Application.IBusiness.Document;
 
 
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Microsoft.Extensions.DependencyInjection;
-using Cyvato.Soldaro.Core.Common.DataModel;
 using Cyvato.Soldaro.Core.Common.Helper;
 using System.Linq.Expressions;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
-using Cyvato.Soldaro.Core.Services;
 using Cyvato.Soldaro.Core.Entities.Identity;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 

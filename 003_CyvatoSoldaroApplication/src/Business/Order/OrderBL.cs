@@ -3,7 +3,6 @@ using Application.IBusiness.Common;
 using AutoMapper;
 using Core.Common;
 using Cyvato.Soldaro.Application.Dtos.Hr;
-using Cyvato.Soldaro.Application.Dtos.Invoice;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.IBusiness.Order;
@@ -12,16 +11,12 @@ using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Dtos.Helper;
-using Cyvato.Soldaro.Core.Dtos.Invoice;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Invoice;
-using Cyvato.Soldaro.Core.Entities.Job;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.Interfaces.Config;
-using Cyvato.Soldaro.Core.Interfaces.Invoice;
 using Cyvato.Soldaro.Infrastructure.Data;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 using Cyvato.Soldaro.Integration.Interfaces;
@@ -122,7 +117,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
             // and every child row below can refer to it before the database assigns anything.
             entity.OrderCode = _commonUOW.OrderRepo.Max(c => c.OrderCode) + 1;
 
-            if (entity.AgentCodeNavigation == null)
+            if (entity.AgentCodeNavigation.AgentCode == 0)
             {
                 entity.AgentCodeNavigation!.AgentCode = _commonUOW.AgentRepo.Max(c => c.AgentCode) + 1;
                 LogRowRegister(entity.AgentCodeNavigation);
@@ -353,7 +348,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
                     existingOrder.IsAssign = true;
                 }
                 existingOrder.FinishDate = null;
-                existingOrder.TeamStatus = TeamStatus.Initialized;
+                existingOrder.TeamStatus = TeamStatus.callClientAndSure;
 
                 // The order's first invoice is marked cancelled and is saved together with the
                 // order.

@@ -1,19 +1,15 @@
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Factories.Rental;
-using Cyvato.Soldaro.Application.IBusiness.Rental;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.Interfaces.Order;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 using System.Reflection;
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Factories.Order;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using Application.IBusiness.Common;
 using Cyvato.Soldaro.Core.Entities.Order;
@@ -55,7 +51,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
         {
 
   
-            var entities = _commonUOW.PendingRepo.GetAll(a=>a.IsEvaluation == false && a.IsInquiry == false && a.IsNewOrder == false && a.CallCounter==0,include: c=> c.CityCodeNavigation);
+            var entities = _commonUOW.PendingRepo.GetAll(a=>a.IsEvaluation == false && a.IsInquiry == false && a.IsNewOrder == false && a.CallCounter==0, c=> c.CityCodeNavigation);
 
             Filter(ref entities, paginationParam);
             // With no caller-chosen sort, this list falls back to oldest UpdatedDate first.
@@ -94,7 +90,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
         {
 
 
-            var entities = _commonUOW.PendingRepo.GetAll(a => a.IsEvaluation == false && a.IsInquiry == false && a.IsNewOrder == false && a.CallCounter > 0 && a.CallCounter < 4, include: c => c.CityCodeNavigation);
+            var entities = _commonUOW.PendingRepo.GetAll(a => a.IsEvaluation == false && a.IsInquiry == false && a.IsNewOrder == false && a.CallCounter > 0 && a.CallCounter < 4, c => c.CityCodeNavigation);
 
             Filter(ref entities, paginationParam);
             // With no caller-chosen sort, this list falls back to newest CreatedDate first.

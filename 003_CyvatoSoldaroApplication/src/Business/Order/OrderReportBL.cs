@@ -1,11 +1,9 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Enums;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.VarInvoice;
 using Cyvato.Soldaro.Core.Enums;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.Infrastructure.Data;
@@ -13,9 +11,6 @@ using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using static Cyvato.Soldaro.Application.Dtos.Order.OrderTimesReportFilterDto;
-using static Cyvato.Soldaro.Core.Enums.RelatedTableEnum;
-using static Cyvato.Soldaro.Core.Enums.SoldaroEnum;
 using System.Text.Json;
 using Microsoft.Extensions.Configuration;
 using Cyvato.Soldaro.Application.IBusiness.Order;
@@ -23,7 +18,6 @@ using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Core.Entities.Invoice;
 using Cyvato.Soldaro.Core.Entities;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Application.Dtos.BackGround;
 using Cyvato.Soldaro.Integration.Interfaces;
 using Application.IBusiness.Common;
 
@@ -238,7 +232,7 @@ public class OrderReportBL : IOrderReportBL
                             // The status comes from the first order in the cell only. When a cell
                             // holds several orders, the others do not affect TeamStatus or
                             // TeamStatusName.
-                            orderTeamTimeDailyDto.TeamStatus = workTimeService.First().IsFinished ? TeamStatus.VisitOk : workTimeService.First().TeamStatus;
+                            orderTeamTimeDailyDto.TeamStatus = workTimeService.First().IsFinished ? TeamStatus.requestFinished : workTimeService.First().TeamStatus;
                             orderTeamTimeDailyDto.TeamStatusName = workTimeService.First().TeamStatusName;
                             // OrderCode carries every order in the cell as a comma-separated list,
                             // for example "12,15".

@@ -47,9 +47,9 @@ namespace Cyvato.Soldaro.Application.Dtos.CustomerRequest
         public string? ApprovalDetails { get; set; }
         public int? VisitId { get; set; }
         /// <summary>
-        /// Defaults to Pending when the caller does not send a status.
+        /// Defaults to UnderReview when the caller does not send a status.
         /// </summary>
-        public RequestPersonStatus Status { get; set; } = RequestPersonStatus.Pending;
+        public RequestPersonStatus Status { get; set; } = RequestPersonStatus.UnderReview;
 
 
 

@@ -31,6 +31,7 @@ public class DailyOrderInvoiceDto
 {
     public DateTime Date { get; set; }
     public int TotalOrders { get; set; }
+    public int TotalInvoices { get; set; }
     public decimal TotalInvoiceAmount { get; set; }
     public decimal UnrealizedRevenue { get; set; }
 }

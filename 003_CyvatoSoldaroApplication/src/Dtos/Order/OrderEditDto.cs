@@ -29,9 +29,9 @@ public class OrderEditDto
     /// <summary>
     /// Defaults to a fixed amount unless the client sends another type.
     /// </summary>
-    public DiscountType DiscountType { get; set; } = DiscountType.Amount;
+    public DiscountType DiscountType { get; set; } = DiscountType.Cost;
 
-    public DiscountType DiscountTypeAdd { get; set; } = DiscountType.Amount;
+    public DiscountType DiscountTypeAdd { get; set; } = DiscountType.Cost;
     public bool IsUrgent { get; set; }
     public bool IsFree { get; set; }
     public bool IsReopen { get; set; }

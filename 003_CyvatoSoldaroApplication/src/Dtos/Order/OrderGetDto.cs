@@ -1,4 +1,3 @@
-using Cyvato.Soldaro.Application.Dtos.Attachment;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Core.Entities.Order;
 using Microsoft.AspNetCore.Components.Forms;
@@ -24,7 +23,7 @@ public class OrderGetDto
     /// <summary>
     /// Only the first discount has a type here; DiscountAmountAdd has none.
     /// </summary>
-    public DiscountType DiscountType { get; set; } = DiscountType.Amount;
+    public DiscountType DiscountType { get; set; } = DiscountType.Cost;
     public string? DiscountTypeName { get; set; }
     public AgentEditDto? AgentCodeNavigation { get; set; }
 }

@@ -27,9 +27,9 @@ namespace Cyvato.Soldaro.Application.Dtos.Store
         public string StatusName { get; set; }
         public string RollbackReason { get; set; }
         /// <summary>
-        /// A newly built instance starts as New unless the mapper or caller assigns another status.
+        /// A newly built instance starts as NoneReview unless the mapper or caller assigns another status.
         /// </summary>
-        public ApprovalStatus Status { get; set; } = ApprovalStatus.New;
+        public ApprovalStatus Status { get; set; } = ApprovalStatus.NoneReview;
         public List<ApprovalRequestStepByIdDto> ApprovalRequestSteps { get; set; }
 
     }

@@ -1,4 +1,3 @@
-using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.TaskModule;

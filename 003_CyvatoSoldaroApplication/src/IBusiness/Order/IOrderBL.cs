@@ -1,8 +1,6 @@
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Core.Entities.Clint;
-using Cyvato.Soldaro.Infrastructure.BusinessLogic.Common.Interface;
 
 
 

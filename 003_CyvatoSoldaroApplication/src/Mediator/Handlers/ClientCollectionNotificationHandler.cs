@@ -33,7 +33,7 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
                }
             catch (Exception ex)
             {
-                _logger.GlobalError($"WhatsApp sending failed for client collection (OrderId: {notification.Serial}) , ex : {ex}");
+                _logger.GlobalError($"WhatsApp sending failed for client collection (OrderId: {notification.Serial}) , ex : {ex}", 500);
             }
         }
     }

@@ -36,7 +36,7 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
               }
             catch (Exception ex)
             {
-                _logger.GlobalError($"WhatsApp sending failed for delivery confirmation (OrderId: {notification.OrderId}) , ex : {ex}");
+                _logger.GlobalError($"WhatsApp sending failed for delivery confirmation (OrderId: {notification.OrderId}) , ex : {ex}", 500);
             }
         }
     }

@@ -45,7 +45,7 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
                 if (notification.CreatorId != null)
                 {
                     // A missing user gives a null mobile through ?. and is simply not added.
-                    string creatorMobile = _commonUOW.UserRepo.GetById((int)notification.CreatorId)?.Mobile;
+                    string creatorMobile = _commonUOW.UserRepo.GetById((int)notification.CreatorId)?.PhoneNumber;
                     if (!string.IsNullOrEmpty(creatorMobile)) recipientMobiles.Add(creatorMobile);
                 }
                 if (notification.SalesPersonId != null)
@@ -65,7 +65,7 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
             {
                 // The log records the approval request id, not the sales request master id used
                 // for the message.
-                _logger.GlobalError($"WhatsApp sending failed for request {notification.ApprovalRequestId} , ex : {ex} ");
+                _logger.GlobalError($"WhatsApp sending failed for request {notification.ApprovalRequestId} , ex : {ex} ", 500);
             }
         }
     }

@@ -25,6 +25,9 @@ namespace Cyvato.Soldaro.Core.Dtos.Helper
         InvoiceReport = 17,
         ClientCollectionReport = 18,
         Visitcategory = 19,
-        VisitDetail = 20
+        VisitDetail = 20,
+        Agent = 21,
+        SupplierDocument = 22,
+        SalesOrder = 23
     }
 }

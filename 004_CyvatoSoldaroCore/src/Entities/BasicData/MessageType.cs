@@ -19,6 +19,8 @@ namespace Cyvato.Soldaro.Core.Entities.BasicData
         SalesOrder = 12,
         ClientCollection = 13,
         ClientCollectionReminder = 14,
-        VisitReminder = 15
+        VisitReminder = 15,
+        InvitationRepresentativePlaceOrder = 16,
+        NOVAC = 17
     }
 }

@@ -32,6 +32,8 @@ namespace Cyvato.Soldaro.Core.Entities.Hr
 
         public string AgentName { get; set; } = null!;
 
+        public string? AgentCompanyName { get; set; }
+
         public string? Mobile { get; set; }
 
         public string? Email { get; set; }
@@ -129,6 +131,8 @@ namespace Cyvato.Soldaro.Core.Entities.Hr
         public decimal TotalDue { get; set; } = 0;
         public decimal Discount { get; set; } = 0;
         public long? NumberMunicipalLicense { get; set; } = null;
+        public decimal? PaidCreditLimit { get; set; }
+        public int? PaymentMethodId { get; set; }
 
         public virtual TbAgentAddStatus AgentAddStatusCodeNavigation { get; set; }
         public virtual ClientGroup ClientGroup { get; set; }

@@ -15,6 +15,8 @@ public class TbCity : BaseLookupEntity
 
     public string? CityName { get; set; }
 
+    public string? EnName { get; set; }
+
     public string? Notes { get; set; }
     /// <summary>
     /// Lat, Lng and Radius are all nullable. Any geographic check must handle a city that has no
@@ -45,6 +47,8 @@ public class TbCity : BaseLookupEntity
     public virtual ICollection<TbAgent> TbAgents { get; set; } = new List<TbAgent>();
 
     public virtual ICollection<TbDistrict> TbDistricts { get; set; } = new List<TbDistrict>();
+
+    public virtual ICollection<TbOrderTeamCity> TbOrderTeamCities { get; set; } = new List<TbOrderTeamCity>();
 
     public virtual ICollection<TbEvaluation> TbEvaluations { get; set; } = new List<TbEvaluation>();
 

@@ -18,6 +18,8 @@ public partial class TbDistrict : BaseLookupEntity
 
     public string? DistrictName { get; set; }
 
+    public string? DistrictEn { get; set; }
+
     public string? Notes { get; set;}
 
     public virtual TbCity CityCodeNavigation { get; set; } = null!;
@@ -25,4 +27,6 @@ public partial class TbDistrict : BaseLookupEntity
     public virtual ICollection<TbEvaluation> TbEvaluations { get; set; } = new List<TbEvaluation>();
 
     public virtual ICollection<TbOrder> TbOrders { get; set; } = new List<TbOrder>();
+
+    public virtual ICollection<TbFeesDistrict> TbFeesDistricts { get; set; } = new List<TbFeesDistrict>();
 }

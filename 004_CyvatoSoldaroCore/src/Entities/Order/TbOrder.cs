@@ -9,7 +9,7 @@ namespace Cyvato.Soldaro.Core.Entities.Order
     /// <summary>
     /// Central order row; OrderCode is the key and most other order tables refer to it.
     /// </summary>
-    public class TbOrder
+    public partial class TbOrder
     {
         public int OrderCode { get; set; }
         public int? EvaluationFinishCode { get; set; }
@@ -128,6 +128,7 @@ namespace Cyvato.Soldaro.Core.Entities.Order
         public virtual ICollection<TbOrderReview> TbOrderReviews { get; set; }
         public virtual ICollection<TbOrderService> TbOrderServices { get; set; }
         public virtual ICollection<TbOrderTeam> TbOrderTeams { get; set; }
+        public virtual ICollection<TbWorkflow> TbWorkflows { get; set; } = new List<TbWorkflow>();
         public virtual TbTeam TeamCodeNavigation { get; set; }
         /// <summary>
         /// Placed after the navigation properties but maps like the other scalar columns.

@@ -13,6 +13,12 @@ namespace Cyvato.Soldaro.Core.Entities.Order
         public string Q4 { get; set; }
         public string Q5 { get; set; }
         public DateTime CreatedDate { get; set; }
+        public string? RateComment { get; set; }
+        public int? ServiceRate { get; set; }
+        public int? OfficeRate { get; set; }
+        public int? MaintainRate { get; set; }
+        public int? TimingRate { get; set; }
+        public DateTime? SiteVisitTime { get; set; }
 
         public virtual TbOrder OrderCodeNavigation { get; set; }
     }

@@ -32,6 +32,7 @@ namespace Cyvato.Soldaro.Core.Entities.Order
         /// Counts calls; only the first three calls have their own date and user fields.
         /// </summary>
         public int CallCounter { get; set; }
+        public DateTime? CallDate { get; set; }
         public bool IsInquiry { get; set; }
         public string? InquiryNotes { get; set; }
         public bool IsEvaluation { get; set; }

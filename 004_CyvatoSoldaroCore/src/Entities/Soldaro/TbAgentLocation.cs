@@ -9,6 +9,8 @@ namespace Cyvato.Soldaro.Core.Entities.Soldaro;
 /// </summary>
 public partial class TbAgentLocation : BaseLookupEntity
 {
+    public int Id { get; set; }
+
     public int AgentLocationCode { get; set; }
 
     public int AgentCode { get; set; }
@@ -26,6 +28,18 @@ public partial class TbAgentLocation : BaseLookupEntity
     public int? AlQismStoreCode { get; set; }
 
     public bool? IsMain { get; set; }
+
+    public string? MapURL { get; set; }
+
+    public string? PostalCode { get; set; }
+
+    public string? BuildingNumber { get; set; }
+
+    public string? StreetName { get; set; }
+
+    public int? AreaId { get; set; }
+
+    public virtual TbDistrict? Area { get; set; }
 
     public virtual TbAgent AgentCodeNavigation { get; set; } = null!;
 

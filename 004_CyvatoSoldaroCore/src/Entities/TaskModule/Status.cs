@@ -9,6 +9,7 @@ namespace Cyvato.Soldaro.Core.Entities.TaskModule
         inProgress = 2,
         testing = 3,
         awatingFeddBack = 4,
-        complete = 5
+        complete = 5,
+        Waiting = 6
     }
 }

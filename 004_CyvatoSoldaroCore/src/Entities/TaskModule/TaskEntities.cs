@@ -6,11 +6,29 @@ namespace Cyvato.Soldaro.Core.Entities.TaskModule
     [Table("TaskDetails", Schema = "Task")]
     public partial class TaskDetail : BaseEntity
     {
+        public int TaskMasterId { get; set; }
+        public string? Name { get; set; }
+        public string? ShortName { get; set; }
+        public string? Note { get; set; }
+        public DateTime Date { get; set; }
+        public DateTime? DateStart { get; set; }
+        public DateTime? DateEnd { get; set; }
+        public TaskStatus TaskStatus { get; set; }
+        public int? TeamId { get; set; }
+        public int? WorkTimeId { get; set; }
+        public int? OrderId { get; set; }
+        public int? ReferenceTaskMaster { get; set; }
+        public int? UserAssineeToId { get; set; }
+        public virtual TaskMaster TaskMaster { get; set; }
     }
 
     [Table("TaskTracks", Schema = "Task")]
     public partial class TaskTrack : BaseEntity
     {
+        public int TaskDetailId { get; set; }
+        public TaskStatus TaskStatus { get; set; }
+        public int? EmployeeReAssignId { get; set; }
+        public virtual TaskDetail TaskDetail { get; set; }
     }
 
     [Table("TaskDetailBuffers", Schema = "Task")]

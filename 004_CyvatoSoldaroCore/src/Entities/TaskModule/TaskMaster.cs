@@ -10,6 +10,12 @@ namespace Cyvato.Soldaro.Core.Entities.TaskModule
     [Table("TaskMasters", Schema = "Task")]
     public partial class TaskMaster : BaseEntity
     {
+        public string? Subject { get; set; }
+        public string? Note { get; set; }
+        public DateTime DateStart { get; set; }
+        public Priority Priority { get; set; }
+        public Status Status { get; set; }
+        public virtual ICollection<TaskDetail> TaskDetails { get; set; } = new List<TaskDetail>();
         public virtual ICollection<TaskMasterAssignee> TaskMasterAssignees { get; set; } = new List<TaskMasterAssignee>();
         public virtual ICollection<TaskMasterFollower> TaskMasterFollowers { get; set; } = new List<TaskMasterFollower>();
     }

@@ -8,6 +8,9 @@ namespace Cyvato.Soldaro.Core.Entities.TaskModule
         notStart=1,
         inProgress=2,
         finishedAnother=3,
-        finished=4
+        finished=4,
+        VisitCompleted=5,
+        Failed=6,
+        PostPoned=7
     }
 }

@@ -7,6 +7,12 @@ namespace Integration.Dto.WhatsApp
 	{
 		Service,
 		Sales,
-		Other
+		Other,
+		Message,
+		LeadAssign,
+		NOVAC,
+		WhatsappMeta,
+		SalesOrderApproved,
+		event_payment_receipt
 	}
 }
