@@ -242,9 +242,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             }
             if (!string.IsNullOrEmpty(paginationParam.Mobile))
             {
-                // Mobile is matched here against the city name and again further down against the
-                // agent's mobile, so both conditions must hold when it is set.
-                filter.And(agent => agent.CityCodeNavigation.CityName.Contains(paginationParam.Mobile));
+                filter.And(agent => agent.Mobile.Contains(paginationParam.Mobile));
             }
             if (!string.IsNullOrEmpty(paginationParam.Email))
             {
@@ -252,9 +250,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             }
             if (!string.IsNullOrEmpty(paginationParam.CityName))
             {
-                // This branch is entered when CityName is set but tests Email, so it narrows the
-                // list only when Email is also set.
-                filter.And(agent => agent.ChannelCodeNavigation.ChannelName.Contains(paginationParam.Email));
+                filter.And(agent => agent.CityCodeNavigation.CityName.Contains(paginationParam.CityName));
             }
             if (paginationParam.AgentCode != null && paginationParam.AgentCode != 0)
             {

@@ -109,7 +109,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             }
 
             // Longitude and Latitude
-            if (!string.IsNullOrEmpty(customer.Lng) && !string.IsNullOrEmpty(customer.Lng))
+            if (!string.IsNullOrEmpty(customer.Lng) && !string.IsNullOrEmpty(customer.Lat))
             {
                 percentage += 10;
             }

@@ -399,7 +399,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
                 var taskfound = _commonUOW.TaskDetailRepo.GetAll(a => a.Date.Date == order.VisitDate.Date &&
                                                                       a.TeamId == team.TeamCode &&
                                                                       a.WorkTimeId == team.WorkTimeCode
-                                                                      && ((a.TaskStatus != TaskStatus.VisitCompleted ||
+                                                                      && ((a.TaskStatus != TaskStatus.VisitCompleted &&
                                                                            a.TaskStatus != TaskStatus.Failed)), a => a.TaskMaster,
                     s => s.TaskMaster.TaskMasterAssignees).FirstOrDefault();
                 if (taskfound != null)
@@ -506,7 +506,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
             // payment.
             var existingPayment =
                 existingPayments.FirstOrDefault(p => p.OrderPaymentCode == paymentDto.OrderPaymentCode);
-            if (existingPayment.OrderPaymentCode == 0)
+            if (paymentDto.OrderPaymentCode == 0)
             {
                 existingPayment = _mapper.Map<TbOrderPayment>(paymentDto);
                 existingPayment.OrderPaymentCode = paymentCode + 1;
