@@ -5,17 +5,10 @@ namespace Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod
     public static class DiscountExtensions
     {
         /// <summary>
-        /// The amount a discount takes off the value: a Cost discount is the amount itself, a
-        /// Precentage discount that percent of the value; no type takes nothing off.
+        /// The amount a discount takes off a price: the amount itself (Cost), or that percent of
+        /// the price (Precentage); no amount takes nothing off.
         /// </summary>
-        public static decimal GetDiscountValue(this decimal value, DiscountType discountType, decimal discount)
-        {
-            return discountType switch
-            {
-                DiscountType.Cost => discount,
-                DiscountType.Precentage => value * discount / 100,
-                _ => 0
-            };
-        }
+        public static decimal GetDiscountValue(this decimal price, DiscountType type, decimal? amount)
+            => amount is null ? 0 : type == DiscountType.Precentage ? Math.Round(price * amount.Value / 100, 2) : amount.Value;
     }
 }

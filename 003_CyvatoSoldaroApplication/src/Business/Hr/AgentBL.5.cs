@@ -1,36 +1,16 @@
 using Cyvato.Soldaro.Application.Dtos.Hr;
-using Cyvato.Soldaro.Application.Dtos.OperationModel;
-using Cyvato.Soldaro.Application.IBusiness.Account;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
-using Cyvato.Soldaro.Application.IBusiness.Integration;
-using Cyvato.Soldaro.Application.IBusiness.Operation;
-using Cyvato.Soldaro.Application.IBusiness.Soldaro;
-using Cyvato.Soldaro.Application.IUOWs;
 using Cyvato.Soldaro.Core.Common;
-using Cyvato.Soldaro.Core.Common.Enums;
-using Cyvato.Soldaro.Core.Common.ErrorMessages;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Common.Resources;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Constant;
-using Cyvato.Soldaro.Core.Dtos.Account;
 using Cyvato.Soldaro.Core.Dtos.Helper;
-using Cyvato.Soldaro.Core.Dtos.Integration;
-using Cyvato.Soldaro.Core.Dtos.MobileAppSetting;
-using Cyvato.Soldaro.Core.Dtos.Soldaro.Entities;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Identity;
 using Cyvato.Soldaro.Core.Entities.Integration;
-using Cyvato.Soldaro.Core.Entities.Integration.LinkedCustomers;
 using Cyvato.Soldaro.Core.Entities.Lookup;
-using Cyvato.Soldaro.Core.Entities.PortalPermission;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
-using Cyvato.Soldaro.Core.Entities.Soldaro.Integration;
-using Cyvato.Soldaro.Core.Entities.Soldaro.Migration;
-using Cyvato.Soldaro.Core.Entities.Soldaro.Transaction;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Infrastructure.Services.Lookup;
 using Cyvato.Soldaro.Integration;
 using Hangfire;
 using Hangfire.Storage;
@@ -48,16 +28,8 @@ using System.Reflection;
 using System.Security.Claims;
 using System.Text.Json;
 using System.Threading.Tasks;
-using static Cyvato.Soldaro.Application.Dtos.Hr.ClientCommonDto;
-using static Cyvato.Soldaro.Application.Dtos.Hr.ClientProfileAndTasksDto;
-using Cyvato.Soldaro.Core.Entities.Soldaro.CustomConfiguration;
-using Cyvato.Soldaro.Core.Dtos.Soldaro.CustomConfiguration;
-using Cyvato.Soldaro.Application.Dtos.Account;
 using AutoMapper;
-using Cyvato.Soldaro.Core.Dtos.Hr;
-using Cyvato.Soldaro.Application.Dtos.Soldaro;
 using AutoMapper.QueryableExtensions;
-using Cyvato.Soldaro.Core.Constant.Soldaro;
 using System.ComponentModel.DataAnnotations;
 
 namespace Cyvato.Soldaro.Application.Business.Hr
@@ -137,7 +109,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             }
 
             // Longitude and Latitude
-            if (!string.IsNullOrEmpty(customer.Lng) && !string.IsNullOrEmpty(customer.Lng))
+            if (!string.IsNullOrEmpty(customer.Lng) && !string.IsNullOrEmpty(customer.Lat))
             {
                 percentage += 10;
             }
