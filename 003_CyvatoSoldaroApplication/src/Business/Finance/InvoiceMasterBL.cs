@@ -1,5 +1,4 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.Dtos.Common;
 using Cyvato.Soldaro.Application.Dtos.Finance;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Application.IBusiness.Finance;
@@ -99,7 +98,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
                 LastDateSync = master.LastDateSync,
                 Status = master.Status,
                 DueDate = master.DueDate,
-                IsDue = master.DueDate < _iClockService.Now && (master.Status == 0 || master.Status == InvoiceStatus.PartialPaid),
+                IsDue = master.DueDate < _iClockService.Now && (master.Status == 0 || master.Status == InvoiceStatus.PartiallyPaid),
                 StoreName=master.OfferOrder.Store.NameAr,
                 TotalDiscount = master.TotalDiscount
 
@@ -251,7 +250,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
 
         if (paymentDto.File != null)
         {
-            payment.Path = _image.CreateImage(paymentDto.File, ImageType.Report);
+            payment.Path = _image.CreateImage(paymentDto.File, ImageType.InvoicePayment);
         }
 
         LogRowRegister(payment);
@@ -284,7 +283,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
 
         if (paymentDto.File != null)
         {
-            payment.Path = _image.CreateImage(paymentDto.File, ImageType.Report);
+            payment.Path = _image.CreateImage(paymentDto.File, ImageType.InvoicePayment);
         }
         LogRowEdit(payment);
         await _repo.SaveAllAsync();
@@ -437,7 +436,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
 
         var client =await _commonUOW.AgentRepo.GetByIdAsync(a => a.AgentCode == order.OfferOrderMaster.ClientId);
         
-        order.TrunckStatus = TrunckStatus.Delivered;
+        order.TrunckStatus = TrunckStatus.DeliveryClient;
         order.LastModificationTime = _iClockService.Now;  
         order.LastModifierId = _iCurrentUser.Id;
 
@@ -483,11 +482,11 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
 
         if (order != null)
         {
-            masterOrder.OfferOrderStatus = OfferOrderStatus.Delivered;
+            masterOrder.OfferOrderStatus = OfferOrderStatus.Finished;
         }
 
 
-        order.TrunckStatus = TrunckStatus.Delivered;
+        order.TrunckStatus = TrunckStatus.DeliveryClient;
         order.LastModificationTime = _iClockService.Now;
         order.LastModifierId = _iCurrentUser.Id;
 
@@ -516,7 +515,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
                 {
                     continue;
                 }
-                var url = _image.CreateImage(file, ImageType.FsFile);
+                var url = _image.CreateImage(file, ImageType.Invoice);
                 if (!string.IsNullOrEmpty(url))
                 {
                     invoice.Attachments.Add(
@@ -539,7 +538,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
         {
             var modelSale = await _commonUOW.SalesRequestMasterRepo.GetAll(a => a.Id == masterOrder.SalesRequestMasterId
             ).FirstOrDefaultAsync();
-            modelSale.SalesRequestStatus = masterOrder.OfferOrderStatus;
+            modelSale.SalesRequestStatus = (SalesRequestStatus)masterOrder.OfferOrderStatus;
             _commonUOW.SalesRequestMasterRepo.Update(modelSale);
         }
 
@@ -552,7 +551,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
         catch (Exception ex)
         {
             // Just log the error, don't stop the process
-            _logger.GlobalError($"WhatsApp sending failed for client collection (OrderId: {attachment.OrderId}): {ex.Message}");
+            _logger.GlobalError($"WhatsApp sending failed for client collection (OrderId: {attachment.OrderId}): {ex.Message}", 500);
         }
 
 

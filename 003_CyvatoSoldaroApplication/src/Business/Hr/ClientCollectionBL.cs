@@ -70,7 +70,7 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
             LogRowRegister(ref entity);
             if (TRegister != null && TRegister.Image is not null)
             {
-                var tempPath = _imageManager.CreateImage(TRegister.Image, ImageType.order);
+                var tempPath = _imageManager.CreateImage(TRegister.Image, ImageType.ClientCollection);
                 entity.Path = tempPath;
             }
 
@@ -138,7 +138,7 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
             // The old file is removed only when a new image is sent, so an edit without an image
             // keeps the current one.
             _imageManager.RemoveFile(imagePath);
-            var tempPath = _imageManager.CreateImage(entityEdit.Image, ImageType.order);
+            var tempPath = _imageManager.CreateImage(entityEdit.Image, ImageType.ClientCollection);
             entity.Path = tempPath;
         }
 

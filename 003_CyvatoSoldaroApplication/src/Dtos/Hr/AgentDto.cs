@@ -77,6 +77,13 @@ namespace Cyvato.Soldaro.Application.Dtos.Hr
     /// <summary>
     /// A client with its whole order history: each order with its invoices, reviews and payments.
     /// </summary>
+    /// <summary>
+    /// The client card shown beside an invoice.
+    /// </summary>
+    public class AgentProfileDto : AgentGetIdDto
+    {
+    }
+
     public class AgentByIdDto : AgentGetIdDto
     {
         public List<AgentOrderDto> TbOrders { get; set; } = new();
