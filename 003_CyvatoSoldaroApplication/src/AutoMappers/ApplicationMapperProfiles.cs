@@ -1,67 +1,17 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Adminstration.Adminstration.AcceptanceLevel;
-using Cyvato.Soldaro.Application.Dtos.Adminstration.Authorization.DigitalArchive.DigitalArchive;
-using Cyvato.Soldaro.Application.Dtos.AquaPlanet.AquaPlanet;
-using Cyvato.Soldaro.Application.Dtos.Azark.Azark;
-using Cyvato.Soldaro.Application.Dtos.Collocation;
-using Cyvato.Soldaro.Application.Dtos.HR.Employee;
-using Cyvato.Soldaro.Application.Dtos.Product;
-using Cyvato.Soldaro.Application.Dtos.Quality.Supplier;
-using Cyvato.Soldaro.Application.Dtos.Shared;
-using Cyvato.Soldaro.Application.Dtos.Store.DigitalArchiveStore;
-using Cyvato.Soldaro.Application.Dtos.Store.InventoryDisbursment;
-using Cyvato.Soldaro.Application.Dtos.Store.Warehouse;
-using Cyvato.Soldaro.Core.Entities.AquaPlanet.AquaPlanet;
-using Cyvato.Soldaro.Core.Entities.Azark.Azark;
+using Cyvato.Soldaro.Core.Entities.Adminstration.Adminstration;
 using Cyvato.Soldaro.Core.Entities.BasicData;
-using Cyvato.Soldaro.Core.Entities.BasicData.Basic;
 using Cyvato.Soldaro.Core.Entities.Crm;
-using Cyvato.Soldaro.Core.Entities.DigitalArchive;
 using Cyvato.Soldaro.Core.Entities.Hr;
-using Cyvato.Soldaro.Core.Entities.IdentityUsers;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.Product;
-using Cyvato.Soldaro.Core.Entities.PurchaseManagement;
-using Cyvato.Soldaro.Core.Entities.Quality;
-using Cyvato.Soldaro.Core.Entities.Quality.Supplier;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Entities.Stores;
-using Cyvato.Soldaro.Core.Extensions;
 
-using Cyvato.Soldaro.Application.Dtos.Adminstration.Authorization.Employee;
-using Cyvato.Soldaro.Application.Dtos.Adminstration.Authorization.User;
-using Cyvato.Soldaro.Application.Dtos.CRM.Client;
 using Cyvato.Soldaro.Application.Dtos.CRM.Review;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Dtos.Purchase.Indent;
-using Cyvato.Soldaro.Application.Dtos.Quality.Review;
-using Cyvato.Soldaro.Application.Dtos.Quality.Review.Cyvato.Soldaro.Application.Dtos.Quality.Review;
-using Cyvato.Soldaro.Application.Dtos.Quality.Training;
-using Cyvato.Soldaro.Application.Dtos.RawMaterial;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.Dtos.Store;
-using Cyvato.Soldaro.Application.Dtos.Store.ApprovalSettingStore;
-using Cyvato.Soldaro.Application.Dtos.Store.CentralWarehouse;
-using Cyvato.Soldaro.Application.Dtos.Store.ExchangeOperation;
-using Cyvato.Soldaro.Application.Dtos.Store.Item;
-using Cyvato.Soldaro.Application.Dtos.Store.Reports;
-using Cyvato.Soldaro.Application.Dtos.Store.StoreManagement;
-using Cyvato.Soldaro.Core.Entities.Adminstration.Adminstration;
-using Cyvato.Soldaro.Core.Entities.Adminstration.Authorization.Authorization;
-using Cyvato.Soldaro.Core.Entities.BasicData.DigitalArchive;
-using Cyvato.Soldaro.Core.Entities.BasicData.RawMaterial;
-using Cyvato.Soldaro.Core.Entities.BasicData.RawMaterial.RowMaterial;
-using Cyvato.Soldaro.Core.Entities.CentralWarehouses;
-using Cyvato.Soldaro.Core.Entities.Quality.Review;
-using Cyvato.Soldaro.Core.Entities.Sales.E_Invoice;
-using Cyvato.Soldaro.Core.Entities.Stores.DigitalArchive;
-using Cyvato.Soldaro.Core.Entities.Stores.ExchangeOperation;
-using Cyvato.Soldaro.Core.Entities.Stores.InventoryDisbursment;
-using Cyvato.Soldaro.Core.Entities.Stores.InventoryDisbursment.InventoryDisbursmentManag;
-using Cyvato.Soldaro.Core.Entities.Stores.Items;
-using Cyvato.Soldaro.Core.Entities.Stores.StoreManagement;
-using Cyvato.Soldaro.Core.Entities.Stores.Warehouse;
-using StaticValues = Cyvato.Soldaro.Core.Entities.Quality.Supplier.StaticValues;
 
 namespace Cyvato.Soldaro.Application.AutoMappers
 {
@@ -84,33 +34,33 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             // collection gives an empty string. Each navigation must be loaded or the names come
             // out missing.
             CreateMap<TbOrder, OrderDetailDto>()
-                .ForMember(opt => opt.TeamName, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.TeamCodeNavigation.TeamName))))
-                .ForMember(opt => opt.ServiceName, e => e.MapFrom(src => string.Join(", ", src.TbOrderServices.Select(s => s.ServiceCodeNavigation.ServiceName))))
-                .ForMember(opt => opt.WorkTime, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.WorkTimeCodeNavigation.WorkTime))))
-                .ForMember(opt => opt.Total, e => e.MapFrom(src => 
+                .ForMember(opt => opt.TeamNames, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.TeamCodeNavigation.TeamName))))
+                .ForMember(opt => opt.Services, e => e.MapFrom(src => string.Join(", ", src.TbOrderServices.Select(s => s.ServiceCodeNavigation.ServiceName))))
+                .ForMember(opt => opt.WorkTimes, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.WorkTimeCodeNavigation.WorkTime))))
+                .ForMember(opt => opt.TotalTaxNet, e => e.MapFrom(src => 
                     (src.TotalBeforVat + src.Vat).ToString("N2")));
 
             // Keep these members identical to the OrderDetailDto map so both views show the same
             // team, service, work-time and total text.
             CreateMap<TbOrder, OrderAssignedDetailDto>()
-                .ForMember(opt => opt.TeamName, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.TeamCodeNavigation.TeamName))))
-                .ForMember(opt => opt.ServiceName, e => e.MapFrom(src => string.Join(", ", src.TbOrderServices.Select(s => s.ServiceCodeNavigation.ServiceName))))
-                .ForMember(opt => opt.WorkTime, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.WorkTimeCodeNavigation.WorkTime))))
-                .ForMember(opt => opt.Total, e => e.MapFrom(src => (src.TotalBeforVat + src.Vat).ToString("N2")));
+                .ForMember(opt => opt.TeamNames, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.TeamCodeNavigation.TeamName))))
+                .ForMember(opt => opt.Services, e => e.MapFrom(src => string.Join(", ", src.TbOrderServices.Select(s => s.ServiceCodeNavigation.ServiceName))))
+                .ForMember(opt => opt.WorkTimes, e => e.MapFrom(src => string.Join(", ", src.TbOrderTeams.Select(t => t.WorkTimeCodeNavigation.WorkTime))))
+                .ForMember(opt => opt.TotalTaxNet, e => e.MapFrom(src => (src.TotalBeforVat + src.Vat).ToString("N2")));
 
             // Picks the date of the latest call from the counter. 0 gives null, 1 and 2 pick
             // CallDate1 and CallDate2, and any other value, including negatives or counts above 3,
             // falls through to CallDate3.
             CreateMap<TbPending, OrderPendingGetDto>()
-                .ForMember(opt => opt.CallDate, e => e.MapFrom(src => 
+                .ForMember(opt => opt.LastCallDate, e => e.MapFrom(src => 
                   src.CallCounter == 0 ? (DateTime?)null :
                   src.CallCounter == 1 ? src.CallDate1 :
                   src.CallCounter == 2 ? src.CallDate2 : src.CallDate3));
 
-            // QuantityTotal is the sum of DeliveryQuantity over all details. It is 0 when there
+            // TotalQuantityDelivery is the sum of DeliveryQuantity over all details. It is 0 when there
             // are no details.
             CreateMap<OfferOrderMaster, OfferOrderDto>()
-            .ForMember(opt => opt.QuantityTotal, e => e
+            .ForMember(opt => opt.TotalQuantityDelivery, e => e
                 .MapFrom(src => src.OfferOrderDetails.Sum(x => x.DeliveryQuantity)));
 
             // Same totalling rule as offers: DeliveryQuantity summed, 0 when there are no details.
@@ -118,37 +68,37 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             .ForMember(opt => opt.QuantityTotal, e => e
                 .MapFrom(src => src.SalesRequestDetails.Sum(x => x.DeliveryQuantity)));
 
-            // ObjectiveIds lists the ids in link order, with no de-duplication.
-            CreateMap<RepresentativeVisitPlanDetail, GetRepresentativeVisitPlanDetailByIdDto>().ForMember(opt => opt.ObjectiveIds, e => e
+            // VisitObjectivePlans lists the ids in link order, with no de-duplication.
+            CreateMap<RepresentativeVisitPlanDetail, GetRepresentativeVisitPlanDetailByIdDto>().ForMember(opt => opt.VisitObjectivePlans, e => e
             .MapFrom(src => src.VisitObjectivePlans.Select(a => a.VisitObjectiveId)));
 
-            // IsInstallation is true when any plan objective has id 3. That literal must stay in
+            // IsRaf is true when any plan objective has id 3. That literal must stay in
             // step with the stored objective ids.
             CreateMap<RepresentativeVisitPlanDetail, GetRepresentativeVisitPlanDetailViewDto>()
-                .ForMember(opt => opt.IsInstallation, e => e
+                .ForMember(opt => opt.IsRaf, e => e
                     .MapFrom(src => src.VisitObjectivePlans.Any(a => a.VisitObjectiveId == 3)))
-                .ForMember(opt => opt.ObjectiveIds, e => e
+                .ForMember(opt => opt.ObjectivePlans, e => e
                     .MapFrom(src => src.VisitObjectivePlans.Select(a => a.VisitObjectiveId)))
-                .ForMember(opt => opt.Objectives, e => e
+                .ForMember(opt => opt.VisitObjectivePlans, e => e
                     .MapFrom(src => src.VisitObjectivePlans.Select(a => System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ar" ? a.VisitObjective.NameAr : a.VisitObjective.NameEn)));
 
 
             // Objective names follow the same per-call culture rule as the view DTO: Arabic only
             // for "ar", English otherwise.
             CreateMap<RepresentativeVisitPlanDetail, GetVisitSummaryDto>()
-            .ForMember(opt => opt.Objectives, e => e
+            .ForMember(opt => opt.VisitObjectivePlans, e => e
             .MapFrom(src => src.VisitObjectivePlans.Select(a => System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ar" ? a.VisitObjective.NameAr : a.VisitObjective.NameEn)));
 
-            // Only visits with status Done are counted, so planned or other visits don't raise
-            // VisitedClients.
+            // Only visits with status Complete are counted, so planned or other visits don't raise
+            // VisitsCompleteCount.
             CreateMap<RepresentativeVisitPlanMaster, RepresentativeVisitPlanMasterDto>()
-                .ForMember(opt => opt.VisitedClients, e => e
-                .MapFrom(src => src.Visits.Count(a => a.Status == VisitStatus.Done)));
+                .ForMember(opt => opt.VisitsCompleteCount, e => e
+                .MapFrom(src => src.Visits.Count(a => a.Status == VisitStatus.Complete)));
             #region ClientReview
             // ToDictionary throws if two answers share a ReviewQuestionId, so a review must hold
             // at most one answer per question.
             CreateMap<ClientReview, ClientReviewGetByIdDto>()
-            .ForMember(opt => opt.Answers, e => e
+            .ForMember(opt => opt.ClientReviewAnswers, e => e
                 .MapFrom(src => src.ClientReviewAnswers.ToDictionary(item => item.ReviewQuestionId, item => item.Value)));
             #endregion
 

@@ -71,7 +71,7 @@ public class ServiceBL : LookUpBusinessCommon<TbService, ServiceDto, ServiceEdit
             {
                 _image.RemoveFile(entity.ImageUrl);
             }
-            entity.ImageUrl = _image.CreateImage(TRegister.Image, Core.Dtos.Helper.ImageType.ServiceMain);
+            entity.ImageUrl = _image.CreateImage(TRegister.Image, Core.Dtos.Helper.ImageType.service);
         }
 
         _repo.Add(entity);
@@ -124,7 +124,7 @@ public class ServiceBL : LookUpBusinessCommon<TbService, ServiceDto, ServiceEdit
                 _image.RemoveFile(entityEditFind.ImageUrl);
             }
 
-            entityEditFind.ImageUrl = _image.CreateImage(entityEdit.Image, Core.Dtos.Helper.ImageType.ServiceMain);
+            entityEditFind.ImageUrl = _image.CreateImage(entityEdit.Image, Core.Dtos.Helper.ImageType.service);
         }
         LogRowEdit(ref entityEditFind);
         _repo.Update(entityEditFind);
@@ -226,7 +226,7 @@ public class ServiceBL : LookUpBusinessCommon<TbService, ServiceDto, ServiceEdit
             var fileName = $"{Guid.NewGuid():N}{extension}";
 
 
-            var folderName = Path.Combine(pathName, Core.Dtos.Helper.ImageType.Services.ToString());
+            var folderName = Path.Combine(pathName, Core.Dtos.Helper.ImageType.service.ToString());
             var path = Path.Combine(folderName.ToLower(), fileName);
             var folder = Path.Combine(Directory.GetCurrentDirectory(), folderName);
 
@@ -238,7 +238,7 @@ public class ServiceBL : LookUpBusinessCommon<TbService, ServiceDto, ServiceEdit
             using var fileStrem = new FileStream(path.ToLower(), FileMode.Create);
             file.CopyTo(fileStrem);
 
-            paths.Add(Core.Dtos.Helper.ImageType.Services.ToString() + "/" + fileName);
+            paths.Add(Core.Dtos.Helper.ImageType.service.ToString() + "/" + fileName);
 
         }
         return paths;

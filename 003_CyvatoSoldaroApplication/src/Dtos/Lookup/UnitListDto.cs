@@ -9,5 +9,6 @@ namespace Cyvato.Soldaro.Application.Dtos.Lookup
         public string name { get; set; }
         public int conversionFactor { get; set; }
         public decimal price { get; set; }
+        public decimal priceOld { get; set; }
     }
 }

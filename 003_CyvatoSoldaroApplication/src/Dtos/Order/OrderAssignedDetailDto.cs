@@ -19,6 +19,7 @@ public class OrderAssignedDetailDto
     public string? TeamNames { get; set; }
     public string? Services { get; set; }
     public string? WorkTimes { get; set; }
+    public string? TotalTaxNet { get; set; }
     public DateTime CreatedDate { get; set; }
     public DateTime? UpdatedDate { get; set; }  
     public DateTime? AssignDate { get; set; }

@@ -94,6 +94,7 @@ public class OrderDetailDto
     }
 
     public int? ExternalId { get; set; }
+    public bool HasMap { get; set; }
     public bool isSend { get; set; }
     public DateTime? SendDate { get; set; }
 }

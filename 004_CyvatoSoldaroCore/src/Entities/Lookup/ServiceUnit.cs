@@ -11,6 +11,7 @@ namespace Cyvato.Soldaro.Core.Entities.Lookup
         public int ItemId { get; set; }
         public int LargeUnitId { get; set; }
         public int ConversionFactor { get; set; }
+        public decimal Price { get; set; }
         public virtual TbService Item { get; set; }
         public virtual Unit LargeUnit { get; set; }
     }
