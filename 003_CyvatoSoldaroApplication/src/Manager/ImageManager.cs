@@ -24,7 +24,7 @@ namespace Cyvato.Soldaro.Application.Manager
             var uploadFolder = imageType.ToString();
             var fileFolder = _config.GetSection("Paths:PhysicalSoldaroPath").Value;
 
-            var fileURL = Path.Combine(fileFolder, uploadFolder, fileName).ToLower();
+            var fileURL = Path.Combine(fileFolder, uploadFolder, fileName);
 
             var uploadPath = Path.Combine(Directory.GetCurrentDirectory(), fileFolder, uploadFolder);
             if (!Directory.Exists(uploadPath))
@@ -61,7 +61,7 @@ namespace Cyvato.Soldaro.Application.Manager
             var uploadFolder = reportType.ToString();
             var fileFolder = _config.GetSection("Paths:PhysicalSoldaroPath").Value;
 
-            var filePath = Path.Combine(fileFolder, uploadFolder, fileName).ToLower();
+            var filePath = Path.Combine(fileFolder, uploadFolder, fileName);
 
             var uploadPath = Path.Combine(Directory.GetCurrentDirectory(), fileFolder, uploadFolder);
             if (!Directory.Exists(uploadPath))

@@ -1,35 +1,22 @@
-using Cyvato.Soldaro.Application.Dtos.AgentCare;
-using Cyvato.Soldaro.Application.Dtos.Customer;
-using Cyvato.Soldaro.Application.Dtos.Common;
 using Cyvato.Soldaro.Application.Dtos.Job;
-using Cyvato.Soldaro.Application.Dtos.Visit;
-using Cyvato.Soldaro.Application.Extensions;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Application.Resources;
 using Cyvato.Soldaro.Core.Common.Dto;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Entities.AgentCare;
 using Cyvato.Soldaro.Core.Entities.BasicData;
-using Cyvato.Soldaro.Core.Entities.Customer;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.Marketing;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.SalesAndTeams;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
 using Cyvato.Soldaro.Core.Enums;
-using Cyvato.Soldaro.Core.Enums.Common;
 using Hangfire;
 using AutoMapper;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Infrastructure.Helper.EncryptionHelper;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
-using Cyvato.Soldaro.Integration.Common;
 using Cyvato.Soldaro.Integration.Interfaces;
-using Cyvato.Soldaro.Integration.LogService;
-using Integration.Dto.Constart;
 using Integration.Dto.WhatsApp;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
@@ -161,8 +148,8 @@ namespace Cyvato.Soldaro.Application.Manager
                 var taskMaster = new TaskMaster
                 {
                     Subject = "المهام اليومية - " + user.Name,
-                    Priority = Priority.High,
-                    Status = Status.NotStarted,
+                    Priority = Priority.high,
+                    Status = Status.notStart,
                     CreationTime = _iClockService.Now,
                     CreatorId = 1,
                     DateStart = slotTaskDto.DateFrom.Value,
@@ -221,7 +208,7 @@ namespace Cyvato.Soldaro.Application.Manager
                     Name = task.Name,
                     ShortName = task.ShortName,
                     Date = task.DateVisit,
-                    TaskStatus = TaskStatus.Planned,
+                    TaskStatus = Core.Entities.TaskModule.TaskStatus.notStart,
                     TeamId = task.TeamCodeId,
                     WorkTimeId = task.TimeWorkId,
                     Note = $"تاريخ  - {task.DateVisit.Date} ",
@@ -600,8 +587,8 @@ namespace Cyvato.Soldaro.Application.Manager
                     Subject = "Handle pending: " + pending.Name,
                     DateStart = DateTime.UtcNow,  // Task start date
                     DateEnd = DateTime.UtcNow.AddDays(1),  // Set task deadline for the next day
-                    Priority = Priority.High,  // High priority for pending tasks
-                    Status = Status.NotStarted,
+                    Priority = Priority.high,  // High priority for pending tasks
+                    Status = Status.notStart,
                     TaskMasterAssignees = new List<TaskMasterAssignee>
                    {
                        new TaskMasterAssignee
@@ -775,7 +762,7 @@ namespace Cyvato.Soldaro.Application.Manager
                         {
                             // The template is read once per order. A missing template throws here
                             // and is logged for that order only.
-                            string reviewMessage = _commonUOW.WhatsAppTemplateRepo.GetById(a => a.Type == WhatsAppTemplateType.Review).Body;
+                            string reviewMessage = _commonUOW.WhatsAppTemplateRepo.GetById(a => a.Type == MessageType.Review).Body;
 
                             // The formatted message is returned, but the result is not used here.
                             GenerateVIPMessage(reviewMessage,
@@ -852,12 +839,12 @@ namespace Cyvato.Soldaro.Application.Manager
                         ?? times.First();
                         // Fetch the template and format the message with customer and order details
                         string template = _commonUOW.WhatsAppTemplateRepo.GetById(
-                                                                      t => t.Type == WhatsAppTemplateType.CustomerReminderForServiceVisit).Body;
+                                                                      t => t.Type == MessageType.Visit).Body;
                         string message = string.Format(template, time);
 
                         // Schedule the WhatsApp message to be sent (asynchronously)
                         BackgroundJob.Enqueue(() =>
-                            _whats.SendTextMessage("966" + order.Mobile.Remove(0, 1), message, WhatsappType.Media)
+                            _whats.SendTextMessage("966" + order.Mobile.Remove(0, 1), message, WhatsappType.Service)
                         );
                     }
                     catch (Exception ex)

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Job;
-using Cyvato.Soldaro.Application.Helpers;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common;
@@ -14,7 +13,6 @@ using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 using Core.Common;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Application.Dtos.Common;
 
 namespace Cyvato.Soldaro.Application.Manager
 {
@@ -76,7 +74,7 @@ namespace Cyvato.Soldaro.Application.Manager
 
                 // The details, assignees and followers are loaded eagerly because the method later
                 // reads TaskDetails and copies TaskMasterFollowers from this entity.
-                var taskMaster = await _taskMasterRepo.GetAll(t => t.Id == dto.TaskMasterId, include: t => t.TaskDetails, t => t.TaskMasterAssignees, t => t.TaskMasterFollowers).FirstOrDefaultAsync();
+                var taskMaster = await _taskMasterRepo.GetAll(t => t.Id == dto.TaskMasterId, t => t.TaskDetails, t => t.TaskMasterAssignees, t => t.TaskMasterFollowers).FirstOrDefaultAsync();
 
                 if (taskMaster == null)
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["taskMasterNotFound"], StatusCodes.Status400BadRequest);
@@ -95,14 +93,14 @@ namespace Cyvato.Soldaro.Application.Manager
 
                 // These changes go to the loaded entity and are persisted by the SaveAllAsync call
                 // below, not by an explicit update.
-                existingTaskDetail.TaskStatus = Core.Entities.TaskModule.TaskStatus.Reassigned;
+                existingTaskDetail.TaskStatus = Core.Entities.TaskModule.TaskStatus.finishedAnother;
                 existingTaskDetail.DateEnd = _iClockService.Now;
 
                 // Add Track
                 var taskTrack = new Core.Entities.TaskModule.TaskTrack()
                 {
                     TaskDetailId = existingTaskDetail.Id,
-                    TaskStatus = Core.Entities.TaskModule.TaskStatus.Reassigned,
+                    TaskStatus = Core.Entities.TaskModule.TaskStatus.finishedAnother,
                     EmployeeReAssignId = dto.UserId
                 };
                 // A track row is new, so this stamps both the creation and the modification audit
@@ -128,7 +126,7 @@ namespace Cyvato.Soldaro.Application.Manager
                         ShortName = existingTaskDetail.ShortName,
                         Note = existingTaskDetail.Note,
                         Date = _iClockService.Now,
-                        TaskStatus = Core.Entities.TaskModule.TaskStatus.Open,
+                        TaskStatus = Core.Entities.TaskModule.TaskStatus.inProgress,
                         TeamId = existingTaskDetail.TeamId,
                         WorkTimeId = existingTaskDetail.WorkTimeId,
                         OrderId = null,
@@ -146,7 +144,7 @@ namespace Cyvato.Soldaro.Application.Manager
                         Note = taskMaster.Note,
                         DateStart = _iClockService.Now,
                         Priority = taskMaster.Priority,
-                        Status = Core.Entities.TaskModule.Status.Open,
+                        Status = Core.Entities.TaskModule.Status.notStart,
                         TaskMasterAssignees = new HashSet<TaskMasterAssignee>(),
                         TaskMasterFollowers = new HashSet<TaskMasterFollower>(),
                         TaskDetails = new HashSet<TaskDetail>()
@@ -174,7 +172,7 @@ namespace Cyvato.Soldaro.Application.Manager
                         ShortName = existingTaskDetail.ShortName,
                         Note = existingTaskDetail.Note,
                         Date = _iClockService.Now,
-                        TaskStatus = Core.Entities.TaskModule.TaskStatus.Open,
+                        TaskStatus = Core.Entities.TaskModule.TaskStatus.inProgress,
                         TeamId = existingTaskDetail.TeamId,
                         WorkTimeId = existingTaskDetail.WorkTimeId,
                         OrderId = null,

@@ -10,9 +10,9 @@ namespace Cyvato.Soldaro.Infrastructure.Services.Common
             return new GeneralResponse { Success = true, Data = data, Message = message, StatusCode = statusCode };
         }
 
-        public GeneralResponsePagination SuccessMessagePagination(object data, int totalItems, string message = "")
+        public GeneralResponsePagination SuccessMessagePagination(object data, int totalItems, string message = "", int statusCode = 200)
         {
-            return new GeneralResponsePagination { Success = true, Data = data, Message = message, StatusCode = 200, TotalItems = totalItems };
+            return new GeneralResponsePagination { Success = true, Data = data, Message = message, StatusCode = statusCode, TotalItems = totalItems };
         }
 
         public GeneralResponse ErrorMessage(string message = "", int statusCode = 400, object data = null)

@@ -9,7 +9,7 @@ namespace Application.IBusiness.Common
     {
         GeneralResponse SuccessMessage(object data = null, string message = "", int statusCode = 200);
 
-        GeneralResponsePagination SuccessMessagePagination(object data, int totalItems, string message = "");
+        GeneralResponsePagination SuccessMessagePagination(object data, int totalItems, string message = "", int statusCode = 200);
 
         GeneralResponse ErrorMessage(string message = "", int statusCode = 400, object data = null);
 

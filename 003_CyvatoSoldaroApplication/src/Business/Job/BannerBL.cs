@@ -2,7 +2,6 @@ using Application.Common.Pagination;
 using Application.IBusiness.Common;
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Lookup;
-using Cyvato.Soldaro.Application.Dtos.TaskModel;
 using Cyvato.Soldaro.Application.IBusiness.BasicData;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
@@ -49,7 +48,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
         public override GeneralResponse RegisterLookupNoAsync(BannerEditDto TRegister)
         {
            var newRecord = _mapper.Map<TbBanner>(TRegister);
-            newRecord.ImageUrl = _image.CreateImage(TRegister.Image, ImageType.BannerImage);
+            newRecord.ImageUrl = _image.CreateImage(TRegister.Image, ImageType.Banner);
             LogRowRegister(ref newRecord);
             _repo.Add(newRecord);
             _repo.SaveAll();
@@ -71,7 +70,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
                 // delete image from edit Image
                 _image.RemoveFile(entity.ImageUrl);
                 //Add new inage
-                entity.ImageUrl = _image.CreateImage(entityEdit.Image, ImageType.BannerImage);
+                entity.ImageUrl = _image.CreateImage(entityEdit.Image, ImageType.Banner);
             }
 
             // The DTO is mapped after ImageUrl is set. If the mapping also writes ImageUrl, it

@@ -3,11 +3,9 @@ using Cyvato.Soldaro.Application.IBusiness.Job;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Common.Section;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Application.Common.CustomClientResponse;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Application.Common.Pagination;
 
@@ -16,7 +14,6 @@ using Application.IBusiness.Common;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
-using Application.Common.Response;
 using Cyvato.Soldaro.Core.IBusiness.Common;
 
 namespace Cyvato.Soldaro.Application.Business.Job;

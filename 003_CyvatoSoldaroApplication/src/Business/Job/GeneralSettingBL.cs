@@ -4,7 +4,6 @@ using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.BasicData;
 using Cyvato.Soldaro.Application.IBusiness.BasicData;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Core.Common.Enums;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.BasicData;

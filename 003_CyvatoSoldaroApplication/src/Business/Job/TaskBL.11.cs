@@ -1,9 +1,6 @@
 using AutoMapper;
-using Cyvato.Soldaro.Application.Business.Integration.Identity.UserRoleIntegration;
 using Cyvato.Soldaro.Application.Dtos.Job;
-using Cyvato.Soldaro.Core.Common.Identity;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Core.Common.SignalR;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Application.Common.Pagination;
@@ -13,12 +10,9 @@ using Microsoft.EntityFrameworkCore;
 using Cyvato.Soldaro.Core.Common.Response;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Http;
-using Cyvato.Soldaro.Application.IBusiness.Integration.Identity;
-using Cyvato.Soldaro.Application.IBusiness.Integration;
 using LinqKit;
 using System.Linq.Expressions;
 using System;
-using Cyvato.Soldaro.Core.Entities.TaskModule.Document;
 using System.Threading.Tasks;
 using Cyvato.Soldaro.Core.Common.Helper;
 
@@ -26,7 +20,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
 {
     public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDto, UpdateTaskMasterDto, PaginationParam>, ITaskBL
     {
-        public async Task<GeneralResponse> GetListAsync(TaskParam paginationParam)
+        public async Task<GeneralResponse> TaskExportExcel(TaskParam paginationParam)
         {
 
             IQueryable<TaskMaster> data = _repo.GetAll(a => a.TaskType == paginationParam.TaskType);
@@ -48,7 +42,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
                  .SuccessMessage(dataDto, "", 200);
         }
 
-        public async Task<GeneralResponsePagination> GetListPaginationAsync(TaskParam paginationParam)
+        public async Task<GeneralResponsePagination> TaskDetail(TaskParam paginationParam)
         {
 
             // Only tasks whose end date falls within DateFrom..DateTo inclusive are kept, and both

@@ -6,11 +6,9 @@ using Microsoft.EntityFrameworkCore;
 using Cyvato.Soldaro.Core.Common;
 using AutoMapper;
 using Microsoft.Extensions.Localization;
-using Cyvato.Soldaro.Core.IUOW;
 using Microsoft.AspNetCore.Http;
 using System.Data.SqlTypes;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
-using Cyvato.Soldaro.Core.Enum;
 using Cyvato.Soldaro.Core.IBusiness;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Application.Dtos.Job;
@@ -18,12 +16,9 @@ using Cyvato.Soldaro.Application.IBusiness.Job;
 using Application.Common.Pagination;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Core.Entities.TaskModule.Vw;
 using Cyvato.Soldaro.Application.Dtos.Lookup;
 using Cyvato.Soldaro.Core.Dtos.Helper;
 using Cyvato.Soldaro.Core.Entities.Lookup;
-using Cyvato.Soldaro.Core.Dtos.Email;
-using Cyvato.Soldaro.Core.Entities.GaLookuop;
 
 namespace Cyvato.Soldaro.Application.Business.Job;
 
@@ -34,7 +29,7 @@ public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDt
     /// Builds per-employee task counts for one task type and date range, optionally for one user
     /// only. Employees with no matching tasks still appear with all counts zero.
     /// </summary>
-    public async Task<GeneralResponse> DashboardChart(TaskParam? paginationParam)
+    public async Task<GeneralResponse> TaskStatisticsTeam(TaskParam? paginationParam)
     {
         var usersQuery = _commonUOW.TaskMasterAssigneeRepo.GetAll(a => a.User);
         if (paginationParam.UserId.HasValue)
@@ -61,10 +56,10 @@ public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDt
             // Each count is a separate database query over the same filter, so one employee costs
             // five round trips.
             dto.Total = await tasks.CountAsync();
-            dto.NumberStart = await tasks.CountAsync(a => a.TaskStatus == (int)Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.notStart);
-            dto.NumberInProgress = await tasks.CountAsync(a => a.TaskStatus == (int)Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.started);
-            dto.NumberFinished = await tasks.CountAsync(a => a.TaskStatus == (int)Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.finished);
-            dto.NumberFinishedAnother = await tasks.CountAsync(a => a.TaskStatus == (int)Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.finishedAnother);
+            dto.NumberStart = await tasks.CountAsync(a => a.TaskStatus == Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.notStart);
+            dto.NumberInProgress = await tasks.CountAsync(a => a.TaskStatus == Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.inProgress);
+            dto.NumberFinished = await tasks.CountAsync(a => a.TaskStatus == Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.finished);
+            dto.NumberFinishedAnother = await tasks.CountAsync(a => a.TaskStatus == Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus.finishedAnother);
             res.Add(dto);
         }
         // Sorts ascending, so the employee with the fewest tasks comes first. userName and total

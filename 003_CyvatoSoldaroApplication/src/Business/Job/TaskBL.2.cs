@@ -1,12 +1,8 @@
-using Application.Common.Interface.IRepositories.Mix;
-using Application.Common.Interface.IRepositories.Sales;
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.IBusiness.Job;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Core.Common.DbAudit.Interface;
-using Cyvato.Soldaro.Core.Common.DbStartUpSettings;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
@@ -14,17 +10,14 @@ using Cyvato.Soldaro.Core.Entities.Lookup;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Enums;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Infrastructure.Data.UOW;
 using Cyvato.Soldaro.Infrastructure.Helper;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Infrastructure.Services.ExceptionLogging;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Localization;
 using System.Linq.Expressions;
-using static Cyvato.Soldaro.Application.Dtos.Job.TaskBoards;
 using TaskStatus = Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus;
 
 namespace Cyvato.Soldaro.Application.Business.Job
@@ -33,7 +26,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
     {
         public async Task<GeneralResponsePagination> GetCurrentUserTask(TaskParam paginationParam)
         {
-            var employeeId = _iCurrentUser.Id;
+            var employeeId = _iCurrentUser.EmployeeId;
             var query = _repo.GetAll().Where(task =>
                 task.TaskMasterAssignees.Any(assignee => assignee.UserId == employeeId));
 
@@ -46,26 +39,9 @@ namespace Cyvato.Soldaro.Application.Business.Job
             return _iGeneralResponseMessageService.SuccessMessagePagination(entitiesDto, entitiesDto.TotalItems, "DataFound");
         }
         
-        public async Task<GeneralResponse> GetTaskStatusCountsAsync(TaskType type)
-        {
-            var result = await _repo.GetAllForTask(x => x.TaskType == type).GroupBy(x => x.Status).Select(g => new { Status = g.Key, Count = g.Count() }).ToListAsync();
-            var response = new
-            {
-                Todo = result.Where(x => x.Status == Status.Todo).Sum(item => item.Count),
-                Pending = result.Where(x => x.Status == Status.Pending).Sum(item => item.Count),
-                Received = result.Where(x => x.Status == Status.Received).Sum(item => item.Count),
-                OnHold = result.Where(x => x.Status == Status.OnHold).Sum(item => item.Count),
-                Rejected = result.Where(x => x.Status == Status.Rejected).Sum(item => item.Count),
-                Diverted = result.Where(x => x.Status == Status.Diverted).Sum(item => item.Count),
-                Done = result.Where(x => x.Status == Status.Done).Sum(item => item.Count),
-                InProgress = result.Where(x => x.Status == Status.InProgress).Sum(item => item.Count),
-                Canceled = result.Where(x => x.Status == Status.Canceled).Sum(item => item.Count),
-            };
-            return _iGeneralResponseMessageService.SuccessMessage(response);
-        }
         public async Task<GeneralResponse> ReassignTaskAsync(TaskReassignDto dto)
         {
-            var oldTask = await _repo.GetById(t => t.Id == dto.Id, t=> t.TaskMasterFollowers);
+            var oldTask = await _repo.GetByIdAsync(t => t.Id == dto.Id, t=> t.TaskMasterFollowers, t => t.TaskMasterAssignees);
 
             if (oldTask is null)
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["taskMasterNotFound"]);
@@ -96,8 +72,8 @@ namespace Cyvato.Soldaro.Application.Business.Job
         {
             var typeLabel = type switch
             {
-                TaskType.internalTask => "مهام",
-                TaskType.ticket => " تذكرة دعم",
+                TaskType.orderAssign => "مهام",
+                TaskType.ticketSupport => " تذكرة دعم",
                 _ => "مهام",
             };
 
@@ -144,7 +120,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
             }
             catch (Exception ex)
             {
-                _logger.GlobalError(ex.Message);
+                _logger.GlobalError(ex.Message, 500);
                 throw;
             }
         }
@@ -237,11 +213,11 @@ namespace Cyvato.Soldaro.Application.Business.Job
         public async Task<GeneralResponse> TaskLookUps()
         {
             var employees = await _commonUOW.EmployeeRepo.SelectAllAsync(c=> c.IsActive);
-            var taskType = EnumHelper<TaskTypeHolder>.GetValues();
+            var taskType = EnumHelper<TaskType>.GetValues();
             var taskTypeResponse = taskType.Select(taskType => new
             {
                 TaskReferenceType = taskType.ToString(),
-                IsShowAssigneeJobDistribution = taskType.GetDisplayAttributeName() == TaskTypeHolder.ticket.GetDisplayAttributeName(),
+                IsShowAssigneeJobDistribution = taskType.GetDisplayAttributeName() == TaskType.ticketSupport.GetDisplayAttributeName(),
             });
 
             var response = new
@@ -293,7 +269,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
             }
-            task.TaskStatus = task.TaskStatus == TaskStatus.complete ? TaskStatus.inprogress : TaskStatus.complete;
+            task.TaskStatus = task.TaskStatus == TaskStatus.finished ? TaskStatus.inProgress : TaskStatus.finished;
             _commonUOW.TaskDetailRepo.Update(task);
             await _commonUOW.TaskDetailRepo.SaveAllAsync(false);
             return _iGeneralResponseMessageService.SuccessMessage();
@@ -305,16 +281,16 @@ namespace Cyvato.Soldaro.Application.Business.Job
             {
                 var taskDetail = new TaskDetail
                 {
-                    TaskStatus = TaskStatus.inprogress,
+                    TaskStatus = TaskStatus.inProgress,
                     Name = taskDetailEditDto.Name,
                     ShortName = taskDetailEditDto.Name,
                     Date = _iClockService.Now,
                     TaskMasterId = taskDetailEditDto.TaskMasterId,
                 };
 
-                if (taskDetailEditDto.TaskStatus == TaskStatus.pending)
+                if (taskDetailEditDto.TaskStatus == TaskStatus.inProgress)
                     taskDetail.DateStart = _iClockService.Now;
-                else if (taskDetailEditDto.TaskStatus == TaskStatus.complete)
+                else if (taskDetailEditDto.TaskStatus == TaskStatus.finished)
                     taskDetail.DateEnd = _iClockService.Now;
                 
                 var existingTasks = await _commonUOW.TaskDetailRepo.GetAllAsync(td => td.TaskMasterId == taskDetail.TaskMasterId);
@@ -331,10 +307,10 @@ namespace Cyvato.Soldaro.Application.Business.Job
                 taskDetail.Name = taskDetailEditDto.Name;
                 taskDetail.ShortName = taskDetailEditDto.Name;
             
-                if (taskDetailEditDto.TaskStatus == TaskStatus.pending && !taskDetail.DateStart.HasValue)
+                if (taskDetailEditDto.TaskStatus == TaskStatus.inProgress && !taskDetail.DateStart.HasValue)
                     taskDetail.DateStart = _iClockService.Now;
 
-                else if (taskDetailEditDto.TaskStatus == TaskStatus.complete && !taskDetail.DateEnd.HasValue)
+                else if (taskDetailEditDto.TaskStatus == TaskStatus.finished && !taskDetail.DateEnd.HasValue)
                     taskDetail.DateEnd = _iClockService.Now;
                 
                 _commonUOW.TaskDetailRepo.Update(taskDetail);
@@ -345,12 +321,6 @@ namespace Cyvato.Soldaro.Application.Business.Job
             return _iGeneralResponseMessageService.SuccessMessage();
         }
 
-        public async Task<GeneralResponse> GetDetailList(TaskDetailParam taskDetailParam)
-        {
-            var taskDetail = await _commonUOW.TaskDetailRepo.GetAllByIdAsync(taskDetailParam.TaskMasterId);
-            return _iGeneralResponseMessageService.SuccessMessage(taskDetail);
-        }
-        
         public async Task<GeneralResponse> GetTaskTrack(int id)
         {
             var tast = await _repo.GetTaskMasterTracks(t=> t.Id == id);

@@ -1,22 +1,17 @@
+using Application.Common.Pagination;
+using TaskStatus = Cyvato.Soldaro.Core.Entities.TaskModule.TaskStatus;
 using AutoMapper;
-using Cyvato.Soldaro.Application.Dtos.Hpda;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.IBusiness.Job;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
-using Cyvato.Soldaro.Application.IBusiness.Modir;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Order;
-using Cyvato.Soldaro.Core.Entities.SaleCartTbs;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
-using Cyvato.Soldaro.Core.Enums.StrikeCommandEnums;
-using Cyvato.Soldaro.Core.IBusiness.Oms;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Infrastructure.Services.Modir;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Hosting;
-using static Cyvato.Soldaro.Core.Utilites.Consts;
 using Hangfire;
 
 namespace Cyvato.Soldaro.Application.Business.Job;
@@ -27,21 +22,21 @@ public partial class TaskBL
 
     public async Task<GeneralResponse> ChangeTaskStatus(TaskDetailStatusDto taskDetailStatusDto)
     {
-        var taskStatusN = TaskStatus.Open;
+        var taskStatusN = TaskStatus.inProgress;
 
         var task = await _commonUOW.TaskDetailRepo.GetByIdAsync(a => a.Id == taskDetailStatusDto.Id);
         if (task == null)
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], 400);
         }
-        if (taskDetailStatusDto.TaskStatus == TaskStatus.Open)
+        if (taskDetailStatusDto.TaskStatus == TaskStatus.inProgress)
         {
             task.TaskStatus = taskDetailStatusDto.TaskStatus;
             task.OrderId = taskDetailStatusDto.OrderId;
             task.DateStart = _iClockService.Now;
             task.OrderId = null;
         }
-        else if (taskDetailStatusDto.TaskStatus == TaskStatus.Close)
+        else if (taskDetailStatusDto.TaskStatus == TaskStatus.finished)
         {
             var order = await _commonUOW.OrderRepo
                         .GetAll(a => a.IsCancel == false && a.OrderCode == taskDetailStatusDto.OrderId)
@@ -52,7 +47,7 @@ public partial class TaskBL
             task.OrderId = taskDetailStatusDto.OrderId;
             task.DateEnd = _iClockService.Now;
             task.OrderId = taskDetailStatusDto.OrderId;
-            taskStatusN = TaskStatus.Close;
+            taskStatusN = TaskStatus.finished;
         }
         
 
@@ -75,31 +70,31 @@ public partial class TaskBL
 
     private async Task CheckTaskStatus(int taskMasterId)
     {
-        var taskMaster = await _repo.SingleOrDefaultAsync(a => a.Id == taskMasterId
+        var taskMaster = await _repo.GetByIdAsync(a => a.Id == taskMasterId
             , a => a.TaskMasterAssignees , a=>a.TaskDetails , f=>f.TaskMasterFollowers);
 
         var lengthTask = taskMaster.TaskDetails.Count();
-        var lengthClose = taskMaster.TaskDetails.Where(a => a.TaskStatus == TaskStatus.NoAccept).Count();
-        var lengthOpen = taskMaster.TaskDetails.Where(a => a.TaskStatus == TaskStatus.Open).Count(); 
-        var lengthPosponeCancel = taskMaster.TaskDetails.Where(a => a.TaskStatus == TaskStatus.Close
-                                                                    || a.TaskStatus == TaskStatus.Cancel).Count();
+        var lengthClose = taskMaster.TaskDetails.Where(a => a.TaskStatus == TaskStatus.notStart).Count();
+        var lengthOpen = taskMaster.TaskDetails.Where(a => a.TaskStatus == TaskStatus.inProgress).Count(); 
+        var lengthPosponeCancel = taskMaster.TaskDetails.Where(a => a.TaskStatus == TaskStatus.finished
+                                                                    || a.TaskStatus == TaskStatus.finishedAnother).Count();
         var status = taskMaster.Status;
-        if (taskMaster.Status != Status.Open && lengthTask == lengthClose)
+        if (taskMaster.Status != Status.notStart && lengthTask == lengthClose)
         {
       
             taskMaster.ActualDateEnd = null;
             taskMaster.ActualDateStart = null;
-            status = Status.Open;
+            status = Status.notStart;
         }
-        else if (lengthOpen <= lengthTask && taskMaster.Status != Status.Doing )
+        else if (lengthOpen <= lengthTask && taskMaster.Status != Status.inProgress )
         {
-            status = Status.Doing;       
+            status = Status.inProgress;       
             taskMaster.ActualDateEnd = null;
             taskMaster.ActualDateStart = taskMaster.ActualDateStart ?? _iClockService.Now;
         }
-        else if (taskMaster.Status != Status.Postpone && lengthPosponeCancel == lengthTask)
+        else if (taskMaster.Status != Status.complete && lengthPosponeCancel == lengthTask)
         {
-            status = Status.Postpone;
+            status = Status.complete;
             taskMaster.ActualDateEnd = _iClockService.Now ;
         }
 
@@ -257,7 +252,7 @@ public partial class TaskBL
         }
         catch (Exception e)
         {
-            _logger.GlobalError(e.Message);
+            _logger.GlobalError(e.Message, 500);
             throw;
         }
     }
@@ -281,7 +276,7 @@ public partial class TaskBL
             var tasksLength = item.TaskDetails.Count(a=>!a.IsDeleted);
             if (tasksLength > 17)
             {
-                var TaskOpen = item.TaskDetails.Where(a => a.TaskStatus == TaskStatus.NoAccept && !a.IsDeleted).ToList();
+                var TaskOpen = item.TaskDetails.Where(a => a.TaskStatus == TaskStatus.notStart && !a.IsDeleted).ToList();
                 var TaskOpenCount = TaskOpen.Count();
                 var remainingTasks = tasksLength - TaskOpenCount;
               

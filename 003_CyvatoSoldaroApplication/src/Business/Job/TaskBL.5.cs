@@ -1,32 +1,17 @@
 using Application.Business;
 using Application.Common.Pagination;
 using AutoMapper;
-using Core.ExceptionModel;
-using Cyvato.Soldaro.Application.Business.Task;
-using Cyvato.Soldaro.Application.Dtos.Common;
 using Cyvato.Soldaro.Application.Dtos.Job;
-using Cyvato.Soldaro.Application.Dtos.ProjectModule;
 using Cyvato.Soldaro.Application.IBusiness.Job;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
-using Cyvato.Soldaro.Core.IUOW;
-using Cyvato.Soldaro.Infrastructure.IServices;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Shared.Resources;
-using Cyvato.Soldaro.Core.UOW;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Localization;
-using Shared.VModel.InputModel.Common;
-using Cyvato.Soldaro.Application.Dtos.Account;
 using Cyvato.Soldaro.Core.Entities;
 using System.Linq.Expressions;
-using Cyvato.Soldaro.Core.StoredProceduresParams;
-using Cyvato.Soldaro.Core.Filters;
-using Cyvato.Soldaro.Core.Entities.Module;
-using Cyvato.Soldaro.Core.Common.AuditableEntity;
 using Cyvato.Soldaro.Core.Common.Response;
 using Hangfire;
-using Cyvato.Soldaro.Application.Dtos.RequestTask;
 
 
 
@@ -65,7 +50,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
         /// Looks up one task step by its own id and returns it with the id of the task it belongs
         /// to.
         /// </summary>
-        public async Task<GeneralResponse> GetTaskMasterByDetailsId(int id)
+        public async Task<GeneralResponse> GetDetailByIdAsync(int id)
         {
             // Projecting to an anonymous type means only these four columns are read for the step.
             var data = await _commonUOW.TaskDetailRepo.GetAll(a => a.Id == id).AsNoTracking().Select(a => new
@@ -86,12 +71,12 @@ namespace Cyvato.Soldaro.Application.Business.Job
         {
             // Returns every step of the task as a chart point of type "column"; a task with no
             // steps gives an empty list with a success result, never "not found".
-            var data = await _commonUOW.TaskDetailRepo.GetAll(a => a.TaskMasterId == taskDetailParam.taskMasterId).AsNoTracking().Select(a => new ChartBL
+            var data = await _commonUOW.TaskDetailRepo.GetAll(a => a.TaskMasterId == taskDetailParam.TaskMasterId).AsNoTracking().Select(a => new ChartBL
             {
                 name = a.Name,
                 dateStart = a.DateStart,
                 type = "column",
-                assignee = a.Assignee.Name,
+                assignee = a.UserAssineeTo.EmployeeName,
                 hours = a.NumberHours
             }).ToListAsync();
             return _iGeneralResponseMessageService.SuccessMessage(data);

@@ -1,24 +1,15 @@
 using Application.Common.Pagination;
 using AutoMapper;
-using Cyvato.Soldaro.Application.Common;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.IBusiness.Job;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.IUnitOfWorks;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Microsoft.EntityFrameworkCore;
-using Utilities;
-using Cyvato.Soldaro.Common.Helpers;
 using Microsoft.AspNetCore.Http;
-using Cyvato.Soldaro.Common.Constants;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using System.Linq.Expressions;
-using Cyvato.Soldaro.Core.Common.Pagination;
 using Microsoft.Extensions.Configuration;
-using Cyvato.Soldaro.Core.Common.Mail;
-using Cyvato.Soldaro.Core.Entities.Planning;
 using Cyvato.Soldaro.Infrastructure;
-using Cyvato.Soldaro.Core.Infrastructure;
 
 namespace Cyvato.Soldaro.Application.Business.Job
 {
@@ -28,9 +19,9 @@ namespace Cyvato.Soldaro.Application.Business.Job
     /// Returns every detail entry of the given master task, narrowed by the optional name and
     /// status filters; an empty result is still a success with an empty list.
     /// </summary>
-    public async Task<GeneralResponse> GetDetails(TaskDetailParam taskDetailParam)
+    public async Task<GeneralResponse> GetDetailList(TaskDetailParam taskDetailParam)
     {
-      IQueryable<TaskDetail> detailsQuery = _commonUOW.TaskDetailRepo.GetAll(a => a.TaskMasterId == taskDetailParam.masterId);
+      IQueryable<TaskDetail> detailsQuery = _commonUOW.TaskDetailRepo.GetAll(a => a.TaskMasterId == taskDetailParam.TaskMasterId);
       if (!string.IsNullOrEmpty(taskDetailParam.name))
         detailsQuery = detailsQuery.Where(a => a.Name.Contains(taskDetailParam.name)!);
       // Status is compared as its integer value, so the filter matches by enum number rather than

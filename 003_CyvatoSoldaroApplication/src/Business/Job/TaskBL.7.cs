@@ -1,29 +1,18 @@
 using Application.Common.Pagination;
 using AutoMapper;
-using Core.Entities.Lookup;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.IBusiness.Job;
 using Cyvato.Soldaro.Core.Common;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Context;
 using Cyvato.Soldaro.Core.Entities.BasicData;
-using Cyvato.Soldaro.Core.Entities.EmailingService;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
-using Cyvato.Soldaro.Core.Entities.TaskModule.Dto;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Core.IBusiness.General;
-using Cyvato.Soldaro.Core.IBusiness.Job;
-using Cyvato.Soldaro.Core.Mapper;
-using Cyvato.Soldaro.Integration.MessageToUser;
 using Cyvato.Soldaro.Infrastructure.Repository;
-using Cyvato.Soldaro.Infrastructure.Repository.Common;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using EmailingService_Nuget.Service;
 using LinqKit;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
-using Microsoft.IdentityModel.Tokens;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -34,7 +23,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
 {
     public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDto, UpdateTaskMasterDto, PaginationParam>, ITaskBL
     {
-        public async Task<GeneralResponse> GetById(int id) 
+        public override async Task<GeneralResponse> GetByIdAsync(int id)
         {
             // Reads the prefix once from the first general settings row and embeds it in every
             // result; it is null when no settings row exists.

@@ -1,15 +1,9 @@
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.IBusiness.Job;
-using Cyvato.Soldaro.Core.Common.Enum;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.Core.Common.Response.Messages.ISharedResource;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
-using Cyvato.Soldaro.Core.Entities.UserModule;
-using Cyvato.Soldaro.Core.IRepository;
-using Cyvato.Soldaro.Core.IUnitOfWork;
-using Cyvato.Soldaro.Infrastructure.Data.Repository;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -19,16 +13,8 @@ using Microsoft.Extensions.Localization;
 using Application.Common.Pagination;
 using System.Linq.Expressions;
 using Microsoft.Extensions.Options;
-using Cyvato.Soldaro.Core.Entities.NotificationsModule;
-using Microsoft.ReportingServices.ReportProcessing.ReportObjectModel;
 using System.Net.WebSockets;
-using Cyvato.Soldaro.Core.Entities.CompleteFileNsModule;
-using Cyvato.SoldaroDataControlFramework.Report.ExportReport;
-using Cyvato.SoldaroDataControlFramework.Report;
-using Cyvato_Soldaro_Dotnet.Cyvato_Job;
 using System.Linq;
-using Microsoft.ReportingServices.ReportRendering;
-using Microsoft.ReportingServices.ReportPublishing;
 using LinqKit;
 
 namespace Cyvato.Soldaro.Application.Business.Job
@@ -36,7 +22,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
     public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDto, UpdateTaskMasterDto, PaginationParam>, ITaskBL
     {
 
-        public async Task<GeneralResponse> GetDashboardSummary(TaskType type)
+        public async Task<GeneralResponse> GetTaskStatusCountsAsync(TaskType type)
         {
             // The predicate starts as true, so each And only narrows it. Both sides are cast to
             // int so the enum values are compared by number.

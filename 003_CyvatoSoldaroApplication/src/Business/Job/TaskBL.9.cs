@@ -1,24 +1,17 @@
 using Application.Common.Pagination;
 using AutoMapper;
 using Core.Common;
-using Core.IntegrationEvents;
-using Cyvato.Soldaro.Application.Dtos.Admin;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.IBusiness.Job;
-using Cyvato.Soldaro.Core.Common.Common;
 using Cyvato.Soldaro.Core.Common.Exceptions;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities;
 using Cyvato.Soldaro.Core.Entities.Lookup;
-using Cyvato.Soldaro.Core.Entities.Schema;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.Entities.Soldaro;
-using Cyvato.Soldaro.Core.Feature;
 using Cyvato.Soldaro.Core.IBusiness.Common;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
-using Cyvato.Soldaro.Infrastructure.Utility;
-using EntityFramework.Exceptions.Common;
 using Hangfire;
 using Hangfire.Server;
 using Hangfire.Storage;
@@ -37,7 +30,6 @@ using System.Runtime.ConstrainedExecution;
 using System.Security.Claims;
 using System.Web;
 
-using ExceptionNotFound = Core.Exceptions.ExceptionNotFound;
 
 namespace Cyvato.Soldaro.Application.Business.Job;
 
@@ -64,7 +56,7 @@ public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDt
 
         // The creation event has no track row, so it is added by hand with id 0 and an empty
         // reassign name. If no detail matches id, task is null and reading task.name throws.
-        tasks.Add(new TaskTrackDto { id = 0, taskStatus = Core.Entities.TaskModule.TaskStatus.Created.ToString(), name = task.name, employeeReAssign = "", date = task.date });
+        tasks.Add(new TaskTrackDto { id = 0, taskStatus = Core.Entities.TaskModule.TaskStatus.notStart.ToString(), name = task.name, employeeReAssign = "", date = task.date });
 
         // Sorting by date puts the synthetic creation entry ahead of the status changes recorded
         // after it; the entries are sorted here in memory, after the query has run.
@@ -73,7 +65,7 @@ public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDt
     }
 
 
-    public async Task<GeneralResponse> GetAllTaskMasterEmployee()
+    public async Task<GeneralResponse> GetTaskUser()
     {
        // Distinct runs on the projected (id, name) pairs, so a user assigned to several live tasks
        // appears once, as long as the name is the same for every row.

@@ -2,11 +2,9 @@ using Application.Common.Pagination;
 using Application.IBusiness.Common;
 using AutoMapper;
 using Cyvato.Soldaro.Application.Dtos.Job;
-using Cyvato.Soldaro.Application.Dtos.Report;
 using Cyvato.Soldaro.Application.IBusiness.Job;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
-using Cyvato.Soldaro.Core.Helper;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Dtos.Helper;
@@ -27,7 +25,6 @@ using System.Threading.Tasks;
 using Cyvato.Soldaro.Core.Common.Helper;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using System.Linq.Expressions;
-using Application.Common.Helpers;
 namespace Cyvato.Soldaro.Application.Business.Job
 {
     public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDto, UpdateTaskMasterDto, PaginationParam>, ITaskBL
@@ -91,7 +88,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
             try
             {
                 var entity = _mapper.Map<TaskMaster>(TRegister);
-                entity.TaskType = TaskType.Technical;
+                entity.TaskType = TaskType.ticketSupport;
                 LogRowRegister(ref entity);
                 entity.TaskAttachments = entity.TaskAttachments ?? new List<TaskAttachment>();
 
@@ -101,7 +98,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
                     {
                         if (attachmentDto != null)
                         {
-                            var imagePath = _imageManager.CreateImage(attachmentDto.Attachment, ImageType.Ticket);
+                            var imagePath = _imageManager.CreateImage(attachmentDto.Attachment, ImageType.TicketSupport);
 
                             if (!string.IsNullOrEmpty(imagePath))
                             {
@@ -158,7 +155,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
             }
             var oldAssignee = taskMaster.TaskMasterAssignees.FirstOrDefault()?.UserId ?? 0;
             _mapper.Map(dto, taskMaster);
-            taskMaster.TaskType = TaskType.Technical;
+            taskMaster.TaskType = TaskType.ticketSupport;
 
             if (dto.Attachments != null && dto.Attachments.Any())
             {
@@ -168,7 +165,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
                     {
                         if (attachmentDto.Attachment != null)
                         {
-                            var imagePath = _imageManager.CreateImage(attachmentDto.Attachment, ImageType.Ticket);
+                            var imagePath = _imageManager.CreateImage(attachmentDto.Attachment, ImageType.TicketSupport);
 
                             if (!string.IsNullOrEmpty(imagePath))
                             {
@@ -199,7 +196,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
 
         public async Task<GeneralResponse> AddAttachmentAsync(AddTicketAttachmentDto dto)
         {
-            var imagePath = _imageManager.CreateImage(dto.File, ImageType.Ticket);
+            var imagePath = _imageManager.CreateImage(dto.File, ImageType.TicketSupport);
             if (!string.IsNullOrEmpty(imagePath))
             {
                 var entity = await _commonUOW.TaskMasterRepo.GetByIdAsync(i => i.Id == dto.TaskId,
@@ -322,6 +319,51 @@ namespace Cyvato.Soldaro.Application.Business.Job
             }).ToList();
 
             return _iGeneralResponseMessageService.SuccessMessage(taskDtos);
+        }
+
+        /// <summary>
+        /// The filtered tasks, a page at a time, with their status and priority names and step
+        /// counts.
+        /// </summary>
+        public async Task<GeneralResponsePagination> TaskClassicReport(TaskParam paginationParam)
+        {
+            var query = _repo.GetAll().AsNoTracking();
+            Filter(ref query, paginationParam);
+            Sort(ref query, paginationParam);
+            var data = await PagedList<GetTaskMasterListDto>.CreateAsync(_mapper.ProjectTo<GetTaskMasterListDto>(query),
+                paginationParam.PageNumber, paginationParam.PageSize);
+            return _iGeneralResponseMessageService.SuccessMessagePagination(data, data.TotalItems, "DataFound");
+        }
+
+        /// <summary>
+        /// One row per assignee of the filtered tasks with the count of their live steps by step
+        /// status, as a PDF.
+        /// </summary>
+        public async Task<byte[]> GetTaskTeamReportPdf(TaskParam paginationParam)
+        {
+            var query = _repo.GetAll().AsNoTracking();
+            Filter(ref query, paginationParam);
+            var assignees = await query.SelectMany(t => t.TaskMasterAssignees.Select(a => new
+            {
+                a.UserId,
+                a.User.EmployeeName,
+                Statuses = t.TaskDetails.Where(d => !d.IsDeleted).Select(d => d.TaskStatus).ToList()
+            })).ToListAsync();
+            var rows = assignees.GroupBy(a => new { a.UserId, a.EmployeeName }).Select(g =>
+            {
+                var statuses = g.SelectMany(a => a.Statuses).ToList();
+                return new TaskDtoChart
+                {
+                    UserId = g.Key.UserId,
+                    UserName = g.Key.EmployeeName,
+                    Total = statuses.Count,
+                    NumberStart = statuses.Count(s => s == Core.Entities.TaskModule.TaskStatus.notStart),
+                    NumberInProgress = statuses.Count(s => s == Core.Entities.TaskModule.TaskStatus.inProgress),
+                    NumberFinished = statuses.Count(s => s == Core.Entities.TaskModule.TaskStatus.finished),
+                    NumberFinishedAnother = statuses.Count(s => s == Core.Entities.TaskModule.TaskStatus.finishedAnother)
+                };
+            }).OrderBy(a => a.UserName).ToList();
+            return Report("TaskTeamReport.rdlc", rows);
         }
 
 

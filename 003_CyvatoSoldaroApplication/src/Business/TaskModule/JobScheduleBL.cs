@@ -1,11 +1,6 @@
 using Application.Common.Pagination;
-using Application.Dtos.Generic.AnalysisDtos;
-using Core.Dtos.Generic.SearchResult;
-using Core.IBusiness.Common;
 using LinqKit;
-using Cyvato.Soldaro.Application.Dtos.CampaignResult;
 using Cyvato.Soldaro.Application.Dtos.Job;
-using Cyvato.Soldaro.Application.IBusiness.CampaignModule;
 using Cyvato.Soldaro.Application.IManager;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common;
@@ -13,23 +8,15 @@ using Cyvato.Soldaro.Core.Common.Dto;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Dtos.Helper;
-using Cyvato.Soldaro.Core.Dtos.Helper.FilterParam;
-using Cyvato.Soldaro.Core.Dtos.Helper.SqlResultSets;
 using Cyvato.Soldaro.Core.Entities;
-using Cyvato.Soldaro.Core.Entities.CampaignModule;
-using Cyvato.Soldaro.Core.Entities.Configuration;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
-using Cyvato.Soldaro.Core.Filters.Param;
 using Cyvato.Soldaro.Core.Interfaces.Common;
-using Cyvato.Soldaro.Core.Interfaces.Report;
 using Cyvato.Soldaro.Infrastructure.Helper.ExtentionMethod;
-using Cyvato.Soldaro.Infrastructure.Helper.Resources;
 using Cyvato.Soldaro.Infrastructure.Services.Common;
 using Hangfire;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
-using NetTopologySuite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -431,29 +418,29 @@ namespace Cyvato.Soldaro.Application.Business.TaskModule
 
                     switch (jobSchedule.EventSchedule)
                     {
-                        case EventSchedule.GetTasksEmpty:
+                        case EventSchedule.taskShift:
                             await ExecuteGetTaskEmptyJob(jobName);
                             break;
-                        case EventSchedule.AssigningPendingTasks:
+                        case EventSchedule.assignPendingOrder:
                             await ExecuteAssignPendingTasks(jobName);
                             break;
-                        case EventSchedule.CampaignAgentsJob:
+                        case EventSchedule.campaignAgentsJob:
                             await jobManager.CampaignAgentsJob();
                             break;
 
-                        case EventSchedule.ReviewJob:
+                        case EventSchedule.reviewJob:
                             await jobManager.ReviewJob();
                             break;
 
-                        case EventSchedule.VisitJob:
+                        case EventSchedule.visitJob:
                             await jobManager.VisitJob();
                             break;
 
-                        case EventSchedule.AssignOrderJob:
+                        case EventSchedule.assignOrderJob:
                             await jobManager.AssignOrderJob();
                             break;
 
-                        case EventSchedule.AgentCareJob:
+                        case EventSchedule.agentCareJob:
                             await jobManager.AgentCareJob();
                             break;
                         default:

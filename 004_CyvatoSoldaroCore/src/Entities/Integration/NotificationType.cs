@@ -8,5 +8,7 @@ namespace Cyvato.Soldaro.Core.Entities.Integration
         Task = 1,
         Order = 2,
         Approval = 3,
+        Info = 4,
+        Error = 5,
     }
 }

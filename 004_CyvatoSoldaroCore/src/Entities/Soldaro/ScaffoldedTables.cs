@@ -73,6 +73,8 @@ public partial class TbTempCampaignCondition
 public partial class TbCampaign
 {
     public int CampaignCode { get; set; }
+    public bool IsSent { get; set; }
+    public DateTime? UpdatedDate { get; set; }
 }
 
 /// <summary>
@@ -81,6 +83,7 @@ public partial class TbCampaign
 public partial class TbSetting
 {
     public int SettingCode { get; set; }
+    public bool IsAgentCare { get; set; }
 }
 
 /// <summary>
@@ -89,6 +92,12 @@ public partial class TbSetting
 public partial class VwCampaignAgent
 {
     public int CampaignCode { get; set; }
+    public string? Mobile { get; set; }
+    public DateTime? StartDate { get; set; }
+    public bool IsSent { get; set; }
+    public bool SendNow { get; set; }
+    public bool IsActive { get; set; }
+    public bool IsDeleted { get; set; }
 }
 
 /// <summary>
@@ -97,6 +106,12 @@ public partial class VwCampaignAgent
 public partial class VwOrder
 {
     public int OrderCode { get; set; }
+    public string? Mobile { get; set; }
+    public DateTime VisitDate { get; set; }
+    public string? WorkTimes { get; set; }
+    public bool IsCancel { get; set; }
+    public bool IsFinish { get; set; }
+    public bool IsReopen { get; set; }
 }
 
 /// <summary>

@@ -10,6 +10,23 @@ namespace Cyvato.Soldaro.Core.Entities.TaskModule
     [Table("TaskMasters", Schema = "Task")]
     public partial class TaskMaster : BaseEntity
     {
+        public string? Subject { get; set; }
+        public string? Note { get; set; }
+        public DateTime DateStart { get; set; }
+        public DateTime? DateEnd { get; set; }
+        public DateTime? ActualDateStart { get; set; }
+        public DateTime? ActualDateEnd { get; set; }
+        public Priority Priority { get; set; }
+        public Status Status { get; set; }
+        public TaskType TaskType { get; set; }
+        public string? Response { get; set; }
+        public int? AgentId { get; set; }
+        public virtual Hr.TbAgent? Agent { get; set; }
+        public int? ProjectId { get; set; }
+        public virtual Project? Project { get; set; }
+        public virtual ICollection<TaskDetail> TaskDetails { get; set; } = new List<TaskDetail>();
+        public virtual ICollection<TaskAttachment> TaskAttachments { get; set; } = new List<TaskAttachment>();
+        public virtual ICollection<TicketComment> TicketComments { get; set; } = new List<TicketComment>();
         public virtual ICollection<TaskMasterAssignee> TaskMasterAssignees { get; set; } = new List<TaskMasterAssignee>();
         public virtual ICollection<TaskMasterFollower> TaskMasterFollowers { get; set; } = new List<TaskMasterFollower>();
     }

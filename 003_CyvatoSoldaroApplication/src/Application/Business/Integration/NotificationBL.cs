@@ -93,7 +93,7 @@ namespace Application.Business.Integration
 
             var entitiesMapped = _iMapper.ProjectTo<NotificationGetDto>(unreadNotifications);
 
-            var tasks= await entitiesMapped.Where(a => a.Type == NotificationType.TaskManual || a.Type == NotificationType.Error).Skip(0).Take(50).ToListAsync();
+            var tasks= await entitiesMapped.Where(a => a.Type == NotificationType.Task || a.Type == NotificationType.Error).Skip(0).Take(50).ToListAsync();
             var lessPriorityUnread = await entitiesMapped.Where(a => a.Type == NotificationType.Info).Skip(0).Take(50).ToListAsync();
 
             return _iGeneralResponseMessageService.SuccessMessage(new { tasks = lessPriorityUnread , taskManual=tasks}, "");

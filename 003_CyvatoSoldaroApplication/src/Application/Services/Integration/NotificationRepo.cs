@@ -33,7 +33,7 @@ namespace Application.Services.Integration
         }
         public async Task NotificationTaskManual(string title ,string description ,int employee)
         {
-            await CreateNotification(title, description, NotificationType.TaskManual,employee);
+            await CreateNotification(title, description, NotificationType.Task,employee);
         }
         public async Task CreateNotification(string title ,string description ,NotificationType type, int? employeeId = null, int? userId = null )
         {
@@ -72,7 +72,7 @@ namespace Application.Services.Integration
                 notification.EmployeeId = userId;
                 notification.UserId = null;
                 notification.Title = title;
-                notification.Type = NotificationType.TaskManual;
+                notification.Type = NotificationType.Task;
                 notification.Description = description;
                 notifications.Add(notification);
                 await _hubContext.Clients.User(userId.ToString()).SendAsync("ReceiveNotification", title, description);
@@ -93,7 +93,7 @@ namespace Application.Services.Integration
                 notification.EmployeeId = task.EmployeeId;
                 notification.UserId = null;
                 notification.Title = "مهمه جديده";
-                notification.Type = NotificationType.TaskManual;
+                notification.Type = NotificationType.Task;
                 notification.Description = task.Description;
                 notifications.Add(notification);
                 

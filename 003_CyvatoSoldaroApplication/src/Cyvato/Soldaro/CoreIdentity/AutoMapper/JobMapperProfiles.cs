@@ -55,9 +55,9 @@ public class JobMapperProfiles : Profile
             .ForMember(dest => dest.TotalTask, opt =>
                 opt.MapFrom(src => src.TaskDetails.Where(a => !a.IsDeleted).Count()))      
             .ForMember(dest => dest.TaskComplete, opt =>
-                opt.MapFrom(src => src.TaskDetails.Where(a => !a.IsDeleted && a.TaskStatus == Core.Enum.TaskStatus.Complete).Count()))
+                opt.MapFrom(src => src.TaskDetails.Where(a => !a.IsDeleted && a.TaskStatus == Core.Entities.TaskModule.TaskStatus.finished).Count()))
             .ForMember(dest => dest.TaskStart, opt =>
-                opt.MapFrom(src => src.TaskDetails.Where(a => a.TaskStatus == Core.Enum.TaskStatus.Start && !a.IsDeleted).Count()))
+                opt.MapFrom(src => src.TaskDetails.Where(a => a.TaskStatus == Core.Entities.TaskModule.TaskStatus.inProgress && !a.IsDeleted).Count()))
             .ForMember(dest => dest.PriorityName, opt =>
                 opt.MapFrom(src => src.Priority.ToString()))
             .ForMember(dest => dest.AgentName, opt =>
@@ -81,9 +81,9 @@ public class JobMapperProfiles : Profile
             .ForMember(dest => dest.TotalTask, opt =>
                 opt.MapFrom(src => src.TaskDetails.Where(a => !a.IsDeleted).Count()))
             .ForMember(dest => dest.TaskComplete, opt =>
-                opt.MapFrom(src => src.TaskDetails.Where(a => a.TaskStatus == Core.Enum.TaskStatus.Complete && !a.IsDeleted).Count()))
+                opt.MapFrom(src => src.TaskDetails.Where(a => a.TaskStatus == Core.Entities.TaskModule.TaskStatus.finished && !a.IsDeleted).Count()))
             .ForMember(dest => dest.TaskStart, opt =>
-                opt.MapFrom(src => src.TaskDetails.Where(a => a.TaskStatus == Core.Enum.TaskStatus.Start).Count()))
+                opt.MapFrom(src => src.TaskDetails.Where(a => a.TaskStatus == Core.Entities.TaskModule.TaskStatus.inProgress).Count()))
             .ForMember(dest => dest.PriorityName, opt =>
                 opt.MapFrom(src => src.Priority.ToString()))
             ;
@@ -105,6 +105,13 @@ public class JobMapperProfiles : Profile
             ;
 
         CreateMap<TaskMasterFollowerAddDto, TaskMasterFollower>();
+        CreateMap<TaskReassignDto, TaskMaster>();
+        CreateMap<TaskMaster, GetTaskMasterTrackDto>();
+        CreateMap<TaskDetail, TaskDetailTrackDto>();
+        CreateMap<TaskTrack, TaskTrackDto>()
+            .ForMember(dest => dest.name, opt => opt.MapFrom(src => src.Creator.Name))
+            .ForMember(dest => dest.employeeReAssign, opt => opt.MapFrom(src => src.EmployeeReAssign.EmployeeName))
+            .ForMember(dest => dest.date, opt => opt.MapFrom(src => src.CreationTime));
         CreateMap<TaskAttachment, TaskAttachmentDto>();
         // ReverseMap maps both ways. Both update DTOs write into the same TaskMaster entity, so a
         // field added to either one can overwrite it.
