@@ -463,11 +463,11 @@ namespace Cyvato.Soldaro.Application.Manager
         // Helper method to group orders by date
         private async Task<List<OrderDateGroup>> GetOrdersWithMatchingTeamsAsync(int cityCode, SlotTaskDto slotTaskDto)
         {
-            // DateDiffDay is translated to SQL. Both checks together keep visit dates from
-            // DateFrom through DateTo, including both ends, compared by calendar day.
+            // Both checks together keep visit dates from DateFrom through DateTo, including both
+            // ends, compared by calendar day.
             return await _iJobUOW.TbOrderRepo.GetAll(o =>
-                                 EF.Functions.DateDiffDay(slotTaskDto.DateFrom.Value, o.VisitDate) >= 0 &&
-                                 EF.Functions.DateDiffDay(o.VisitDate, slotTaskDto.DateTo.Value) >= 0
+                                 o.VisitDate.Date >= slotTaskDto.DateFrom.Value.Date &&
+                                 o.VisitDate.Date <= slotTaskDto.DateTo.Value.Date
                                  && o.CityCode == cityCode
                                   && !o.IsCancel && !o.IsFinish)
                                  .Join(_iJobUOW.TbOrderTeamRepo.GetAll(t => slotTaskDto.Times.Contains(t.WorkTimeCode)),
