@@ -8,7 +8,9 @@ namespace Cyvato.Soldaro.Core.Entities.Integration
         Task = 1,
         Order = 2,
         Approval = 3,
-        VisitPlan,
-        AdminAlert,
+        VisitPlan = 6,
+        AdminAlert = 7,
+        Info = 4,
+        Error = 5,
     }
 }
