@@ -42,7 +42,7 @@ public class ServiceCategoryBL : LookUpBusinessCommon<TbServiceCategory, Service
 
         if (TRegister.Image != null && TRegister.Image.Length > 0)
         {
-            newElement.ImageUrl = _image.CreateImage(TRegister.Image, ImageType.Category);
+            newElement.ImageUrl = _image.CreateImage(TRegister.Image, ImageType.ServiceCategory);
         }
 
         _repo.Add(newElement);
@@ -67,7 +67,7 @@ public class ServiceCategoryBL : LookUpBusinessCommon<TbServiceCategory, Service
             {
                 _image.RemoveFile(entityFromDb.ImageUrl);
             }
-            entityFromDb.ImageUrl = _image.CreateImage(entityEdit.Image, ImageType.Category);
+            entityFromDb.ImageUrl = _image.CreateImage(entityEdit.Image, ImageType.ServiceCategory);
         }
 
         LogRowEdit(ref entityFromDb);

@@ -1,4 +1,4 @@
-using Cyvato.Soldaro.Application.Dtos.Lookup;
+using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Core.Common.Response;
 
 namespace Cyvato.Soldaro.Application.IBusiness.Landing;
@@ -21,6 +21,6 @@ public interface IPlatformLandingBL
     /// <summary>
     /// Accepts a cancellation token so a caller can abandon a slot search.
     /// </summary>
-    Task<GeneralResponse> GetAvailableTimeAsync(AvailableTimeInfo data, CancellationToken cancellationToken = default);
+    Task<GeneralResponse> GetAvailableTimeAsync(AvailableTimeParam data, CancellationToken cancellationToken = default);
 
 }

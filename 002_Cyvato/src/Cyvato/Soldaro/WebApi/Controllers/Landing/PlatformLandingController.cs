@@ -1,4 +1,4 @@
-using Cyvato.Soldaro.Application.Dtos.Lookup;
+using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.IBusiness.Landing;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using Cyvato.Soldaro.Core.Common.Response;
@@ -71,7 +71,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Landing
 
         [HttpPost]
         [Route("AvailableTime")]
-        public async Task<IActionResult> GetAvailableTime(AvailableTimeInfo data)
+        public async Task<IActionResult> GetAvailableTime(AvailableTimeParam data)
         {
             var response = await _platformLandingBL.GetAvailableTimeAsync(data);
             return Ok(response);
