@@ -22,3 +22,4 @@ start() {
 
 bash postgres/start.sh
 start signin 5100 python3 signin/server.py 5100
+bash outside/start-outside.sh

@@ -123,7 +123,7 @@ namespace Cyvato.Soldaro.Application
             services.AddScoped<ISendMailService, SendMailService>();
             services.AddScoped<IWhatsAppBusiness, WhatsAppBusiness>();
             services.AddScoped<IOutSystemBL, OutSystemBL>();
-            services.AddScoped<IOutSystemManager, OutSystemManager>();
+            services.AddHttpClient<IOutSystemManager, OutSystemManager>();
             // Fully qualified because more than one IWhatsAppService type is in scope through the
             // using directives; the global alias avoids a clash with this namespace.
             services.AddScoped<Cyvato.Soldaro.Integration.Interfaces.IWhatsAppService, global::Soldaro.Infrastructure.Services.WhatsAppService>();
@@ -163,6 +163,7 @@ namespace Cyvato.Soldaro.Application
             services.AddScoped<IInvoiceBL,InvoiceBL>();
             services.AddScoped<IStoreBL,StoreBL>();
             services.AddScoped<IStoreItemBL,StoreItemBL>();
+            services.AddScoped<IStoreItemUnitBL, StoreItemUnitBL>();
             services.AddScoped<IApprovalSettingBL,ApprovalSettingBL>();
             services.AddScoped<IApprovalTransactionTypeBL,ApprovalTransactionTypeBL>();
             services.AddScoped<IStockBL,StockBL>();
@@ -197,7 +198,6 @@ namespace Cyvato.Soldaro.Application
             services.AddScoped<IPlatformLandingBL, PlatformLandingBL>();
             services.AddScoped<ICustomerRequestBL, CustomerRequestBL>();
             services.AddScoped<IProductOfferBL, ProductOfferBL>();
-            services.AddScoped<IOdooApiService, OdooApiService>();
             services.AddScoped<IReportBuilderBl, ReportBuilderBl>();
             services.AddScoped<ISalesManReportBl, SalesManReportBl>();
             services.AddScoped<IReportManager, ReportManager>();

@@ -16,6 +16,8 @@ namespace Cyvato.Soldaro.Infrastructure.Data
         public DbSet<BranchPositions> BranchPositions { get; set; }
         public DbSet<TaxesID> TaxesIDs { get; set; }
         public DbSet<BranchTaxes> BranchTaxes { get; set; }
+        public DbSet<Core.Entities.Finance.ClientCollection> ClientCollections { get; set; }
+        public DbSet<Core.Entities.Integration.OutSystem> OutSystems { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

@@ -12,6 +12,28 @@ using Cyvato.Soldaro.Application.Dtos.CRM.Review;
 using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.Dtos.Store;
+using Core.Common.Dto;
+using Cyvato.Soldaro.Application.Dtos.BasicData;
+using Cyvato.Soldaro.Application.Dtos.CRM;
+using Cyvato.Soldaro.Application.Dtos.CustomerRequest;
+using Cyvato.Soldaro.Application.Dtos.Evaluation;
+using Cyvato.Soldaro.Application.Dtos.Expenses;
+using Cyvato.Soldaro.Application.Dtos.Finance;
+using Cyvato.Soldaro.Application.Dtos.Hr;
+using Cyvato.Soldaro.Application.Dtos.Invoice;
+using Cyvato.Soldaro.Application.Dtos.Lookup;
+using Cyvato.Soldaro.Application.Dtos.Marketing;
+using Cyvato.Soldaro.Core.Entities.Customers;
+using Cyvato.Soldaro.Core.Entities.Evaluation;
+using Cyvato.Soldaro.Core.Entities.Finance;
+using Cyvato.Soldaro.Core.Entities.Invoice;
+using Cyvato.Soldaro.Core.Entities.Lookup;
+using Cyvato.Soldaro.Core.Entities.Marketing;
+using Cyvato.Soldaro.Core.Entities.Sales.Visit;
+using Cyvato.Soldaro.Core.Entities.Soldaro;
+using Cyvato.Soldaro.Application.Dtos.Job;
+using Cyvato.Soldaro.Application.Dtos.ShiftDto;
+using Cyvato.Soldaro.Core.Entities.TaskModule;
 
 namespace Cyvato.Soldaro.Application.AutoMappers
 {
@@ -113,6 +135,191 @@ namespace Cyvato.Soldaro.Application.AutoMappers
                     .MapFrom(src => src.PositionId + "," + src.Position.Department.NameAr + "," + src.Position.PositionName.NameAr));
 
 
+            #endregion
+
+            #region BasicData
+            CreateMap<GeneralSettingEditDto, GeneralSetting>().ReverseMap();
+            CreateMap<GeneralSetting, GeneralSettingGetDto>();
+            CreateMap<TbBanner, BannerEditDto>();
+            #endregion
+            #region Crm
+            CreateMap<LeadsEditDto, Leads>().ReverseMap();
+            CreateMap<ClientReviewActionDoingEditDto, ClientReviewActionDoing>().ReverseMap();
+            CreateMap<ClientReviewEditDto, ClientReview>().ReverseMap();
+            CreateMap<ClientReviewFinalResultEditDto, ClientReviewFinalResult>().ReverseMap();
+            CreateMap<ReviewAnswerEditDto, ReviewAnswer>().ReverseMap();
+            CreateMap<ReviewQuestionEditDto, ReviewQuestion>().ReverseMap();
+            CreateMap<ClientReview, ClientReviewGetDto>();
+            CreateMap<ClientReview, ClientReviewPriceGetDto>();
+            CreateMap<ClientReviewActionDoing, ClientReviewActionDoingGetDto>();
+            CreateMap<ClientReviewFinalResult, ClientReviewFinalResultGetDto>();
+            CreateMap<Leads, LeadsGetDto>();
+            CreateMap<ReviewAnswer, ReviewAnswerGetDto>();
+            CreateMap<ReviewQuestion, ReviewQuestionGetDto>();
+            #endregion
+            #region Customers
+            CreateMap<CustomerRequestEditDto, CustomerRequest>().ReverseMap();
+            CreateMap<CustomerRequest, CustomerRequestGetDto>();
+            #endregion
+            #region Evaluation
+            CreateMap<EvaluationEditDto, TbEvaluation>();
+            CreateMap<EvaluationFinishEditDto, TbEvaluationFinish>();
+            CreateMap<TbEvaluation, EvaluationDto>();
+            #endregion
+            #region Finance
+            CreateMap<ClientCollectionEditDto, ClientCollection>().ReverseMap();
+            CreateMap<EditInvoiceMasterDto, InvoiceMaster>().ReverseMap();
+            CreateMap<EditInvoicePaymentDto, InvoicePayment>();
+            CreateMap<ClientCollection, ClientCollectionGetDto>();
+            CreateMap<InvoiceMaster, InvoiceMasterGetDto>();
+            #endregion
+            #region Hr
+            CreateMap<EditClientGroupDto, ClientGroup>().ReverseMap();
+            CreateMap<EditDepartmentDto, Department>().ReverseMap();
+            CreateMap<EditPositionDto, Position>().ReverseMap();
+            CreateMap<EditPositionNameDto, PositionName>().ReverseMap();
+            CreateMap<EmployeeTargetEditDto, EmployeeTarget>().ReverseMap();
+            CreateMap<TeamTargetEditDto, TeamTarget>().ReverseMap();
+            CreateMap<ClientGroup, ClientGroupDto>();
+            CreateMap<Department, DepartmentDto>();
+            CreateMap<EmployeeChangeShift, BaseListDto>();
+            CreateMap<EmployeeHoliday, BaseListDto>();
+            CreateMap<EmployeeTarget, EmployeeTargetDto>();
+            CreateMap<Position, PositionDto>();
+            CreateMap<PositionName, PositionNameDto>();
+            CreateMap<TbAgent, AgentNoLocationDto>();
+            CreateMap<TeamTarget, TeamTargetDto>();
+            #endregion
+            #region Invoice
+            CreateMap<InvoiceEditDto, TbInvoice>();
+            CreateMap<InvoiceServiceDto, TbInvoiceService>();
+            CreateMap<TbInvoice, InvoiceDto>();
+            #endregion
+            #region Lookup
+            CreateMap<EditBranchDto, Branch>().ReverseMap();
+            CreateMap<EditFiscalPositionDto, FiscalPosition>().ReverseMap();
+            CreateMap<EditTaxesIDDto, TaxesID>().ReverseMap();
+            CreateMap<Branch, BranchDto>();
+            CreateMap<FiscalPosition, FiscalPositionDto>();
+            CreateMap<Region, RegionEditDto>();
+            CreateMap<TaxesID, TaxesIDDto>();
+            CreateMap<TbCancelReason, CancelReasonEditDto>();
+            CreateMap<TbChannel, ChannelEditDto>();
+            CreateMap<TbCity, CityEditDto>();
+            CreateMap<TbDistrict, DistrictEditDto>();
+            CreateMap<TbEmployee, EmployeeEditDto>();
+            CreateMap<TbExpensesItem, ExpensesItemEditDto>();
+            CreateMap<TbReturnReason, ReturnReasonEditDto>();
+            CreateMap<TbService, ServiceEditDto>();
+            CreateMap<TbServiceCategory, ServiceCategoryEditDto>();
+            CreateMap<TbTeam, TeamEditDto>();
+            CreateMap<TbTeamEmployee, TeamEmployeeEditDto>();
+            CreateMap<TbWorkTime, WorkTimeEditDto>();
+            #endregion
+            #region Marketing
+            CreateMap<EditProductOfferDto, ProductOffer>().ReverseMap();
+            CreateMap<ProductOffer, ProductOfferDto>();
+            #endregion
+            #region Order
+            CreateMap<InvoiceOrderDto, TbOrder>();
+            CreateMap<OrderEditDto, TbOrder>().ReverseMap();
+            CreateMap<OrderLocationEditDto, TbOrderLocation>();
+            CreateMap<OrderPaymentEditDto, TbOrderPayment>();
+            CreateMap<OrderTargetEditDto, OrderTarget>().ReverseMap();
+            CreateMap<PendingEditDto, TbPending>();
+            CreateMap<OrderDetailVM, OrderDetailAfterSaleDto>();
+            CreateMap<OrderTarget, OrderTargetDto>();
+            CreateMap<TbOrder, OrderDto>();
+            CreateMap<TbOrder, OrderLookUpDto>();
+            CreateMap<TbOrderPayment, PaymentDetailDto>();
+            CreateMap<TbOrderService, ServiceAndPaymentDto>();
+            CreateMap<TbPaymentType, PaymentTypeEditDto>();
+            #endregion
+            #region Sales
+            CreateMap<PriceListDetailEditDto, PriceListDetail>();
+            CreateMap<PriceListMasterEditDto, PriceListMaster>().ReverseMap();
+            CreateMap<EditOfferOrderDto, OfferOrderMaster>().ReverseMap();
+            CreateMap<EditRepresentativeVisitPlanDetailDto, RepresentativeVisitPlanDetail>().ReverseMap();
+            CreateMap<EditRepresentativeVisitPlanMasterDto, RepresentativeVisitPlanMaster>().ReverseMap();
+            CreateMap<EditSalesOrderReceivedMasterDto, SalesOrderReceivedMaster>().ReverseMap();
+            CreateMap<EditSalesRequestDto, SalesRequestMaster>().ReverseMap();
+            CreateMap<EditShippingTruckDto, ShippingTruck>().ReverseMap();
+            CreateMap<EditVisitObjectiveDto, VisitObjective>().ReverseMap();
+            CreateMap<EditVisitTypeDto, VisitType>().ReverseMap();
+            CreateMap<RequestPersonSalesEditDto, RequestPersonSales>().ReverseMap();
+            CreateMap<OfferOrderHistory, OfferOrderHistoryDto>();
+            CreateMap<PriceListMaster, PriceListMasterGetDto>();
+            CreateMap<RepresentativeVisitPlanDetail, RepresentativeVisitPlanDetailDto>();
+            CreateMap<RepresentativeVisitPlanMaster, GetRepresentativeVisitPlanMasterByIdDto>();
+            CreateMap<RequestPersonSales, RequestPersonSalesGetDto>();
+            CreateMap<SalesOrderReceivedMaster, GetSalesOrderReceivedMasterDto>();
+            CreateMap<ShippingTruck, ShippingTruckDto>();
+            CreateMap<VisitObjective, VisitObjectiveDto>();
+            CreateMap<VisitType, VisitTypeDto>();
+            #endregion
+            #region Sales.Visit
+            CreateMap<EditVisitCategoryDto, VisitCategory>().ReverseMap();
+            CreateMap<VisitCancelReasonEditDto, VisitCancelReason>().ReverseMap();
+            CreateMap<VisitRescheduleReasonEditDto, VisitRescheduleReason>().ReverseMap();
+            CreateMap<VisitCancelReason, BaseListDto>();
+            CreateMap<VisitCancelReason, VisitCancelReasonDto>();
+            CreateMap<VisitCategory, VisitCategoryDto>();
+            CreateMap<VisitRescheduleReason, BaseListDto>();
+            CreateMap<VisitRescheduleReason, VisitRescheduleReasonDto>();
+            #endregion
+            #region Soldaro
+            CreateMap<ExpensesOrderEditDto, TbExpensesOrder>();
+            CreateMap<TbExpensesOrder, ExpensesOrderDto>();
+            #endregion
+            #region Stores
+            CreateMap<EditItemGroupDto, ItemGroup>().ReverseMap();
+            CreateMap<Dtos.Hr.EditStoreItemUnitDto, StoreItemUnit>().ReverseMap();
+            CreateMap<EditUnitDto, Unit>().ReverseMap();
+            CreateMap<EditApprovalRequestDto, ApprovalRequest>().ReverseMap();
+            CreateMap<EditApprovalSettingDto, ApprovalSetting>().ReverseMap();
+            CreateMap<EditApprovalTransactionTypeDto, ApprovalTransactionType>().ReverseMap();
+            CreateMap<EditStoreDto, Store>().ReverseMap();
+            CreateMap<EditStoreItemDto, StoreItem>().ReverseMap();
+            CreateMap<StockingDetailEditDto, StockingDetail>();
+            CreateMap<StockingMasterEditDto, StockingMaster>().ReverseMap();
+            CreateMap<ApprovalRequest, ApprovalRequestByIdDto>();
+            CreateMap<ApprovalRequest, ApprovalRequestDto>();
+            CreateMap<ApprovalSetting, ApprovalSettingByIdDto>();
+            CreateMap<ApprovalSetting, ApprovalSettingDto>();
+            CreateMap<ApprovalTransactionType, ApprovalTransactionTypeDto>();
+            CreateMap<ItemGroup, ItemGroupDto>();
+            CreateMap<StockingDetail, StockingDetailGetDto>();
+            CreateMap<StockingMaster, StockingMasterDto>();
+            CreateMap<Store, StoreDto>();
+            CreateMap<StoreItem, StoreItemDto>();
+            CreateMap<StoreItemUnit, Dtos.Hr.StoreItemUnitDto>();
+            CreateMap<Unit, UnitDto>();
+            #endregion
+            #region Child rows
+            CreateMap<ClientReviewAnswerEditDto, ClientReviewAnswer>().ReverseMap();
+            CreateMap<BranchTaxesDto, BranchPositions>().ReverseMap();
+            CreateMap<BranchTaxesDto, BranchTaxes>().ReverseMap();
+            CreateMap<ProductOfferQuantityDto, ProductOfferQuantity>().ReverseMap();
+            CreateMap<ProductOfferServiceDto, ProductOfferService>().ReverseMap();
+            CreateMap<EditOfferOrderDetailDto, OfferOrderDetail>().ReverseMap();
+            CreateMap<EditSalesOrderReceivedDetailDto, SalesOrderReceivedDetail>().ReverseMap();
+            CreateMap<EditSalesRequestDetailDto, SalesRequestDetail>().ReverseMap();
+            CreateMap<EditVisitObjectivePlanDto, VisitObjectivePlan>().ReverseMap();
+            CreateMap<ShippingTruckCityDto, ShippingTruckCity>().ReverseMap();
+            CreateMap<Dtos.Store.EditStoreItemUnitDto, StoreItemUnit>().ReverseMap();
+            CreateMap<EmployeeDayOff, EmployeeDayOffEditDto>();
+            CreateMap<EmployeeSalesCity, EmployeeSalesCityEditDto>();
+            CreateMap<TeamDayOff, TeamDayOffEditDto>();
+            CreateMap<OfferOrderDetail, OfferOrderDetailDto>();
+            CreateMap<SalesOrderReceivedDetail, GetSalesOrderReceivedDetailDto>();
+            CreateMap<SalesRequestDetail, SalesRequestDetailDto>();
+            CreateMap<VisitComment, VisitCommentDto>();
+            CreateMap<ApprovalRequestStep, ApprovalRequestStepByIdDto>();
+            CreateMap<StoreItemUnit, Dtos.Store.StoreItemUnitDto>();
+            CreateMap<ShiftFollower, ShiftFollowerEditDto>();
+            CreateMap<ShiftUser, ShiftUserEditDto>();
+            CreateMap<TaskMasterAssignee, UpdateTaskMasterUserDto>();
+            CreateMap<TaskMasterFollower, UpdateTaskMasterUserDto>();
             #endregion
         }
     }

@@ -4,6 +4,7 @@ using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Hr;
+using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Infrastructure.Data;
 using Microsoft.AspNetCore.Hosting;
@@ -43,8 +44,10 @@ namespace Cyvato.Soldaro.Application.Business.Report
         /// Sales for the range, net of discount, set against the sales target and the part of it
         /// due by today.
         /// </summary>
-        public async Task<GeneralResponse> GetTargetSales(DateTime? dateFrom, DateTime? dateTo)
+        public async Task<GeneralResponse> GetTargetSales(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null)
         {
+            var employees = Employees(employeeIds);
+            var anyCity = cityId == null || cityId.Count == 0;
 
             var now = DateTime.Now.Date;
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
@@ -54,7 +57,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
             // Dates are compared with the time stripped, so invoices created any time on lastDay
             // are included.
-            var totalInvoice = await _commonUOW.InvoiceMasterRepo.GetAll(a => !a.IsDeleted && a.OfferOrder.SalsePersonId == _currentUser.EmployeeId && a.CreationTime.Value.Date >= firstDay && a.CreationTime.Value.Date <= lastDay).SumAsync(a => a.Total - a.TotalDiscount);
+            var totalInvoice = await _commonUOW.InvoiceMasterRepo.GetAll(a => !a.IsDeleted && employees.Contains(a.OfferOrder.SalsePersonId) && (anyCity || cityId.Contains(a.Client.CityCode)) && a.CreationTime.Value.Date >= firstDay && a.CreationTime.Value.Date <= lastDay).SumAsync(a => a.Total - a.TotalDiscount);
 
             // The +1 makes the count inclusive of both ends, e.g. the 1st to the 30th gives 30
             // days.
@@ -64,8 +67,8 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
             // Only a target row whose period covers the whole range counts. With no match
             // FirstOrDefault yields 0, which the percentage below guards against.
-            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId && a.TargetType == TargetType.Items
-             && a.DateFrom <= firstDay && a.DateTo >= lastDay).Select(a => a.Cost).FirstOrDefaultAsync();
+            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => employees.Contains(a.EmployeeId) && a.TargetType == TargetType.Items
+             && a.DateFrom <= firstDay && a.DateTo >= lastDay).SumAsync(a => a.Cost);
 
             // A negative value means sales have passed the target.
             var debtAmount = target - totalInvoice;
@@ -85,23 +88,25 @@ namespace Cyvato.Soldaro.Application.Business.Report
        /// Collections made so far, set against the collection target with the same pro-rating as
        /// sales.
        /// </summary>
-       public async Task<GeneralResponse> GetTargetCollection(DateTime? dateFrom, DateTime? dateTo)
+       public async Task<GeneralResponse> GetTargetCollection(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null)
         {
+            var employees = Employees(employeeIds);
+            var anyCity = cityId == null || cityId.Count == 0;
 
             var now = DateTime.Now.Date;
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1);
 
             // Counts collections up to today rather than up to lastDay.
-            var totalInvoice = await _commonUOW.ClientCollectionRepo.GetAll(a => !a.IsDeleted && a.CreatorId == _currentUser.Id 
+            var totalInvoice = await _commonUOW.ClientCollectionRepo.GetAll(a => !a.IsDeleted && employees.Contains(a.Creator.EmployeeCode) && (anyCity || cityId.Contains(a.Client.CityCode)) 
             && a.CreationTime.Value.Date >= firstDay && a.CreationTime.Value.Date <= now ).SumAsync(a => a.Cost);
 
             var totalDaysTarget = (lastDay - firstDay).Days + 1;
             var totalDaysNow = (now - firstDay).Days + 1;
 
-            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId 
+            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => employees.Contains(a.EmployeeId) 
             && a.TargetType == TargetType.Collection && a.DateFrom <= firstDay && a.DateTo >= lastDay)
-                .Select(a => a.Cost).FirstOrDefaultAsync();
+                .SumAsync(a => a.Cost);
 
             var debtAmount = target - totalInvoice;
 
@@ -120,12 +125,14 @@ namespace Cyvato.Soldaro.Application.Business.Report
         /// <summary>
         /// Lists open invoices for the user with their totals. Only statuses 0 and 2 are included.
         /// </summary>
-        public async Task<GeneralResponse> InvoiceDue(DateTime? dateFrom, DateTime? dateTo)
+        public async Task<GeneralResponse> InvoiceDue(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null)
         {
+            var employees = Employees(employeeIds);
+            var anyCity = cityId == null || cityId.Count == 0;
             var now = DateTime.Now.Date;
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1);
-            var list = await _commonUOW.InvoiceMasterRepo.GetAll(a => a.OfferOrder.SalsePersonId == _currentUser.EmployeeId && !a.IsDeleted && (a.Status ==0||(int)a.Status==2))
+            var list = await _commonUOW.InvoiceMasterRepo.GetAll(a => employees.Contains(a.OfferOrder.SalsePersonId) && (anyCity || cityId.Contains(a.Client.CityCode)) && !a.IsDeleted && (a.Status ==0||(int)a.Status==2))
                 .Select(a => new {a.Id, Name=a.Client.AgentName,a.ClientId, a.Net,a.DueDate , a.CreationTime, 
                 Day=(a.DueDate.Value-a.CreationTime.Value).Days+1}).ToListAsync();
             var model = new
@@ -143,8 +150,10 @@ namespace Cyvato.Soldaro.Application.Business.Report
        /// <summary>
        /// Counts new, active and inactive clients assigned to the user.
        /// </summary>
-       public async Task<GeneralResponse> StatusClient(DateTime? dateFrom, DateTime? dateTo)
+       public async Task<GeneralResponse> StatusClient(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null)
         {
+            var employees = Employees(employeeIds);
+            var anyCity = cityId == null || cityId.Count == 0;
             var now = DateTime.Now.Date;
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1); 
@@ -154,7 +163,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
   
 
-            var all =await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.ClientType == ClientType.Company && a.SalesPersonId == _currentUser.EmployeeId ).CountAsync();
+            var all =await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.ClientType == ClientType.Company && employees.Contains(a.SalesPersonId) && (anyCity || cityId.Contains(a.CityCode)) ).CountAsync();
             // No clients means nothing to split, so zeros are returned without running the other
             // queries.
             if (all == 0)
@@ -164,9 +173,9 @@ namespace Cyvato.Soldaro.Application.Business.Report
             }
                    
 
-            var clientNew = await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay && a.ClientType == ClientType.Company && a.SalesPersonId == _currentUser.EmployeeId).CountAsync();
+            var clientNew = await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay && a.ClientType == ClientType.Company && employees.Contains(a.SalesPersonId) && (anyCity || cityId.Contains(a.CityCode))).CountAsync();
 
-            var q2 =await _commonUOW.InvoiceMasterRepo.GetAll(a => a.CreatorId == _currentUser.EmployeeId && a.CreationTime.Value.Date >= threeMonthsAgo 
+            var q2 =await _commonUOW.InvoiceMasterRepo.GetAll(a => employees.Contains(a.CreatorId) && (anyCity || cityId.Contains(a.Client.CityCode)) && a.CreationTime.Value.Date >= threeMonthsAgo 
             && a.CreationTime.Value.Date <= lastDay && !a.IsDeleted).Select(a => a.ClientId).ToListAsync();
 
             // A client with several invoices in the window counts once as active.
@@ -184,18 +193,20 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
         }
 
-        public async Task<GeneralResponse> VisitCount(DateTime? dateFrom, DateTime? dateTo)
+        public async Task<GeneralResponse> VisitCount(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null)
         {
+            var employees = Employees(employeeIds);
+            var anyCity = cityId == null || cityId.Count == 0;
             var now = DateTime.Now.Date;
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1);
 
-            var targetVisit = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId && a.TargetType == TargetType.CustomerVisit
-            && a.DateFrom <= firstDay && a.DateTo >= lastDay).Select(a => a.Quantity).FirstOrDefaultAsync();
+            var targetVisit = await _commonUOW.EmployeeTargetRepo.GetAll(a => employees.Contains(a.EmployeeId) && a.TargetType == TargetType.CustomerVisit
+            && a.DateFrom <= firstDay && a.DateTo >= lastDay).SumAsync(a => a.Quantity);
 
             // This stays an unexecuted query, so each CountAsync below runs as its own database
             // count.
-            var visitsQ = _commonUOW.RepresentativeVisitPlanDetailRepo.GetAll(a => a.Date >= firstDay && a.Date <= lastDay && !a.IsDeleted && a.RepresentativeVisitPlanMaster.SalesPersonId == _currentUser.EmployeeId);
+            var visitsQ = _commonUOW.RepresentativeVisitPlanDetailRepo.GetAll(a => a.Date >= firstDay && a.Date <= lastDay && !a.IsDeleted && employees.Contains(a.RepresentativeVisitPlanMaster.SalesPersonId) && (anyCity || cityId.Contains(a.Client.CityCode)));
 
             var schedule = await visitsQ.CountAsync(a => a.Status == VisitStatus.Schedule);
 
@@ -218,17 +229,18 @@ namespace Cyvato.Soldaro.Application.Business.Report
         /// New clients in the range against the new-customer target, with the target pro-rated to
         /// today.
         /// </summary>
-        public async Task<GeneralResponse> GetNewCustomerTarget(DateTime? dateFrom, DateTime? dateTo)
+        public async Task<GeneralResponse> GetNewCustomerTarget(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null)
         {
+            var employees = Employees(employeeIds);
+            var anyCity = cityId == null || cityId.Count == 0;
             var now = DateTime.Now.Date;
             var firstDay = dateFrom?.Date ?? new DateTime(now.Year, now.Month, 1);
             var lastDay = dateTo?.Date ?? firstDay.AddMonths(1).AddDays(-1);
             var clientNew = await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay 
-            && a.ClientType == ClientType.Company && a.SalesPersonId == _currentUser.EmployeeId ).CountAsync();
+            && a.ClientType == ClientType.Company && employees.Contains(a.SalesPersonId) && (anyCity || cityId.Contains(a.CityCode)) ).CountAsync();
 
-            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => a.EmployeeId == _currentUser.EmployeeId 
-            && a.TargetType == TargetType.CustomerOpen && a.DateFrom <= firstDay && a.DateTo >= lastDay).Select(a=>a.Quantity)
-                .FirstOrDefaultAsync();
+            var target = await _commonUOW.EmployeeTargetRepo.GetAll(a => employees.Contains(a.EmployeeId) 
+            && a.TargetType == TargetType.CustomerOpen && a.DateFrom <= firstDay && a.DateTo >= lastDay).SumAsync(a => a.Quantity);
 
            var totalDaysTarget = (lastDay - firstDay).Days + 1;
             var totalDaysNow = (now - firstDay).Days + 1;
@@ -249,7 +261,68 @@ namespace Cyvato.Soldaro.Application.Business.Report
             return _responseMessageService.SuccessMessage(response);
         }
 
+        /// <summary>
+        /// The employees a report covers: those asked for, else the signed-in one.
+        /// </summary>
+        private List<int?> Employees(List<int> employeeIds)
+            => employeeIds?.Count > 0 ? employeeIds.Select(id => (int?)id).ToList() : new List<int?> { _currentUser.EmployeeId };
 
+        /// <summary>
+        /// The dates a period covers: this month, a quarter of this year, or the given dates.
+        /// </summary>
+        private (DateTime? From, DateTime? To) Period(PeriodFilter periodFilter, DateTime? dateFrom, DateTime? dateTo)
+        {
+            var now = _iClockService.Now.Date;
+            if (periodFilter == PeriodFilter.ThisMonth)
+                return (new DateTime(now.Year, now.Month, 1), new DateTime(now.Year, now.Month, 1).AddMonths(1).AddDays(-1));
+            if (periodFilter == PeriodFilter.Custom)
+                return (dateFrom, dateTo);
+            var quarterStart = new DateTime(now.Year, ((int)periodFilter - (int)PeriodFilter.Q1) * 3 + 1, 1);
+            return (quarterStart, quarterStart.AddMonths(3).AddDays(-1));
+        }
+
+        public Task<GeneralResponse> GetTargetSalesWithPeriodAsync(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds, List<int> cityId, PeriodFilter periodFilter)
+        {
+            var (from, to) = Period(periodFilter, dateFrom, dateTo);
+            return GetTargetSales(from, to, employeeIds, cityId);
+        }
+
+        /// <summary>
+        /// Sales and collection against their targets over the period, one point a month.
+        /// </summary>
+        public async Task<GeneralResponse> GetTargetAchievementChartAsync(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds, List<int> cityId, PeriodFilter periodFilter)
+        {
+            var (from, to) = Period(periodFilter, dateFrom, dateTo);
+            var first = from ?? new DateTime(_iClockService.Now.Year, _iClockService.Now.Month, 1);
+            var last = to ?? first.AddMonths(1).AddDays(-1);
+            var points = new List<object>();
+            for (var month = new DateTime(first.Year, first.Month, 1); month <= last; month = month.AddMonths(1))
+            {
+                var monthEnd = month.AddMonths(1).AddDays(-1);
+                points.Add(new
+                {
+                    month = month.ToString("yyyy-MM"),
+                    sales = (await GetTargetSales(month, monthEnd, employeeIds, cityId)).Data,
+                    collection = (await GetTargetCollection(month, monthEnd, employeeIds, cityId)).Data
+                });
+            }
+            return _responseMessageService.SuccessMessage(points);
+        }
+
+        /// <summary>
+        /// Every indicator of the sales person's dashboard at once.
+        /// </summary>
+        public async Task<GeneralResponse> MainVision(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds, List<int> cityId)
+        {
+            return _responseMessageService.SuccessMessage(new
+            {
+                sales = (await GetTargetSales(dateFrom, dateTo, employeeIds, cityId)).Data,
+                collection = (await GetTargetCollection(dateFrom, dateTo, employeeIds, cityId)).Data,
+                newCustomers = (await GetNewCustomerTarget(dateFrom, dateTo, employeeIds, cityId)).Data,
+                clients = (await StatusClient(dateFrom, dateTo, employeeIds, cityId)).Data,
+                invoiceDue = (await InvoiceDue(dateFrom, dateTo, employeeIds, cityId)).Data,
+                visits = (await VisitCount(dateFrom, dateTo, employeeIds, cityId)).Data
+            });
+        }
     }
-
 }

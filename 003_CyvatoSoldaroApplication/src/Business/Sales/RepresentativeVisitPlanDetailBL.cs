@@ -96,6 +96,16 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             };
             return _iGeneralResponseMessageService.SuccessMessage(result);
         }
+        public async Task<GeneralResponse> VisitReport(int id)
+        {
+            var summary = await GetVisitSummary(id);
+            if (!summary.Success)
+            {
+                return summary;
+            }
+            var actions = await GetVisitAction(id);
+            return _iGeneralResponseMessageService.SuccessMessage(new { Visit = summary.Data, Actions = actions.Data });
+        }
         public async Task<GeneralResponsePagination> GetVisitDetailsAsync(RepresentativeVisitPlanDetailParam param)
         {
             var query = _repo.GetAll(v => !v.IsDeleted, c => c.Client, ValueTask => ValueTask.VisitType, r => r.RepresentativeVisitPlanMaster, c => c.VisitComments, c => c.VisitCancelReason, s => s.VisitRescheduleReason);

@@ -1,4 +1,5 @@
 using Cyvato.Soldaro.Core.Common.Response;
+using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.Core.IBusiness.Common;
 
 namespace Cyvato.Soldaro.Application.IBusiness.Report
@@ -11,11 +12,14 @@ namespace Cyvato.Soldaro.Application.IBusiness.Report
         /// <summary>
         /// Both dates are nullable, so either bound may be left open.
         /// </summary>
-        Task<GeneralResponse> GetTargetSales(DateTime? dateFrom, DateTime? dateTo);
-        Task<GeneralResponse> GetTargetCollection(DateTime? dateFrom, DateTime? dateTo);
-        Task<GeneralResponse> GetNewCustomerTarget(DateTime? dateFrom, DateTime? dateTo);
-        Task<GeneralResponse> StatusClient(DateTime? dateFrom, DateTime? dateTo);
-        Task<GeneralResponse> InvoiceDue(DateTime? dateFrom, DateTime? dateTo);
-        Task<GeneralResponse> VisitCount(DateTime? dateFrom, DateTime? dateTo);
+        Task<GeneralResponse> GetTargetSales(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null);
+        Task<GeneralResponse> GetTargetCollection(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null);
+        Task<GeneralResponse> GetNewCustomerTarget(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null);
+        Task<GeneralResponse> StatusClient(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null);
+        Task<GeneralResponse> InvoiceDue(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null);
+        Task<GeneralResponse> VisitCount(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds = null, List<int> cityId = null);
+        Task<GeneralResponse> GetTargetSalesWithPeriodAsync(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds, List<int> cityId, PeriodFilter periodFilter);
+        Task<GeneralResponse> GetTargetAchievementChartAsync(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds, List<int> cityId, PeriodFilter periodFilter);
+        Task<GeneralResponse> MainVision(DateTime? dateFrom, DateTime? dateTo, List<int> employeeIds, List<int> cityId);
     }
 }

@@ -21,6 +21,7 @@ namespace Cyvato.Soldaro.Application.IBusiness.Sales
         Task<GeneralResponse> GetVisitView(int id);
         Task<GeneralResponse> GetVisitSummary(int id);
         Task<GeneralResponse> GetVisitAction(int id);
+        Task<GeneralResponse> VisitReport(int id);
         Task<GeneralResponsePagination> GetVisitDetailsAsync(RepresentativeVisitPlanDetailParam param);
         Task<GeneralResponse> UpdateVisitStatus(UpdateVisitStatusDto dto);
         Task<GeneralResponse> CancelVisit(CancelVisitDto dto);

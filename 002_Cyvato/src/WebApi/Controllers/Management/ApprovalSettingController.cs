@@ -1,8 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Application.Common.Pagination;
-using Cyvato.Soldaro.Application.Dtos.Review;
-using Cyvato.Soldaro.Application.Dtos.Session;
 using Cyvato.Soldaro.Application.Dtos.Store;
 using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Microsoft.AspNetCore.Mvc;

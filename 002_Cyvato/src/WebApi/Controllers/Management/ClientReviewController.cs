@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Cyvato.Soldaro.Application.Dtos.CRM.Review;
 using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
-using Cyvato.Soldaro.Core.Common.Request;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.CoreWebApi.ActionFilters;
 using Microsoft.AspNetCore.Authorization;

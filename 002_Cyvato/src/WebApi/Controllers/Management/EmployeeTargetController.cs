@@ -3,7 +3,6 @@ using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Cyvato.Soldaro.Core.IBusiness.Common;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using WebApi.Controllers.Common;
 
 namespace WebApi.Controllers.Management
 {

@@ -2,8 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Application.Common.Pagination;
 using Cyvato.Soldaro.Application.Dtos.Order;
-using Cyvato.Soldaro.Application.Dtos.Review;
-using Cyvato.Soldaro.Application.Dtos.Session;
 using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Microsoft.AspNetCore.Mvc;
 

@@ -1,4 +1,3 @@
-using Cyvato.Soldaro.Application.Dtos.Crm;
 using Cyvato.Soldaro.Application.Dtos.Job;
 using Cyvato.Soldaro.Application.IBusiness.CRM.Review;
 using Cyvato.Soldaro.Core.Common.Response;
@@ -6,7 +5,6 @@ using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Cyvato.Soldaro.Core.IBusiness.Common;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using WebApi.Controllers.Common;
 
 namespace WebApi.Controllers.Management
 {

@@ -3,7 +3,6 @@ using Application.IBusiness.Integration;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using WebApi.Resources;
-using WebApi.Utility;
 
 namespace WebApi.Controllers.Request
 {

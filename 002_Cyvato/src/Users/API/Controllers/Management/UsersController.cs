@@ -1,14 +1,10 @@
-using Cyvato.Soldaro.Application.Helper;
 using Cyvato.Soldaro.Core.Common.Dto;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Interfaces.Common;
 using Cyvato.Soldaro.CoreIdentity.Dtos;
 using Cyvato.Soldaro.Infrastructure.Helper;
-using Cyvato.Soldaro.Infrastructure.Services.ConfigServicesModule;
 using Cyvato.Soldaro.Core.IBusiness.Common;
-using Cyvato.Soldaro.Core.IFacade;
-using Cyvato.Soldaro.Core.IFacade.FeatureServices.Identity;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

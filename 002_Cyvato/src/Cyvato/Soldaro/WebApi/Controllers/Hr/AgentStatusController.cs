@@ -1,5 +1,4 @@
 using Cyvato.Soldaro.Application.Dtos.Hr;
-using Cyvato.Soldaro.Application.IBusiness.Base;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Core.Entities.Hr;
 using Microsoft.AspNetCore.Mvc;

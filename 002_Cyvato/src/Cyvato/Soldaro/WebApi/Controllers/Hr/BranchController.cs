@@ -1,6 +1,6 @@
 namespace Cyvato.Soldaro.WebApi.Controllers.Hr;
 
-using Application.Common.Pagination;
+using global::Application.Common.Pagination;
 using Cyvato.Soldaro.Application.Dtos.Hr;
 using Cyvato.Soldaro.Application.IBusiness.Hr;
 using Cyvato.Soldaro.Core.Entities.Lookup;

@@ -1,8 +1,5 @@
 using Cyvato.Soldaro.Application.Dtos.Marketing;
-using Cyvato.Soldaro.Application.Dtos.Security;
 using Cyvato.Soldaro.Application.IBusiness.Marketing;
-using Cyvato.Soldaro.Application.IBusiness.Security;
-using Cyvato.Soldaro.Core.Entities.Security;
 using Cyvato.Soldaro.CoreWebApi.ActionFilters;
 using Microsoft.AspNetCore.Mvc;
 

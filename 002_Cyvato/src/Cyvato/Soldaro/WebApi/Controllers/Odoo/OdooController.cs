@@ -1,8 +1,6 @@
 using Cyvato.Soldaro.Application.Dtos.Odoo;
 using Cyvato.Soldaro.Application.IBusiness.Odoo;
 using Cyvato.Soldaro.Application.IBusiness.Order;
-using Cyvato.Soldaro.Core.Entities.Security;
-using Cyvato.Soldaro.Core.Enumerations;
 using Microsoft.AspNetCore.Mvc;
 
 namespace Cyvato.Soldaro.WebApi.Controllers.Odoo

@@ -2,7 +2,6 @@ using Cyvato.Soldaro.Application.Dtos.Order;
 using Cyvato.Soldaro.Application.IBusiness.Order;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.CoreWebApi.ActionFilters;
-using Cyvato.Soldaro.Infrastructure.BaseRepository;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -1,7 +1,6 @@
 using Cyvato.Soldaro.Application.IBusiness.Report;
 using Cyvato.Soldaro.Core.Common.Response;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
-using Cyvato.Soldaro.Infrastructure.BaseRepository;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -1,9 +1,7 @@
 using Application.Common.Pagination;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
-using Cyvato.Soldaro.Application.ViewModels.Sales;
 using Cyvato.Soldaro.Core.Common.Response;
-using Cyvato.Soldaro.CoreWebApi.Controllers;
 using Microsoft.AspNetCore.Mvc;
 
 namespace Cyvato.Soldaro.WebApi.Controllers.Sales;

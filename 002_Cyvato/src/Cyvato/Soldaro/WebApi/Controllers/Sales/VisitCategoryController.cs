@@ -5,7 +5,6 @@ using Cyvato.Soldaro.Application.IBusiness;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Microsoft.Extensions.Localization;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
-using Cyvato.Soldaro.Application.BusinessLogic.Sales;
 
 namespace Cyvato.Soldaro.WebApi.Controllers.Sales
 {

@@ -1,4 +1,3 @@
-using Cyvato.Soldaro.Application.BusinessLogic.Sales;
 using Cyvato.Soldaro.Application.Dtos.Sales;
 using Cyvato.Soldaro.Application.IBusiness.Sales;
 using Microsoft.AspNetCore.Authorization;
