@@ -6,11 +6,8 @@ namespace Cyvato.Soldaro.Application.Dtos.CRM.Review
     /// </summary>
     public class ClientReviewFinalResultParam : PaginationParam
     {
-        /// <summary>
-        /// Unlike the other filters, the two names are non-nullable.
-        /// </summary>
-        public string NameAr { get; set; } = null!;
-        public string NameEn { get; set; } = null!;
+        public string? NameAr { get; set; }
+        public string? NameEn { get; set; }
         public string? Note { get; set; }
         public bool? IsActive { get; set; }
         public int? ScoreFrom { get; set; }
