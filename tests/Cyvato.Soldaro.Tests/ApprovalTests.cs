@@ -1,27 +1,26 @@
-using System.Net.Http.Json;
-using System.Text.Json;
 using Cyvato.Soldaro.Core.Entities.Customers;
+using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Entities.Stores;
 using Xunit;
-using Agent = Cyvato.Soldaro.Core.Entities.Hr.TbAgent;
 
 namespace Cyvato.Soldaro.Tests;
 
 [Collection("program")]
 public class ApprovalTests(ProgramFixture program)
 {
+    /// <summary>The waiting step of this request in the holder's pending list.</summary>
+    private static async Task<int> Pending(Holder holder, int requestId) =>
+        (await holder.Client.PostAsync("/api/ApprovalRequest/GetPendingApprovalStepsForUser", null).Data()).EnumerateArray()
+            .Single(s => s.GetProperty("approvalRequestId").GetInt32() == requestId).GetProperty("requestStepId").GetInt32();
+
     private static object Act(int step, RejectAction? rejectAction = null) => rejectAction == null
         ? new { requestStepId = step, notes = "n" } : new { requestStepId = step, rollbackReason = "r", rejectAction };
 
-    /// <summary>The waiting step of this request that the holder sees in his pending list.</summary>
-    private static async Task<int> Pending(Holder holder, int requestId)
-    {
-        var steps = await holder.Client.PostAsync("/api/ApprovalRequest/GetPendingApprovalStepsForUser", null).Data();
-        return steps.EnumerateArray().Single(s => s.GetProperty("approvalRequestId").GetInt32() == requestId)
-            .GetProperty("requestStepId").GetInt32();
-    }
+    /// <summary>The holder takes the action (Approve, Reject, RollBack) on his waiting step of the request.</summary>
+    private static async Task Do(Holder holder, string action, int requestId, RejectAction? rejectAction = null) =>
+        await holder.Client.Put($"/api/ApprovalRequest/{action}", Act(await Pending(holder, requestId), rejectAction)).Data();
 
     private async Task<int> Request(HttpClient admin, int positionId)
     {
@@ -39,79 +38,56 @@ public class ApprovalTests(ProgramFixture program)
     });
 
     [Fact]
-    public async Task Settings_register_read_list_edit_and_delete()
+    public async Task Settings_register_once_per_type_and_edit_keeps_only_the_steps_sent()
     {
         var admin = await Crm.Admin(program);
         var org = new Crm(program, admin);
         var dept = await org.Department();
-        var one = await org.Holder(dept, true);
-        var two = await org.Holder(dept, false);
+        var one = await org.Position(dept, true);
+        var two = await org.Position(dept, false);
         var type = org.TransactionType(RequestType.ProductSalesRequest, active: false);
-        var steps = new[] { new { stepOrder = 2, positionId = two.PositionId }, new { stepOrder = 1, positionId = one.PositionId } };
-
+        var steps = new[] { new { stepOrder = 2, positionId = two }, new { stepOrder = 1, positionId = one } };
         await admin.Post("/api/ApprovalSetting/Register", new { approvalTransactionTypeId = type, isHierarchy = false, steps }).Data();
-        var twice = await admin.Post("/api/ApprovalSetting/Register", new { approvalTransactionTypeId = type, steps }).Json();
-        Assert.False(twice.GetProperty("success").GetBoolean());
+        await admin.Post("/api/ApprovalSetting/Register", new { approvalTransactionTypeId = type, steps }).Refused();
 
-        var id = program.Read(db => db.ApprovalSettings.Single(s => s.ApprovalTransactionTypeId == type).Id);
-        var setting = await admin.GetAsync($"/api/ApprovalSetting/{id}").Data();
-        var read = setting.GetProperty("approvalSettingSteps").EnumerateArray()
-            .OrderBy(s => s.GetProperty("stepOrder").GetInt32()).Select(s => s.GetProperty("positionId").GetInt32());
-        Assert.Equal(new[] { one.PositionId, two.PositionId }, read);
+        var id = (await admin.Post("/api/ApprovalSetting/Get", new { approvalTransactionTypeId = type }).Data()).One();
+        var read = (await admin.Get($"/api/ApprovalSetting/{id}")).GetProperty("approvalSettingSteps").EnumerateArray()
+            .OrderBy(s => s.GetProperty("stepOrder").GetInt32()).Select(s => (s.GetProperty("positionId").GetInt32(), s.GetProperty("approvalStepId").GetInt32())).ToList();
+        Assert.Equal(new[] { one, two }, read.Select(s => s.Item1));
 
-        var list = await admin.Post("/api/ApprovalSetting/Get", new { approvalTransactionTypeId = type }).Data();
-        Assert.Single(list.EnumerateArray());
-
-        var kept = setting.GetProperty("approvalSettingSteps").EnumerateArray()
-            .Single(s => s.GetProperty("positionId").GetInt32() == one.PositionId).GetProperty("approvalStepId").GetInt32();
-        await admin.PutAsJsonAsync($"/api/ApprovalSetting/Edit/{id}", new
-        {
-            approvalTransactionTypeId = type, isHierarchy = false,
-            steps = new object[] { new { approvalStepId = kept, stepOrder = 1, positionId = one.PositionId, notes = "kept" } }
-        }).Data();
-        Assert.Equal(new[] { (one.PositionId, "kept") }, program.Read(db => db.ApprovalSettingSteps
-            .Where(s => s.ApprovalSettingId == id).Select(s => new { s.PositionId, s.Notes }).ToList()
-            .Select(s => (s.PositionId, s.Notes)).ToArray()));
-
+        var kept = new { approvalStepId = read[0].Item2, stepOrder = 1, positionId = one, notes = "kept" };
+        await admin.Put($"/api/ApprovalSetting/Edit/{id}", new { approvalTransactionTypeId = type, isHierarchy = false, steps = new[] { kept } }).Data();
+        Assert.Equal($"{one} kept", program.Read(db => db.ApprovalSettingSteps.Where(s => s.ApprovalSettingId == id).Select(s => s.PositionId + " " + s.Notes).Single()));
+        Assert.Contains(type, (await admin.Get("/api/ApprovalRequest/GetRequestLookups")).GetProperty("types").Ids());
         await admin.DeleteAsync($"/api/ApprovalSetting/{id}").Data();
         Assert.False(program.Read(db => db.ApprovalSettings.Any(s => s.Id == id)));
     }
 
     [Fact]
-    public async Task A_request_passes_its_steps_in_order_and_ends_approved()
+    public async Task A_request_passes_its_steps_in_order_by_their_holders_and_ends_approved()
     {
         var admin = await Crm.Admin(program);
         var org = new Crm(program, admin);
         var dept = await org.Department();
-        var first = await org.Holder(dept, true);
-        var second = await org.Holder(dept, false);
-        var requester = await org.Holder(dept, false);
+        var (first, second) = (await org.Holder(dept, true), await org.Holder(dept, false));
         await org.Setting(RequestType.ProductSalesRequest, false, first.PositionId, second.PositionId);
 
-        var id = await Request(admin, requester.PositionId);
+        var id = await Request(admin, (await org.Holder(dept, false)).PositionId);
         Assert.Equal("WaitingForApproval: WaitingForApproval,PreSteps", State(id));
-
-        var step1 = await Pending(first, id);
-        var foreign = await second.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(step1)).Json();
-        Assert.False(foreign.GetProperty("success").GetBoolean());
-        await first.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(step1)).Data();
-        var again = await first.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(step1)).Json();
-        Assert.False(again.GetProperty("success").GetBoolean());
+        var step = await Pending(first, id);
+        await second.Client.Put("/api/ApprovalRequest/Approve", Act(step)).Refused();
+        await first.Client.Put("/api/ApprovalRequest/Approve", Act(step)).Data();
+        await first.Client.Put("/api/ApprovalRequest/Approve", Act(step)).Refused();
         Assert.Equal("WaitingForApproval: Approved,WaitingForApproval", State(id));
-
-        await second.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(await Pending(second, id))).Data();
+        await Do(second, "Approve", id);
         Assert.Equal("Approved: Approved,Approved", State(id));
 
-        var request = await admin.GetAsync($"/api/ApprovalRequest/{id}").Data();
-        Assert.Equal((int)ApprovalStatus.Approved, request.GetProperty("status").GetInt32());
-        var track = await admin.GetAsync($"/api/ApprovalRequest/GetApprovalRequestSteps/{id}").Data();
-        Assert.Equal(new[] { first.Name, second.Name }.Order(),
-            track.EnumerateArray().Select(s => s.GetProperty("actionByUserName").GetString()).Order());
-        var mine = await first.Client.Post("/api/ApprovalRequest/Get", new { pageSize = 100 }).Data();
-        var row = mine.EnumerateArray().Single(r => r.GetProperty("id").GetInt32() == id);
-        Assert.True(row.GetProperty("isHaveApprove").GetBoolean());
-        var counts = await first.Client.GetAsync("/api/ApprovalRequest/GetApprovalRequestCount").Data();
-        Assert.Equal(1, counts.GetProperty("byStatus1").GetInt32());
+        Assert.Equal(((int)ApprovalStatus.Approved).ToString(), (await admin.Get($"/api/ApprovalRequest/{id}")).S("status"));
+        var track = await admin.Get($"/api/ApprovalRequest/GetApprovalRequestSteps/{id}");
+        Assert.Equal(new[] { first.Name, second.Name }.Order(), track.EnumerateArray().Select(s => s.S("actionByUserName")).Order());
+        var mine = (await first.Client.Post("/api/ApprovalRequest/Get", new { pageSize = 100 }).Data()).EnumerateArray().Single(r => r.GetProperty("id").GetInt32() == id);
+        Assert.Equal("True", mine.S("isHaveApprove"));
+        Assert.Equal("1", (await first.Client.Get("/api/ApprovalRequest/GetApprovalRequestCount")).S("byStatus1"));
     }
 
     [Fact]
@@ -120,22 +96,24 @@ public class ApprovalTests(ProgramFixture program)
         var admin = await Crm.Admin(program);
         var org = new Crm(program, admin);
         var dept = await org.Department();
-        var first = await org.Holder(dept, true);
-        var second = await org.Holder(dept, false);
+        var (first, second) = (await org.Holder(dept, true), await org.Holder(dept, false));
         await org.Setting(RequestType.ProductSalesRequest, false, first.PositionId, second.PositionId);
 
         var rejected = await Request(admin, second.PositionId);
-        await first.Client.PutAsJsonAsync("/api/ApprovalRequest/Reject", Act(await Pending(first, rejected))).Data();
+        await Do(first, "Reject", rejected);
         Assert.Equal("Rejected: Rejected,PreSteps", State(rejected));
+        await admin.PostAsync($"/api/ApprovalRequest/SendToApproval/{rejected}", null).Data();
+        Assert.Equal("WaitingForApproval: WaitingForApproval,PreSteps", State(rejected));
+        await admin.DeleteAsync($"/api/ApprovalRequest/{rejected}").Data();
+        Assert.StartsWith("WaitingForApproval deleted", State(rejected));
 
         var returned = await Request(admin, second.PositionId);
-        await first.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(await Pending(first, returned))).Data();
-        await second.Client.PutAsJsonAsync("/api/ApprovalRequest/RollBack", Act(await Pending(second, returned), RejectAction.GoBackOneStep)).Data();
+        await Do(first, "Approve", returned);
+        await Do(second, "RollBack", returned, RejectAction.GoBackOneStep);
         Assert.Equal("WaitingForApproval: WaitingForApproval,PreSteps", State(returned));
         Assert.Equal("r", program.Read(db => db.ApprovalRequests.Single(r => r.Id == returned).RollbackReason));
-
         // Going back from the first step has nowhere to go: the request is cancelled (deleted).
-        await first.Client.PutAsJsonAsync("/api/ApprovalRequest/RollBack", Act(await Pending(first, returned), RejectAction.GoBackOneStep)).Data();
+        await Do(first, "RollBack", returned, RejectAction.GoBackOneStep);
         Assert.Equal("WaitingForApproval deleted: PreSteps,PreSteps", State(returned));
     }
 
@@ -146,22 +124,18 @@ public class ApprovalTests(ProgramFixture program)
         var org = new Crm(program, admin);
         var top = await org.Department();
         var sub = await org.Department(top);
-        var topHead = await org.Holder(top, true);
-        var subHead = await org.Holder(sub, true);
-        var member = await org.Holder(sub, false);
+        var (topHead, subHead) = (await org.Holder(top, true), await org.Holder(sub, true));
         await org.Setting(RequestType.ProductSalesRequest, true);
 
-        var id = await Request(admin, member.PositionId);
+        var id = await Request(admin, await org.Position(sub, false));
         Assert.Equal(new[] { subHead.PositionId, topHead.PositionId }, program.Read(db => db.ApprovalRequestSteps
             .Where(s => s.ApprovalRequestId == id).OrderBy(s => s.Id).Select(s => s.PositionId).ToArray()));
-
-        await subHead.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(await Pending(subHead, id))).Data();
-        await topHead.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(await Pending(topHead, id))).Data();
+        await Do(subHead, "Approve", id);
+        await Do(topHead, "Approve", id);
         Assert.Equal("Approved: Approved,Approved", State(id));
 
-        var chain = await admin.GetAsync($"/api/Position/GetManagementChainAsync/{subHead.PositionId}").Data();
-        Assert.Equal(new[] { subHead.EmployeeCode, topHead.EmployeeCode },
-            chain.EnumerateArray().Select(c => c.GetProperty("employeeId").GetInt32()));
+        var chain = await admin.Get($"/api/Position/GetManagementChainAsync/{subHead.PositionId}");
+        Assert.Equal(new[] { subHead.EmployeeCode, topHead.EmployeeCode }, chain.EnumerateArray().Select(c => c.GetProperty("employeeId").GetInt32()));
     }
 
     [Fact]
@@ -171,24 +145,19 @@ public class ApprovalTests(ProgramFixture program)
         var org = new Crm(program, admin);
         var approver = await org.Holder(await org.Department(), true);
         await org.Setting(RequestType.OpenCustomerAccount, false, approver.PositionId);
-        var group = await org.ClientGroup(limit: 7000);
-        var city = await org.City();
-
+        var (group, city) = (await org.ClientGroup(limit: 7000), await org.City());
         await org.AccountDefaults();
-        var approved = await org.CustomerRequest(group, city);
-        var rejected = await org.CustomerRequest(group, city);
-        var requestOf = (int master) => program.Read(db => db.ApprovalRequests.Single(r => r.MasterId == master && r.Type == RequestType.OpenCustomerAccount).Id);
+        var (approved, rejected) = (await org.CustomerRequest(group, city), await org.CustomerRequest(group, city));
+        int RequestOf(int master) => program.Read(db => db.ApprovalRequests.Single(r => r.MasterId == master && r.Type == RequestType.OpenCustomerAccount).Id);
+        RequestPersonStatus Status(int id) => program.Read(db => db.Set<CustomerRequest>().Single(c => c.Id == id).Status);
 
         var track = await admin.Post("/api/ApprovalRequest/GetApprovalStepsByMaster", new { id = approved.Id, type = RequestType.OpenCustomerAccount }).Data();
-        Assert.Equal(approver.Name, track.EnumerateArray().Single().GetProperty("actionByUserName").GetString());
+        Assert.Equal(approver.Name, track.EnumerateArray().Single().S("actionByUserName"));
+        await Do(approver, "Approve", RequestOf(approved.Id));
+        await Do(approver, "Reject", RequestOf(rejected.Id));
 
-        await approver.Client.PutAsJsonAsync("/api/ApprovalRequest/Approve", Act(await Pending(approver, requestOf(approved.Id)))).Data();
-        await approver.Client.PutAsJsonAsync("/api/ApprovalRequest/Reject", Act(await Pending(approver, requestOf(rejected.Id)))).Data();
-
-        Assert.Equal(RequestPersonStatus.Approved, program.Read(db => db.Set<CustomerRequest>().Single(c => c.Id == approved.Id).Status));
-        Assert.Equal(RequestPersonStatus.Rejected, program.Read(db => db.Set<CustomerRequest>().Single(c => c.Id == rejected.Id).Status));
-        var agent = program.Read(db => db.Set<Agent>().Single(a => a.AgentName == approved.Name));
-        Assert.Equal(7000, agent.CreditLimit);
-        Assert.False(program.Read(db => db.Set<Agent>().Any(a => a.AgentName == rejected.Name)));
+        Assert.Equal((RequestPersonStatus.Approved, RequestPersonStatus.Rejected), (Status(approved.Id), Status(rejected.Id)));
+        Assert.Equal(7000, program.Read(db => db.Set<TbAgent>().Single(a => a.AgentName == approved.Name).CreditLimit));
+        Assert.False(program.Read(db => db.Set<TbAgent>().Any(a => a.AgentName == rejected.Name)));
     }
 }

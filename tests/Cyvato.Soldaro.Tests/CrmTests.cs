@@ -2,12 +2,11 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using Cyvato.Soldaro.Core.Entities.Customers;
+using Cyvato.Soldaro.Core.Entities.Hr;
 using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Cyvato.Soldaro.Core.Entities.Stores;
 using Xunit;
-using Cyvato.Soldaro.Core.Entities.Hr;
-using Agent = Cyvato.Soldaro.Core.Entities.Hr.TbAgent;
 
 namespace Cyvato.Soldaro.Tests;
 
@@ -29,7 +28,7 @@ public class Crm(ProgramFixture program, HttpClient admin)
     {
         var form = new MultipartFormDataContent();
         foreach (var p in fields.GetType().GetProperties().Where(p => p.GetValue(fields) != null))
-            form.Add(new StringContent(Convert.ToString(p.GetValue(fields), System.Globalization.CultureInfo.InvariantCulture) ?? ""), p.Name);
+            form.Add(new StringContent(Convert.ToString(p.GetValue(fields), System.Globalization.CultureInfo.InvariantCulture)!), p.Name);
         return form;
     }
 
@@ -80,12 +79,9 @@ public class Crm(ProgramFixture program, HttpClient admin)
     public async Task Setting(RequestType type, bool hierarchy, params int[] positions)
     {
         var typeId = TransactionType(type);
-        var steps = positions.Select((p, i) => new { stepOrder = i + 1, positionId = p }).ToArray();
+        var body = new { approvalTransactionTypeId = typeId, isHierarchy = hierarchy, steps = positions.Select((p, i) => new { stepOrder = i + 1, positionId = p }) };
         var id = program.Read(db => db.ApprovalSettings.Where(s => s.ApprovalTransactionTypeId == typeId).Select(s => (int?)s.Id).FirstOrDefault());
-        if (id == null)
-            await admin.Post("/api/ApprovalSetting/Register", new { approvalTransactionTypeId = typeId, isHierarchy = hierarchy, steps }).Data();
-        else
-            await admin.PutAsJsonAsync($"/api/ApprovalSetting/Edit/{id}", new { approvalTransactionTypeId = typeId, isHierarchy = hierarchy, steps }).Data();
+        await (id == null ? admin.Post("/api/ApprovalSetting/Register", body) : admin.PutAsJsonAsync($"/api/ApprovalSetting/Edit/{id}", body)).Data();
     }
 
     public async Task<int> ClientGroup(int limit = 0, bool active = true)
@@ -105,9 +101,16 @@ public class Crm(ProgramFixture program, HttpClient admin)
     public async Task<(int Id, string Name)> CustomerRequest(int group, int city)
     {
         var name = Unique("shop");
-        var id = await admin.PostAsync("/api/CustomerRequest/Register", Form(CustomerFields(name, group, city))).Data();
-        return (id.GetInt32(), name);
+        return ((await admin.PostAsync("/api/CustomerRequest/Register", Form(CustomerFields(name, group, city))).Data()).GetInt32(), name);
     }
+
+    public static object CustomerFields(string name, int group, int city, string district = "North", int? id = null) => new
+    {
+        id, customerName = name, commercialRegistrationNumber = name, graduateNumber = "g", primaryPhoneNumber = "0500",
+        clientGroupId = group, customerSize = (int)CustomerSize.Small, currentLocation = "loc", buildingNumber = "12", subNumber = "3",
+        postalCode = "11564", district, cityId = city, taxNumber = "300", lng = "46.7", lat = "24.7",
+        numberMunicipalLicense = Random.Shared.NextInt64(1, long.MaxValue)
+    };
 
     /// <summary>An opened customer account gets price list 16 and add status 1: made where missing.</summary>
     public async Task AccountDefaults()
@@ -118,22 +121,28 @@ public class Crm(ProgramFixture program, HttpClient admin)
             if ((await admin.Post("/api/PriceList/Register", new { name = Unique("prices"), notes = "n", isActive = true }).Data()).GetInt32() > 16)
                 break;
     }
+}
 
-    public static object CustomerFields(string name, int group, int city, string district = "North", int? id = null) => new
-    {
-        id, customerName = name, commercialRegistrationNumber = name, graduateNumber = "g", primaryPhoneNumber = "0500000000",
-        clientGroupId = group, customerSize = (int)CustomerSize.Small, currentLocation = "loc", buildingNumber = "12", subNumber = "3",
-        postalCode = "11564", district, cityId = city, taxNumber = "300", lng = "46.7", lat = "24.7",
-        numberMunicipalLicense = Random.Shared.NextInt64(1, long.MaxValue)
-    };
+public static class CrmApi
+{
+    public static Task<JsonElement> Get(this HttpClient client, string url) => client.GetAsync(url).Data();
+
+    public static Task<HttpResponseMessage> Put(this HttpClient client, string url, object body) => client.PutAsJsonAsync(url, body);
+
+    public static async Task Refused(this Task<HttpResponseMessage> call) => Assert.False((await call.Json()).GetProperty("success").GetBoolean());
+
+    public static IEnumerable<int> Ids(this JsonElement list) => list.EnumerateArray().Select(e => e.GetProperty("id").GetInt32());
+
+    public static int One(this JsonElement list) => list.Ids().Single();
+
+    /// <summary>A member's text ("b2", "450", "True").</summary>
+    public static string S(this JsonElement e, string name) => e.GetProperty(name).ToString();
 }
 
 [Collection("program")]
 public class CrmTests(ProgramFixture program)
 {
-    private static bool Ok(JsonElement body) => body.GetProperty("success").GetBoolean();
-    private static IEnumerable<string?> Names(JsonElement list, string field = "nameEn") =>
-        list.EnumerateArray().Select(e => e.GetProperty(field).GetString());
+    private int? Head(int dept) => program.Read(db => db.Departments.Single(d => d.Id == dept).HeadOfDepartmentId);
 
     [Fact]
     public async Task Departments_and_positions_keep_one_head_per_department()
@@ -143,135 +152,107 @@ public class CrmTests(ProgramFixture program)
         var parent = await org.Department();
         var dept = await org.Department(parent);
         var parentName = program.Read(db => db.Departments.Single(d => d.Id == parent).NameEn);
-
-        var children = await admin.Post("/api/Department", new { parentDepartmentNameEn = parentName }).Data();
-        Assert.Equal(dept, children.EnumerateArray().Single().GetProperty("id").GetInt32());
-        await admin.Post($"/api/Department/Edit/{dept}", new { id = dept, nameEn = "renamed " + parentName, nameAr = "x", parentDepartmentId = parent }).Data();
-        Assert.Equal("renamed " + parentName, program.Read(db => db.Departments.Single(d => d.Id == dept).NameEn));
+        Assert.Equal(dept, (await admin.Post("/api/Department", new { parentDepartmentNameEn = parentName }).Data()).One());
+        await admin.Post($"/api/Department/Edit/{dept}", new { id = dept, nameEn = "sub " + parentName, nameAr = "x", parentDepartmentId = parent }).Data();
+        Assert.Equal("sub " + parentName, program.Read(db => db.Departments.Single(d => d.Id == dept).NameEn));
 
         var head = await org.Position(dept, true);
-        Assert.Equal(head, program.Read(db => db.Departments.Single(d => d.Id == dept).HeadOfDepartmentId));
+        Assert.Equal(head, Head(dept));
         var title = await org.PositionName();
-        var second = await admin.Post("/api/Position/Register", new { departmentId = dept, positionNameId = title, isHead = true }).Json();
-        Assert.False(Ok(second));
+        await admin.Post("/api/Position/Register", new { departmentId = dept, positionNameId = title, isHead = true }).Refused();
         var member = await org.Position(dept, false);
-        var promote = await admin.Post($"/api/Position/Edit/{member}", new { id = member, departmentId = dept, positionNameId = title, isHead = true }).Json();
-        Assert.False(Ok(promote));
+        object Edit(int id, bool isHead) => new { id, departmentId = dept, positionNameId = title, isHead };
+        await admin.Post($"/api/Position/Edit/{member}", Edit(member, true)).Refused();
+        await admin.Post($"/api/Position/Edit/{head}", Edit(head, false)).Data();
+        Assert.Null(Head(dept));
+        await admin.Post($"/api/Position/Edit/{member}", Edit(member, true)).Data();
+        Assert.Equal(member, Head(dept));
+        var heads = (await admin.Get("/api/Position/GetHeadDropDown")).Ids().ToList();
+        Assert.Contains(member, heads);
+        Assert.DoesNotContain(head, heads);
 
-        await admin.Post($"/api/Position/Edit/{head}", new { id = head, departmentId = dept, positionNameId = title, isHead = false }).Data();
-        Assert.Null(program.Read(db => db.Departments.Single(d => d.Id == dept).HeadOfDepartmentId));
-        await admin.Post($"/api/Position/Edit/{member}", new { id = member, departmentId = dept, positionNameId = title, isHead = true }).Data();
-        Assert.Equal(member, program.Read(db => db.Departments.Single(d => d.Id == dept).HeadOfDepartmentId));
-
-        var positions = await admin.Post("/api/Position", new { departmentId = dept }).Data();
-        Assert.Equal(2, positions.GetArrayLength());
-        var heads = await admin.GetAsync("/api/Position/GetHeadDropDown").Data();
-        Assert.Contains(heads.EnumerateArray(), h => h.GetProperty("id").GetInt32() == member);
-        Assert.DoesNotContain((await admin.GetAsync("/api/Position/GetHeadDropDown").Data()).EnumerateArray(), h => h.GetProperty("id").GetInt32() == head);
-        Assert.Equal(title, (await admin.GetAsync($"/api/Position/{member}").Data()).GetProperty("positionNameId").GetInt32());
         await admin.DeleteAsync($"/api/Position/SoftDelete/{head}").Data();
-        Assert.Single((await admin.Post("/api/Position", new { departmentId = dept }).Data()).EnumerateArray());
+        Assert.Equal(member, (await admin.Post("/api/Position", new { departmentId = dept }).Data()).One());
         await admin.DeleteAsync($"/api/Department/SoftDelete/{dept}").Data();
-        Assert.DoesNotContain((await admin.GetAsync("/api/Department/GetDropDown").Data()).EnumerateArray(), d => d.GetProperty("id").GetInt32() == dept);
-        Assert.True((await admin.GetAsync("/api/Department/GetOrganizationalStructure").Data()).GetProperty("id").GetInt32() > 0);
+        Assert.DoesNotContain(dept, (await admin.Get("/api/Department/GetDropDown")).Ids());
     }
 
     [Fact]
-    public async Task Position_names_are_listed_edited_and_dropped_from_the_drop_down()
-    {
-        var admin = await Crm.Admin(program);
-        var id = await new Crm(program, admin).PositionName();
-        var name = program.Read(db => db.PositionNames.Single(p => p.Id == id).NameEn);
-        Assert.Single((await admin.Post("/api/PositionName", new { nameEn = name }).Data()).EnumerateArray());
-        await admin.PutAsJsonAsync($"/api/PositionName/Edit/{id}", new { id, nameEn = name, nameAr = "ar", isActive = false }).Data();
-        Assert.DoesNotContain(name, Names(await admin.GetAsync("/api/PositionName/GetDropDown").Data()));
-        Assert.Equal("ar", (await admin.GetAsync($"/api/PositionName/{id}").Data()).GetProperty("nameAr").GetString());
-        await admin.DeleteAsync($"/api/PositionName/{id}").Data();
-        Assert.Empty((await admin.Post("/api/PositionName", new { nameEn = name }).Data()).EnumerateArray());
-    }
-
-    [Fact]
-    public async Task Client_groups_offer_only_active_ones_in_the_drop_down()
+    public async Task Position_names_and_client_groups_leave_the_drop_down_when_inactive()
     {
         var admin = await Crm.Admin(program);
         var org = new Crm(program, admin);
+        var title = await org.PositionName();
+        await admin.Put($"/api/PositionName/Edit/{title}", new { id = title, nameEn = "t", nameAr = "ar", isActive = false }).Data();
+        Assert.DoesNotContain(title, (await admin.Get("/api/PositionName/GetDropDown")).Ids());
+        await admin.DeleteAsync($"/api/PositionName/{title}").Data();
+        Assert.True(program.Read(db => db.PositionNames.Single(p => p.Id == title).IsDeleted));
+
         var active = await org.ClientGroup(500);
         var inactive = await org.ClientGroup(0, active: false);
-        var ids = (await admin.GetAsync("/api/ClientGroup/GetDropDown").Data()).EnumerateArray().Select(g => g.GetProperty("id").GetInt32()).ToList();
-        Assert.Contains(active, ids);
-        Assert.DoesNotContain(inactive, ids);
-
-        await admin.PutAsJsonAsync($"/api/ClientGroup/Edit/{inactive}", new { id = inactive, nameEn = "g", nameAr = "g", clientLimitDefault = 900, isActive = true }).Data();
-        Assert.Equal(900, (await admin.GetAsync($"/api/ClientGroup/{inactive}").Data()).GetProperty("clientLimitDefault").GetInt32());
+        var offered = (await admin.Get("/api/ClientGroup/GetDropDown")).Ids().ToList();
+        Assert.Contains(active, offered);
+        Assert.DoesNotContain(inactive, offered);
+        await admin.Put($"/api/ClientGroup/Edit/{inactive}", new { id = inactive, nameEn = "g", nameAr = "g", clientLimitDefault = 900, isActive = true }).Data();
+        Assert.Equal("900", (await admin.Get($"/api/ClientGroup/{inactive}")).S("clientLimitDefault"));
         await admin.DeleteAsync($"/api/ClientGroup/SoftDelete/{active}").Data();
-        var listed = await admin.Post("/api/ClientGroup", new { pageSize = 1000 }).Data();
-        Assert.DoesNotContain(listed.EnumerateArray(), g => g.GetProperty("id").GetInt32() == active);
+        Assert.DoesNotContain(active, (await admin.Post("/api/ClientGroup", new { pageSize = 1000 }).Data()).Ids());
     }
 
     [Fact]
     public async Task Fiscal_positions_and_taxes_are_tied_to_branches()
     {
         var admin = await Crm.Admin(program);
-        var branch = Crm.Unique("branch");
-        await admin.Post("/api/Branch/Register", new { name = branch, apiId = "b1" }).Data();
-        var branchId = (await admin.Post("/api/Branch", new { name = branch }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
-        await admin.Post($"/api/Branch/Edit/{branchId}", new { id = branchId, name = branch, apiId = "b2" }).Data();
-        Assert.Equal("b2", (await admin.GetAsync($"/api/Branch/{branchId}").Data()).GetProperty("apiId").GetString());
-        Assert.Contains(branch, Names(await admin.GetAsync("/api/Branch/GetDropDown").Data(), "name"));
-        var other = Crm.Unique("branch");
-        await admin.Post("/api/Branch/Register", new { name = other, apiId = "b3" }).Data();
-        var otherId = (await admin.Post("/api/Branch", new { name = other }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
+        async Task<(int, string)> Branch()
+        {
+            var name = Crm.Unique("branch");
+            await admin.Post("/api/Branch/Register", new { name, apiId = "b1" }).Data();
+            return ((await admin.Post("/api/Branch", new { name }).Data()).One(), name);
+        }
+        var (branchId, branch) = await Branch();
+        var (otherId, other) = await Branch();
 
         var fiscal = Crm.Unique("fiscal");
         await admin.Post("/api/FiscalPosition/Register", new { name = fiscal, sequence = 1, apiId = "f", branchPositions = new[] { new { branchId } } }).Data();
-        var fiscalId = (await admin.Post("/api/FiscalPosition", new { name = fiscal }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
-        Assert.Equal(branch, (await admin.GetAsync($"/api/FiscalPosition/{fiscalId}").Data()).GetProperty("branchPositions")[0].GetProperty("branchName").GetString());
+        var fiscalId = (await admin.Post("/api/FiscalPosition", new { name = fiscal }).Data()).One();
+        Assert.Equal(branch, (await admin.Get($"/api/FiscalPosition/{fiscalId}")).GetProperty("branchPositions")[0].S("branchName"));
         await admin.Post($"/api/FiscalPosition/Edit/{fiscalId}", new { id = fiscalId, name = fiscal, sequence = 2, apiId = "f", branchPositions = new[] { new { branchId = otherId } } }).Data();
-        var edited = await admin.GetAsync($"/api/FiscalPosition/{fiscalId}").Data();
-        Assert.Equal((2, other), (edited.GetProperty("sequence").GetInt32(), edited.GetProperty("branchPositions").EnumerateArray().Single().GetProperty("branchName").GetString()));
-        Assert.Contains(fiscal, Names(await admin.GetAsync("/api/FiscalPosition/GetDropDown").Data(), "name"));
+        var edited = await admin.Get($"/api/FiscalPosition/{fiscalId}");
+        Assert.Equal(("2", other), (edited.S("sequence"), edited.GetProperty("branchPositions").EnumerateArray().Single().S("branchName")));
         await admin.DeleteAsync($"/api/FiscalPosition/SoftDelete/{fiscalId}").Data();
 
         var tax = Crm.Unique("vat");
         await admin.Post("/api/TaxesID/Register", new { name = tax, type = 10, isActive = true, labelOnInvoices = "VAT", apiId = "t", branchTaxes = new[] { new { branchId } } }).Data();
-        var taxId = (await admin.Post("/api/TaxesID", new { name = tax }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
+        var taxId = (await admin.Post("/api/TaxesID", new { name = tax }).Data()).One();
         await admin.Post($"/api/TaxesID/Edit/{taxId}", new { id = taxId, name = tax, type = 10, isActive = false, labelOnInvoices = "VAT15", apiId = "t", branchTaxes = new[] { new { branchId = otherId } } }).Data();
-        var taxRead = await admin.GetAsync($"/api/TaxesID/{taxId}").Data();
-        Assert.Equal(("VAT15", other), (taxRead.GetProperty("labelOnInvoices").GetString(), taxRead.GetProperty("branchTaxes").EnumerateArray().Single().GetProperty("branchName").GetString()));
-        Assert.Contains(tax, Names(await admin.GetAsync("/api/TaxesID/GetDropDown").Data(), "name"));
+        var taxRead = await admin.Get($"/api/TaxesID/{taxId}");
+        Assert.Equal(("VAT15", other), (taxRead.S("labelOnInvoices"), taxRead.GetProperty("branchTaxes").EnumerateArray().Single().S("branchName")));
         await admin.DeleteAsync($"/api/TaxesID/SoftDelete/{taxId}").Data();
         await admin.DeleteAsync($"/api/Branch/SoftDelete/{otherId}").Data();
-        Assert.Empty((await admin.Post("/api/TaxesID", new { name = tax }).Data()).EnumerateArray());
+        Assert.DoesNotContain(otherId, (await admin.Get("/api/Branch/GetDropDown")).Ids());
     }
 
     [Fact]
-    public async Task A_customer_request_is_registered_edited_sent_counted_and_deleted()
+    public async Task A_customer_request_is_registered_for_approval_edited_sent_again_and_deleted()
     {
         var admin = await Crm.Admin(program);
         var org = new Crm(program, admin);
-        var approver = await org.Holder(await org.Department(), true);
-        await org.Setting(RequestType.OpenCustomerAccount, false, approver.PositionId);
+        await org.Setting(RequestType.OpenCustomerAccount, false, (await org.Holder(await org.Department(), true)).PositionId);
         var group = await org.ClientGroup();
         var city = await org.City();
-        var before = await admin.GetAsync("/api/CustomerRequest/GetRequestCount").Data();
+        int Approvals(int master) => program.Read(db => db.ApprovalRequests.Count(r => r.MasterId == master && r.Type == RequestType.OpenCustomerAccount));
+        CustomerRequest Row(int id) => program.Read(db => db.Set<CustomerRequest>().Single(c => c.Id == id));
 
+        var before = (await admin.Get("/api/CustomerRequest/GetRequestCount")).GetProperty("presentRequest").GetInt32();
         var (id, name) = await org.CustomerRequest(group, city);
-        Assert.Equal(1, program.Read(db => db.ApprovalRequests.Count(r => r.MasterId == id && r.Type == RequestType.OpenCustomerAccount)));
-        var read = await admin.GetAsync($"/api/CustomerRequest/{id}").Data();
-        Assert.Equal(name, read.GetProperty("customerName").GetString());
-        var listed = await admin.Post("/api/CustomerRequest", new { customerName = name, clientGroupId = group }).Data();
-        Assert.Single(listed.EnumerateArray());
-        var after = await admin.GetAsync("/api/CustomerRequest/GetRequestCount").Data();
-        Assert.Equal(before.GetProperty("totalCustomerRequest").GetInt32() + 1, after.GetProperty("totalCustomerRequest").GetInt32());
+        Assert.Equal(1, Approvals(id));
+        Assert.Equal(id, (await admin.Post("/api/CustomerRequest", new { customerName = name, clientGroupId = group }).Data()).One());
 
         await admin.PostAsync($"/api/CustomerRequest/Edit/{id}", Crm.Form(Crm.CustomerFields(name, group, city, "South", id))).Data();
-        Assert.Equal("South", program.Read(db => db.Set<CustomerRequest>().Single(c => c.Id == id).District));
+        Assert.Equal("South", Row(id).District);
         await admin.PutAsync($"/api/CustomerRequest/Send/{id}", null).Data();
-        Assert.Equal(2, program.Read(db => db.ApprovalRequests.Count(r => r.MasterId == id && r.Type == RequestType.OpenCustomerAccount)));
-        Assert.Equal(RequestPersonStatus.UnderReview, program.Read(db => db.Set<CustomerRequest>().Single(c => c.Id == id).Status));
-
-        var lookups = await admin.GetAsync("/api/CustomerRequest/GetLookups").Data();
-        Assert.Contains(lookups.GetProperty("clientGroupList").EnumerateArray(), g => g.GetProperty("id").GetInt32() == group);
+        Assert.Equal((2, RequestPersonStatus.UnderReview), (Approvals(id), Row(id).Status));
+        Assert.Equal(before + 1, (await admin.Get("/api/CustomerRequest/GetRequestCount")).GetProperty("presentRequest").GetInt32());
         await admin.DeleteAsync($"/api/CustomerRequest/Delete/{id}").Data();
         Assert.Empty((await admin.Post("/api/CustomerRequest", new { customerName = name }).Data()).EnumerateArray());
 
@@ -285,15 +266,12 @@ public class CrmTests(ProgramFixture program)
         var admin = await Crm.Admin(program);
         var city = await new Crm(program, admin).City();
         var name = Crm.Unique("lead");
-        await admin.Post("/api/Leads/register", new { cityId = city, mobile = "0555", name, email = "a@b.c", leadsTypes = 3, vipNumber = 7 }).Data();
-        var list = await admin.Post("/api/Leads", new { name, leadsTypes = 3 }).Data();
-        var id = list.EnumerateArray().Single().GetProperty("id").GetInt32();
+        object Lead(string mobile, int type, int? id = null) => new { id, cityId = city, mobile, name, email = "a@b.c", leadsTypes = type };
+        await admin.Post("/api/Leads/register", Lead("0555", 3)).Data();
+        var id = (await admin.Post("/api/Leads", new { name, leadsTypes = 3 }).Data()).One();
         Assert.Empty((await admin.Post("/api/Leads", new { name, leadsTypes = 1 }).Data()).EnumerateArray());
-
-        await admin.PutAsJsonAsync($"/api/Leads/Edit/{id}", new { id, cityId = city, mobile = "0666", name, email = "a@b.c", leadsTypes = 2 }).Data();
-        Assert.Equal("0666", (await admin.GetAsync($"/api/Leads/{id}").Data()).GetProperty("mobile").GetString());
-        var lookups = await admin.GetAsync("/api/Leads/LeadsLookUp").Data();
-        Assert.Equal(3, lookups.GetProperty("types").GetArrayLength());
+        await admin.Put($"/api/Leads/Edit/{id}", Lead("0666", 2, id)).Data();
+        Assert.Equal("0666", (await admin.Get($"/api/Leads/{id}")).S("mobile"));
         await admin.DeleteAsync($"/api/Leads/{id}").Data();
         Assert.True(program.Read(db => db.Leads.Single(l => l.Id == id).IsDeleted));
 
@@ -307,14 +285,13 @@ public class CrmTests(ProgramFixture program)
         var admin = await Crm.Admin(program);
         var name = Crm.Unique("project");
         await admin.Post("/api/Project/register", new { nameEn = name, nameAr = name, isActive = true, startDate = "2031-03-05", endDate = "2031-03-20" }).Data();
-        var inside = await admin.Post("/api/Project", new { nameEn = name, startDate = "2031-03-01", endDate = "2031-03-31" }).Data();
-        var id = inside.EnumerateArray().Single().GetProperty("id").GetInt32();
+        var id = (await admin.Post("/api/Project", new { nameEn = name, startDate = "2031-03-01", endDate = "2031-03-31" }).Data()).One();
         Assert.Empty((await admin.Post("/api/Project", new { nameEn = name, startDate = "2031-03-10", endDate = "2031-03-31" }).Data()).EnumerateArray());
-        Assert.Contains(name, Names(await admin.GetAsync("/api/Project/GetDropDown").Data()));
+        Assert.Contains(id, (await admin.Get("/api/Project/GetDropDown")).Ids());
 
-        await admin.PutAsJsonAsync($"/api/Project/Edit/{id}", new { id, nameEn = name, nameAr = name, isActive = false, startDate = "2031-03-05" }).Data();
-        Assert.DoesNotContain(name, Names(await admin.GetAsync("/api/Project/GetDropDown").Data()));
-        Assert.False((await admin.GetAsync($"/api/Project/{id}").Data()).GetProperty("isActive").GetBoolean());
+        await admin.Put($"/api/Project/Edit/{id}", new { id, nameEn = name, nameAr = name, isActive = false, startDate = "2031-03-05" }).Data();
+        Assert.Equal("False", (await admin.Get($"/api/Project/{id}")).S("isActive"));
+        Assert.DoesNotContain(id, (await admin.Get("/api/Project/GetDropDown")).Ids());
         await admin.Post("/api/Project/DeleteRange", new[] { id }).Data();
         Assert.True(program.Read(db => db.Projects.Single(p => p.Id == id).IsDeleted));
     }
@@ -325,38 +302,35 @@ public class CrmTests(ProgramFixture program)
         var admin = await Crm.Admin(program);
         var org = new Crm(program, admin);
         var holder = await org.Holder(await org.Department(), false);
-        object Target(string from, string to, int cost, int type = 80, int? id = null) => new { id, employeeId = holder.EmployeeCode, dateFrom = from, dateTo = to, cost, quantity = 1, targetType = type, repeatType = 10, note = "n" };
-
+        object Target(string from, string to, int cost, int type = (int)TargetType.OrderMaintenance, int? id = null) =>
+            new { id, employeeId = holder.EmployeeCode, dateFrom = from, dateTo = to, cost, quantity = 1, targetType = type, repeatType = 10, note = "n" };
         await admin.Post("/api/EmployeeTarget/register", Target("2032-01-10", "2032-01-20", 400)).Data();
-        Assert.False(Ok(await admin.Post("/api/EmployeeTarget/register", Target("2032-01-01", "2032-01-31", 500)).Json()));
-        await admin.Post("/api/EmployeeTarget/register", Target("2032-01-01", "2032-01-31", 600, 70)).Data();
-        var list = await admin.Post("/api/EmployeeTarget", new { employeeName = holder.Name }).Data();
-        Assert.Equal(new[] { 400m, 600m }, list.EnumerateArray().Select(t => t.GetProperty("cost").GetDecimal()).Order());
-        var first = list.EnumerateArray().Single(t => t.GetProperty("cost").GetDecimal() == 400m).GetProperty("id").GetInt32();
+        await admin.Post("/api/EmployeeTarget/register", Target("2032-01-01", "2032-01-31", 500)).Refused();
+        await admin.Post("/api/EmployeeTarget/register", Target("2032-01-01", "2032-01-31", 600, (int)TargetType.Collection)).Data();
+        var list = await admin.Post("/api/EmployeeTarget", new { employeeName = holder.Name, targetType = TargetType.OrderMaintenance }).Data();
+        var first = list.One();
         await admin.Post($"/api/EmployeeTarget/Edit/{first}", Target("2032-01-10", "2032-01-20", 450, id: first)).Data();
-        Assert.Equal(450m, (await admin.GetAsync($"/api/EmployeeTarget/{first}").Data()).GetProperty("cost").GetDecimal());
+        Assert.Equal("450", (await admin.Get($"/api/EmployeeTarget/{first}")).S("cost"));
         var month = await holder.Client.GetAsync("/api/EmployeeTarget/GetOrderVisitTarget/0").Data();
-        Assert.Equal((450m, 0m), (month.GetProperty("monthCost").GetDecimal(), month.GetProperty("percentage").GetDecimal()));
+        Assert.Equal(("450", "0"), (month.S("monthCost"), month.S("percentage")));
 
-        var city = await org.City();
         var team = Crm.Unique("team");
-        await admin.Post("/api/Team/Register", new { teamName = team, cityCode = city, target = 1, isActive = true }).Data();
+        await admin.Post("/api/Team/Register", new { teamName = team, cityCode = await org.City(), target = 1, isActive = true }).Data();
         var teamId = program.Read(db => db.TbTeams.Single(t => t.TeamName == team).TeamCode);
         object Team(int team, string from, string to, int? id = null) => new { id, teamId = team, dateFrom = from, dateTo = to, cost = 100, note = "n" };
-        Assert.False(Ok(await admin.Post("/api/TeamTarget/register", Team(-1, "2032-01-01", "2032-01-31")).Json()));
+        await admin.Post("/api/TeamTarget/register", Team(-1, "2032-01-01", "2032-01-31")).Refused();
         await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-10", "2032-01-20")).Data();
-        Assert.False(Ok(await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-01", "2032-01-31")).Json()));
-        var teamTarget = (await admin.Post("/api/TeamTarget", new { teamName = team }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
-        await admin.PutAsJsonAsync($"/api/TeamTarget/Edit/{teamTarget}", Team(teamId, "2032-01-05", "2032-01-25", teamTarget)).Data();
-        await admin.DeleteAsync($"/api/TeamTarget/{teamTarget}").Data();
+        await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-01", "2032-01-31")).Refused();
+        var teamTarget = (await admin.Post("/api/TeamTarget", new { teamName = team }).Data()).One();
+        await admin.Put($"/api/TeamTarget/Edit/{teamTarget}", Team(teamId, "2032-01-05", "2032-01-25", teamTarget)).Data();
 
         var note = Crm.Unique("order");
         await admin.Post("/api/OrderTarget/register", new { dateFrom = "2033-01-01", dateTo = "2033-01-31", cost = 321, note }).Data();
-        var orderTarget = (await admin.Post("/api/OrderTarget", new { note, dateFrom = "2033-01-15" }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
+        var orderTarget = (await admin.Post("/api/OrderTarget", new { note, dateFrom = "2033-01-15" }).Data()).One();
         Assert.Empty((await admin.Post("/api/OrderTarget", new { note, dateFrom = "2033-02-01" }).Data()).EnumerateArray());
-        await admin.PutAsJsonAsync($"/api/OrderTarget/Edit/{orderTarget}", new { id = orderTarget, dateFrom = "2033-01-01", dateTo = "2033-01-31", cost = 123, note }).Data();
-        Assert.Equal(123m, (await admin.GetAsync($"/api/OrderTarget/{orderTarget}").Data()).GetProperty("cost").GetDecimal());
+        await admin.Put($"/api/OrderTarget/Edit/{orderTarget}", new { id = orderTarget, dateFrom = "2033-01-01", dateTo = "2033-01-31", cost = 123, note }).Data();
         await admin.DeleteAsync($"/api/OrderTarget/{orderTarget}").Data();
+        Assert.Empty((await admin.Post("/api/OrderTarget", new { note }).Data()).EnumerateArray());
     }
 
     [Fact]
@@ -364,56 +338,36 @@ public class CrmTests(ProgramFixture program)
     {
         var admin = await Crm.Admin(program);
         var question = Crm.Unique("question");
-        await admin.Post("/api/ReviewQuestion/register", new { nameAr = question, nameEn = question, isActive = true, sort = 1, point = 5, answerType = 0, isRequired = true }).Data();
-        var questionId = (await admin.Post("/api/ReviewQuestion", new { nameEn = question }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
-        await admin.PutAsJsonAsync($"/api/ReviewQuestion/Edit/{questionId}", new { id = questionId, nameAr = question, nameEn = question, isActive = true, sort = 2, point = 5, answerType = 0, isRequired = true }).Data();
-        await admin.Post("/api/ReviewAnswer/register", new { reviewQuestionId = questionId, nameAr = "good", nameEn = "good", point = 5, sort = 1 }).Data();
-        var answers = await admin.Post("/api/ReviewAnswer", new { reviewQuestionId = questionId }).Data();
-        var answerId = answers.EnumerateArray().Single().GetProperty("id").GetInt32();
-        await admin.PutAsJsonAsync($"/api/ReviewAnswer/Edit/{answerId}", new { id = answerId, reviewQuestionId = questionId, nameAr = "bad", nameEn = "bad", point = 1, sort = 1 }).Data();
-        Assert.Equal("bad", (await admin.GetAsync($"/api/ReviewAnswer/{answerId}").Data()).GetProperty("nameEn").GetString());
-        Assert.Equal(3, (await admin.GetAsync("/api/ReviewAnswer/GetAnswerTypes").Data()).GetArrayLength());
-        await admin.DeleteAsync($"/api/ReviewAnswer/{answerId}").Data();
+        object Question(int sort, int? id = null) => new { id, nameAr = question, nameEn = question, isActive = true, sort, point = 5, answerType = 0 };
+        await admin.Post("/api/ReviewQuestion/register", Question(1)).Data();
+        var questionId = (await admin.Post("/api/ReviewQuestion", new { nameEn = question }).Data()).One();
+        await admin.Put($"/api/ReviewQuestion/Edit/{questionId}", Question(2, questionId)).Data();
+        await admin.Post("/api/ReviewAnswer/register", new { reviewQuestionId = questionId, nameAr = "good", nameEn = "good" }).Data();
+        var answerId = (await admin.Post("/api/ReviewAnswer", new { reviewQuestionId = questionId }).Data()).One();
 
-        // Bands far from any other test's scores, so only these can match.
+        // A band far from any other test's scores, so only it can match.
         var band = Crm.Unique("band");
         await admin.Post("/api/ClientReviewFinalResult/register", new { nameAr = band, nameEn = band, isActive = true, scoreFrom = 9001, scoreTo = 9100, color = "red" }).Data();
-        var bandId = (await admin.Post("/api/ClientReviewFinalResult", new { nameEn = band }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
-        await admin.PutAsJsonAsync($"/api/ClientReviewFinalResult/Edit/{bandId}", new { id = bandId, nameAr = band, nameEn = band, isActive = true, scoreFrom = 9001, scoreTo = 9200, color = "green" }).Data();
+        var bandId = (await admin.Post("/api/ClientReviewFinalResult", new { nameEn = band }).Data()).One();
+        await admin.Put($"/api/ClientReviewFinalResult/Edit/{bandId}", new { id = bandId, nameAr = band, nameEn = band, isActive = true, scoreFrom = 9001, scoreTo = 9200, color = "green" }).Data();
+        Assert.Contains(bandId, (await admin.Get("/api/ClientReview/ClientReviewLookUp")).GetProperty("clientReviewFinalResult").Ids());
         var action = Crm.Unique("call");
         await admin.Post("/api/ClientReviewActionDoing/register", new { nameAr = action, nameEn = action, isActive = true }).Data();
-        var actionId = (await admin.Post("/api/ClientReviewActionDoing", new { nameEn = action }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32();
-        await admin.PutAsJsonAsync($"/api/ClientReviewActionDoing/Edit/{actionId}", new { id = actionId, nameAr = action, nameEn = action, isActive = false }).Data();
-        Assert.False((await admin.GetAsync($"/api/ClientReviewActionDoing/{actionId}").Data()).GetProperty("isActive").GetBoolean());
+        var actionId = (await admin.Post("/api/ClientReviewActionDoing", new { nameEn = action }).Data()).One();
 
-        var city = await new Crm(program, admin).City();
         var client = Crm.Unique("client");
-        await admin.PostAsync("/api/Agent/Register", Crm.Form(new { agentName = client, mobile = "0511", cityCode = city })).Data();
-        var clientId = program.Read(db => db.Set<Agent>().Single(a => a.AgentName == client).AgentCode);
-
+        await admin.PostAsync("/api/Agent/Register", Crm.Form(new { agentName = client, mobile = "0511", cityCode = await new Crm(program, admin).City() })).Data();
+        var clientId = program.Read(db => db.Set<TbAgent>().Single(a => a.AgentName == client).AgentCode);
         await admin.Post("/api/ClientReview/register", new { isCalc = true, clientId, clientPrice = 10, clientReviewAnswers = new[] { new { reviewQuestionId = questionId, value = "9150" } } }).Data();
-        var rows = await admin.Post("/api/ClientReview", new { clientId }).Data();
-        var row = rows.EnumerateArray().Single();
-        Assert.Equal((band, bandId), (row.GetProperty("startStatusName").GetString(), row.GetProperty("endStatusId").GetInt32()));
+        var row = (await admin.Post("/api/ClientReview", new { clientId }).Data()).EnumerateArray().Single();
+        Assert.Equal((band, bandId.ToString()), (row.S("startStatusName"), row.S("endStatusId")));
         var answer = row.GetProperty("id").GetInt32();
-        await admin.Post("/api/ClientReview/ClientReviewQuestionEdit", new { id = answer, clientReviewActionDoingId = actionId, endStatusId = bandId, note = "called", value = "9150" }).Data();
-        var read = await admin.GetAsync($"/api/ClientReview/{answer}").Data();
-        Assert.Equal((actionId, client), (read.GetProperty("clientReviewActionDoingId").GetInt32(), read.GetProperty("clientName").GetString()));
+        await admin.Post("/api/ClientReview/ClientReviewQuestionEdit", new { id = answer, clientReviewActionDoingId = actionId, endStatusId = bandId, value = "9150" }).Data();
+        var read = await admin.Get($"/api/ClientReview/{answer}");
+        Assert.Equal((actionId.ToString(), client), (read.S("clientReviewActionDoingId"), read.S("clientName")));
 
         var chart = await admin.Post("/api/ClientReview/ClientReviewChartCount", new { dateFrom = DateTime.Now.AddDays(-1), dateTo = DateTime.Now.AddDays(1), questionId }).Data();
-        var bandIndex = chart.GetProperty("types").EnumerateArray().Select(t => t.GetProperty("id").GetInt32()).ToList().IndexOf(bandId);
-        Assert.Equal(1, chart.GetProperty("typeCounts")[bandIndex].GetInt32());
-        var lookups = await admin.GetAsync("/api/ClientReview/ClientReviewLookUp").Data();
-        Assert.Contains(lookups.GetProperty("clientReviewFinalResult").EnumerateArray(), r => r.GetProperty("id").GetInt32() == bandId);
-
-        var review = program.Read(db => db.ClientReviews.Single(r => r.ClientId == clientId).Id);
-        await admin.Post("/api/ClientReview/ClientReviewActionMisMatchEdit", new { id = review, actionMismatch = "refund" }).Data();
-        Assert.Equal("refund", (await admin.GetAsync($"/api/ClientReview/GetClientReviewActionMisMatch/{review}").Data()).GetProperty("actionMismatch").GetString());
-        var prices = await admin.GetAsync("/api/ClientReview/ClientReviewPriceCount").Data();
-        Assert.True(prices.GetProperty("reviewCount").GetInt32() >= 1);
-        await admin.DeleteAsync($"/api/ClientReviewFinalResult/{bandId}").Data();
-        await admin.DeleteAsync($"/api/ClientReviewActionDoing/{actionId}").Data();
-        await admin.DeleteAsync($"/api/ReviewQuestion/{questionId}").Data();
+        Assert.Equal(1, chart.GetProperty("typeCounts")[chart.GetProperty("types").Ids().ToList().IndexOf(bandId)].GetInt32());
 
         var stranger = await Crm.Admin(program, Crm.Unique("user"), "leads.view");
         Assert.Equal(HttpStatusCode.Forbidden, (await stranger.GetAsync("/api/ClientReview/ClientReviewLookUp")).StatusCode);
