@@ -9,8 +9,8 @@ namespace Cyvato.Soldaro.Application.Dtos.Store
     public class ApprovalRequestActionDto
     {
         public int RequestStepId { get; set; }
-        public string? Notes { get; set; }
-        public string? RollbackReason { get; set; }
+        public string Notes { get; set; }
+        public string RollbackReason { get; set; }
         /// <summary>
         /// Null when the action is not a rejection.
         /// </summary>

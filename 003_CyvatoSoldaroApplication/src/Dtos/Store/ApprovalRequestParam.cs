@@ -14,8 +14,8 @@ namespace Cyvato.Soldaro.Application.Dtos.Store
         public string? PositionNameAr { get; set; }
         public string? PositionNameEn { get; set; }
         public int? ApprovalTransactionTypeId { get; set; }
-        public string? ApprovalTransactionTypeNameEn { get; set; }
-        public string? ApprovalTransactionTypeNameAr { get; set; }
+        public string ApprovalTransactionTypeNameEn { get; set; }
+        public string ApprovalTransactionTypeNameAr { get; set; }
         public string? Details { get; set; }
         public ApprovalStatus? Status { get; set; }
         public RequestType? Type { get; set; }

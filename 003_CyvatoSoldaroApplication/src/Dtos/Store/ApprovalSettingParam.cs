@@ -9,9 +9,9 @@ namespace Cyvato.Soldaro.Application.Dtos.Store
     /// </summary>
     public class ApprovalSettingParam: PaginationParam
     {
-        public string? ApprovalTransactionTypeNameEn { get; set; }
-        public string? ApprovalTransactionTypeNameAr { get; set; }
-        public string? StatusName { get; set; }
+        public string ApprovalTransactionTypeNameEn { get; set; }
+        public string ApprovalTransactionTypeNameAr { get; set; }
+        public string StatusName { get; set; }
         public int ApprovalTransactionTypeId { get; set; }
     }
 }

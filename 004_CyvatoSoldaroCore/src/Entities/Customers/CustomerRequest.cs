@@ -29,7 +29,7 @@ namespace Cyvato.Soldaro.Core.Entities.Customers
         /// </summary>
         public string Lng { get; set; }
         public string Lat { get; set; }
-        public string? ExternalPhotoPath { get; set; }
+        public string ExternalPhotoPath { get; set; }
         /// <summary>
         /// Building, sub and postal numbers are strings, so leading zeros are kept.
         /// </summary>
@@ -42,15 +42,15 @@ namespace Cyvato.Soldaro.Core.Entities.Customers
         /// Stored as a long, so leading zeros in the licence number are lost.
         /// </summary>
         public long? NumberMunicipalLicense { get; set; }
-        public string? CommercialRegisterPath { get; set; }
-        public string? MunicipalLicensePath { get; set; }
-        public string? NationalAddressProofPath { get; set; }
-        public string? OwnerIdPath { get; set; }
-        public string? VATCertificatePath { get; set; }
-        public string? DealAgreementPath { get; set; }
-        public string? RejectReason { get; set; }
+        public string CommercialRegisterPath { get; set; }
+        public string MunicipalLicensePath { get; set; }
+        public string NationalAddressProofPath { get; set; }
+        public string OwnerIdPath { get; set; }
+        public string VATCertificatePath { get; set; }
+        public string DealAgreementPath { get; set; }
+        public string RejectReason { get; set; }
         public DateTime? OdooSyncDate { get; set; }
-        public string? OdooReference { get; set; }
+        public string OdooReference { get; set; }
 
 
         public TbCity City { get; set; }

@@ -6,8 +6,11 @@ namespace Cyvato.Soldaro.Application.Dtos.CRM.Review
     /// </summary>
     public class ClientReviewFinalResultParam : PaginationParam
     {
-        public string? NameAr { get; set; }
-        public string? NameEn { get; set; }
+        /// <summary>
+        /// Unlike the other filters, the two names are non-nullable.
+        /// </summary>
+        public string NameAr { get; set; } = null!;
+        public string NameEn { get; set; } = null!;
         public string? Note { get; set; }
         public bool? IsActive { get; set; }
         public int? ScoreFrom { get; set; }
