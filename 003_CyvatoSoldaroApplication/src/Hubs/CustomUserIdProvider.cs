@@ -7,7 +7,7 @@ public class CustomUserIdProvider : IUserIdProvider
 {
     public string? GetUserId(HubConnectionContext connection)
     {
-        return connection.User?.FindFirst("employeeId")?.Value
+        return connection.User?.FindFirst("EmployeeId")?.Value
                ?? connection.User?.FindFirst(ClaimTypes.NameIdentifier)?.Value;
     }
 }

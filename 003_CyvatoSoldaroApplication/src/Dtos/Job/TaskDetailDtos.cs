@@ -56,10 +56,10 @@ namespace Cyvato.Soldaro.Application.Dtos.Job
     public class TaskDetailParam
     {
         public int TaskMasterId { get; set; }
-        public string name { get; set; }
+        public string? name { get; set; }
         public TaskStatus? status { get; set; }
-        public string sortBy { get; set; }
-        public string sortDir { get; set; }
+        public string? sortBy { get; set; }
+        public string? sortDir { get; set; }
     }
 
     /// <summary>

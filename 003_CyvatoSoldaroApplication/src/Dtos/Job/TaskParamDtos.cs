@@ -10,7 +10,7 @@ namespace Cyvato.Soldaro.Application.Dtos.Job
     public class TaskParam : PaginationParam
     {
         public int? Id { get; set; }
-        public string Subject { get; set; }
+        public string? Subject { get; set; }
         public DateTime? DateFrom { get; set; }
         public DateTime? DateTo { get; set; }
         public Status? Status { get; set; }

@@ -8,7 +8,7 @@ namespace Cyvato.Soldaro.Core.Entities.TaskModule
     public class JobSchedule : BaseEntity
     {
         public string JobName { get; set; }
-        public string CronExpression { get; set; }
+        public string? CronExpression { get; set; }
         public bool IsEnabled { get; set; }
         public bool IsActive { get; set; }
         public TimeSpan? RunAtSpecificTime { get; set; }

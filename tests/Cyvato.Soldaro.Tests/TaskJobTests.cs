@@ -1,0 +1,169 @@
+using System.Net;
+using System.Threading.Channels;
+using Hangfire;
+using Hangfire.Storage;
+using Microsoft.AspNetCore.Http.Connections;
+using Microsoft.AspNetCore.SignalR.Client;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+using static Cyvato.Soldaro.Tests.TaskTests;
+
+namespace Cyvato.Soldaro.Tests;
+
+/// <summary>Scheduled jobs (Hangfire), notifications and the SignalR hubs.</summary>
+[Collection("program")]
+public class TaskJobTests(ProgramFixture program)
+{
+    private string? Cron(string jobName)
+    {
+        using var connection = program.Services.GetRequiredService<JobStorage>().GetConnection();
+        return connection.GetRecurringJobs().SingleOrDefault(j => j.Id == jobName)?.Cron;
+    }
+
+    /// <summary>A hub connection over the in-process server, signed in with the client's token.</summary>
+    private async Task<HubConnection> Hub(HttpClient client, string path)
+    {
+        var token = client.DefaultRequestHeaders.Authorization!.Parameter;
+        var hub = new HubConnectionBuilder().WithUrl(new Uri(program.Server.BaseAddress, path), o =>
+        {
+            o.HttpMessageHandlerFactory = _ => program.Server.CreateHandler();
+            o.Transports = HttpTransportType.LongPolling;
+            o.AccessTokenProvider = () => Task.FromResult(token);
+        }).Build();
+        await hub.StartAsync();
+        return hub;
+    }
+
+    private static async Task<T> Within<T>(ChannelReader<T> reader, int seconds = 60)
+    {
+        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(seconds));
+        return await reader.ReadAsync(timeout.Token);
+    }
+
+    private static object Schedule(string jobName, int jobType, int eventSchedule, int? shift = null, int[]? days = null, int? id = null) => new
+    {
+        id, jobName, runAtSpecificTime = "08:30:00", jobType, eventSchedule, shiftID = shift, moduleType = 1, selectedDays = days ?? [],
+    };
+
+    [Fact]
+    public async Task Job_schedules_keep_their_hangfire_entry_in_step()
+    {
+        var client = await Manager(program);
+        var name = Unique("daily-review");
+        await client.Post("/api/JobSchedule/register", Schedule(name, 1, 5)).Data();
+        var id = program.Read(db => db.JobSchedules.Single(j => j.JobName == name).Id);
+        // The time is shifted one hour forward into the cron.
+        Assert.Equal("30 9 * * *", Cron(name));
+
+        var listed = await client.Post("/api/JobSchedule", new { pageNumber = 1, pageSize = 10, filterValue = name }).Data();
+        Assert.Equal(("Daily", "reviewJob"), (listed[0].GetProperty("jobTypeName").GetString(), listed[0].GetProperty("eventScheduleName").GetString()));
+        Assert.Equal(name, (await client.GetAsync($"/api/JobSchedule/{id}").Data()).GetProperty("jobName").GetString());
+
+        await client.Post($"/api/JobSchedule/Edit/{id}", Schedule(name, 3, 5, days: [1, 3], id: id)).Data();
+        Assert.Equal("30 9 * * 1,3", Cron(name));
+
+        // Deactivating removes the entry, activating puts it back.
+        Assert.Equal(HttpStatusCode.OK, (await client.PostAsync($"/api/JobSchedule/{id}/toggleActivate", null)).StatusCode);
+        Assert.Null(Cron(name));
+        await client.GetAsync($"/api/JobSchedule/UpdateActive/{id}").Data();
+        Assert.Equal("30 9 * * 1,3", Cron(name));
+
+        var lookup = await client.GetAsync("/api/JobSchedule/GetJobScheduleLookup").Data();
+        Assert.Equal(9, lookup.GetProperty("eventSchedule").GetArrayLength());
+        // A schedule needs its time.
+        Assert.Equal(HttpStatusCode.BadRequest, (await client.Post("/api/JobSchedule/register", new { jobName = Unique("no-time"), jobType = 1, selectedDays = Array.Empty<int>() })).StatusCode);
+
+        await client.DeleteAsync($"/api/JobSchedule/{id}").Data();
+        Assert.Null(Cron(name));
+        Assert.True(program.Read(db => db.JobSchedules.Single(j => j.Id == id).IsDeleted));
+    }
+
+    [Fact]
+    public async Task A_triggered_shift_job_gives_each_shift_user_a_daily_task_and_tells_them()
+    {
+        var client = await Manager(program);
+        var name = Unique("Pilot");
+        var employee = await Employee(program, client, name);
+        var shift = await Shift(program, client, Unique("Day"), [employee]);
+        var jobName = Unique("shift-tasks");
+        await client.Post("/api/JobSchedule/register", Schedule(jobName, 1, 1, shift)).Data();
+
+        var user = await program.ClientAs(Unique("pilot"), "tasklist.view", new { type = "Other", employeeId = employee });
+        await using var hub = await Hub(user, "notificationHub");
+        var received = Channel.CreateUnbounded<string>();
+        hub.On<string, string>("ReceiveNotification", (_, description) => received.Writer.TryWrite(description));
+
+        // Hangfire runs the stored recurring job as it would at its time.
+        program.Services.GetRequiredService<IRecurringJobManager>().Trigger(jobName);
+        var subject = "المهام اليومية - " + name;
+        Assert.Equal(subject, await Within(received.Reader));
+        Assert.Equal(employee, program.Read(db => db.TaskMasterAssignees.Single(a => a.TaskMaster.Subject == subject).UserId));
+    }
+
+    [Fact]
+    public async Task Slot_tasks_list_answers_with_its_count()
+    {
+        var anonymous = program.CreateClient();
+        var answer = await anonymous.GetAsync("/api/Job").Json();
+        Assert.Equal(answer.GetProperty("data").GetArrayLength(), answer.GetProperty("totalItems").GetInt32());
+    }
+
+    [Fact]
+    public async Task Notifications_reach_the_employee_and_are_marked_read()
+    {
+        var client = await Manager(program);
+        var employee = await Employee(program, client, Unique("Rami"));
+        var user = await program.ClientAs(Unique("rami"), "tasklist.view", new { type = "Other", employeeId = employee });
+        await using var hub = await Hub(user, "notificationHub");
+        var received = Channel.CreateUnbounded<string>();
+        hub.On<string, string>("ReceiveNotification", (_, description) => received.Writer.TryWrite(description));
+
+        var (first, second) = (Unique("Inspect"), Unique("Repair"));
+        await NewTask(program, client, first, employee);
+        await NewTask(program, client, second, employee);
+        Assert.Equal(first, await Within(received.Reader, 10));
+        Assert.Equal(second, await Within(received.Reader, 10));
+
+        var mine = await user.GetAsync("/api/Notification/GetUserNotifications").Data();
+        Assert.Equal(new[] { second, first }, mine.GetProperty("taskManual").EnumerateArray().Select(n => n.GetProperty("description").GetString()));
+        var id = program.Read(db => db.Notifications.Single(n => n.Description == first).Id);
+        Assert.Equal(HttpStatusCode.OK, (await user.PutAsync($"/api/Notification/MarkAsRead/{id}", null)).StatusCode);
+        Assert.True(program.Read(db => db.Notifications.Single(n => n.Id == id).DateView != null));
+        Assert.Single((await user.GetAsync("/api/Notification/GetUserNotifications").Data()).GetProperty("taskManual").EnumerateArray());
+        await user.PutAsync("/api/Notification/MarkAsReadAll", null);
+        Assert.False(program.Read(db => db.Notifications.Any(n => n.EmployeeId == employee && !n.IsRead)));
+
+        var title = program.Read(db => db.Notifications.Single(n => n.Id == id).Title);
+        var page = await client.Post("/api/Notification", new { pageNumber = 1, pageSize = 5, filterValue = title, filterType = "Id", sortType = "desc" }).Data();
+        Assert.Equal(second, page[0].GetProperty("description").GetString());
+    }
+
+    [Fact]
+    public async Task Hub_calls_reach_the_named_employees_and_everyone()
+    {
+        var client = await Manager(program);
+        var (a, b) = (await Employee(program, client, Unique("Sami")), await Employee(program, client, Unique("Tala")));
+        await using var hubA = await Hub(await program.ClientAs(Unique("sami"), "tasklist.view", new { type = "Other", employeeId = a }), "notificationHub");
+        await using var hubB = await Hub(await program.ClientAs(Unique("tala"), "tasklist.view", new { type = "Other", employeeId = b }), "notificationHub");
+        var (toA, toB, all) = (Channel.CreateUnbounded<int>(), Channel.CreateUnbounded<int>(), Channel.CreateUnbounded<int>());
+        hubA.On("ReceiveNotification", () => toA.Writer.TryWrite(1));
+        hubB.On("ReceiveNotification", () => toB.Writer.TryWrite(1));
+        hubB.On("ChangeTeamStatus", () => all.Writer.TryWrite(1));
+
+        await hubA.InvokeAsync("SendNotificationByEmployee", new List<string> { b.ToString() });
+        await Within(toB.Reader, 10);
+        await hubB.InvokeAsync("SendNotificationByUser", a.ToString());
+        await Within(toA.Reader, 10);
+        await hubA.InvokeAsync("NotifyAll");
+        await Within(all.Reader, 10);
+        Assert.False(toA.Reader.TryRead(out _) || toB.Reader.TryRead(out _));
+
+        // The order tracker passes a team's location on to every listener.
+        await using var tracker = await Hub(client, "orderTrackerHub");
+        await using var watcher = await Hub(client, "orderTrackerHub");
+        var seen = Channel.CreateUnbounded<(int, int, double, double)>();
+        watcher.On<int, int, double, double>("ReceiveLocation", (order, team, lat, lng) => seen.Writer.TryWrite((order, team, lat, lng)));
+        await tracker.SendAsync("SendLocationData", new { orderCodes = new[] { 77 }, teamCode = 5, latitude = 24.7, longitude = 46.6 });
+        Assert.Equal((77, 5, 24.7, 46.6), await Within(seen.Reader, 10));
+    }
+}
