@@ -76,6 +76,10 @@ public class TaskJobTests(ProgramFixture program)
         await client.DeleteAsync($"/api/JobSchedule/{id}").Data();
         Assert.Null(Cron(name));
         Assert.True(program.Read(db => db.JobSchedules.Single(j => j.Id == id).IsDeleted));
+        var hourly = Unique("hourly");
+        await client.Post("/api/JobSchedule/register", Schedule(hourly, 2, 5)).Data();
+        await client.Post("/api/JobSchedule/DeleteRange", new[] { program.Read(db => db.JobSchedules.Single(j => j.JobName == hourly).Id) }).Data();
+        Assert.Null(Cron(hourly));
     }
 
     [Fact]
@@ -98,6 +102,9 @@ public class TaskJobTests(ProgramFixture program)
         var subject = "المهام اليومية - " + name;
         Assert.Equal(subject, await Within(received.Reader));
         Assert.Equal(employee, program.Read(db => db.TaskMasterAssignees.Single(a => a.TaskMaster.Subject == subject).UserId));
+        // The route runs the same work at once.
+        Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{jobName}")).StatusCode);
+        Assert.Equal(2, program.Read(db => db.TaskMasters.Count(t => t.Subject == subject)));
     }
 
     [Fact]

@@ -22,11 +22,14 @@ public class TaskTests(ProgramFixture program)
     }
 
     /// <summary>A task registered through the route, assigned to one employee and followed by others.</summary>
-    internal static async Task<int> NewTask(ProgramFixture program, HttpClient client, string subject, int assignee, params int[] followers)
+    internal static Task<int> NewTask(ProgramFixture program, HttpClient client, string subject, int assignee, params int[] followers) =>
+        NewTask(program, client, subject, DateTime.Today, assignee, followers);
+
+    internal static async Task<int> NewTask(ProgramFixture program, HttpClient client, string subject, DateTime start, int assignee, params int[] followers)
     {
         await client.Post("/api/Task/register", new
         {
-            subject, note = "note", dateStart = DateTime.Today, dateEnd = DateTime.Today.AddDays(2),
+            subject, note = "note", dateStart = start, dateEnd = start.AddDays(2),
             priority = 3, status = 1, taskType = 1,
             taskMasterAssignees = new[] { new { userId = assignee } },
             taskMasterFollowers = followers.Select(f => new { userId = f }),
@@ -82,6 +85,9 @@ public class TaskTests(ProgramFixture program)
         Assert.Equal(HttpStatusCode.NoContent, (await client.DeleteAsync($"/api/Task/DeleteTask/{id}")).StatusCode);
         Assert.True(program.Read(db => db.TaskMasters.Single(t => t.Id == id).IsDeleted));
         Assert.Equal(0, (await client.Post("/api/Task", new { pageNumber = 1, pageSize = 10, subject }).Json()).GetProperty("totalItems").GetInt32());
+        var gone = await NewTask(program, client, Unique("Scrap"), a, b);
+        await client.Post("/api/Task/DeleteRange", new[] { gone }).Data();
+        Assert.False(program.Read(db => db.TaskMasters.Any(t => t.Id == gone)));
     }
 
     [Fact]
@@ -165,6 +171,18 @@ public class TaskTests(ProgramFixture program)
         var comment = read.GetProperty("comments").EnumerateArray().Single();
         Assert.Equal("reply", comment.GetProperty("replies")[0].GetProperty("content").GetString());
 
+        // Handing the ticket to someone else tells the old assignee.
+        var other = await Employee(program, client, Unique("Hadi"));
+        using var edit = new MultipartFormDataContent
+        {
+            { new StringContent(ticket.Id.ToString()), "id" }, { new StringContent(subject), "subject" }, { new StringContent("fixed"), "note" },
+            { new StringContent("done"), "response" }, { new StringContent(DateTime.Today.ToString("s")), "dateStart" }, { new StringContent("3"), "priority" },
+            { new StringContent("5"), "status" }, { new StringContent(other.ToString()), "taskMasterAssignees[0].userId" },
+        };
+        await client.PostAsync($"/api/Task/EditTiket/{ticket.Id}", edit).Data();
+        Assert.Equal(("done", other), program.Read(db => db.TaskMasters.Where(t => t.Id == ticket.Id).Select(t => new { t.Response, t.TaskMasterAssignees.Single().UserId }).AsEnumerable().Select(t => (t.Response, t.UserId)).Single()));
+        Assert.Equal(2, Notifications(employee, subject));
+
         using var more = new MultipartFormDataContent { { new StringContent(ticket.Id.ToString()), "taskId" }, { new ByteArrayContent("pdf"u8.ToArray()), "file", "log.pdf" } };
         await client.PostAsync("/api/Task/AddAttachment", more).Data();
         var path = program.Read(db => db.TaskAttachments.Single(a => a.TaskMasterId == ticket.Id && a.Name == "log.pdf").Path);
@@ -194,6 +212,9 @@ public class TaskTests(ProgramFixture program)
         Assert.Contains((await client.GetAsync("/api/Task/GetTaskUser").Data()).EnumerateArray(), u => u.GetProperty("id").GetInt32() == employee);
         Assert.Contains((await client.Post("/api/Task/TaskExportExcel", new { taskType = 1, filterType = "x", filterValue = "Report" }).Data()).EnumerateArray(), t => t.GetProperty("id").GetInt32() == id);
         Assert.True((await client.GetAsync("/api/Task/GetTaskLookUp").Data()).GetProperty("taskTypes").GetArrayLength() == 2);
+        var pdf = await client.Post("/api/Task/TaskTeamReportPdf", new { id });
+        Assert.Equal("application/pdf", pdf.Content.Headers.ContentType!.MediaType, ignoreCase: true);
+        Assert.StartsWith("%PDF", await pdf.Content.ReadAsStringAsync());
     }
 
     [Fact]
@@ -395,5 +416,55 @@ public class TaskTests(ProgramFixture program)
         var employee = await Employee(program, client, Unique("Omar"));
         var task = await NewTask(program, client, Unique("Prefixed"), employee);
         Assert.Equal(prefix, (await client.GetAsync($"/api/Task/{task}").Data()).GetProperty("taskPerfix").GetString());
+    }
+
+    [Fact]
+    public async Task Free_shift_slots_are_shared_round_robin_and_holidays_are_skipped()
+    {
+        var client = await Manager(program);
+        var city = Unique("Jeddah");
+        await client.Post("/api/City/Register", new { cityName = city, isActive = true }).Data();
+        var cityCode = program.Read(db => db.TbCities.Single(c => c.CityName == city).CityCode);
+        var time = await WorkTime(program, client);
+        var team = Unique("Team");
+        await client.Post("/api/Team/Register", new { teamName = team, cityCode, target = 1, isActive = true, teamWorkTimes = new[] { new { workTimeCode = time } } }).Data();
+        var names = new[] { Unique("Qais"), Unique("Rana"), Unique("Saad") };
+        var users = new List<int>();
+        foreach (var name in names) users.Add(await Employee(program, client, name));
+        await client.Post("/api/EmployeeHoliday/Register", new { employeeId = users[2], dateFrom = DateTime.Today, dateTo = DateTime.Today.AddDays(3), note = "leave" }).Data();
+        var shift = await Shift(program, client, Unique("Slots"), users.ToArray(), [time]);
+        var slot = new { shiftSort = shift, dateFrom = DateTime.Today, dateTo = DateTime.Today.AddDays(1) };
+
+        // Without orders every work time of the team is free on both days.
+        var empty = await client.Post("/api/Task/GetTaskEmpty", slot).Data();
+        Assert.Equal(new[] { DateTime.Today, DateTime.Today.AddDays(1) }, empty.EnumerateArray().Select(t => t.GetProperty("dateVisit").GetDateTime().Date));
+        Assert.All(empty.EnumerateArray(), t => Assert.Equal(team, t.GetProperty("teamCodeName").GetString()));
+
+        await client.Post("/api/Task/AssignTaskByShift", slot).Data();
+        var given = program.Read(db => db.TaskMasters.Where(t => t.TaskMasterAssignees.Any(a => users.Contains(a.UserId)))
+            .Select(t => new { User = t.TaskMasterAssignees.Single().UserId, Steps = t.TaskDetails.Count }).ToList());
+        Assert.Equal(new[] { (users[0], 1), (users[1], 1) }, given.Select(g => (g.User, g.Steps)).OrderBy(g => g.User));
+        Assert.Equal(0, Notifications(users[2], "المهام اليومية - " + names[2]));
+
+        Assert.True((await client.Post("/api/Task/AssignPendingTasks", new { }).Data()).GetProperty("success").GetBoolean());
+    }
+
+    [Fact]
+    public async Task Task_count_check_drops_surplus_unstarted_steps_of_long_tasks()
+    {
+        var client = await Manager(program);
+        var day = new DateTime(2031, 3, 3);
+        var id = await NewTask(program, client, Unique("Long"), day, await Employee(program, client, Unique("Tamer")));
+        for (var i = 0; i < 20; i++)
+            await client.Post("/api/Task/AddUpdateDetailTask", new { taskMasterId = id, name = "step " + i, taskStatus = 2 }).Data();
+        foreach (var step in program.Read(db => db.TaskDetails.Where(d => d.TaskMasterId == id).OrderBy(d => d.Sort).Select(d => d.Id).Take(15).ToList()))
+            await client.Post("/api/Task/AddUpdateDetailTask", new { id = step, taskMasterId = id, name = "waiting", taskStatus = 1 }).Data();
+
+        // 20 steps, 15 not started: the not-started ones beyond the first 10 go.
+        var anonymous = program.CreateClient();
+        await anonymous.Post("/api/Task/CheckTaskCount", new { dateFrom = day, dateTo = day }).Data();
+        var dropped = program.Read(db => db.TaskDetails.Where(d => d.TaskMasterId == id && d.IsDeleted).Select(d => new { d.TaskStatus, d.Note }).ToList());
+        Assert.Equal(5, dropped.Count);
+        Assert.All(dropped, d => Assert.Equal((TaskStatus.notStart, "$"), (d.TaskStatus, d.Note)));
     }
 }
