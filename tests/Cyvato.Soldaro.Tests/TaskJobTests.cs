@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Http.Connections;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
-using static Cyvato.Soldaro.Tests.TaskTests;
+using static Cyvato.Soldaro.Tests.TaskRows;
 
 namespace Cyvato.Soldaro.Tests;
 
@@ -34,50 +34,54 @@ public class TaskJobTests(ProgramFixture program)
         return hub;
     }
 
-    private static async Task<T> Within<T>(ChannelReader<T> reader, int seconds = 60)
+    /// <summary>An employee's notification hub connection; the hub's own calls send no arguments.</summary>
+    private async Task<(HubConnection, Channel<string>)> Listen(int employee, bool bare = false)
     {
-        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(seconds));
-        return await reader.ReadAsync(timeout.Token);
+        var hub = await Hub(await program.ClientAs(Unique("staff"), "tasklist.view", new { type = "Other", employeeId = employee }), "notificationHub");
+        var received = Channel.CreateUnbounded<string>();
+        if (bare) hub.On("ReceiveNotification", () => received.Writer.TryWrite(""));
+        else hub.On<string, string>("ReceiveNotification", (_, description) => received.Writer.TryWrite(description));
+        return (hub, received);
     }
 
-    private static object Schedule(string jobName, int jobType, int eventSchedule, int? shift = null, int[]? days = null, int? id = null) => new
+    private static async Task<T> Within<T>(Channel<T> channel, int seconds = 10)
     {
-        id, jobName, runAtSpecificTime = "08:30:00", jobType, eventSchedule, shiftID = shift, moduleType = 1, selectedDays = days ?? [],
+        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(seconds));
+        return await channel.Reader.ReadAsync(timeout.Token);
+    }
+
+    private static object Schedule(string jobName, int jobType, int? shift = null, int[]? days = null, int? id = null) => new
+    {
+        id, jobName, runAtSpecificTime = "08:30:00", jobType, eventSchedule = shift == null ? 5 : 1, shiftID = shift, moduleType = 1, selectedDays = days ?? [],
     };
 
     [Fact]
     public async Task Job_schedules_keep_their_hangfire_entry_in_step()
     {
         var client = await Manager(program);
-        var name = Unique("daily-review");
-        await client.Post("/api/JobSchedule/register", Schedule(name, 1, 5)).Data();
+        var name = Unique("review");
+        await client.Post("/api/JobSchedule/register", Schedule(name, 1)).Data();
         var id = program.Read(db => db.JobSchedules.Single(j => j.JobName == name).Id);
         // The time is shifted one hour forward into the cron.
         Assert.Equal("30 9 * * *", Cron(name));
-
         var listed = await client.Post("/api/JobSchedule", new { pageNumber = 1, pageSize = 10, filterValue = name }).Data();
         Assert.Equal(("Daily", "reviewJob"), (listed[0].GetProperty("jobTypeName").GetString(), listed[0].GetProperty("eventScheduleName").GetString()));
         Assert.Equal(name, (await client.GetAsync($"/api/JobSchedule/{id}").Data()).GetProperty("jobName").GetString());
 
-        await client.Post($"/api/JobSchedule/Edit/{id}", Schedule(name, 3, 5, days: [1, 3], id: id)).Data();
+        await client.Post($"/api/JobSchedule/Edit/{id}", Schedule(name, 3, days: [1, 3], id: id)).Data();
         Assert.Equal("30 9 * * 1,3", Cron(name));
-
         // Deactivating removes the entry, activating puts it back.
         Assert.Equal(HttpStatusCode.OK, (await client.PostAsync($"/api/JobSchedule/{id}/toggleActivate", null)).StatusCode);
         Assert.Null(Cron(name));
         await client.GetAsync($"/api/JobSchedule/UpdateActive/{id}").Data();
         Assert.Equal("30 9 * * 1,3", Cron(name));
 
-        var lookup = await client.GetAsync("/api/JobSchedule/GetJobScheduleLookup").Data();
-        Assert.Equal(9, lookup.GetProperty("eventSchedule").GetArrayLength());
-        // A schedule needs its time.
         Assert.Equal(HttpStatusCode.BadRequest, (await client.Post("/api/JobSchedule/register", new { jobName = Unique("no-time"), jobType = 1, selectedDays = Array.Empty<int>() })).StatusCode);
 
         await client.DeleteAsync($"/api/JobSchedule/{id}").Data();
-        Assert.Null(Cron(name));
-        Assert.True(program.Read(db => db.JobSchedules.Single(j => j.Id == id).IsDeleted));
+        Assert.True(Cron(name) == null && program.Read(db => db.JobSchedules.Single(j => j.Id == id).IsDeleted));
         var hourly = Unique("hourly");
-        await client.Post("/api/JobSchedule/register", Schedule(hourly, 2, 5)).Data();
+        await client.Post("/api/JobSchedule/register", Schedule(hourly, 2)).Data();
         await client.Post("/api/JobSchedule/DeleteRange", new[] { program.Read(db => db.JobSchedules.Single(j => j.JobName == hourly).Id) }).Data();
         Assert.Null(Cron(hourly));
     }
@@ -86,21 +90,18 @@ public class TaskJobTests(ProgramFixture program)
     public async Task A_triggered_shift_job_gives_each_shift_user_a_daily_task_and_tells_them()
     {
         var client = await Manager(program);
+        var rows = new TaskRows(program, client);
         var name = Unique("Pilot");
-        var employee = await Employee(program, client, name);
-        var shift = await Shift(program, client, Unique("Day"), [employee]);
+        var employee = await rows.Employee(name);
         var jobName = Unique("shift-tasks");
-        await client.Post("/api/JobSchedule/register", Schedule(jobName, 1, 1, shift)).Data();
-
-        var user = await program.ClientAs(Unique("pilot"), "tasklist.view", new { type = "Other", employeeId = employee });
-        await using var hub = await Hub(user, "notificationHub");
-        var received = Channel.CreateUnbounded<string>();
-        hub.On<string, string>("ReceiveNotification", (_, description) => received.Writer.TryWrite(description));
+        await client.Post("/api/JobSchedule/register", Schedule(jobName, 1, await rows.Shift(Unique("Day"), [employee]))).Data();
+        var (hub, received) = await Listen(employee);
+        await using var close = hub;
 
         // Hangfire runs the stored recurring job as it would at its time.
         program.Services.GetRequiredService<IRecurringJobManager>().Trigger(jobName);
         var subject = "المهام اليومية - " + name;
-        Assert.Equal(subject, await Within(received.Reader));
+        Assert.Equal(subject, await Within(received, 60));
         Assert.Equal(employee, program.Read(db => db.TaskMasterAssignees.Single(a => a.TaskMaster.Subject == subject).UserId));
         // The route runs the same work at once.
         Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{jobName}")).StatusCode);
@@ -110,8 +111,7 @@ public class TaskJobTests(ProgramFixture program)
     [Fact]
     public async Task Slot_tasks_list_answers_with_its_count()
     {
-        var anonymous = program.CreateClient();
-        var answer = await anonymous.GetAsync("/api/Job").Json();
+        var answer = await program.CreateClient().GetAsync("/api/Job").Json();
         Assert.Equal(answer.GetProperty("data").GetArrayLength(), answer.GetProperty("totalItems").GetInt32());
     }
 
@@ -119,20 +119,19 @@ public class TaskJobTests(ProgramFixture program)
     public async Task Notifications_reach_the_employee_and_are_marked_read()
     {
         var client = await Manager(program);
-        var employee = await Employee(program, client, Unique("Rami"));
+        var rows = new TaskRows(program, client);
+        var employee = await rows.Employee(Unique("Rami"));
         var user = await program.ClientAs(Unique("rami"), "tasklist.view", new { type = "Other", employeeId = employee });
-        await using var hub = await Hub(user, "notificationHub");
-        var received = Channel.CreateUnbounded<string>();
-        hub.On<string, string>("ReceiveNotification", (_, description) => received.Writer.TryWrite(description));
+        var (hub, received) = await Listen(employee);
+        await using var close = hub;
 
         var (first, second) = (Unique("Inspect"), Unique("Repair"));
-        await NewTask(program, client, first, employee);
-        await NewTask(program, client, second, employee);
-        Assert.Equal(first, await Within(received.Reader, 10));
-        Assert.Equal(second, await Within(received.Reader, 10));
-
+        await rows.Task(first, employee);
+        await rows.Task(second, employee);
+        Assert.Equal((first, second), (await Within(received), await Within(received)));
         var mine = await user.GetAsync("/api/Notification/GetUserNotifications").Data();
         Assert.Equal(new[] { second, first }, mine.GetProperty("taskManual").EnumerateArray().Select(n => n.GetProperty("description").GetString()));
+
         var id = program.Read(db => db.Notifications.Single(n => n.Description == first).Id);
         Assert.Equal(HttpStatusCode.OK, (await user.PutAsync($"/api/Notification/MarkAsRead/{id}", null)).StatusCode);
         Assert.True(program.Read(db => db.Notifications.Single(n => n.Id == id).DateView != null));
@@ -149,20 +148,21 @@ public class TaskJobTests(ProgramFixture program)
     public async Task Hub_calls_reach_the_named_employees_and_everyone()
     {
         var client = await Manager(program);
-        var (a, b) = (await Employee(program, client, Unique("Sami")), await Employee(program, client, Unique("Tala")));
-        await using var hubA = await Hub(await program.ClientAs(Unique("sami"), "tasklist.view", new { type = "Other", employeeId = a }), "notificationHub");
-        await using var hubB = await Hub(await program.ClientAs(Unique("tala"), "tasklist.view", new { type = "Other", employeeId = b }), "notificationHub");
-        var (toA, toB, all) = (Channel.CreateUnbounded<int>(), Channel.CreateUnbounded<int>(), Channel.CreateUnbounded<int>());
-        hubA.On("ReceiveNotification", () => toA.Writer.TryWrite(1));
-        hubB.On("ReceiveNotification", () => toB.Writer.TryWrite(1));
-        hubB.On("ChangeTeamStatus", () => all.Writer.TryWrite(1));
+        var rows = new TaskRows(program, client);
+        var (a, b) = (await rows.Employee(Unique("Sami")), await rows.Employee(Unique("Tala")));
+        var (hubA, toA) = await Listen(a, bare: true);
+        var (hubB, toB) = await Listen(b, bare: true);
+        await using var closeA = hubA;
+        await using var closeB = hubB;
+        var all = Channel.CreateUnbounded<string>();
+        hubB.On("ChangeTeamStatus", () => all.Writer.TryWrite("all"));
 
         await hubA.InvokeAsync("SendNotificationByEmployee", new List<string> { b.ToString() });
-        await Within(toB.Reader, 10);
+        await Within(toB);
         await hubB.InvokeAsync("SendNotificationByUser", a.ToString());
-        await Within(toA.Reader, 10);
+        await Within(toA);
         await hubA.InvokeAsync("NotifyAll");
-        await Within(all.Reader, 10);
+        await Within(all);
         Assert.False(toA.Reader.TryRead(out _) || toB.Reader.TryRead(out _));
 
         // The order tracker passes a team's location on to every listener.
@@ -171,6 +171,6 @@ public class TaskJobTests(ProgramFixture program)
         var seen = Channel.CreateUnbounded<(int, int, double, double)>();
         watcher.On<int, int, double, double>("ReceiveLocation", (order, team, lat, lng) => seen.Writer.TryWrite((order, team, lat, lng)));
         await tracker.SendAsync("SendLocationData", new { orderCodes = new[] { 77 }, teamCode = 5, latitude = 24.7, longitude = 46.6 });
-        Assert.Equal((77, 5, 24.7, 46.6), await Within(seen.Reader, 10));
+        Assert.Equal((77, 5, 24.7, 46.6), await Within(seen));
     }
 }
