@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using Cyvato.Soldaro.Core.Entities.TaskModule;
 using Microsoft.EntityFrameworkCore;
 using Xunit;
@@ -347,24 +348,25 @@ public class TaskTests(ProgramFixture program)
     public async Task General_setting_is_created_by_an_edit_without_id_then_edited_and_read()
     {
         var client = await TaskRows.Manager(program);
-        object Setting(int? id, string prefix) => new
-        {
-            id, taskPerfix = prefix, orderPerfix = "ORD", visitMessage = "v {0}", reviewMessage = "r", recallMessage = "c", compainMessage = "m",
-            confirmOrderMessage = "o", invoiceMessageWithDiscount = "d", invoiceMessageWithOutDiscount = "n", tax = 15, sendInvoiceOdoo = false,
-        };
-        var current = await client.Post("/api/GeneralSetting", new { }).Data();
-        if (current.ValueKind == JsonValueKind.Null)
-            await client.Post("/api/GeneralSetting/Edit/0", Setting(null, "TSK")).Data();
-        var id = program.Read(db => db.GeneralSetting.OrderBy(g => g.Id).First().Id);
-
-        var prefix = Unique("T");
-        await client.Post($"/api/GeneralSetting/Edit/{id}", Setting(id, prefix)).Data();
-        Assert.Equal(prefix, (await client.GetAsync("/api/GeneralSetting/GetSettingTask").Data()).GetProperty("taskPerfix").GetString());
-        Assert.False(await TaskRows.Ok(client.Post("/api/GeneralSetting/Edit/999999", Setting(999999, prefix))));
-        // The task prefix shows in a task read.
+        if ((await client.Post("/api/GeneralSetting", new { }).Data()).ValueKind == JsonValueKind.Null)
+            await client.Post("/api/GeneralSetting/Edit/0", new
+            {
+                taskPerfix = "TSK", orderPerfix = "ORD", visitMessage = "v {0}", reviewMessage = "r", recallMessage = "c", compainMessage = "m",
+                confirmOrderMessage = "o", invoiceMessageWithDiscount = "d", invoiceMessageWithOutDiscount = "n", tax = 15,
+            }).Data();
+        // The settings are shared: only the task prefix changes, and it is put back.
+        var setting = JsonNode.Parse((await client.Post("/api/GeneralSetting", new { }).Data()).GetRawText())!.AsObject();
+        var (id, original) = ((int)setting["id"]!, (string?)setting["taskPerfix"]);
+        var row = program.Read(db => db.GeneralSetting.Single(g => g.Id == id));
+        (setting["referencePointLat"], setting["referencePointLong"], setting["taskPerfix"]) = (row.ReferencePointLat, row.ReferencePointLong, Unique("T"));
+        await client.Post($"/api/GeneralSetting/Edit/{id}", setting).Data();
+        Assert.Equal((string?)setting["taskPerfix"], (await client.GetAsync("/api/GeneralSetting/GetSettingTask").Data()).GetProperty("taskPerfix").GetString());
         var rows = new TaskRows(program, client);
         var task = await rows.Task(Unique("Prefixed"), await rows.Employee(Unique("Omar")));
-        Assert.Equal(prefix, (await client.GetAsync($"/api/Task/{task}").Data()).GetProperty("taskPerfix").GetString());
+        Assert.Equal((string?)setting["taskPerfix"], (await client.GetAsync($"/api/Task/{task}").Data()).GetProperty("taskPerfix").GetString());
+        Assert.False(await TaskRows.Ok(client.Post("/api/GeneralSetting/Edit/999999", setting)));
+        setting["taskPerfix"] = original;
+        await client.Post($"/api/GeneralSetting/Edit/{id}", setting).Data();
     }
 
     [Fact]
