@@ -83,12 +83,16 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             // are no details.
             CreateMap<OfferOrderMaster, OfferOrderDto>()
             .ForMember(opt => opt.TotalQuantityDelivery, e => e
-                .MapFrom(src => src.OfferOrderDetails.Sum(x => x.DeliveryQuantity)));
+                .MapFrom(src => src.OfferOrderDetails.Sum(x => x.DeliveryQuantity)))
+            .ForMember(d => d.ClientName, o => o.MapFrom(s => s.Client.AgentName))
+            .ForMember(d => d.SalsePersonName, o => o.MapFrom(s => s.SalsePerson.EmployeeName));
 
             // Same totalling rule as offers: DeliveryQuantity summed, 0 when there are no details.
             CreateMap<SalesRequestMaster, SalesRequestDto>()
             .ForMember(opt => opt.QuantityTotal, e => e
-                .MapFrom(src => src.SalesRequestDetails.Sum(x => x.DeliveryQuantity)));
+                .MapFrom(src => src.SalesRequestDetails.Sum(x => x.DeliveryQuantity)))
+            .ForMember(d => d.ClientName, o => o.MapFrom(s => s.Client.AgentName))
+            .ForMember(d => d.SalsePersonName, o => o.MapFrom(s => s.SalsePerson.EmployeeName));
 
             // VisitObjectivePlans lists the ids in link order, with no de-duplication.
             CreateMap<RepresentativeVisitPlanDetail, GetRepresentativeVisitPlanDetailByIdDto>().ForMember(opt => opt.VisitObjectivePlans, e => e
@@ -253,7 +257,8 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<RepresentativeVisitPlanMaster, GetRepresentativeVisitPlanMasterByIdDto>();
             CreateMap<RequestPersonSales, RequestPersonSalesGetDto>();
             CreateMap<SalesOrderReceivedMaster, GetSalesOrderReceivedMasterDto>();
-            CreateMap<ShippingTruck, ShippingTruckDto>();
+            CreateMap<ShippingTruck, ShippingTruckDto>()
+                .ForMember(d => d.TruckDriverName, o => o.MapFrom(s => s.TruckDriver.EmployeeName));
             CreateMap<VisitObjective, VisitObjectiveDto>();
             CreateMap<VisitType, VisitTypeDto>();
             #endregion
@@ -310,9 +315,11 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<EmployeeDayOff, EmployeeDayOffEditDto>();
             CreateMap<EmployeeSalesCity, EmployeeSalesCityEditDto>();
             CreateMap<TeamDayOff, TeamDayOffEditDto>();
-            CreateMap<OfferOrderDetail, OfferOrderDetailDto>();
+            CreateMap<OfferOrderDetail, OfferOrderDetailDto>()
+                .ForMember(d => d.ItemName, o => o.MapFrom(s => s.Item.ServiceName));
             CreateMap<SalesOrderReceivedDetail, GetSalesOrderReceivedDetailDto>();
-            CreateMap<SalesRequestDetail, SalesRequestDetailDto>();
+            CreateMap<SalesRequestDetail, SalesRequestDetailDto>()
+                .ForMember(d => d.ItemName, o => o.MapFrom(s => s.Item.ServiceName));
             CreateMap<VisitComment, VisitCommentDto>();
             CreateMap<ApprovalRequestStep, ApprovalRequestStepByIdDto>();
             CreateMap<StoreItemUnit, Dtos.Store.StoreItemUnitDto>();

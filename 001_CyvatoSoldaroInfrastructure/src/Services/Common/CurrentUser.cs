@@ -16,7 +16,7 @@ namespace Cyvato.Soldaro.Infrastructure.Services.Common
 
         public virtual string RemoteIpAddress
         {
-            get { return _principalAccessor.HttpContext.Connection.RemoteIpAddress.ToString(); }
+            get { return _principalAccessor.HttpContext.Connection.RemoteIpAddress?.ToString(); }
         }
 
         public virtual string UserName

@@ -170,6 +170,7 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"],400);
             }
+            detail.ApprovedQuantity = dto.Quantity;
             var offerOrder = await _commonUOW.OfferOrderMasterRepo.GetAll(a => a.Id == detail.OfferOrderMasterId, a => a.OfferOrderDetails).FirstOrDefaultAsync();
             var listDto = offerOrder.OfferOrderDetails.Select(a => new EditOfferOrderDetailDto()
             {

@@ -63,7 +63,7 @@ public class OfferOrderMaster : BaseEntity
     /// <summary>
     /// Message about a quantity change, with DateChangeQuantityMessage recording when it was set.
     /// </summary>
-    public string ChangeQuantityMessage { get; set; }
+    public string? ChangeQuantityMessage { get; set; }
     public DateTime? DateChangeQuantityMessage { get; set; }
     public int? ShippingTruckId { get; set; }
     public ShippingTruck ShippingTruck { get; set; }

@@ -13,7 +13,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
     [Table("RepresentativeVisitPlanDetails", Schema = "Sales")]
     public class RepresentativeVisitPlanDetail : BaseEntity
     {
-        public string Note { get; set; }
+        public string? Note { get; set; }
         public int ClientId { get; set; }
         /// <summary>
         /// Date is the planned day, while StartDate and CompleteDate stay null until the visit
@@ -34,11 +34,11 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
         /// <summary>
         /// Cancel and reschedule reasons each pair a free-text note with an optional lookup id.
         /// </summary>
-        public string CancelReasonNote { get; set; }
+        public string? CancelReasonNote { get; set; }
         public int? VisitCancelReasonId { get; set; }
-        public string RescheduleReasonNote { get; set; }
+        public string? RescheduleReasonNote { get; set; }
         public int? VisitRescheduleReasonId { get; set; }
-        public string Path { get; set; }
+        public string? Path { get; set; }
         /// <summary>
         /// Nullable, but new visits start as not notified.
         /// </summary>

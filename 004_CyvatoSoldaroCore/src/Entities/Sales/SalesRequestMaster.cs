@@ -45,7 +45,7 @@ public class SalesRequestMaster : BaseEntity
     public virtual List<SalesRequestDetail>? SalesRequestDetails { get; set; }
     public virtual TbAgent Client { get; set; }
     public virtual TbAgentLocation ClientLocation { get; set; }
-    public string ChangeQuantityMessage { get; set; }
+    public string? ChangeQuantityMessage { get; set; }
     public DateTime? DateChangeQuantityMessage { get; set; }
     public int? StoreId { get; set; }
     public Store Store { get; set; }

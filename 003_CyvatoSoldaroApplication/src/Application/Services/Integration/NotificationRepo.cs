@@ -50,7 +50,7 @@ namespace Application.Services.Integration
         }
         protected void LogRowRegister(ref Notification entity)
         {
-            entity.IPDeviceCreaded = entity.IPDeviceLastEdit = _accssor.HttpContext.Connection.RemoteIpAddress.ToString();
+            entity.IPDeviceCreaded = entity.IPDeviceLastEdit = _accssor.HttpContext.Connection.RemoteIpAddress?.ToString();
             entity.LastModificationTime=entity.CreationTime=_iClockService.Now;
             entity.CreatorId = entity.LastModifierId = _iCurrentUser.Id;
             entity.EmployeeId=_iCurrentUser.EmployeeId;

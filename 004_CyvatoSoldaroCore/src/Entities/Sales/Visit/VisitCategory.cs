@@ -14,7 +14,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales.Visit
 
         public int ServiceCategoryId { get; set; }
         public int VisitId { get; set; }
-        public string Path { get; set; }
+        public string? Path { get; set; }
         public int Quantity { get; set; }
         public TbServiceCategory ServiceCategory { get; set; }
         public RepresentativeVisitPlanDetail Visit { get; set; }
