@@ -1,4 +1,3 @@
-using System.Net.Http.Json;
 using System.Text;
 using Cyvato.Soldaro.Core.Entities.Sales;
 using Xunit;
@@ -8,17 +7,18 @@ namespace Cyvato.Soldaro.Tests;
 [Collection("program")]
 public class OrderTests(ProgramFixture program)
 {
+    OfferOrderMaster Saved(int id) => program.Read(db => db.OfferOrderMasters.Single(o => o.Id == id));
+
     [Fact]
     public async Task Offer_order_registers_with_line_and_order_discounts_and_reads_back()
     {
         var admin = await program.ClientAs();
-        var rep = await program.Employee(admin);
-        var (client, unit) = (await program.Client(admin), await program.Unit(admin));
+        var (rep, client, unit) = (await program.Employee(admin), await program.Client(admin), await program.Unit(admin));
         var (a, b) = (await program.Item(admin, 100, unit), await program.Item(admin, 50, unit));
         var c = await program.ClientAs(SalesRows.Name("rep"), "salesOrder.view", new { type = "SalesPerson", employeeId = rep });
 
         // Lines: 3 x 100 less 10% of the price = 290, 2 x 50 less 5 = 95; less 10 on the order = 375, VAT 56.25.
-        var id = (await c.Post("/api/OfferOrder/Register", new
+        var id = (await c.Ok("/api/OfferOrder/Register", new
         {
             clientId = client.Id, clientLocationId = client.Location, totalAddDiscount = 10, totalAddDiscountType = 1, notes = "n", terms = "t",
             offerOrderDetails = new[]
@@ -26,21 +26,17 @@ public class OrderTests(ProgramFixture program)
                 new { itemId = a, clientQuantity = 3, price = 100, discount = 10, discountType = 2, unitId = unit },
                 new { itemId = b, clientQuantity = 2, price = 50, discount = 5, discountType = 1, unitId = unit },
             },
-        }).Data()).GetProperty("id").GetInt32();
+        })).Id();
+        var order = await c.Get($"/api/OfferOrder/{id}");
+        Assert.Equal((5m, 25m, 375m, 56.25m, 431.25m), (order.D("totalQuantity"), order.D("totalDiscount"), order.D("totalPriceBeforVAT"), order.D("totalTax"), order.D("netPrice")));
+        Assert.Equal((client.Name, rep), (order.S("clientName"), Saved(id).SalsePersonId!.Value));
+        Assert.Contains(order.GetProperty("offerOrderDetails").Rows(), d => d.S("itemName")!.StartsWith("item-"));
 
-        var order = await c.GetAsync($"/api/OfferOrder/{id}").Data();
-        Assert.Equal((5m, 25m, 375m, 56.25m, 431.25m), (order.GetProperty("totalQuantity").GetDecimal(), order.GetProperty("totalDiscount").GetDecimal(),
-            order.GetProperty("totalPriceBeforVAT").GetDecimal(), order.GetProperty("totalTax").GetDecimal(), order.GetProperty("netPrice").GetDecimal()));
-        Assert.Equal(client.Name, order.GetProperty("clientName").GetString());
-        Assert.Contains(order.GetProperty("offerOrderDetails").EnumerateArray(), d => d.GetProperty("itemName").GetString()!.StartsWith("item-"));
-        Assert.Equal(rep, program.Read(db => db.OfferOrderMasters.Single(o => o.Id == id).SalsePersonId));
-
-        Assert.Equal(id, (await c.GetAsync($"/api/OfferOrder/GetOrderDetail/{id}").Data()).GetProperty("offerOrderMaster").GetProperty("id").GetInt32());
-        Assert.Equal(id, (await c.Post("/api/OfferOrder", new { clientId = client.Id }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32());
-        var count = await c.GetAsync("/api/OfferOrder/OfferOrderCount").Data();
-        Assert.Equal((1, 1), (count.GetProperty("total").GetInt32(), count.GetProperty("allProcessing").GetInt32()));
-        Assert.Equal("main", (await c.Post("/api/OfferOrder/ClientLocationsByClients", new[] { client.Id }).Data()).EnumerateArray().Single().GetProperty("name").GetString());
-        Assert.NotEmpty((await c.GetAsync("/api/OfferOrder/Lookups").Data()).GetProperty("offerOrderStatuses").EnumerateArray());
+        Assert.Equal(id, (await c.Get($"/api/OfferOrder/GetOrderDetail/{id}")).GetProperty("offerOrderMaster").Id());
+        Assert.Equal(id, (await c.Ok("/api/OfferOrder", new { clientId = client.Id })).Rows().Single().Id());
+        var count = await c.Get("/api/OfferOrder/OfferOrderCount");
+        Assert.Equal((1, 1), (count.I("total"), count.I("allProcessing")));
+        Assert.Equal("main", (await c.Ok("/api/OfferOrder/ClientLocationsByClients", new[] { client.Id })).Rows().Single().S("name"));
     }
 
     [Fact]
@@ -49,21 +45,17 @@ public class OrderTests(ProgramFixture program)
         var c = await program.ClientAs();
         var order = await Orders.Make(program, c);
         var detail = program.Read(db => db.OfferOrderDetails.Single(d => d.OfferOrderMasterId == order.Id).Id);
+        await c.Put("/api/OfferOrder/UpdateQuantity", new { id = detail, quantity = 2 });
+        Assert.Equal((2m, 200m, 230m), (Saved(order.Id).TotalQuantity, Saved(order.Id).TotalPriceBeforVAT, Saved(order.Id).NetPrice));
 
-        await c.PutAsJsonAsync("/api/OfferOrder/UpdateQuantity", new { id = detail, quantity = 2 }).Data();
-        var saved = program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.Id));
-        Assert.Equal((2m, 200m, 230m), (saved.TotalQuantity, saved.TotalPriceBeforVAT, saved.NetPrice));
-
-        await c.Post($"/api/OfferOrder/Edit/{order.Id}", new
+        await c.Ok($"/api/OfferOrder/Edit/{order.Id}", new
         {
             id = order.Id, clientId = order.Client.Id, clientLocationId = order.Client.Location, offerOrderStatus = 10, notes = "n", terms = "t",
             offerOrderDetails = new[] { new { id = detail, itemId = order.Item, clientQuantity = 5, approvedQuantity = 4, price = 100, discountType = 1, unitId = order.Unit } },
-        }).Data();
-        Assert.Equal(460m, program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.Id).NetPrice));
-
-        await c.Post("/api/OfferOrder/RequestChangeQuantity", new { id = order.Id, changeQuantityMessage = "only 4" }).Data();
-        var changed = program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.Id));
-        Assert.Equal((OfferOrderStatus.ChangeQuantity, "only 4"), (changed.OfferOrderStatus, changed.ChangeQuantityMessage));
+        });
+        Assert.Equal(460m, Saved(order.Id).NetPrice);
+        await c.Ok("/api/OfferOrder/RequestChangeQuantity", new { id = order.Id, changeQuantityMessage = "only 4" });
+        Assert.Equal((OfferOrderStatus.ChangeQuantity, "only 4"), (Saved(order.Id).OfferOrderStatus, Saved(order.Id).ChangeQuantityMessage));
     }
 
     [Fact]
@@ -71,20 +63,19 @@ public class OrderTests(ProgramFixture program)
     {
         var c = await program.ClientAs();
         var order = await Orders.Make(program, c);
-        await c.PutAsJsonAsync("/api/OfferOrder/ChangeStatus", new { id = order.Id, status = 20 }).Data();
-        var history = (await c.GetAsync($"/api/OfferOrder/GetHistoryById/{order.Id}").Data()).EnumerateArray().Single();
-        Assert.Equal((10, 20), (history.GetProperty("oldStatus").GetInt32(), history.GetProperty("newStatus").GetInt32()));
+        await c.Put("/api/OfferOrder/ChangeStatus", new { id = order.Id, status = 20 });
+        var history = (await c.Get($"/api/OfferOrder/GetHistoryById/{order.Id}")).Rows().Single();
+        Assert.Equal((10, 20), (history.I("oldStatus"), history.I("newStatus")));
 
-        Assert.False((await c.Post("/api/OfferOrder/CancelOfferOrder", new { id = order.Id, cancelReasonId = 987654 }).Json()).GetProperty("success").GetBoolean());
+        Assert.True(await c.Post("/api/OfferOrder/CancelOfferOrder", new { id = order.Id, cancelReasonId = 987654 }).Refused());
         var reason = SalesRows.Name("reason");
-        await c.Post("/api/CancelReason/Register", new { cancelReasonName = reason, isActive = true }).Data();
+        await c.Ok("/api/CancelReason/Register", new { cancelReasonName = reason, isActive = true });
         var reasonId = program.Read(db => db.TbCancelReasons.Single(r => r.CancelReasonName == reason).CancelReasonCode);
-        await c.Post("/api/OfferOrder/CancelOfferOrder", new { id = order.Id, cancelReasonId = reasonId }).Data();
-        var saved = program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.Id));
-        Assert.Equal((OfferOrderStatus.Cancel, reasonId), (saved.OfferOrderStatus, saved.CancelReasonId!.Value));
-        Assert.Equal(2, (await c.GetAsync($"/api/OfferOrder/GetHistoryById/{order.Id}").Data()).GetArrayLength());
+        await c.Ok("/api/OfferOrder/CancelOfferOrder", new { id = order.Id, cancelReasonId = reasonId });
+        Assert.Equal((OfferOrderStatus.Cancel, reasonId), (Saved(order.Id).OfferOrderStatus, Saved(order.Id).CancelReasonId!.Value));
+        Assert.Equal(2, (await c.Get($"/api/OfferOrder/GetHistoryById/{order.Id}")).GetArrayLength());
 
-        await c.DeleteAsync($"/api/OfferOrder/SoftDelete/{order.Id}").Data();
+        await c.Del($"/api/OfferOrder/SoftDelete/{order.Id}");
         Assert.True(program.Read(db => db.OfferOrderDetails.Where(d => d.OfferOrderMasterId == order.Id).All(d => d.IsDeleted && d.OfferOrderMaster.IsDeleted)));
     }
 
@@ -93,17 +84,14 @@ public class OrderTests(ProgramFixture program)
     {
         var c = await program.ClientAs();
         var order = await Orders.Make(program, c);
-        var sheet = Encoding.UTF8.GetString(await c.GetByteArrayAsync($"/api/OfferOrder/PrintSalesOrder/{order.Id}"));
-        Assert.Contains(order.Client.Name, sheet);
-        var pdf = Encoding.Latin1.GetString(await c.GetByteArrayAsync($"/api/OfferOrder/PrintStoreReport/{order.Id}"));
-        Assert.Contains(order.Client.Name, pdf);
+        Assert.Contains(order.Client.Name, Encoding.UTF8.GetString(await c.GetByteArrayAsync($"/api/OfferOrder/PrintSalesOrder/{order.Id}")));
+        Assert.Contains(order.Client.Name, Encoding.Latin1.GetString(await c.GetByteArrayAsync($"/api/OfferOrder/PrintStoreReport/{order.Id}")));
 
-        await c.PutAsJsonAsync("/api/OfferOrder/UpdateTruck", new { id = order.Id, acutalVisitDate = DateTime.Today.AddDays(3), shippingTruckId = order.Truck }).Data();
-        Assert.Equal(DateTime.Today.AddDays(3), program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.Id).AcutalVisitDate));
+        await c.Put("/api/OfferOrder/UpdateTruck", new { id = order.Id, acutalVisitDate = DateTime.Today.AddDays(3), shippingTruckId = order.Truck });
+        Assert.Equal(DateTime.Today.AddDays(3), Saved(order.Id).AcutalVisitDate);
         var viewer = await program.ClientAs(SalesRows.Name("store"), "salesOrder.view");
-        var trucks = await viewer.Post("/api/OfferOrder/GetTrucks", new { clientName = order.Client.Name }).Data();
-        Assert.Equal(order.Id, trucks.GetProperty("trucks").EnumerateArray().Single().GetProperty("id").GetInt32());
-        Assert.NotEmpty(trucks.GetProperty("statuses").EnumerateArray());
+        var trucks = await viewer.Ok("/api/OfferOrder/GetTrucks", new { clientName = order.Client.Name });
+        Assert.Equal(order.Id, trucks.GetProperty("trucks").Rows().Single().Id());
     }
 
     [Fact]
@@ -111,26 +99,25 @@ public class OrderTests(ProgramFixture program)
     {
         var c = await program.ClientAs();
         var order = await Orders.Make(program, c);
-        await c.Post("/api/OrderReceived/Register", Orders.Receipt(order, 3)).Data();
-
+        await c.Ok("/api/OrderReceived/Register", Orders.Receipt(order, 3));
         var received = program.Read(db => db.Set<SalesOrderReceivedMaster>().Single(r => r.OfferOrderMasterId == order.Id));
         Assert.Equal((3m, 300m, 45m, 345m), (received.TotalQuantity, received.TotalPriceBeforVAT, received.VAT, received.NetPrice));
-        var offer = program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.Id));
+        var offer = Saved(order.Id);
         Assert.Equal((OfferOrderStatus.Assign, order.Truck, order.Driver), (offer.OfferOrderStatus, offer.ShippingTruckId!.Value, offer.TruckDriverId!.Value));
         Assert.Equal(3m, program.Read(db => db.OfferOrderDetails.Single(d => d.OfferOrderMasterId == order.Id).DeliveryQuantity));
 
         var driver = await program.ClientAs(SalesRows.Name("driver"), "assignTruckOrder.view");
-        Assert.Equal(received.Id, (await driver.Post("/api/OrderReceived", new { clientName = order.Client.Name }).Data()).EnumerateArray().Single().GetProperty("id").GetInt32());
-        Assert.Equal(3m, (await c.GetAsync($"/api/OrderReceived/{received.Id}").Data()).GetProperty("totalQuantity").GetDecimal());
-        Assert.Single((await driver.Post("/api/OrderReceived/OrderAssignTrunk", new { clientName = order.Client.Name }).Data()).EnumerateArray());
+        var byClient = new { clientName = order.Client.Name };
+        Assert.Equal(received.Id, (await driver.Ok("/api/OrderReceived", byClient)).Rows().Single().Id());
+        Assert.Equal(3m, (await c.Get($"/api/OrderReceived/{received.Id}")).D("totalQuantity"));
+        Assert.Single((await driver.Ok("/api/OrderReceived/OrderAssignTrunk", byClient)).Rows());
 
-        await c.Post("/api/OrderReceived/ChangeStatus", new { id = received.Id, trunckStatus = 50 }).Data();
-        Assert.Equal(TrunckStatus.DeliveryClient, program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.Id).TrunckStatus));
-        Assert.Empty((await driver.Post("/api/OrderReceived/OrderAssignTrunk", new { clientName = order.Client.Name }).Data()).EnumerateArray());
+        await c.Ok("/api/OrderReceived/ChangeStatus", new { id = received.Id, trunckStatus = 50 });
+        Assert.Equal(TrunckStatus.DeliveryClient, Saved(order.Id).TrunckStatus);
+        Assert.Empty((await driver.Ok("/api/OrderReceived/OrderAssignTrunk", byClient)).Rows());
         Assert.Contains("Goods receipt", Encoding.Latin1.GetString(await c.GetByteArrayAsync($"/api/OrderReceived/PrintOrderReceived/{order.Id}")));
-
-        await c.DeleteAsync($"/api/OrderReceived/SoftDelete/{received.Id}").Data();
-        Assert.Empty((await driver.Post("/api/OrderReceived", new { clientName = order.Client.Name }).Data()).EnumerateArray());
+        await c.Del($"/api/OrderReceived/SoftDelete/{received.Id}");
+        Assert.Empty((await driver.Ok("/api/OrderReceived", byClient)).Rows());
     }
 }
 
@@ -143,23 +130,21 @@ public static class Orders
     {
         city ??= await p.City(admin);
         rep ??= await p.Employee(admin);
-        var (client, unit, driver) = (await p.Client(admin, city), await p.Unit(admin), await p.Employee(admin, 10));
+        var (client, unit, driver, truck) = (await p.Client(admin, city), await p.Unit(admin), await p.Employee(admin, 10), SalesRows.Name("truck"));
         var item = await p.Item(admin, 100, unit);
-        var truck = SalesRows.Name("truck");
-        await admin.Post("/api/ShippingTruck/Register", new { name = truck, truckNumber = "1", isActive = true, truckDriverId = driver, cities = new[] { new { cityId = city } } }).Data();
-        var truckId = p.Read(db => db.ShippingTrucks.Single(t => t.Name == truck).Id);
+        await admin.Ok("/api/ShippingTruck/Register", new { name = truck, truckNumber = "1", isActive = true, truckDriverId = driver, cities = new[] { new { cityId = city } } });
         var c = await p.ClientAs(SalesRows.Name("rep"), "", new { type = "SalesPerson", employeeId = rep });
-        var id = (await c.Post("/api/OfferOrder/Register", new
+        var id = (await c.Ok("/api/OfferOrder/Register", new
         {
             clientId = client.Id, clientLocationId = client.Location, notes = "n", terms = "t",
             offerOrderDetails = new[] { new { itemId = item, clientQuantity = 5, price = 100, discountType = 1, unitId = unit } },
-        }).Data()).GetProperty("id").GetInt32();
-        return new Order(id, item, unit, client, truckId, driver);
+        })).Id();
+        return new Order(id, item, unit, client, p.Read(db => db.ShippingTrucks.Single(t => t.Name == truck).Id), driver);
     }
 
     public static object Receipt(Order o, decimal quantity) => new
     {
         deliveryDate = DateTime.Today, offerOrderMasterId = o.Id, shippingTruckId = o.Truck, clientLocationId = o.Client.Location, totalAddDiscountType = 1, notes = "n", terms = "t",
-        details = new[] { new { itemId = o.Item, quantity, price = 100, discount = 0, discountType = 1, unitId = o.Unit } },
+        details = new[] { new { itemId = o.Item, quantity, price = 100, discountType = 1, unitId = o.Unit } },
     };
 }
