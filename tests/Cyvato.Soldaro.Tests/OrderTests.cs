@@ -13,7 +13,8 @@ public class OrderTests(ProgramFixture program)
     public async Task Offer_order_registers_with_line_and_order_discounts_and_reads_back()
     {
         var admin = await program.ClientAs();
-        var (rep, client, unit) = (await program.Employee(admin), await program.Client(admin), await program.Unit(admin));
+        var (rep, unit) = (await program.Employee(admin), await program.Unit(admin));
+        var client = await program.Client(admin, rep: rep);
         var (a, b) = (await program.Item(admin, 100, unit), await program.Item(admin, 50, unit));
         var c = await program.ClientAs(SalesRows.Name("rep"), "salesOrder.view", new { type = "SalesPerson", employeeId = rep });
 
@@ -37,6 +38,7 @@ public class OrderTests(ProgramFixture program)
         var count = await c.Get("/api/OfferOrder/OfferOrderCount");
         Assert.Equal((1, 1), (count.I("total"), count.I("allProcessing")));
         Assert.Equal("main", (await c.Ok("/api/OfferOrder/ClientLocationsByClients", new[] { client.Id })).Rows().Single().S("name"));
+        Assert.True((await c.Get("/api/OfferOrder/GetAssignSalesOrder")).GetProperty("orders").Has(id));
     }
 
     [Fact]

@@ -127,11 +127,12 @@ public class SalesTests(ProgramFixture program)
         program.ApprovalSetting(RequestType.SalesRequest);
         var admin = await program.ClientAs();
         var (rep, client, unit) = (await program.Employee(admin), await program.Client(admin), await program.Unit(admin));
-        var item = await program.Item(admin, 50, unit);
+        var (item, plan) = (await program.Item(admin, 50, unit), await Visits.Plan(program, admin));
+        var visit = program.Read(db => db.Set<RepresentativeVisitPlanDetail>().Single(v => v.RepresentativeVisitPlanMasterId == plan.Id).Id);
         var c = await program.ClientAs(SalesRows.Name("rep"), "salesRequest.view,salesRequest.viewByCreate", new { type = "SalesPerson", employeeId = rep });
         object Request(decimal approved, int? detail = null, int? id = null) => new
         {
-            id, clientId = client.Id, clientLocationId = client.Location, clientVisitDate = DateTime.Today, totalAddDiscount = 10, totalAddDiscountType = 2, notes = "n", terms = "t", approvalDetails = "d",
+            id, clientId = client.Id, clientLocationId = client.Location, clientVisitDate = DateTime.Today, totalAddDiscount = 10, totalAddDiscountType = 2, notes = "n", terms = "t", approvalDetails = "d", visitId = visit,
             salesRequestDetails = new[] { new { id = detail, itemId = item, clientQuantity = 4, approvedQuantity = approved, price = 50, discountType = 1, unitId = unit } },
         };
 
@@ -141,6 +142,7 @@ public class SalesTests(ProgramFixture program)
         var saved = program.Read(db => db.Set<SalesRequestMaster>().Single(s => s.Id == id));
         Assert.Equal((SalesRequestStatus.UnderReview, rep, 180m, 27m, 207m), (saved.SalesRequestStatus!.Value, saved.SalsePersonId!.Value, saved.TotalPriceBeforVAT, saved.TotalTax, saved.NetPrice));
         Assert.True(program.Read(db => db.ApprovalRequests.Any(a => a.MasterId == id && a.Type == RequestType.SalesRequest)));
+        Assert.Equal(TypeStatusVisit.Start, program.Read(db => db.Set<RepresentativeVisitPlanDetail>().Single(v => v.Id == visit).Type));
 
         var read = await c.Get($"/api/SalesRequest/{id}");
         Assert.Equal(client.Name, read.S("clientName"));
@@ -244,11 +246,11 @@ public static class SalesRows
     }
 
     /// <summary>A client, then its main location.</summary>
-    public static async Task<(int Id, int Location, string Name)> Client(this ProgramFixture p, HttpClient c, int? city = null)
+    public static async Task<(int Id, int Location, string Name)> Client(this ProgramFixture p, HttpClient c, int? city = null, int? rep = null)
     {
         var (name, licence) = (Name("client"), Random.Shared.NextInt64(1, long.MaxValue).ToString());
         city ??= await p.City(c);
-        await c.PostAsync("/api/Agent/Register", Form(("AgentName", name), ("CityCode", $"{city}"), ("Mobile", "0500000000"), ("NumberMunicipalLicense", licence))).Data();
+        await c.PostAsync("/api/Agent/Register", Form(("AgentName", name), ("CityCode", $"{city}"), ("Mobile", "0500000000"), ("NumberMunicipalLicense", licence), ("SalesPersonId", $"{rep}"))).Data();
         var id = p.Read(db => db.TbAgents.Single(x => x.AgentName == name).AgentCode);
         await c.Ok("/api/Agent/AddLocation", new { agentCode = id, cityCode = city, name = "main", isMain = true });
         return (id, p.Read(db => db.TbAgentLocations.Single(l => l.AgentCode == id).Id), name);

@@ -101,7 +101,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     int RowAffected = await _commonUOW.SaveAllAsync();
 
                     // ✅ Update Visit Status (if visit exists)
-                    if (RowAffected > 1 && SalesRequest.VisitId.HasValue && SalesRequest.VisitId.Value > 0)
+                    if (RowAffected > 0 && SalesRequest.VisitId.HasValue && SalesRequest.VisitId.Value > 0)
                     {
                         await UpdateVisit(SalesRequest.VisitId.Value);
                     }
