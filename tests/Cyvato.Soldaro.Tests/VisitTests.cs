@@ -119,10 +119,16 @@ public class VisitTests(ProgramFixture program)
     public async Task Visit_comments_pictures_and_categories_are_added_changed_and_removed()
     {
         var c = await program.ClientAs();
-        var visit = VisitsOf((await Visits.Plan(program, c)).Id).Single();
+        var plan = await Visits.Plan(program, c);
+        var visit = VisitsOf(plan.Id).Single();
         const string detail = "/api/RepresentativeVisitPlanDetail/";
+        // A comment of the plan's own sales person is the main one.
+        var rep = await program.ClientAs(SalesRows.Name("rep"), "", new { type = "SalesPerson", employeeId = plan.Rep });
+        await rep.Ok(detail + "AddVisitComment", new { visitId = visit, message = "mine" });
         await c.Ok(detail + "AddVisitComment", new { visitId = visit, message = "hello" });
-        var comment = (await c.Get(detail + visit)).GetProperty("visitComments").Rows().Single().Id();
+        var comments = (await c.Get(detail + visit)).GetProperty("visitComments").Rows().ToDictionary(m => m.S("message")!);
+        Assert.Equal((true, false), (comments["mine"].GetProperty("isMain").GetBoolean(), comments["hello"].GetProperty("isMain").GetBoolean()));
+        var comment = comments["hello"].Id();
         await c.Put(detail + "UpdateVisitComment", new { id = comment, message = "changed" });
         await c.Del(detail + $"DeleteVisitComment/{comment}");
         var saved = program.Read(db => db.Set<VisitComment>().Single(m => m.Id == comment));

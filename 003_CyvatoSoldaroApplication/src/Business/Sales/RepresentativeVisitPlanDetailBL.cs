@@ -253,7 +253,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], StatusCodes.Status400BadRequest);
                 }
                 var isMain = false;
-                if (_iCurrentUser.Id == visit.RepresentativeVisitPlanMaster.SalesPersonId)
+                if (_iCurrentUser.EmployeeId == visit.RepresentativeVisitPlanMaster.SalesPersonId)
                     isMain = true;
 
                 var visitComment = new VisitComment
