@@ -21,7 +21,7 @@ public class OrderTests(ProgramFixture program)
         // Lines: 3 x 100 less 10% of the price = 290, 2 x 50 less 5 = 95; less 10 on the order = 375, VAT 56.25.
         var id = (await c.Ok("/api/OfferOrder/Register", new
         {
-            clientId = client.Id, clientLocationId = client.Location, totalAddDiscount = 10, totalAddDiscountType = 1, notes = "n", terms = "t",
+            clientId = client.Id, clientLocationId = client.Location, totalAddDiscount = 10, totalAddDiscountType = 1,
             offerOrderDetails = new[]
             {
                 new { itemId = a, clientQuantity = 3, price = 100, discount = 10, discountType = 2, unitId = unit },
@@ -52,7 +52,7 @@ public class OrderTests(ProgramFixture program)
 
         await c.Ok($"/api/OfferOrder/Edit/{order.Id}", new
         {
-            id = order.Id, clientId = order.Client.Id, clientLocationId = order.Client.Location, offerOrderStatus = 10, notes = "n", terms = "t",
+            id = order.Id, clientId = order.Client.Id, clientLocationId = order.Client.Location, offerOrderStatus = 10,
             offerOrderDetails = new[] { new { id = detail, itemId = order.Item, clientQuantity = 5, approvedQuantity = 4, price = 100, discountType = 1, unitId = order.Unit } },
         });
         Assert.Equal(460m, Saved(order.Id).NetPrice);
@@ -138,7 +138,7 @@ public static class Orders
         var c = await p.ClientAs(SalesRows.Name("rep"), "", new { type = "SalesPerson", employeeId = rep });
         var id = (await c.Ok("/api/OfferOrder/Register", new
         {
-            clientId = client.Id, clientLocationId = client.Location, notes = "n", terms = "t",
+            clientId = client.Id, clientLocationId = client.Location,
             offerOrderDetails = new[] { new { itemId = item, clientQuantity = 5, price = 100, discountType = 1, unitId = unit } },
         })).Id();
         return new Order(id, item, unit, client, p.Read(db => db.ShippingTrucks.Single(t => t.Name == truck).Id), driver);
@@ -146,7 +146,7 @@ public static class Orders
 
     public static object Receipt(Order o, decimal quantity) => new
     {
-        deliveryDate = DateTime.Today, offerOrderMasterId = o.Id, shippingTruckId = o.Truck, clientLocationId = o.Client.Location, totalAddDiscountType = 1, notes = "n", terms = "t",
+        deliveryDate = DateTime.Today, offerOrderMasterId = o.Id, shippingTruckId = o.Truck, clientLocationId = o.Client.Location, totalAddDiscountType = 1,
         details = new[] { new { itemId = o.Item, quantity, price = 100, discountType = 1, unitId = o.Unit } },
     };
 }

@@ -82,7 +82,7 @@ public class SalesTests(ProgramFixture program)
         var c = await program.ClientAs();
         var unit = await program.Unit(c);
         var (item, name) = (await program.Item(c, 200, unit), SalesRows.Name("prices"));
-        var id = (await c.Ok("/api/PriceList/Register", new { name, notes = "n", isActive = true, discountType = 2, discount = 10 })).GetInt32();
+        var id = (await c.Ok("/api/PriceList/Register", new { name, isActive = true, discountType = 2, discount = 10 })).GetInt32();
         Assert.Equal(id, (await c.Ok("/api/PriceList", new { name })).Rows().Single().Id());
 
         await c.Get($"/api/PriceList/UpdatePriceListItemUnit/{id}");
@@ -91,7 +91,7 @@ public class SalesTests(ProgramFixture program)
         await c.Ok("/api/PriceList/EditPriceListItem", new[] { new { id = line.Id(), unitId = unit, itemId = item, priceListMasterId = id, price = 150 } });
         Assert.Equal(150m, (await c.Get($"/api/PriceList/GetPriceListWithUnits/{id}")).Find("id", line.Id()).D("price"));
 
-        await c.Ok($"/api/PriceList/Edit/{id}", new { id, name, notes = "n", isActive = false, discountType = 1, discount = 5 });
+        await c.Ok($"/api/PriceList/Edit/{id}", new { id, name, isActive = false, discountType = 1, discount = 5 });
         Assert.False((await c.Get($"/api/PriceList/{id}")).GetProperty("isActive").GetBoolean());
         await c.Del($"/api/PriceList/SoftDelete/{id}");
         Assert.Empty((await c.Ok("/api/PriceList", new { name })).Rows());
@@ -132,7 +132,7 @@ public class SalesTests(ProgramFixture program)
         var c = await program.ClientAs(SalesRows.Name("rep"), "salesRequest.view,salesRequest.viewByCreate", new { type = "SalesPerson", employeeId = rep });
         object Request(decimal approved, int? detail = null, int? id = null) => new
         {
-            id, clientId = client.Id, clientLocationId = client.Location, clientVisitDate = DateTime.Today, totalAddDiscount = 10, totalAddDiscountType = 2, notes = "n", terms = "t", approvalDetails = "d", visitId = visit,
+            id, clientId = client.Id, clientLocationId = client.Location, clientVisitDate = DateTime.Today, totalAddDiscount = 10, totalAddDiscountType = 2, approvalDetails = "d", visitId = visit,
             salesRequestDetails = new[] { new { id = detail, itemId = item, clientQuantity = 4, approvedQuantity = approved, price = 50, discountType = 1, unitId = unit } },
         };
 
@@ -169,13 +169,13 @@ public class SalesTests(ProgramFixture program)
         var item = await program.Item(c, 100, unit);
         var id = (await c.Ok("/api/SalesRequest/Register", new
         {
-            clientId = client.Id, clientVisitDate = DateTime.Today, notes = "n", terms = "t", approvalDetails = "d",
+            clientId = client.Id, clientVisitDate = DateTime.Today, approvalDetails = "d",
             salesRequestDetails = new[] { new { itemId = item, clientQuantity = 1, price = 100, discountType = 1, unitId = unit } },
         })).Id();
         SalesRequestStatus? Status() => program.Read(db => db.Set<SalesRequestMaster>().Single(s => s.Id == id).SalesRequestStatus);
 
         // An approved credit limit request sets the client's limit: 50 is below the 115 net, 500 above it.
-        await c.Ok("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 50, notes = "n", approvalDetails = "d" });
+        await c.Ok("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 50, approvalDetails = "d" });
         var request = program.Read(db => db.RequestPersonSales.Single(r => r.ClientId == client.Id).Id);
         await c.Ok("/api/RequestPersonSales/UpdateLimit", new { id = request, requestPersonStatus = 30, cost = 50 });
         Assert.Equal("ClientLimitLessNet", (await c.PutAsJsonAsync("/api/SalesRequest/ChangeStatus", new { id, status = 20 }).Json()).S("message"));
@@ -195,16 +195,16 @@ public class SalesTests(ProgramFixture program)
         program.ApprovalSetting(RequestType.CustomerLimitRequest);
         var c = await program.ClientAs(SalesRows.Name("seller"), "requestPersonSales.view,requestPersonSales.viewByCreate");
         var client = await program.Client(await program.ClientAs());
-        await c.Ok("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 900, notes = "n", approvalDetails = "d" });
+        await c.Ok("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 900, approvalDetails = "d" });
         var id = (await c.Ok("/api/RequestPersonSales", new { clientId = client.Id })).Rows().Single().Id();
         Assert.True(program.Read(db => db.ApprovalRequests.Any(a => a.MasterId == id && a.Type == RequestType.CustomerLimitRequest)));
 
         await c.Put($"/api/RequestPersonSales/Send/{id}");
         Assert.Equal(1, (await c.Get("/api/RequestPersonSales/GetRequestCount")).I("pending"));
-        Assert.True(await c.Post("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 950, notes = "n" }).Refused());
+        Assert.True(await c.Post("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 950 }).Refused());
         var view = await c.Get($"/api/RequestPersonSales/ViewRequest/{id}");
         Assert.Equal((client.Name, 900m), (view.S("customerName"), view.D("cost")));
-        await c.Put($"/api/RequestPersonSales/Edit/{id}", new { id, clientId = client.Id, cost = 700, notes = "n" });
+        await c.Put($"/api/RequestPersonSales/Edit/{id}", new { id, clientId = client.Id, cost = 700 });
         Assert.Equal(700m, (await c.Get($"/api/RequestPersonSales/{id}")).D("cost"));
     }
 

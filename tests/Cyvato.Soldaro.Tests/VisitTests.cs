@@ -17,7 +17,7 @@ public class VisitTests(ProgramFixture program)
         foreach (var route in new[] { "VisitType", "VisitObjective", "VisitCancelReason", "VisitRescheduleReason" })
         {
             var id = await Visits.Lookup(c, route);
-            await c.Put($"/api/{route}/Edit/{id}", new { id, nameEn = "renamed", nameAr = "ar", color = "blue", isActive = true });
+            await c.Put($"/api/{route}/Edit/{id}", new { id, nameEn = "renamed", nameAr = "ar", isActive = true });
             Assert.Equal("renamed", (await c.Get($"/api/{route}/{id}")).S("nameEn"));
             Assert.True((await c.Get($"/api/{route}/GetDropDown")).Has(id));
             await c.Del($"/api/{route}/{id}");
@@ -107,7 +107,7 @@ public class VisitTests(ProgramFixture program)
         Assert.True(await c.PutAsJsonAsync(detail + "UpdateVisitStatus", new { id = done, status = 20 }).Refused());
         await c.Put(detail + "CancelVisit", new { id = cancelled, cancelReasonId = cancel, note = "closed" });
         await c.Put(detail + "ReschadualVisit", new { id = moved, reschadualReasonId = reschedule, date = plan.From.AddDays(6), note = "later" });
-        await c.Put(detail + "UpdateVisitStatus", new { id = moved, status = 100, note = "late" });
+        await c.Put(detail + "UpdateVisitStatus", new { id = moved, status = 100 });
 
         Assert.Equal((VisitStatus.Complete, "done"), (Visit(done).Status, Visit(done).SalesPersonNote));
         Assert.Equal((VisitStatus.Cancel, cancel, "closed"), (Visit(cancelled).Status, Visit(cancelled).VisitCancelReasonId!.Value, Visit(cancelled).CancelReasonNote));
@@ -163,7 +163,7 @@ public static class Visits
     public static async Task<int> Lookup(HttpClient c, string route)
     {
         var name = SalesRows.Name(route);
-        await c.Ok($"/api/{route}/Register", new { nameEn = name, nameAr = name, color = "red", isActive = true });
+        await c.Ok($"/api/{route}/Register", new { nameEn = name, nameAr = name, isActive = true });
         return (await c.Ok($"/api/{route}", Newest)).Find("nameEn", name).Id();
     }
 

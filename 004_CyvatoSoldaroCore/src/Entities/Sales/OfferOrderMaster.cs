@@ -38,8 +38,8 @@ public class OfferOrderMaster : BaseEntity
     public DiscountType TotalAddDiscountType { get; set; }
     public decimal TotalPriceBeforVAT { get; set; }
     public decimal NetPrice { get; set; }
-    public string Notes { get; set; }
-    public string Terms { get; set; }
+    public string? Notes { get; set; }
+    public string? Terms { get; set; }
     /// <summary>
     /// New offers start as Pending; status changes are kept in OfferOrderHistory.
     /// </summary>

@@ -15,7 +15,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
 
         public string Name { get; set; }
         public bool IsActive { get; set; }
-        public string Notes { get; set; }
+        public string? Notes { get; set; }
         public int? ClientGroupId { get; set; }
         public virtual ClientGroup ClientGroup { get; set; }
         /// <summary>

@@ -59,7 +59,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
     {
         public string NameAr { get; set; }
         public string NameEn { get; set; }
-        public string Color { get; set; }
+        public string? Color { get; set; }
         public bool IsActive { get; set; }
     }
 }

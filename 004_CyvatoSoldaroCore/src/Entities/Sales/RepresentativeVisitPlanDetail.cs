@@ -24,7 +24,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
         public DateTime? CompleteDate { get; set; }
         public int VisitTypeId { get; set; }
         public VisitStatus Status { get; set; }
-        public string SalesPersonNote { get; set; }
+        public string? SalesPersonNote { get; set; }
         public int RepresentativeVisitPlanMasterId { get; set; }
         /// <summary>
         /// Position of the visit within its plan.

@@ -13,7 +13,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales
         public int ClientId { get; set; }
         public TbAgent Client { get; set; }
         public decimal Cost { get; set; }
-        public string Notes { get; set; }
+        public string? Notes { get; set; }
         public string? Response { get; set; }
         /// <summary>
         /// New requests default to asking for a credit limit increase.

@@ -27,8 +27,8 @@ public class SalesOrderReceivedMaster : BaseEntity
     public DiscountType TotalAddDiscountType { get; set; }
     public decimal TotalPriceBeforVAT { get; set; }
     public decimal NetPrice { get; set; }
-    public string Notes { get; set; }
-    public string Terms { get; set; }
+    public string? Notes { get; set; }
+    public string? Terms { get; set; }
     /// <summary>
     /// Required link, so every received order must belong to an offer.
     /// </summary>

@@ -38,8 +38,8 @@ public class SalesRequestMaster : BaseEntity
     /// </summary>
     public decimal VAT { get; set; } = 15;
     public decimal NetPrice { get; set; }
-    public string Notes { get; set; }
-    public string Terms { get; set; }
+    public string? Notes { get; set; }
+    public string? Terms { get; set; }
     public int? SalsePersonId { get; set; }
     public TbEmployee SalsePerson { get; set; }
     public virtual List<SalesRequestDetail>? SalesRequestDetails { get; set; }

@@ -11,7 +11,7 @@ namespace Cyvato.Soldaro.Core.Entities.Sales.Visit
     {
         public string NameAr { get; set; }
         public string NameEn { get; set; }
-        public string Color { get; set; }
+        public string? Color { get; set; }
         public bool IsActive { get; set; }
     }
 }
