@@ -24,4 +24,15 @@ public static class Api
     }
 
     public static Task<HttpResponseMessage> Post(this HttpClient client, string url, object body) => client.PostAsJsonAsync(url, body);
+
+    public static Task<HttpResponseMessage> Put(this HttpClient client, string url, object body = null) =>
+        body == null ? client.PutAsync(url, null) : client.PutAsJsonAsync(url, body);
+
+    public static Task<JsonElement> Get(this HttpClient client, string url) => client.GetAsync(url).Data();
+
+    /// <summary>Asserts an answer whose envelope says the program refused.</summary>
+    public static async Task Refused(this Task<HttpResponseMessage> call) => Assert.False((await call.Json()).GetProperty("success").GetBoolean());
+
+    /// <summary>A member's text ("b2", "450", "True").</summary>
+    public static string S(this JsonElement e, string name) => e.GetProperty(name).ToString();
 }

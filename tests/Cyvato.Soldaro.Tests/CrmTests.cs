@@ -125,18 +125,9 @@ public class Crm(ProgramFixture program, HttpClient admin)
 
 public static class CrmApi
 {
-    public static Task<JsonElement> Get(this HttpClient client, string url) => client.GetAsync(url).Data();
-
-    public static Task<HttpResponseMessage> Put(this HttpClient client, string url, object body) => client.PutAsJsonAsync(url, body);
-
-    public static async Task Refused(this Task<HttpResponseMessage> call) => Assert.False((await call.Json()).GetProperty("success").GetBoolean());
-
     public static IEnumerable<int> Ids(this JsonElement list) => list.EnumerateArray().Select(e => e.GetProperty("id").GetInt32());
 
     public static int One(this JsonElement list) => list.Ids().Single();
-
-    /// <summary>A member's text ("b2", "450", "True").</summary>
-    public static string S(this JsonElement e, string name) => e.GetProperty(name).ToString();
 }
 
 [Collection("program")]
