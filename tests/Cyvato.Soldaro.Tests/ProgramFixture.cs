@@ -3,6 +3,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using Cyvato.Soldaro.Infrastructure.Data;
 using Cyvato.Soldaro.WebApi.Controllers.Lookup;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
@@ -39,7 +40,18 @@ public class ProgramFixture : WebApplicationFactory<CityController>
     private static string Connection(string database) =>
         new NpgsqlConnectionStringBuilder(Settings.GetConnectionString("DevelopmentConnection")) { Database = database }.ConnectionString;
 
-    protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseEnvironment("Development");
+    protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseEnvironment("Development")
+        .ConfigureServices(services => services.AddTransient<IStartupFilter, CallerAddress>());
+
+    /// <summary>TestServer leaves the caller's address empty, which a real server always gives.</summary>
+    private class CallerAddress : IStartupFilter
+    {
+        public Action<IApplicationBuilder> Configure(Action<IApplicationBuilder> next) => app =>
+        {
+            app.Use((context, call) => { context.Connection.RemoteIpAddress ??= System.Net.IPAddress.Loopback; return call(); });
+            next(app);
+        };
+    }
 
     /// <summary>A client carrying a token of the sign-in stand-in for this user (made where missing).</summary>
     public async Task<HttpClient> ClientAs(string userName = "admin", string permissions = "*", object? more = null)
@@ -50,7 +62,8 @@ public class ProgramFixture : WebApplicationFactory<CityController>
         request["permissions"] = permissions;
         request["database"] = Database;
         using var signIn = new HttpClient();
-        var answer = await signIn.PostAsJsonAsync("http://127.0.0.1:5100/token", request);
+        // A sized body: the stand-in reads Content-Length and takes a chunked body for an empty one.
+        var answer = await signIn.PostAsync("http://127.0.0.1:5100/token", new StringContent(request.ToJsonString(), System.Text.Encoding.UTF8, "application/json"));
         var token = (await answer.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("token").GetString();
         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
         return client;
