@@ -1,0 +1,172 @@
+using System.Net.Http.Json;
+using System.Text.Json;
+using Xunit;
+
+namespace Cyvato.Soldaro.Tests;
+
+/// <summary>
+/// What the program sends to the outside servers, as their stand-ins received it. The running
+/// stand-ins were started from the main checkout and keep what they receive there.
+/// </summary>
+[Collection("program")]
+public class IntegrationTests(ProgramFixture program)
+{
+    private static List<JsonElement> Received(string stub)
+    {
+        var file = $"{Environment.GetEnvironmentVariable("CYVATO_STUBS") ?? "/work/main/stubs"}/{stub}/data/received.jsonl";
+        return File.Exists(file) ? File.ReadAllLines(file).Select(l => JsonDocument.Parse(l).RootElement.Clone()).ToList() : new();
+    }
+
+    /// <summary>A product of a new category, through the service routes; its code.</summary>
+    private async Task<int> Product(HttpClient client, string name)
+    {
+        await client.PostAsync("/api/ServiceCategory/Register", new MultipartFormDataContent { { new StringContent(name), "ServiceCategoryName" }, { new StringContent("true"), "IsActive" } }).Data();
+        var category = program.Read(db => db.TbServiceCategories.Single(c => c.ServiceCategoryName == name).ServiceCategoryCode);
+        await client.PostAsync("/api/Service/Register", new MultipartFormDataContent { { new StringContent(name), "ServiceName" }, { new StringContent(category.ToString()), "ServiceCategoryCode" }, { new StringContent("10"), "Price" }, { new StringContent("true"), "IsActive" } }).Data();
+        return program.Read(db => db.TbServices.Single(s => s.ServiceName == name).ServiceCode);
+    }
+
+    private static string Mobile() => "9665" + Random.Shared.NextInt64(10_000_000, 99_999_999);
+
+    /// <summary>The gateway account of the WhatsApp stand-in, entered through the settings route.</summary>
+    private static async Task WhatsAppAccount(HttpClient client)
+    {
+        var current = await client.GetAsync("/api/WhatsApp/GetWhatsAppSetting").Data();
+        if (current.ValueKind == JsonValueKind.Null)
+            await client.Post("/api/WhatsApp/Register", new { link = "http://127.0.0.1:5104/send", instanceId = "dev-instance", mobile = "966500000000", password = "dev-whatsapp-pass" }).Data();
+    }
+
+    [Fact]
+    public async Task The_whatsapp_account_is_kept_as_one_settings_row_and_edited()
+    {
+        var client = await program.ClientAs();
+        await WhatsAppAccount(client);
+        var row = await client.GetAsync("/api/WhatsApp/GetWhatsAppSetting").Data();
+        var id = row.GetProperty("id").GetInt32();
+        Assert.Equal("966500000000", row.GetProperty("mobile").GetString());
+
+        await client.Post($"/api/WhatsApp/Edit/{id}", new { id, link = "http://127.0.0.1:5104/send", instanceId = "dev-instance", mobile = "966500000000 ", password = "dev-whatsapp-pass" }).Data();
+        Assert.Equal("966500000000 ", program.Read(db => db.WhatsApp.Single(w => w.Id == id).Mobile));
+        var missing = await client.Post("/api/WhatsApp/Edit/999999", new { id = 999999, link = "x", instanceId = "x", mobile = "x", password = "x" }).Json();
+        Assert.False(missing.GetProperty("success").GetBoolean());
+    }
+
+    [Fact]
+    public async Task A_test_message_goes_to_the_gateway_with_the_invoice_template()
+    {
+        var client = await program.ClientAs();
+        await WhatsAppAccount(client);
+        var body = LookupTests.Unique("Your invoice ");
+        if (!program.Read(db => db.WhatsAppTemplates.Any(t => t.Type == Cyvato.Soldaro.Core.Entities.BasicData.MessageType.Invoice)))
+            await client.Post("/api/WhatsAppTemplate/Register", new { title = "Invoice", body, type = 8, isActive = true }).Data();
+        var template = program.Read(db => db.WhatsAppTemplates.First(t => t.Type == Cyvato.Soldaro.Core.Entities.BasicData.MessageType.Invoice).Body);
+        var mobile = Mobile();
+
+        await client.PostAsync($"/api/WhatsAppMessages/TestMessageAsync/{mobile}", null).Data();
+
+        var sent = Assert.Single(Received("whatsapp"), r => r.GetProperty("numbers").EnumerateArray().Any(n => n.GetString() == mobile));
+        Assert.Equal(200, sent.GetProperty("status").GetInt32());
+        Assert.Equal("dev-instance", sent.GetProperty("instanceid").GetString());
+        Assert.StartsWith(template, sent.GetProperty("message").GetString());
+    }
+
+    [Fact]
+    public async Task Whatsapp_templates_are_registered_filtered_edited_and_soft_deleted()
+    {
+        var client = await program.ClientAs();
+        var title = LookupTests.Unique("tpl");
+        await client.Post("/api/WhatsAppTemplate/Register", new { title, body = "Hello", type = 15, isActive = true }).Data();
+
+        var page = await client.Post("/api/WhatsAppTemplate", new { title, type = 15 }).Data();
+        var id = Assert.Single(page.EnumerateArray()).GetProperty("id").GetInt32();
+        Assert.Empty((await client.Post("/api/WhatsAppTemplate", new { title, type = 3 }).Data()).EnumerateArray());
+
+        await client.Post($"/api/WhatsAppTemplate/Edit/{id}", new { id, title, body = "Hello again", type = 15, isActive = true }).Data();
+        Assert.Equal("Hello again", (await client.GetAsync($"/api/WhatsAppTemplate/{id}").Data()).GetProperty("body").GetString());
+
+        await client.DeleteAsync($"/api/WhatsAppTemplate/SoftDelete/{id}").Data();
+        Assert.Empty((await client.Post("/api/WhatsAppTemplate", new { title }).Data()).EnumerateArray());
+    }
+
+    [Fact]
+    public async Task A_mail_to_a_user_is_kept_unread_and_sent_to_the_users_address()
+    {
+        var recipientName = LookupTests.Unique("mailto");
+        var email = recipientName + "@cyvato.local";
+        var recipient = await program.ClientAs(recipientName, "", new { email });
+        var recipientId = program.Read(db => db.TbUsers.Single(u => u.UserName == recipientName).Id);
+        var client = await program.ClientAs();
+        var subject = LookupTests.Unique("Subject ");
+
+        var form = new MultipartFormDataContent { { new StringContent(recipientId.ToString()), "RecipientId" }, { new StringContent(subject), "Subject" },
+            { new StringContent("<p>Body</p>"), "Body" }, { new ByteArrayContent("note"u8.ToArray()) { Headers = { ContentType = new("text/plain") } }, "Attachments", "note.txt" } };
+        var sent = await client.PostAsync("/api/MailApp/RegisterOne", form).Json();
+        Assert.Equal(subject, sent.GetProperty("subject").GetString());
+
+        var mail = Assert.Single(Received("mail"), r => r.GetProperty("subject").GetString() == subject);
+        Assert.Equal(email, Assert.Single(mail.GetProperty("to").EnumerateArray()).GetString());
+        Assert.Contains("Body", mail.GetProperty("body").GetString());
+        Assert.Contains("note.txt", mail.GetProperty("attachments").ToString());
+
+        Assert.Equal(1, await recipient.GetFromJsonAsync<double>($"/api/MailApp/GetUnreadMailForUser?userId={recipientId}"));
+        var unread = await recipient.PostAsJsonAsync("/api/MailApp/GetMailUnread", new { });
+        Assert.Contains(subject, await unread.Content.ReadAsStringAsync());
+        Assert.True(unread.Headers.Contains("Pagination"));
+        await recipient.PostAsJsonAsync("/api/MailApp/MarkeRead", new { mailIds = new[] { sent.GetProperty("id").GetInt32() } });
+        Assert.Equal(0, await recipient.GetFromJsonAsync<double>($"/api/MailApp/GetUnreadMailForUser?userId={recipientId}"));
+        Assert.Contains(subject, (await client.Post("/api/MailApp", new { }).Data()).ToString());
+        await recipient.DeleteAsync($"/api/MailApp/DeleteSoft/{sent.GetProperty("id").GetInt32()}");
+        Assert.DoesNotContain(subject, (await client.Post("/api/MailApp", new { }).Data()).ToString());
+    }
+
+    [Fact]
+    public async Task A_product_sync_sends_the_product_to_the_shop_and_keeps_the_shops_id()
+    {
+        var client = await program.ClientAs();
+        var shop = await client.GetAsync("/api/OutSystem/GetWhatsAppSetting").Data();
+        await client.Post($"/api/OutSystem/Edit/{shop.GetProperty("id").GetInt32()}", new
+        {
+            id = shop.GetProperty("id").GetInt32(), domain = "http://127.0.0.1:5103", authUrl = "/api/auth", productUrl = "/api/product", invoiceUrl = "/api/invoice",
+            customerUrl = "/api/customer", companyId = "1", companyName = "Cyvato", apiKey = "dev-outsystem-key", clientServiceId = "1", currencyName = "SAR"
+        }).Data();
+        Assert.Equal("http://127.0.0.1:5103", (await client.GetAsync("/api/OutSystem/GetWhatsAppSetting").Data()).GetProperty("domain").GetString());
+
+        var name = LookupTests.Unique("Product ");
+        var code = await Product(client, name);
+        await client.Post("/api/Service/SyncOdoo", new { id = code }).Data();
+
+        var product = Received("outsystem").First(r => r.GetProperty("kind").GetString() == "product" && r.GetProperty("body").GetProperty("name").GetString() == name);
+        Assert.Equal("VS" + code, product.GetProperty("body").GetProperty("default_code").GetString());
+        Assert.Equal(1, product.GetProperty("body").GetProperty("company_id").GetInt32());
+        Assert.Equal(product.GetProperty("id").GetInt32(), program.Read(db => db.TbServices.Single(s => s.ServiceCode == code).RefId));
+
+        // Sent again, the shop answers that it has the product already, with the same id.
+        await client.Post("/api/Service/SyncOdoo", new { id = code }).Data();
+        Assert.Equal(409, Received("outsystem").Last(r => r.GetProperty("kind").GetString() == "product" && r.GetProperty("body").GetProperty("name").GetString() == name).GetProperty("status").GetInt32());
+        Assert.Equal(product.GetProperty("id").GetInt32(), program.Read(db => db.TbServices.Single(s => s.ServiceCode == code).RefId));
+
+        var missing = await client.Post("/api/Service/SyncOdoo", new { id = 999999 }).Json();
+        Assert.False(missing.GetProperty("success").GetBoolean());
+    }
+
+    [Fact]
+    public async Task The_odoo_token_is_asked_for_at_the_auth_address_of_the_settings()
+    {
+        var client = await program.ClientAs();
+        var auth = $"odoo-{Guid.NewGuid():N}/auth";
+        var settings = await client.PostAsync("/api/GeneralSetting", null).Data();
+        var id = settings.ValueKind == JsonValueKind.Null ? 0 : settings.GetProperty("id").GetInt32();
+        if (id == 0)
+            await client.Post("/api/GeneralSetting/Edit/0", new { taskPerfix = "T", orderPerfix = "O", visitMessage = "v", reviewMessage = "r", recallMessage = "r", compainMessage = "c",
+                confirmOrderMessage = "c", invoiceMessageWithDiscount = "i", invoiceMessageWithOutDiscount = "i", tax = 15 }).Data();
+        // The Odoo addresses have no route; they are entered in the row directly.
+        program.Read(db => { db.GeneralSetting.First().OdooAuthUrl = auth; return db.SaveChanges(); });
+
+        var token = await (await client.GetAsync("/api/Odoo/GetAuthTokenAsync")).Content.ReadAsStringAsync();
+
+        var asked = Assert.Single(Received("odoo"), r => r.GetProperty("path").GetString() == "/" + auth);
+        Assert.Equal(200, asked.GetProperty("status").GetInt32());
+        Assert.Equal("dev-odoo-key", asked.GetProperty("body").GetProperty("apiKey").GetString());
+        Assert.Matches("^[0-9a-f]{32}$", token);
+    }
+}
