@@ -17,15 +17,6 @@ public class IntegrationTests(ProgramFixture program)
         return File.Exists(file) ? File.ReadAllLines(file).Select(l => JsonDocument.Parse(l).RootElement.Clone()).ToList() : new();
     }
 
-    /// <summary>A product of a new category, through the service routes; its code.</summary>
-    private async Task<int> Product(HttpClient client, string name)
-    {
-        await client.PostAsync("/api/ServiceCategory/Register", new MultipartFormDataContent { { new StringContent(name), "ServiceCategoryName" }, { new StringContent("true"), "IsActive" } }).Data();
-        var category = program.Read(db => db.TbServiceCategories.Single(c => c.ServiceCategoryName == name).ServiceCategoryCode);
-        await client.PostAsync("/api/Service/Register", new MultipartFormDataContent { { new StringContent(name), "ServiceName" }, { new StringContent(category.ToString()), "ServiceCategoryCode" }, { new StringContent("10"), "Price" }, { new StringContent("true"), "IsActive" } }).Data();
-        return program.Read(db => db.TbServices.Single(s => s.ServiceName == name).ServiceCode);
-    }
-
     private static string Mobile() => "9665" + Random.Shared.NextInt64(10_000_000, 99_999_999);
 
     /// <summary>The gateway account of the WhatsApp stand-in, entered through the settings route.</summary>
@@ -132,7 +123,7 @@ public class IntegrationTests(ProgramFixture program)
         Assert.Equal("http://127.0.0.1:5103", (await client.GetAsync("/api/OutSystem/GetWhatsAppSetting").Data()).GetProperty("domain").GetString());
 
         var name = LookupTests.Unique("Product ");
-        var code = await Product(client, name);
+        var code = await FinanceRows.Product(program, client, name);
         await client.Post("/api/Service/SyncOdoo", new { id = code }).Data();
 
         var product = Received("outsystem").First(r => r.GetProperty("kind").GetString() == "product" && r.GetProperty("body").GetProperty("name").GetString() == name);

@@ -19,17 +19,17 @@ namespace Cyvato.Soldaro.Core.Entities.Finance
         public TbPaymentType PaymentType { get; set; }
         public decimal Cost { get; set; }
 
-        public string Notes { get; set; }
-        public string Path { get; set; }
+        public string? Notes { get; set; }
+        public string? Path { get; set; }
         /// <summary>
         /// Nullable bool, so null, false and true are three separate states; a filter on false
         /// skips null rows.
         /// </summary>
         public bool? IsSyncOdoo { get; set; }
         public DateTime? SyncDate { get; set; }
-        public string DepositNumber { get; set; }
-        public string ChequeNumber { get; set; }
-        public string BankName { get; set; }
+        public string? DepositNumber { get; set; }
+        public string? ChequeNumber { get; set; }
+        public string? BankName { get; set; }
         public int? UserConfirmId { get; set; }
         public TbUser UserConfirm { get; set; }
         public DateTime? DateConfirm { get; set; }

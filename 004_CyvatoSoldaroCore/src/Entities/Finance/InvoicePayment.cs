@@ -12,7 +12,7 @@ namespace Cyvato.Soldaro.Core.Entities.Finance
     public class InvoicePayment : BaseEntity
     {
         public decimal Cost { get; set; }
-        public string Notes { get; set; }
+        public string? Notes { get; set; }
         public string? Path { get; set; }
         public int PaymentTypeId { get; set; }
         public TbPaymentType PaymentType { get; set; }

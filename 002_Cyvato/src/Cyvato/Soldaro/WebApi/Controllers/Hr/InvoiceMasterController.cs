@@ -41,7 +41,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Hr
         [HttpDelete("SoftDelete/{id}")]
         public async Task<IActionResult> SoftDelete(int id)
         {
-            var result = await _InvoiceMasterService.DeleteById(id);
+            var result = await _InvoiceMasterService.DeleteSoftById(id);
             return Ok(result);
         }
 
