@@ -1,5 +1,4 @@
 using System.Net.Http.Json;
-using System.Text;
 using System.Text.Json;
 using Cyvato.Soldaro.Core.Entities.Finance;
 using Cyvato.Soldaro.Core.Entities.Hr;
@@ -58,7 +57,9 @@ public static class FinanceRows
     {
         var item = await Product(program, http, LookupTests.Unique("Item "));
         var offer = new OfferOrderMaster { ClientId = client.AgentCode, Notes = "", Terms = "", ChangeQuantityMessage = "", TotalPriceBeforVAT = beforeVat,
-            NetPrice = beforeVat * 1.15m, SalsePersonId = salesPerson, CreationTime = DateTime.Now };
+            NetPrice = beforeVat * 1.15m, SalsePersonId = salesPerson, CreationTime = DateTime.Now, TotalQuantity = 2,
+            Store = new() { NameAr = LookupTests.Unique("Store "), NameEn = "Store", IsActive = true },
+            OfferOrderDetails = [new OfferOrderDetail { ItemId = item, ApprovedQuantity = 2, ClientQuantity = 2, Price = beforeVat / 2, Unit = new() { NameAr = "Carton", NameEn = "Carton", IsActive = true } }] };
         var order = new SalesOrderReceivedMaster { OfferOrderMaster = offer, Notes = "order notes", Terms = "", TotalPriceBeforVAT = beforeVat, NetPrice = beforeVat * 1.15m,
             VAT = beforeVat * 0.15m, TotalQuantity = 2, DeliveryDate = DateTime.Now, CreationTime = DateTime.Now,
             Details = [new SalesOrderReceivedDetail { ItemId = item, Quantity = 2, Price = beforeVat / 2, Unit = new() { NameAr = "Carton", NameEn = "Carton", IsActive = true } }] };
@@ -94,11 +95,10 @@ public class UsersFinanceTests(ProgramFixture program)
         var serial = row.GetProperty("serial").GetInt32().ToString();
         Assert.StartsWith((DateTime.Now.Year % 100).ToString(), serial);
 
-        var pdf = await client.GetByteArrayAsync($"/api/ClientCollection/Print/{id}");
-        var text = Encoding.Latin1.GetString(pdf);
-        Assert.StartsWith("%PDF", text);
+        var text = Pdf.Text(await client.GetByteArrayAsync($"/api/ClientCollection/Print/{id}"));
         Assert.Contains(agent.AgentName, text);
-        Assert.Contains("25", text);
+        Assert.Contains("Client collection", text);
+        Assert.Matches(@"\| 25(\.0+)? \|", text);
     }
 
     [Fact]
@@ -178,8 +178,7 @@ public class UsersFinanceTests(ProgramFixture program)
         await client.DeleteAsync($"/api/InvoiceMaster/DeletePaymentSoftById/{paymentId}").Data();
         Assert.Empty((await client.GetAsync($"/api/InvoiceMaster/{invoice.Id}").Data()).GetProperty("payments").EnumerateArray());
 
-        var pdf = Encoding.Latin1.GetString(await client.GetByteArrayAsync($"/api/InvoiceMaster/Print/{invoice.Id}"));
-        Assert.StartsWith("%PDF", pdf);
+        var pdf = Pdf.Text(await client.GetByteArrayAsync($"/api/InvoiceMaster/Print/{invoice.Id}"));
         Assert.Contains(agent.AgentName, pdf);
         Assert.Contains("Carton", pdf);
 

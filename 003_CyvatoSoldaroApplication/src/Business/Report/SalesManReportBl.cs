@@ -175,7 +175,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
             var clientNew = await _commonUOW.AgentRepo.GetAll(a => !a.IsDeleted && a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay && a.ClientType == ClientType.Company && employees.Contains(a.SalesPersonId) && (anyCity || cityId.Contains(a.CityCode))).CountAsync();
 
-            var q2 =await _commonUOW.InvoiceMasterRepo.GetAll(a => employees.Contains(a.CreatorId) && (anyCity || cityId.Contains(a.Client.CityCode)) && a.CreationTime.Value.Date >= threeMonthsAgo 
+            var q2 =await _commonUOW.InvoiceMasterRepo.GetAll(a => employees.Contains(a.OfferOrder.SalsePersonId) && (anyCity || cityId.Contains(a.Client.CityCode)) && a.CreationTime.Value.Date >= threeMonthsAgo 
             && a.CreationTime.Value.Date <= lastDay && !a.IsDeleted).Select(a => a.ClientId).ToListAsync();
 
             // A client with several invoices in the window counts once as active.
