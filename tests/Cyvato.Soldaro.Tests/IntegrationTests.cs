@@ -1,5 +1,6 @@
 using System.Net.Http.Json;
 using System.Text.Json;
+using Microsoft.EntityFrameworkCore;
 using Xunit;
 
 namespace Cyvato.Soldaro.Tests;
@@ -59,6 +60,46 @@ public class IntegrationTests(ProgramFixture program)
         Assert.Equal(200, sent.GetProperty("status").GetInt32());
         Assert.Equal("dev-instance", sent.GetProperty("instanceid").GetString());
         Assert.StartsWith(template, sent.GetProperty("message").GetString());
+    }
+
+    [Fact]
+    public async Task An_order_message_goes_to_the_orders_mobile_and_an_unknown_order_is_refused()
+    {
+        var client = await program.ClientAs();
+        await WhatsAppAccount(client);
+        await client.Post("/api/WhatsAppTemplate/Register", new { title = "Call", body = "We called you", type = 10, isActive = true }).Data();
+        var (order, mobile) = (Random.Shared.Next(100_000, 999_999), Mobile());
+        // The order read model is a view of the older order tables in the real database.
+        program.Read(db => db.Database.ExecuteSqlInterpolated($"""
+            INSERT INTO "OrderDetailVM" ("OrderCode", "AgentCode", "AgentName", "CanReOpen", "ChannelCode", "CityCode", "CityName", "CreatedBy", "CreatedDate", "DiscountType",
+              "DistrictName", "Email", "IsAssign", "IsCancel", "IsConfirmed", "IsFinish", "IsFree", "IsReopen", "IsReview", "IsUrgent", "Mobile", "TeamNames", "TeamStatus", "VisitDate")
+            VALUES ({order}, 1, 'Client', 0, 0, 0, '', 1, now(), 0, '', '', false, false, false, false, false, false, false, false, {mobile}, '', 0, now())
+            """));
+
+        await client.PostAsync($"/api/WhatsAppMessages/SendCallCounterMessage/{order}", null).Data();
+
+        Assert.Equal("We called you", Assert.Single(Received("whatsapp"), r => r.GetProperty("numbers").EnumerateArray().Any(n => n.GetString() == mobile)).GetProperty("message").GetString());
+        Assert.False((await client.PostAsync("/api/WhatsAppMessages/SendCallCounterMessage/1", null).Json()).GetProperty("success").GetBoolean());
+    }
+
+    [Fact]
+    public async Task A_sales_order_file_goes_to_every_mobile_given()
+    {
+        var client = await program.ClientAs();
+        await WhatsAppAccount(client);
+        var title = LookupTests.Unique("Order ");
+        await client.Post("/api/WhatsAppTemplate/Register", new { title, body = "Your sales order", type = 12, isActive = true }).Data();
+        string a = Mobile(), b = Mobile();
+
+        var sent = await client.PostAsync($"/api/WhatsAppMessages/SalesOrderMessage?mobile={a}&mobile={b}&id=1", null).Data();
+
+        Assert.Equal(2, sent.GetProperty("totalSent").GetInt32());
+        foreach (var mobile in new[] { a, b })
+        {
+            var file = Assert.Single(Received("whatsapp"), r => r.GetProperty("numbers").EnumerateArray().Any(n => n.GetString() == mobile));
+            Assert.Equal(("file", 200), (file.GetProperty("kind").GetString(), file.GetProperty("status").GetInt32()));
+            Assert.Matches(@"^http://127\.0\.0\.1:5000/.+\.pdf$", file.GetProperty("fileurl").GetString());
+        }
     }
 
     [Fact]

@@ -161,7 +161,9 @@ public class UsersFinanceTests(ProgramFixture program)
         Assert.Equal(200, invoice.Total);
         Assert.Equal(DateTime.Now.Date.AddDays(60), invoice.DueDate);
         Assert.Equal(OfferOrderStatus.Finished, program.Read(db => db.OfferOrderMasters.Single(o => o.Id == order.OfferOrderMasterId).OfferOrderStatus));
-        Assert.Single((await client.GetAsync($"/api/InvoiceMaster/GetInvoiceAttachmentsByOrder/{order.OfferOrderMasterId}").Data()).EnumerateArray());
+        var attachment = Assert.Single((await client.GetAsync($"/api/InvoiceMaster/GetInvoiceAttachmentsByOrder/{order.OfferOrderMasterId}").Data()).EnumerateArray());
+        Assert.Equal("receipt.png", attachment.GetProperty("name").GetString());
+        Assert.Equal(agent.AgentName, (await client.GetAsync($"/api/InvoiceMaster/GetAgentProfile/{agent.AgentCode}").Data()).GetProperty("agentName").GetString());
         var listed = await client.Post("/api/InvoiceMaster", new { clientId = agent.AgentCode }).Data();
         Assert.Equal(agent.AgentName, Assert.Single(listed.EnumerateArray()).GetProperty("clientName").GetString());
 
@@ -181,6 +183,9 @@ public class UsersFinanceTests(ProgramFixture program)
         var pdf = Pdf.Text(await client.GetByteArrayAsync($"/api/InvoiceMaster/Print/{invoice.Id}"));
         Assert.Contains(agent.AgentName, pdf);
         Assert.Contains("Carton", pdf);
+
+        await client.DeleteAsync($"/api/InvoiceMaster/DeleteAttachmentByPath/{Uri.EscapeDataString(attachment.GetProperty("path").GetString()!)}").Data();
+        Assert.Empty((await client.GetAsync($"/api/InvoiceMaster/GetInvoiceAttachments/{invoice.Id}").Data()).EnumerateArray());
 
         await client.DeleteAsync($"/api/InvoiceMaster/SoftDelete/{invoice.Id}").Data();
         Assert.Empty((await client.Post("/api/InvoiceMaster", new { clientId = agent.AgentCode }).Data()).EnumerateArray());
@@ -209,5 +214,24 @@ public class UsersFinanceTests(ProgramFixture program)
         await client.DeleteAsync($"/api/Users/{id}").Data();
         Assert.False((await client.GetAsync($"/api/Users/{id}").Json()).GetProperty("success").GetBoolean());
         Assert.DoesNotContain((await client.GetAsync("/api/Users/GetDropDown").Data()).EnumerateArray(), u => u.GetProperty("id").GetInt32() == id);
+    }
+
+    [Fact]
+    public async Task Users_without_an_employee_are_linked_by_email_and_pass_their_type_to_it()
+    {
+        var name = LookupTests.Unique("linked");
+        var employee = new Cyvato.Soldaro.Core.Entities.Lookup.TbEmployee { EmployeeName = "Employee " + name, Email = name.ToUpper() + "@cyvato.local", IsActive = true, CreatedDate = DateTime.Now };
+        program.Read(db => { employee.EmployeeCode = (db.TbEmployees.Max(e => (int?)e.EmployeeCode) ?? 0) + 1000; db.Add(employee); return db.SaveChanges(); });
+        await program.ClientAs(name, "", new { email = name + "@cyvato.local", type = "Driver" });
+        var client = await program.ClientAs();
+
+        Assert.True((await client.GetAsync("/api/Users/UpdateUserEmployeeCode").Data()).GetInt32() >= 1);
+        Assert.Equal(employee.EmployeeCode, program.Read(db => db.TbUsers.Single(u => u.UserName == name).EmployeeCode));
+        await client.GetAsync("/api/Users/UpdateEmployeeGroup").Data();
+        Assert.Equal(Cyvato.Soldaro.Core.Enums.UserType.Driver, program.Read(db => db.TbEmployees.Single(e => e.EmployeeCode == employee.EmployeeCode).EmployeeGroup));
+
+        var lookup = await client.GetAsync("/api/Users/GetUserLookup").Data();
+        Assert.Contains(lookup.GetProperty("employees").EnumerateArray(), e => e.GetProperty("id").GetInt32() == employee.EmployeeCode);
+        Assert.Contains(lookup.GetProperty("types").EnumerateArray(), t => t.GetProperty("name").GetString() == "Driver");
     }
 }
