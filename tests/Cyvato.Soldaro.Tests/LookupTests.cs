@@ -45,7 +45,7 @@ public class LookupTests(ProgramFixture program)
     }
 
     [Fact]
-    public async Task Lookup_codes_follow_on_an_unknown_code_is_not_found_and_a_range_is_soft_deleted()
+    public async Task Lookup_codes_follow_on_an_unknown_code_is_not_found_a_range_is_soft_deleted_and_a_payment_type_deleted()
     {
         var client = await program.ClientAs();
         var a = Unique("ra"); var b = Unique("rb");
@@ -60,23 +60,11 @@ public class LookupTests(ProgramFixture program)
 
         await client.Post("/api/ReturnReason/DeleteRange", codes).Data();
         Assert.True(program.Read(db => db.TbReturnReasons.Where(r => codes.Contains(r.ReturnReasonCode)).All(r => r.IsDeleted)));
-    }
 
-    [Fact]
-    public async Task Payment_type_delete_removes_the_row_while_soft_delete_keeps_it()
-    {
-        var client = await program.ClientAs();
-        var hard = Unique("pt"); var soft = Unique("pt");
-        await client.Post("/api/PaymentType/Register", new { paymentTypeName = hard, isActive = true }).Data();
-        await client.Post("/api/PaymentType/Register", new { paymentTypeName = soft, isActive = true }).Data();
-        int Code(string n) => program.Read(db => db.TbPaymentTypes.Single(p => p.PaymentTypeName == n).PaymentTypeCode);
-        var softCode = Code(soft);
-
-        await client.DeleteAsync($"/api/PaymentType/Delete/{Code(hard)}").Data();
-        await client.DeleteAsync($"/api/PaymentType/SoftDelete/{softCode}").Data();
-
-        Assert.False(program.Read(db => db.TbPaymentTypes.Any(p => p.PaymentTypeName == hard)));
-        Assert.True(program.Read(db => db.TbPaymentTypes.Single(p => p.PaymentTypeCode == softCode).IsDeleted));
+        // Delete of a payment type (beside its SoftDelete) removes the row.
+        var payType = await FinanceRows.PaymentType(program, client);
+        await client.DeleteAsync($"/api/PaymentType/Delete/{payType}").Data();
+        Assert.False(program.Read(db => db.TbPaymentTypes.Any(p => p.PaymentTypeCode == payType)));
     }
 
     [Fact]

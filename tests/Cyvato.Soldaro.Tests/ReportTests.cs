@@ -47,7 +47,7 @@ public class ReportTests(ProgramFixture program)
         await admin.PostAsync("/api/InvoiceMaster/FinishOrder", FinanceRows.Form(new { OrderId = order.Id })).Data();
         var seller = await program.ClientAs(LookupTests.Unique("seller"), "clientCollection.view", new { type = "SalesPerson", employeeId = employee.EmployeeCode });
         var payType = await FinanceRows.PaymentType(program, admin);
-        await seller.PostAsync("/api/ClientCollection/Register", FinanceRows.Form(new { ClientId = client.AgentCode, PaymentTypeId = payType, Cost = 40m })).Data();
+        await FinanceRows.Collect(seller, client, payType, 40).Data();
         return (employee, client, seller);
     }
 
