@@ -164,7 +164,7 @@ public class UsersFinanceTests(ProgramFixture program)
         var attachment = Assert.Single((await client.GetAsync($"/api/InvoiceMaster/GetInvoiceAttachmentsByOrder/{order.OfferOrderMasterId}").Data()).EnumerateArray());
         Assert.Equal("receipt.png", attachment.GetProperty("name").GetString());
         Assert.Equal(agent.AgentName, (await client.GetAsync($"/api/InvoiceMaster/GetAgentProfile/{agent.AgentCode}").Data()).GetProperty("agentName").GetString());
-        var listed = await client.Post("/api/InvoiceMaster", new { clientId = agent.AgentCode }).Data();
+        var listed = await client.Post("/api/InvoiceMaster", new { clientId = agent.AgentCode, dueDateFrom = DateTime.Today, dueDateTo = DateTime.Today.AddDays(90) }).Data();
         Assert.Equal(agent.AgentName, Assert.Single(listed.EnumerateArray()).GetProperty("clientName").GetString());
 
         var payType = await FinanceRows.PaymentType(program, client);

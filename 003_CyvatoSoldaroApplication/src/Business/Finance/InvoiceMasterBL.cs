@@ -369,8 +369,8 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
             if (queryParam.DueDateFrom != null)
                 filter.And(i => i.DueDate >= queryParam.DueDateFrom.Value);
 
-            if (queryParam.DueDateFrom != null)
-                filter.And(i => i.DueDate <= queryParam.DueDateFrom.Value);
+            if (queryParam.DueDateTo != null)
+                filter.And(i => i.DueDate <= queryParam.DueDateTo.Value);
 
             if (queryParam.MinTotal != null)
                 filter.And(i => i.Total >= queryParam.MinTotal.Value);
