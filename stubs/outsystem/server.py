@@ -8,7 +8,7 @@ of the OutSystem row: any POST path ending in /auth, /product(s) or /invoice(s) 
   "status":200,"result":"<token>"}} (OdooApiResponseAuth), 401 on a wrong key.
 - product / invoice: require "Authorization: Bearer <token>" from auth (401 otherwise) and answer
   {"jsonrpc":"2.0","id":null,"result":{"success":true,"status":201,"result":{"product_id":N}}}
-  (invoice_id for invoices); a product whose api_id or default_code, or an invoice whose api_id,
+  (invoice_id for invoices); a product whose default_code or api_id, or an invoice whose api_id,
   was sent before gets status 409 with the id it already has. A product without name or
   default_code, or an invoice without api_id or lines, gets status 400.
 Every request is appended as one JSON line to data/received.jsonl; GET /_received returns them.
@@ -22,7 +22,7 @@ DATA = os.path.join(os.path.dirname(os.path.abspath(__file__)), "data")
 LOG = os.path.join(DATA, "received.jsonl")
 KINDS = {"auth": "auth", "product": "product", "products": "product",
          "invoice": "invoice", "invoices": "invoice"}
-KEYS = {"product": ("api_id", "default_code"), "invoice": ("api_id",)}
+KEYS = {"product": ("default_code", "api_id"), "invoice": ("api_id",)}
 REQUIRED = {"product": ("name", "default_code"), "invoice": ("api_id", "lines")}
 lock = threading.Lock()
 tokens = set()

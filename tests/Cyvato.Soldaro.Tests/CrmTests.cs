@@ -347,7 +347,7 @@ public class CrmTests(ProgramFixture program)
         var actionId = (await admin.Post("/api/ClientReviewActionDoing", new { nameEn = action }).Data()).One();
 
         var client = Crm.Unique("client");
-        await admin.PostAsync("/api/Agent/Register", Crm.Form(new { agentName = client, mobile = "0511", cityCode = await new Crm(program, admin).City() })).Data();
+        await admin.PostAsync("/api/Agent/Register", Crm.Form(new { agentName = client, mobile = "0511", cityCode = await new Crm(program, admin).City(), numberMunicipalLicense = Random.Shared.NextInt64(1, long.MaxValue) })).Data();
         var clientId = program.Read(db => db.Set<TbAgent>().Single(a => a.AgentName == client).AgentCode);
         await admin.Post("/api/ClientReview/register", new { isCalc = true, clientId, clientPrice = 10, clientReviewAnswers = new[] { new { reviewQuestionId = questionId, value = "9150" } } }).Data();
         var row = (await admin.Post("/api/ClientReview", new { clientId }).Data()).EnumerateArray().Single();
