@@ -65,7 +65,7 @@ public partial class ServicePlatForm
     public int Id { get; set; }
     public int ServiceId { get; set; }
 
-    public TbService Service { get; set; }
+    public TbService? Service { get; set; }
     public Common.Helper.Platform Platform { get; set; }
 
 }
