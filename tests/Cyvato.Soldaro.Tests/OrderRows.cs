@@ -102,7 +102,7 @@ public class OrderRows(ProgramFixture program, HttpClient client)
         name ??= Unique("Client");
         mobile ??= Mobile();
         await client.PostAsync("/api/Agent/Register", Form(("AgentName", name), ("Mobile", mobile), ("CityCode", city),
-            ("ClientType", 1), ("NumberMunicipalLicense", Random.Shared.NextInt64(1, long.MaxValue)))).Data();
+            ("NumberMunicipalLicense", Random.Shared.NextInt64(1, long.MaxValue)))).Data();
         return program.Read(db => db.TbAgents.Single(c => c.AgentName == name).AgentCode);
     }
 

@@ -50,7 +50,8 @@ public class ProgramFixture : WebApplicationFactory<CityController>
         request["permissions"] = permissions;
         request["database"] = Database;
         using var signIn = new HttpClient();
-        var answer = await signIn.PostAsJsonAsync("http://127.0.0.1:5100/token", request);
+        // Sent with a Content-Length (JSON content goes chunked), which the stand-in reads the body by.
+        var answer = await signIn.PostAsync("http://127.0.0.1:5100/token", new StringContent(request.ToJsonString()));
         var token = (await answer.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("token").GetString();
         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
         return client;
