@@ -8,11 +8,11 @@ public class OrderRows(ProgramFixture program, HttpClient client)
 {
     public static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N")[..8];
 
-    /// <summary>A multipart form from (key, value) pairs; null values are left out.</summary>
+    /// <summary>A multipart form from (key, value) pairs; a later pair replaces an earlier one of its key, null drops it.</summary>
     public static MultipartFormDataContent Form(params (string Key, object? Value)[] fields)
     {
         var form = new MultipartFormDataContent();
-        foreach (var (key, value) in fields)
+        foreach (var (key, value) in fields.GroupBy(f => f.Key).Select(g => g.Last()))
             if (value != null)
                 form.Add(new StringContent(Convert.ToString(value, CultureInfo.InvariantCulture)!), key);
         return form;
@@ -117,6 +117,38 @@ public class OrderRows(ProgramFixture program, HttpClient client)
         var employee = await Employee();
         await TeamEmployee(team, employee);
         return new Place(city, category, service, shift, team, employee, await Channel(), await PaymentType());
+    }
+
+    public async Task<int> CancelReason()
+    {
+        var name = Unique("Cancel");
+        await client.Post("/api/CancelReason/Register", new { cancelReasonName = name, isActive = true }).Data();
+        return program.Read(db => db.TbCancelReasons.Single(c => c.CancelReasonName == name).CancelReasonCode);
+    }
+
+    public async Task<int> ReturnReason()
+    {
+        var name = Unique("Return");
+        await client.Post("/api/ReturnReason/Register", new { returnReasonName = name, isActive = true }).Data();
+        return program.Read(db => db.TbReturnReasons.Single(c => c.ReturnReasonName == name).ReturnReasonCode);
+    }
+
+    /// <summary>The form of a new order of the place's service (quantity 2) by its team on its shift, at one location.</summary>
+    public static (string, object?)[] OrderForm(Place p, int agent, DateTime? visit, params (string, object?)[] more) =>
+    [
+        ("CityCode", p.City), ("ChannelCode", p.Channel), ("Notes", "null"), ("VisitDate", visit?.ToString("yyyy-MM-dd")),
+        ("Agent.AgentCode", agent), ("Agent.AgentName", "Client"), ("Agent.CityCode", p.City),
+        ("OrderServices[0].ServiceCode", p.Service), ("OrderServices[0].ServiceName", "Service"), ("OrderServices[0].Price", 100), ("OrderServices[0].Quantity", 2),
+        ("OrderTeams[0].TeamCode", p.Team), ("OrderTeams[0].WorkTimeCode", p.Shift),
+        ("OrderLocations[0].CityId", p.City), ("OrderLocations[0].Lat", "24.71"), ("OrderLocations[0].Lng", "46.67"),
+        .. more,
+    ];
+
+    /// <summary>Registers an order and answers its code.</summary>
+    public async Task<int> Order(Place p, int agent, DateTime? visit, params (string, object?)[] more)
+    {
+        var data = await client.PostAsync("/api/Order/RegisterNewOrder", Form(OrderForm(p, agent, visit, more))).Data();
+        return data.GetProperty("id").GetInt32();
     }
 
     public static JsonElement Item(JsonElement list, string property, object value) =>

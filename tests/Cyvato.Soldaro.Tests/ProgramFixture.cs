@@ -3,6 +3,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using Cyvato.Soldaro.Infrastructure.Data;
 using Cyvato.Soldaro.WebApi.Controllers.Lookup;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
@@ -39,7 +40,18 @@ public class ProgramFixture : WebApplicationFactory<CityController>
     private static string Connection(string database) =>
         new NpgsqlConnectionStringBuilder(Settings.GetConnectionString("DevelopmentConnection")) { Database = database }.ConnectionString;
 
-    protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseEnvironment("Development");
+    protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseEnvironment("Development")
+        .ConfigureServices(services => services.AddSingleton<IStartupFilter, RemoteAddress>());
+
+    /// <summary>The test server leaves the caller's address empty, which a real connection always has.</summary>
+    private class RemoteAddress : IStartupFilter
+    {
+        public Action<IApplicationBuilder> Configure(Action<IApplicationBuilder> next) => app =>
+        {
+            app.Use((context, call) => { context.Connection.RemoteIpAddress ??= System.Net.IPAddress.Loopback; return call(); });
+            next(app);
+        };
+    }
 
     /// <summary>A client carrying a token of the sign-in stand-in for this user (made where missing).</summary>
     public async Task<HttpClient> ClientAs(string userName = "admin", string permissions = "*", object? more = null)

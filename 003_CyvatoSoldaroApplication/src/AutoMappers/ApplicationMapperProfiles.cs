@@ -222,7 +222,16 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             #endregion
             #region Order
             CreateMap<InvoiceOrderDto, TbOrder>();
-            CreateMap<OrderEditDto, TbOrder>().ReverseMap();
+            CreateMap<OrderEditDto, TbOrder>()
+                .ForMember(d => d.AgentCodeNavigation, o => o.MapFrom(s => s.Agent))
+                .ForMember(d => d.TbOrderServices, o => o.MapFrom(s => s.OrderServices))
+                .ForMember(d => d.TbOrderTeams, o => o.MapFrom(s => s.OrderTeams))
+                .ForMember(d => d.TbOrderLocations, o => o.MapFrom(s => s.OrderLocations))
+                .ForMember(d => d.TbOrderPayments, o => o.MapFrom(s => s.OrderPayments)).ReverseMap();
+            CreateMap<OrderServiceEditDto, TbOrderService>().ReverseMap();
+            CreateMap<OrderTeamEditDto, TbOrderTeam>().ReverseMap();
+            CreateMap<TbOrderLocation, OrderLocationEditDto>();
+            CreateMap<TbOrderPayment, OrderPaymentEditDto>();
             CreateMap<OrderLocationEditDto, TbOrderLocation>();
             CreateMap<OrderPaymentEditDto, TbOrderPayment>();
             CreateMap<OrderTargetEditDto, OrderTarget>().ReverseMap();

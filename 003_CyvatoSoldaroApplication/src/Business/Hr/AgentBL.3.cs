@@ -238,7 +238,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             {
                 // The new code is the current highest code plus one: a highest code of 120 gives
                 // 121.
-                int agentCode = _iCommonUOW.AgentRepo.Max(a => a.AgentCode)+1;
+                int agentCode = (_iCommonUOW.AgentRepo.Max(a => (int?)a.AgentCode) ?? 0)+1;
 
                 TbAgent agent = new TbAgent
                 {

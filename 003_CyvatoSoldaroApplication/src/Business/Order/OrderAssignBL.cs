@@ -346,8 +346,8 @@ namespace Cyvato.Soldaro.Application.Business.Order
             if (paginationParam.VisitDateFrom != null)
             {
                 if (paginationParam.VisitDateTo != null)
-                    expressionFilter = expressionFilter.And(task => EF.Functions.DateDiffDay(task.VisitDate, paginationParam.VisitDateFrom.Value) <= 0
-                     && EF.Functions.DateDiffDay(task.VisitDate, paginationParam.VisitDateTo.Value) >= 0);
+                    expressionFilter = expressionFilter.And(task => task.VisitDate.Date >= paginationParam.VisitDateFrom.Value.Date
+                     && task.VisitDate.Date <= paginationParam.VisitDateTo.Value.Date);
             }
 
 

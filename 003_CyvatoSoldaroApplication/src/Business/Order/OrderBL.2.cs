@@ -40,7 +40,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             var existingServices = existingOrder.TbOrderServices.ToList();
             // The max code is read once, and each new row takes the next value from it. With a max
             // of 40 and two new rows, they get codes 41 and 42.
-            var maxServiceCode = _commonUOW.OrderServiceRepo.Max(a => a.OrderServiceCode);
+            var maxServiceCode = _commonUOW.OrderServiceRepo.Max(a => (int?)a.OrderServiceCode) ?? 0;
 
             foreach (var serviceDto in services)
             {
@@ -129,7 +129,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
 
             // The max is read after the deletes are queued, and each team with code 0 is numbered
             // from it in turn. With a max of 7, the first new team gets 8.
-            var maxTeamCode = _commonUOW.OrderTeamRepo.Max(a => a.OrderTeamCode);
+            var maxTeamCode = _commonUOW.OrderTeamRepo.Max(a => (int?)a.OrderTeamCode) ?? 0;
 
             foreach (var team in existingTeams)
             {
@@ -181,7 +181,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             _commonUOW.SaveAll();
 
             // 4. Add new invoice services
-            var maxInvoiceServiceCode = _commonUOW.InvoiceServiceRepo.Max(a => a.InvoiceServiceCode);
+            var maxInvoiceServiceCode = _commonUOW.InvoiceServiceRepo.Max(a => (int?)a.InvoiceServiceCode) ?? 0;
             var newInvoiceServices = new List<TbInvoiceService>();
 
             // Invoice lines are copied from the order's current services. Each line keeps the

@@ -49,13 +49,11 @@ namespace Cyvato.Soldaro.Application.Business.Order
                                                                     .OrderBy(a => a.TeamCode)
                                                                     .Select(a => new { a.TeamCode, a.TeamName , days = a.TeamDayOff.Select(a => a.WeekDay) }).ToListAsync();
 
-            // The two DateDiffDay checks in opposite directions keep only orders whose visit falls
-            // on the requested calendar day, whatever its time of day. Cancelled and finished
-            // orders never block a cell.
+            // Only orders whose visit falls on the requested calendar day, whatever its time of
+            // day. Cancelled and finished orders never block a cell.
             var orders = await _commonUOW.OrderTeamRepo.GetAll(a => !a.OrderCodeNavigation.IsCancel && !a.OrderCodeNavigation.IsFinish
                                                   && a.OrderCodeNavigation.CityCode == availableTimeParam.CityId
-                                                  && SqlServerDbFunctionsExtensions.DateDiffDay(EF.Functions, availableTimeParam.Date.Date, a.OrderCodeNavigation.VisitDate) >= 0
-                                                  && SqlServerDbFunctionsExtensions.DateDiffDay(EF.Functions, a.OrderCodeNavigation.VisitDate, availableTimeParam.Date.Date) >= 0
+                                                  && a.OrderCodeNavigation.VisitDate.Date == availableTimeParam.Date.Date
                                                   ).AsNoTracking().OrderBy(a => a.TeamCode).Select(g => new OrderTeam
                                                   {
                                                       TeamId = g.TeamCode,

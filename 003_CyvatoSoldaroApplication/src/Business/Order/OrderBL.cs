@@ -115,11 +115,11 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
 
             // The new order code is the current maximum plus one, read before saving, so the order
             // and every child row below can refer to it before the database assigns anything.
-            entity.OrderCode = _commonUOW.OrderRepo.Max(c => c.OrderCode) + 1;
+            entity.OrderCode = (_commonUOW.OrderRepo.Max(c => (int?)c.OrderCode) ?? 0) + 1;
 
             if (entity.AgentCodeNavigation.AgentCode == 0)
             {
-                entity.AgentCodeNavigation!.AgentCode = _commonUOW.AgentRepo.Max(c => c.AgentCode) + 1;
+                entity.AgentCodeNavigation!.AgentCode = (_commonUOW.AgentRepo.Max(c => (int?)c.AgentCode) ?? 0) + 1;
                 LogRowRegister(entity.AgentCodeNavigation);
             }
             else
@@ -145,7 +145,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
             entity.TbOrderPayments = new List<TbOrderPayment>();
             // Payment codes are also taken from the table maximum and counted up in memory; with
             // two payments and a maximum of 40, they get 41 and 42.
-            var paymentId = _commonUOW.OrderPaymentRepo.Max(a => a.OrderPaymentCode);
+            var paymentId = _commonUOW.OrderPaymentRepo.Max(a => (int?)a.OrderPaymentCode) ?? 0;
             foreach (var item in TRegister.OrderPayments)
             {
                 var payment = _mapper.Map<TbOrderPayment>(item);
@@ -166,7 +166,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
 
             // Service codes follow the same max-plus-one rule, one per service row mapped from the
             // request.
-            var orderServiceId = _commonUOW.OrderServiceRepo.Max(a => a.OrderServiceCode);
+            var orderServiceId = _commonUOW.OrderServiceRepo.Max(a => (int?)a.OrderServiceCode) ?? 0;
             foreach (var _Service in entity.TbOrderServices)
             {
                 _Service.OrderServiceCode = orderServiceId + 1;
@@ -179,7 +179,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
                 orderServiceId++;
             }
 
-            var orderLocationId = _commonUOW.OrderLocationRepo.Max(a => a.OrderLocationCode);
+            var orderLocationId = _commonUOW.OrderLocationRepo.Max(a => (int?)a.OrderLocationCode) ?? 0;
             entity.TbOrderLocations = new List<TbOrderLocation>();
             //Assign new Order Location record(s) within direct location(s)
             foreach (var item in TRegister.OrderLocations)
@@ -203,7 +203,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
             entity.CityCode = entity.TbOrderLocations.FirstOrDefault().CityId!.Value;
 
             //Assign new Order Team record(s) within direct team(s)
-            var orderTeamId = _commonUOW.OrderTeamRepo.Max(a => a.OrderTeamCode);
+            var orderTeamId = _commonUOW.OrderTeamRepo.Max(a => (int?)a.OrderTeamCode) ?? 0;
             var teamemployees = new List<TbOrderTeamEmployee>();
             foreach (var team in entity.TbOrderTeams)
             {
@@ -219,7 +219,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
 
                 // The employee code counter is restarted from the table maximum for each team, and
                 // the rows are only collected in a local list, so codes can repeat across teams.
-                var teamemployeeid = _commonUOW.OrderTeamEmployeeRepo.Max(a => a.OrderTeamEmployeeCode) + 1;
+                var teamemployeeid = (_commonUOW.OrderTeamEmployeeRepo.Max(a => (int?)a.OrderTeamEmployeeCode) ?? 0) + 1;
                 foreach (var emp in emps)
                 {
                     var teamemployee = new TbOrderTeamEmployee()
@@ -470,7 +470,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
         // Convert the collection to a List to allow modifications
         var existingLocations = existingOrder.TbOrderLocations.ToList();
 
-        var orderLocationId = _commonUOW.OrderLocationRepo.Max(a => a.OrderLocationCode);
+        var orderLocationId = _commonUOW.OrderLocationRepo.Max(a => (int?)a.OrderLocationCode) ?? 0;
         foreach (var location in existingLocations)
         {
             location.Lat = location.Lat != null ? location.Lat : "";
@@ -499,7 +499,7 @@ public partial class OrderBL(ITaskManager ITaskManager, IRolePermission IRolePer
         // Convert the collection to a List to allow modifications
         var existingPayments = existingOrder.TbOrderPayments.ToList();
 
-        var paymentCode = _commonUOW.OrderPaymentRepo.Max(a => a.OrderPaymentCode);
+        var paymentCode = _commonUOW.OrderPaymentRepo.Max(a => (int?)a.OrderPaymentCode) ?? 0;
         foreach (var paymentDto in payments)
         {
             // Payments are matched by code, and a request code of zero is treated as a new
