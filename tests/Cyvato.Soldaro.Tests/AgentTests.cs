@@ -25,7 +25,8 @@ public class AgentTests(ProgramFixture program)
         var list = await client.Post("/api/Agent", new { agentName = name, pageNumber = 1, pageSize = 10 }).Data();
         Assert.Equal(city, Assert.Single(list.EnumerateArray()).GetProperty("cityCode").GetInt32());
 
-        var edit = Form(("AgentCode", agent), ("AgentName", name), ("Mobile", mobile), ("CityCode", city), ("ClientType", 1), ("Lat", "24.7"), ("Lng", "46.6"),
+        var licence = program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent).NumberMunicipalLicense);
+        var edit = Form(("AgentCode", agent), ("AgentName", name), ("Mobile", mobile), ("CityCode", city), ("NumberMunicipalLicense", licence), ("Lat", "24.7"), ("Lng", "46.6"),
             ("AgentLocations[0].AgentLocationCode", 0), ("AgentLocations[0].CityCode", city), ("AgentLocations[0].Name", "Branch"));
         await client.PutAsync($"/api/Agent/Edit/{agent}", edit).Data();
         var locations = program.Read(db => db.TbAgentLocations.Where(l => l.AgentCode == agent).OrderBy(l => l.Name).ToList());
