@@ -151,6 +151,16 @@ public class OrderRows(ProgramFixture program, HttpClient client)
         return data.GetProperty("id").GetInt32();
     }
 
+    /// <summary>Finishes an order with an invoice of (service, unit price, quantity) lines and a 10 % discount.</summary>
+    public async Task Invoice(int order, Place p, params (int Service, decimal Price, decimal Quantity)[] lines)
+    {
+        var fields = new List<(string, object?)> { ("OrderCode", order), ("Order.OrderCode", order), ("PaymentTypeCode", p.PaymentType),
+            ("DiscountType", 2), ("DiscountAdd", 10), ("Notes", "paid") };
+        for (var i = 0; i < lines.Length; i++)
+            fields.AddRange([($"InvoiceService[{i}].ServiceCode", lines[i].Service), ($"InvoiceService[{i}].Price", lines[i].Price), ($"InvoiceService[{i}].Quantity", lines[i].Quantity)]);
+        await client.PostAsync("/api/Invoice/SaveInvoice", Form(fields.ToArray())).Data();
+    }
+
     public static JsonElement Item(JsonElement list, string property, object value) =>
         list.EnumerateArray().Single(e => e.GetProperty(property).ToString() == value.ToString());
 }

@@ -91,4 +91,117 @@ public class OrderTests(ProgramFixture program)
         var clerk = await program.ClientAs("order-outsider", "pending.view");
         Assert.Equal(HttpStatusCode.Forbidden, (await clerk.GetAsync("/api/Order/OrderCount")).StatusCode);
     }
+
+    [Fact]
+    public async Task Edit_reprices_services_adds_one_and_a_finished_order_cannot_be_edited()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var agent = await rows.Agent(p.City);
+        var code = await rows.Order(p, agent, Today.AddDays(2));
+        var extra = await rows.Service(p.Category, 50);
+        var (line, team, location) = program.Read(db => (db.TbOrderServices.Single(s => s.OrderCode == code).OrderServiceCode,
+            db.TbOrderTeams.Single(t => t.OrderCode == code).OrderTeamCode, db.TbOrderLocations.Single(l => l.OrderCode == code).OrderLocationCode));
+        (string, object?)[] Edit(params (string, object?)[] more) => OrderForm(p, agent, Today.AddDays(2), [("OrderCode", code),
+            ("OrderServices[0].OrderServiceCode", line), ("OrderServices[0].Quantity", 3), ("OrderTeams[0].OrderTeamCode", team),
+            ("OrderLocations[0].OrderLocationCode", location), ("OrderLocations[0].OrderCode", code), .. more]);
+
+        await client.PostAsync("/api/Order/EditOrder", Form(Edit(("OrderServices[1].ServiceCode", extra), ("OrderServices[1].ServiceName", "Extra"),
+            ("OrderServices[1].Price", 50), ("Notes", "second visit")))).Data();
+
+        var services = program.Read(db => db.TbOrderServices.Where(s => s.OrderCode == code).OrderBy(s => s.OrderServiceCode).ToList());
+        Assert.Equal(new[] { (p.Service, 300m), (extra, 50m) }, services.Select(s => (s.ServiceCode, s.Price)));
+        Assert.Equal("second visit", program.Read(db => db.TbOrders.Single(o => o.OrderCode == code).Notes));
+        Assert.Single(program.Read(db => db.TbOrderTeams.Where(t => t.OrderCode == code).ToList()));
+
+        await rows.Invoice(code, p, (p.Service, 100m, 3m));
+        var refused = await client.PostAsync("/api/Order/EditOrder", Form(Edit())).Json();
+        Assert.Equal("OrderIsFinished", refused.GetProperty("message").GetString());
+    }
+
+    [Fact]
+    public async Task Booking_grid_shows_a_booked_cell_with_its_price_a_free_cell_and_a_team_day_off()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var offTeam = await rows.Team(p.City, p.Category, p.Shift);
+        var visit = Today.AddDays(7);
+        await client.PutAsJsonAsync($"/api/Team/Edit/{offTeam}", new
+        {
+            teamName = Unique("Team"), cityCode = p.City, isActive = true,
+            teamServiceCategories = new[] { new { serviceCategoryCode = p.Category } },
+            teamWorkTimes = new[] { new { workTimeCode = p.Shift } },
+            teamDayOff = new[] { new { weekDay = (int)visit.DayOfWeek } },
+        }).Data();
+        var code = await rows.Order(p, await rows.Agent(p.City), visit);
+
+        var grid = await client.Post("/api/Order/GetAvailableTime", new { cityId = p.City, date = visit, serviceCategoryId = new[] { p.Category } }).Data();
+        Assert.Equal(new[] { p.Team, offTeam }, grid.GetProperty("teamsOfCity").EnumerateArray().Select(t => t.GetProperty("teamCode").GetInt32()));
+        var row = grid.GetProperty("times").EnumerateArray().Single(t => t.GetProperty("availableTimes")[0].GetProperty("timeId").GetInt32() == p.Shift);
+        var (booked, off) = (row.GetProperty("availableTimes")[0], row.GetProperty("availableTimes")[1]);
+        Assert.Equal(code, booked.GetProperty("orderId").GetInt32());
+        Assert.False(booked.GetProperty("isAvaliable").GetBoolean());
+        Assert.Matches(@"\(230\D00\)$", booked.GetProperty("serviceName").GetString());
+        Assert.True(off.GetProperty("isHoliday").GetBoolean());
+
+        var dayAfter = await client.Post("/api/Order/GetAvailableTime", new { cityId = p.City, date = visit.AddDays(1), serviceCategoryId = new[] { p.Category } }).Data();
+        var free = dayAfter.GetProperty("times").EnumerateArray().SelectMany(t => t.GetProperty("availableTimes").EnumerateArray()).First(c => c.GetProperty("teamId").GetInt32() == p.Team);
+        Assert.True(free.GetProperty("isAvaliable").GetBoolean());
+    }
+
+    [Fact]
+    public async Task Pending_request_is_listed_called_back_moved_to_recall_and_turned_into_a_lead()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var city = await rows.City();
+        var mobile = Mobile();
+        await client.Post("/api/Order/RegisterPendingOrder", new { name = "Caller", cityCode = city, mobile }).Data();
+        var list = await client.Post("/api/OrderPending/GetAllPendingOrder", new { mobile, pageNumber = 1, pageSize = 10 }).Data();
+        var pending = Assert.Single(list.EnumerateArray()).GetProperty("pendingCode").GetInt32();
+        var counts = await client.GetAsync("/api/OrderPending/GetCountPending").Data();
+
+        var called = await client.PutAsync($"/api/Order/updateCallCounter/{pending}", null).Data();
+        Assert.Equal(1, called.GetProperty("callCounter").GetInt32());
+        Assert.Empty((await client.Post("/api/OrderPending/GetAllPendingOrder", new { mobile, pageNumber = 1, pageSize = 10 }).Data()).EnumerateArray());
+        Assert.Single((await client.Post("/api/OrderPending/GetAllRecallOrder", new { mobile, pageNumber = 1, pageSize = 10 }).Data()).EnumerateArray());
+        var moved = await client.GetAsync("/api/OrderPending/GetCountPending").Data();
+        Assert.Equal(counts.GetProperty("recall").GetInt32() + 1, moved.GetProperty("recall").GetInt32());
+        Assert.True((await client.GetAsync($"/api/OrderPending/GetCallHistory/{pending}").Json()).GetProperty("success").GetBoolean());
+
+        await client.GetAsync($"/api/Order/GoLead/{pending}").Data();
+        Assert.True(program.Read(db => db.TbPendings.Single(x => x.PendingCode == pending).IsInquiry));
+        Assert.True(program.Read(db => db.Leads.Any(l => l.Mobile == mobile && l.CityId == city)));
+        Assert.Empty((await client.Post("/api/OrderPending/GetAllRecallOrder", new { mobile, pageNumber = 1, pageSize = 10 }).Data()).EnumerateArray());
+
+        var caller = await program.ClientAs("pending-only", "pending.view");
+        Assert.Equal(HttpStatusCode.Forbidden, (await caller.GetAsync("/api/OrderPending/GetCountPending")).StatusCode);
+    }
+
+    [Fact]
+    public async Task Invoice_finishes_the_order_with_discount_and_tax_and_is_listed()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var code = await rows.Order(p, await rows.Agent(p.City), Today);
+        var extra = await rows.Service(p.Category, 40);
+
+        await rows.Invoice(code, p, (p.Service, 100m, 2m), (extra, 40m, 1m));
+
+        var order = program.Read(db => db.TbOrders.Single(o => o.OrderCode == code));
+        Assert.True(order.IsFinish);
+        Assert.Equal(Core.Entities.Order.TeamStatus.requestFinished, order.TeamStatus);
+        Assert.Equal(new[] { 40m, 200m }, program.Read(db => db.TbOrderServices.Where(s => s.OrderCode == code).Select(s => s.Price).OrderBy(x => x).ToList()));
+        var invoice = program.Read(db => db.TbInvoices.Single(i => i.OrderCode == code));
+        Assert.Equal((240m, 32.4m, 248.4m), (invoice.Total, invoice.Tax, invoice.Net));
+        Assert.Equal(2, program.Read(db => db.Set<Core.Entities.Invoice.TbInvoiceService>().Count(s => s.OrderCode == code)));
+
+        var list = await client.Post("/api/Invoice/GetInvoices", new { orderCode = code, pageNumber = 1, pageSize = 10 }).Data();
+        Assert.Equal(248.4m, Assert.Single(list.EnumerateArray()).GetProperty("net").GetDecimal());
+        var summary = await client.Post("/api/Order/GetTotalOrderSummaryChart", new { cityCode = p.City, dateFrom = Today, dateTo = Today.AddDays(1) }).Data();
+        Assert.Equal(1, summary.GetProperty("totalOrder").GetInt32());
+    }
 }

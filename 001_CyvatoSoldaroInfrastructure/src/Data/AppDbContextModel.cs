@@ -66,6 +66,12 @@ namespace Cyvato.Soldaro.Infrastructure.Data
                         .HasForeignKey(column);
                 }
             }
+
+            // The order, invoice and team classes number these rows themselves (the highest code plus one).
+            foreach (var numbered in new[] { typeof(TbOrder), typeof(TbOrderService), typeof(TbOrderTeam), typeof(TbOrderLocation),
+                         typeof(TbOrderPayment), typeof(TbOrderTeamEmployee), typeof(Core.Entities.Invoice.TbInvoice), typeof(Core.Entities.Invoice.TbInvoiceService),
+                         typeof(TbTeamServiceCategory), typeof(TbTeamWorkTime) })
+                builder.Entity(numbered).Property(numbered.Name.Replace("Tb", string.Empty) + "Code").ValueGeneratedNever();
         }
     }
 }

@@ -96,7 +96,7 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
             // add new agent
             if (TRegister.AgentCode == 0)
             {
-                int newAgentCode = _commonUOW.AgentRepo.Max(a => a.AgentCode);
+                int newAgentCode = _commonUOW.AgentRepo.Max(a => (int?)a.AgentCode) ?? 0;
                 var agent = new Core.Entities.Hr.TbAgent
                 {
                     AgentName = TRegister.AgentName,

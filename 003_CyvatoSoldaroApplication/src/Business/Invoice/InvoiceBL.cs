@@ -328,7 +328,7 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
         private TbInvoice CreateInvoice(InvoiceEditDto invoiceDto, decimal total, decimal discount, decimal tax, decimal net)
         {
             var invoice = _mapper.Map<TbInvoice>(invoiceDto);
-            invoice.InvoiceCode = _unitOfWork.InvoiceRepo.Max(a => a.InvoiceCode) + 1;
+            invoice.InvoiceCode = (_unitOfWork.InvoiceRepo.Max(a => (int?)a.InvoiceCode) ?? 0) + 1;
             invoice.Total = total;
             invoice.Tax = tax;
             invoice.Net = net;
@@ -508,8 +508,8 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
                 var servicesToRemove = existingOrder.TbOrderServices
                     .Where(a => !services.Select(c => c.ServiceCode).Contains(a.ServiceCode));
 
-                var orderServiceCode = _unitOfWork.OrderServiceRepo
-                    .Max(a => a.OrderServiceCode) + 1;
+                var orderServiceCode = (_unitOfWork.OrderServiceRepo
+                    .Max(a => (int?)a.OrderServiceCode) ?? 0) + 1;
 
                 // Update or add new services
                 foreach (var serviceDto in services)
@@ -590,8 +590,8 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
                 _unitOfWork.InvoiceServiceRepo.DeleteRange(invoiceServices);
             }
 
-            var invoiceServiceCode = await _unitOfWork.InvoiceServiceRepo
-                .MaxAsync(c => c.InvoiceServiceCode) + 1;
+            var invoiceServiceCode = (await _unitOfWork.InvoiceServiceRepo
+                .MaxAsync(c => (int?)c.InvoiceServiceCode) ?? 0) + 1;
 
             List<TbInvoiceService> invoices= new List<TbInvoiceService>();
 

@@ -73,18 +73,18 @@ public class TeamBL
             .Select(e => e.TeamWorkTimeCode).FirstOrDefault();
     }
 
-    private void SetServiceCategoryCodes(Core.Entities.Lookup.TbTeam teamEntity, ref int maxServiceCategoryCode)
+    private void SetServiceCategoryCodes(Core.Entities.Lookup.TbTeam teamEntity, ref int maxServiceCategoryCode, bool newOnly = false)
     {
-        foreach (var serviceCategory in teamEntity.TbTeamServiceCategories)
+        foreach (var serviceCategory in teamEntity.TbTeamServiceCategories.Where(c => !newOnly || c.TeamServiceCategoryCode == 0))
         {
             serviceCategory.TeamCode = teamEntity.TeamCode;
             serviceCategory.TeamServiceCategoryCode = ++maxServiceCategoryCode;
         }
     }
 
-    private void SetWorkTimeCodes(Core.Entities.Lookup.TbTeam teamEntity, ref int maxWorkTimeCode)
+    private void SetWorkTimeCodes(Core.Entities.Lookup.TbTeam teamEntity, ref int maxWorkTimeCode, bool newOnly = false)
     {
-        foreach (var workTime in teamEntity.TbTeamWorkTimes)
+        foreach (var workTime in teamEntity.TbTeamWorkTimes.Where(w => !newOnly || w.TeamWorkTimeCode == 0))
         {
             workTime.TeamCode = teamEntity.TeamCode;
             workTime.TeamWorkTimeCode = ++maxWorkTimeCode;
@@ -103,8 +103,13 @@ public class TeamBL
         }
 
         // AutoMapper copies the edit DTO onto the tracked entity, including its child collections.
-        // Child rows are written by UpdateTeam and the save below.
+        // Child rows are written by UpdateTeam and the save below; new ones (code 0) are numbered
+        // from the table maximum as on register.
         _mapper.Map(entityEdit, entity);
+        var maxServiceCategoryCode = GetMaxServiceCategoryCode();
+        var maxWorkTimeCode = GetMaxWorkTimeCode();
+        SetServiceCategoryCodes(entity, ref maxServiceCategoryCode, true);
+        SetWorkTimeCodes(entity, ref maxWorkTimeCode, true);
 
         LogRowEdit(ref entity);
         _repo.UpdateTeam(entity);

@@ -20,7 +20,7 @@ namespace Cyvato.Soldaro.Core.Entities.Crm
 
         public string Mobile { get; set; }
         public string Name { get; set; }
-        public string Email { get; set; }
+        public string? Email { get; set; }
         public TbChannel? Channel { get; set; }
         public int? ChannelId { get; set; }
         public LeadsTypes LeadsTypes { get; set; }
