@@ -204,4 +204,107 @@ public class OrderTests(ProgramFixture program)
         var summary = await client.Post("/api/Order/GetTotalOrderSummaryChart", new { cityCode = p.City, dateFrom = Today, dateTo = Today.AddDays(1) }).Data();
         Assert.Equal(1, summary.GetProperty("totalOrder").GetInt32());
     }
+
+    [Fact]
+    public async Task Team_leader_sees_the_assigned_orders_of_its_team_with_details_and_the_daily_report_values_them()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var code = await rows.Order(p, await rows.Agent(p.City), Today);
+        var leader = await program.ClientAs("leader-" + p.Team, "order.view,order.viewByAssign", new { type = "TeamLeader", teamCode = p.Team });
+
+        var list = await leader.Post("/api/OrderAssign", new { pageNumber = 1, pageSize = 10 }).Data();
+        Assert.Equal(code, Assert.Single(list.EnumerateArray()).GetProperty("orderCode").GetInt32());
+        var details = await leader.Post("/api/OrderAssign/GetOrderDetails", new { orderId = code, teamId = p.Team }).Data();
+        Assert.Equal(program.Read(db => db.TbTeams.Single(t => t.TeamCode == p.Team).TeamName), details.GetProperty("teamNames").GetString());
+        var map = await leader.Post("/api/OrderAssign/GetMappAssignedAll", new { pageNumber = 1, pageSize = 10 }).Data();
+        Assert.Equal("24.71", map[0].GetProperty("orderLocations")[0].GetProperty("lat").GetString());
+
+        var report = await client.Post("/api/OrderReport/GetTeamByCity", new { dateFrom = Today, dateTo = Today, cityId = p.City }).Data();
+        var cell = report.GetProperty("teams").EnumerateArray().Single(t => t.GetProperty("timeCode").GetInt32() == p.Shift).GetProperty("orderTeamTimeDailys")[0];
+        Assert.Equal((code.ToString(), 230m), (cell.GetProperty("orderCode").GetString(), cell.GetProperty("total").GetDecimal()));
+        var lookups = await client.GetAsync("/api/OrderReport/DailyLookups").Data();
+        Assert.Contains(lookups.GetProperty("teams").EnumerateArray(), t => t.GetProperty("id").GetInt32() == p.Team);
+    }
+
+    [Fact]
+    public async Task Price_evaluation_is_registered_from_a_pending_request_assigned_finished_and_cancelled()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var agent = await rows.Agent(p.City);
+        var mobile = Mobile();
+        await client.Post("/api/Order/RegisterPendingOrder", new { name = "Caller", cityCode = p.City, mobile }).Data();
+        var pending = program.Read(db => db.TbPendings.Single(x => x.Mobile == mobile).PendingCode);
+
+        await client.Post("/api/Evaluation/Register", new { pendingCode = pending, agentCode = agent, agentName = "Client", cityCode = p.City, visitDate = Today,
+            evaluationServices = new[] { new { serviceCode = p.Service, price = 90 } } }).Data();
+        var code = program.Read(db => db.TbEvaluations.Single(e => e.PendingCode == pending).EvaluationCode);
+        Assert.True(program.Read(db => db.TbPendings.Single(x => x.PendingCode == pending).IsEvaluation));
+        var got = await client.GetAsync($"/api/Evaluation/{code}").Data();
+        Assert.Equal(90m, Assert.Single(got.GetProperty("evaluationservices").EnumerateArray()).GetProperty("price").GetDecimal());
+
+        var desk = await program.ClientAs("evaluator", "priceEval.view");
+        var open = await desk.Post("/api/Evaluation", new { evaluationCode = code, isEvaluationPrice = true, pageNumber = 1, pageSize = 10 }).Data();
+        Assert.Equal(program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent).AgentName), Assert.Single(open.EnumerateArray()).GetProperty("agentName").GetString());
+
+        await client.PutAsJsonAsync("/api/Evaluation/ChangeAssignTeam", new { code, teamCode = p.Team, assignDate = Today }).Data();
+        Assert.Single((await desk.Post("/api/Evaluation", new { evaluationCode = code, isEvaluationAssign = true, pageNumber = 1, pageSize = 10 }).Data()).EnumerateArray());
+        await client.PostAsync("/api/Evaluation/SaveEvaluationFinish", Form(("EvaluationCode", code), ("TeamReqNum", 2), ("AgreedPrice", "500"))).Data();
+        Assert.True(program.Read(db => db.TbEvaluations.Single(e => e.EvaluationCode == code).IsFinish));
+        Assert.Equal("500", program.Read(db => db.TbEvaluationFinishes.Single(f => f.EvaluationCode == code).AgreedPrice));
+
+        await client.PutAsJsonAsync("/api/Evaluation/RemoveEvaluateOrder", new { id = code, cancelReasonCode = await rows.CancelReason() }).Data();
+        Assert.True(program.Read(db => db.TbEvaluations.Single(e => e.EvaluationCode == code).IsCancel));
+    }
+
+    [Fact]
+    public async Task Order_expense_is_registered_listed_by_item_edited_and_soft_deleted()
+    {
+        var client = await program.ClientAs();
+        var item = Unique("Fuel");
+        await client.Post("/api/ExpensesItem/Register", new { expensesItemName = item, isActive = true }).Data();
+        var itemCode = program.Read(db => db.TbExpensesItems.Single(i => i.ExpensesItemName == item).ExpensesItemCode);
+
+        await client.PostAsync("/api/ExpensesOrder/Register", Form(("ExpensesItemCode", itemCode), ("ExpensesValue", 35), ("ExpensesDate", Today.ToString("yyyy-MM-dd")), ("Notes", "trip"))).Data();
+        var code = program.Read(db => db.TbExpensesOrders.Single(e => e.ExpensesItemCode == itemCode).ExpensesOrderCode);
+        var list = await client.Post("/api/ExpensesOrder", new { expensesItemName = item.ToUpper(), pageNumber = 1, pageSize = 10 }).Data();
+        Assert.Equal(35m, Assert.Single(list.EnumerateArray()).GetProperty("expensesValue").GetDecimal());
+
+        await client.PutAsync($"/api/ExpensesOrder/Edit/{code}", Form(("ExpensesOrderCode", code), ("ExpensesItemCode", itemCode), ("ExpensesValue", 40), ("ExpensesDate", Today.ToString("yyyy-MM-dd")))).Data();
+        var got = await client.GetAsync($"/api/ExpensesOrder/{code}").Data();
+        Assert.Equal((40m, "admin"), (got.GetProperty("expensesValue").GetDecimal(), got.GetProperty("createdUserName").GetString()));
+
+        await client.DeleteAsync($"/api/ExpensesOrder/Delete/{code}").Data();
+        Assert.Empty((await client.Post("/api/ExpensesOrder", new { expensesItemName = item, pageNumber = 1, pageSize = 10 }).Data()).EnumerateArray());
+    }
+
+    [Fact]
+    public async Task Landing_pages_offer_categories_services_the_city_of_a_point_and_save_a_visit_location()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var wanted = await rows.Service(p.Category, 60, mostWanted: true);
+        var cityName = Unique("Near");
+        await client.Post("/api/City/Register", new { cityName, isActive = true, lat = 21.5, lng = 39.2, radius = 0.3 }).Data();
+        var agent = await rows.Agent(p.City);
+        var code = await rows.Order(p, agent, Today.AddDays(1));
+        var web = program.CreateClient();
+
+        Assert.Contains((await web.GetAsync("/api/Landing/GetServiceCategory").Data()).EnumerateArray(), c => c.GetProperty("id").GetInt32() == p.Category);
+        Assert.Equal(2, (await web.GetAsync($"/api/Landing/GetServiceByCategoryId/{p.Category}").Data()).GetArrayLength());
+        Assert.Contains((await web.GetAsync("/api/V1/web/PlatformLanding/GetServiceIsMostWanted").Data()).EnumerateArray(), s => s.GetProperty("id").GetInt32() == wanted);
+        Assert.Equal(cityName, (await web.GetAsync("/api/V1/web/PlatformLanding/GetCityByLocation/21.6/39.3").Data()).GetProperty("cityName").GetString());
+        Assert.False((await web.GetAsync("/api/Landing/GetCityByLocation/10/10").Json()).GetProperty("success").GetBoolean());
+        var mobile = program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent).Mobile);
+        Assert.Equal(agent, (await web.GetAsync($"/api/Landing/GetAgentByMobile/{mobile}").Data()).GetProperty("id").GetInt32());
+
+        await web.Post("/api/Landing/SaveLocation", new { orderCode = code, latitude = "21.55", longitude = "39.25" }).Data();
+        Assert.Equal("21.55", program.Read(db => db.TbOrderLocations.Single(l => l.OrderCode == code).Lat));
+        var times = await web.Post("/api/V1/web/PlatformLanding/AvailableTime", new { cityId = p.City, date = Today.AddDays(1), serviceCategoryId = new[] { p.Category } }).Data();
+        Assert.Contains(times.GetProperty("times").EnumerateArray().SelectMany(t => t.GetProperty("availableTimes").EnumerateArray()), c => c.GetProperty("orderId").ToString() == code.ToString());
+    }
 }

@@ -162,9 +162,18 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<CustomerRequest, CustomerRequestGetDto>();
             #endregion
             #region Evaluation
-            CreateMap<EvaluationEditDto, TbEvaluation>();
+            CreateMap<EvaluationEditDto, TbEvaluation>()
+                .ForMember(d => d.TbEvaluationServices, o => o.MapFrom(s => s.EvaluationServices));
+            CreateMap<EvaluationServiceEditDto, TbEvaluationService>();
             CreateMap<EvaluationFinishEditDto, TbEvaluationFinish>();
-            CreateMap<TbEvaluation, EvaluationDto>();
+            CreateMap<TbEvaluation, EvaluationDto>()
+                .ForMember(d => d.AgentName, o => o.MapFrom(s => s.AgentCodeNavigation.AgentName))
+                .ForMember(d => d.Mobile, o => o.MapFrom(s => s.AgentCodeNavigation.Mobile))
+                .ForMember(d => d.CityName, o => o.MapFrom(s => s.CityCodeNavigation.CityName))
+                .ForMember(d => d.DistrictName, o => o.MapFrom(s => s.DistrictCodeNavigation.DistrictName))
+                .ForMember(d => d.TeamName, o => o.MapFrom(s => s.TeamCodeNavigation.TeamName))
+                .ForMember(d => d.Evaluationservices, o => o.MapFrom(s => s.TbEvaluationServices));
+            CreateMap<TbEvaluationService, EvaluationServiceDto>();
             #endregion
             #region Finance
             CreateMap<ClientCollectionEditDto, ClientCollection>().ReverseMap();

@@ -111,7 +111,7 @@ public class ExpensesOrderBL(ICommonUOW commonUOW, IMapper mapper, IStringLocali
     {
         var entity = _mapper.Map<TbExpensesOrder>(TRegister);
 
-        entity.ExpensesOrderCode = _commonUOW.ExpensesOrderRepo.Max<int>(c => c.ExpensesOrderCode) + 1;
+        entity.ExpensesOrderCode = (_commonUOW.ExpensesOrderRepo.Max(c => (int?)c.ExpensesOrderCode) ?? 0) + 1;
 
         entity.AttachFilePath = _image.CreateImage(TRegister.Image, ImageType.ExpensesOrder);
 
@@ -227,7 +227,7 @@ public class ExpensesOrderBL(ICommonUOW commonUOW, IMapper mapper, IStringLocali
         if (!string.IsNullOrEmpty(paginationParam.ExpensesItemName))
         {
             predicate = predicate.And(order =>
-                order.ExpensesItemCodeNavigation.ExpensesItemName.Contains(paginationParam.ExpensesItemName, StringComparison.OrdinalIgnoreCase));
+                order.ExpensesItemCodeNavigation.ExpensesItemName.ToLower().Contains(paginationParam.ExpensesItemName.ToLower()));
         }
 
 
