@@ -88,16 +88,21 @@ public class AgentTests(ProgramFixture program)
         Assert.False(stored.IsActive);
         Assert.False(stored.IsComplete);
         Assert.False((await client.GetAsync($"/api/Agent/GetClientSummary/{agent}").Json()).GetProperty("success").GetBoolean());
+        await client.PutAsync($"/api/Agent/AgentSalesEdit/{agent}", Form(("AgentName", stored.AgentName), ("CityCode", stored.CityCode), ("VATNumber", "300"))).Data();
+        Assert.Equal((true, "300"), program.Read(db => db.TbAgents.Where(a => a.AgentCode == agent).Select(a => new Tuple<bool, string?>(a.IsComplete, a.VATNumber)).Single()).ToValueTuple());
+        await client.DeleteAsync($"/api/Agent/Delete/{agent}").Data();
+        Assert.True(program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent).IsDeleted));
 
         var counts = await client.GetAsync("/api/Agent/GetAgentTypeCount").Data();
         Assert.True(counts.GetProperty("countIndividual").GetInt32() >= 1);
     }
 
     [Fact]
-    public async Task Company_clients_are_searched_by_name_or_number_and_an_incomplete_one_reports_its_missing_fields()
+    public async Task Company_clients_are_searched_by_name_or_number_a_salesperson_sees_only_his_own_and_an_incomplete_one_reports_its_missing_fields()
     {
         var client = await program.ClientAs();
-        var city = await new OrderRows(program, client).City();
+        var rows = new OrderRows(program, client);
+        var city = await rows.City();
         var name = "Company " + new string(Guid.NewGuid().ToString("N")[..10].Select(c => (char)('a' + c % 26)).ToArray());
         await client.PostAsync("/api/Agent/Register", Form(("AgentName", name), ("CityCode", city), ("ClientType", 1),
             ("Mobile", "0599" + Random.Shared.Next(100000, 999999)), ("NumberMunicipalLicense", Random.Shared.NextInt64(1, long.MaxValue)))).Data();
@@ -107,10 +112,18 @@ public class AgentTests(ProgramFixture program)
         Assert.Equal(agent.AgentCode, Assert.Single(byName.EnumerateArray()).GetProperty("id").GetInt32());
         var byMobile = await client.Post("/api/Agent/GetClientSearch", new { search = agent.Mobile }).Data();
         Assert.Contains(byMobile.EnumerateArray(), c => c.GetProperty("id").GetInt32() == agent.AgentCode);
-
         var info = await client.GetAsync($"/api/Agent/GetClientInfo/{agent.AgentCode}").Data();
         Assert.False(info.GetProperty("isValid").GetBoolean());
         Assert.Contains("vatNumber", info.GetProperty("errors").EnumerateArray().Select(e => e.GetString()));
+
+        var salesman = await rows.Employee(group: 9);
+        await client.PostAsync("/api/Agent/Register", Form(("AgentName", name + " own"), ("CityCode", city), ("ClientType", 1), ("SalesPersonId", salesman),
+            ("NumberMunicipalLicense", Random.Shared.NextInt64(1, long.MaxValue)))).Data();
+        var seller = await program.ClientAs("seller-" + salesman, "CrmCompanyClient.view", new { type = "SalesPerson", employeeId = salesman });
+        Assert.Equal(2, (await client.Post("/api/Agent/GetClientDropDown", new { search = name }).Data()).GetArrayLength());
+        Assert.Equal(name + " own", Assert.Single((await seller.Post("/api/Agent/GetClientSearch", new { search = name }).Data()).EnumerateArray()).GetProperty("name").GetString());
+        var dashboard = await seller.Post("/api/Agent/GetAgentDashboardAll", new { pageNumber = 1, pageSize = 10 }).Data();
+        Assert.Equal(name + " own", Assert.Single(dashboard.EnumerateArray()).GetProperty("agentName").GetString());
     }
 
     [Fact]

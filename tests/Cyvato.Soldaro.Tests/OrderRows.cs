@@ -75,13 +75,13 @@ public class OrderRows(ProgramFixture program, HttpClient client)
         return program.Read(db => db.TbTeams.Single(c => c.TeamName == name).TeamCode);
     }
 
-    public async Task<int> Employee(string? name = null, int? position = null)
+    public async Task<int> Employee(string? name = null, int group = 3)
     {
         name ??= Unique("Employee");
         await client.Post("/api/Employee/Register", new
         {
             employeeName = name, mobile = "05" + Random.Shared.Next(10000000, 99999999), employeeType = 1,
-            employeeGroup = 3, positionId = position, isActive = true, employeeDayOff = new[] { new { weekDay = 5 } },
+            employeeGroup = group, isActive = true, employeeDayOff = new[] { new { weekDay = 5 } },
         }).Data();
         return program.Read(db => db.TbEmployees.Single(c => c.EmployeeName == name).EmployeeCode);
     }

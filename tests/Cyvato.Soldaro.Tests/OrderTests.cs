@@ -36,6 +36,10 @@ public class OrderTests(ProgramFixture program)
 
         var timeline = await client.GetAsync($"/api/Order/GetOrderTimeLine/{code}").Data();
         Assert.Equal("admin", timeline.GetProperty("createdBy").GetString());
+        var details = await client.GetAsync($"/api/Order/GetOrderDetails/{code}").Data();
+        Assert.Equal(p.Service, Assert.Single(details.GetProperty("tbOrderServices").EnumerateArray()).GetProperty("serviceCode").GetInt32());
+        var day = await client.GetAsync($"/api/Order/GetCityWithOrdersAndTeams/{Today:yyyy-MM-dd}").Json();
+        Assert.True(day.GetProperty("teamStatusList").EnumerateArray().Any(t => t.GetProperty("isFound").GetBoolean()));
     }
 
     [Fact]
@@ -181,12 +185,16 @@ public class OrderTests(ProgramFixture program)
     }
 
     [Fact]
-    public async Task Invoice_finishes_the_order_with_discount_and_tax_and_is_listed()
+    public async Task Invoice_finishes_the_order_with_discount_and_tax_and_is_listed_with_the_order_payment()
     {
         var client = await program.ClientAs();
         var rows = new OrderRows(program, client);
         var p = await rows.Place();
-        var code = await rows.Order(p, await rows.Agent(p.City), Today);
+        var agent = await rows.Agent(p.City);
+        var form = Form(OrderForm(p, agent, Today, ("OrderPayments[0].PaymentTypeCode", p.PaymentType), ("OrderPayments[0].Value", 50),
+            ("OrderPayments[0].PaymentType", "cash"), ("OrderPayments[0].Url", "-")));
+        form.Add(new ByteArrayContent([1, 2, 3]), "OrderPayments[0].File", "receipt.png");
+        var code = (await client.PostAsync("/api/Order/RegisterNewOrder", form).Data()).GetProperty("id").GetInt32();
         var extra = await rows.Service(p.Category, 40);
 
         await rows.Invoice(code, p, (p.Service, 100m, 2m), (extra, 40m, 1m));
@@ -201,8 +209,40 @@ public class OrderTests(ProgramFixture program)
 
         var list = await client.Post("/api/Invoice/GetInvoices", new { orderCode = code, pageNumber = 1, pageSize = 10 }).Data();
         Assert.Equal(248.4m, Assert.Single(list.EnumerateArray()).GetProperty("net").GetDecimal());
-        var summary = await client.Post("/api/Order/GetTotalOrderSummaryChart", new { cityCode = p.City, dateFrom = Today, dateTo = Today.AddDays(1) }).Data();
-        Assert.Equal(1, summary.GetProperty("totalOrder").GetInt32());
+        var filter = new { cityCode = p.City, dateFrom = Today, dateTo = Today.AddDays(1) };
+        Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderSummaryChart", filter).Data()).GetProperty("totalOrder").GetInt32());
+        var daily = await client.Post("/api/Order/GetDailySummary", filter).Json();
+        Assert.Equal(240m, daily.GetProperty("invoiceAmount").GetProperty("data")[0].GetDecimal());
+        Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderTableSummaryChart", filter).Data())[0].GetProperty("numberOfOrders").GetInt32());
+        Assert.Equal(1, (await client.Post("/api/Order/servicesByCategory", new[] { p.Category }).Data()).EnumerateArray()
+            .Single(x => x.GetProperty("code").GetInt32() == extra).GetProperty("quantityValue").GetInt32());
+        var payments = await client.Post("/api/Invoice/GetOrderPayments", new { orderCode = code, pageNumber = 1, pageSize = 10 }).Data();
+        Assert.Equal(50m, Assert.Single(payments.EnumerateArray()).GetProperty("value").GetDecimal());
+        Assert.EndsWith(".png", program.Read(db => db.TbOrderPayments.Single(x => x.OrderCode == code).AttachRecietPath));
+        Assert.Equal(50m, Assert.Single((await client.GetAsync($"/api/Agent/ClientPayments/{agent}").Data()).EnumerateArray()).GetProperty("value").GetDecimal());
+        Assert.Single((await client.Post("/api/Agent/ClientInvoices", new { agentCode = agent, pageNumber = 1, pageSize = 10 }).Data()).EnumerateArray());
+    }
+
+    [Fact]
+    public async Task Editing_a_reopened_order_rebuilds_and_cancels_its_invoice_and_confirms_it_again()
+    {
+        var client = await program.ClientAs();
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var agent = await rows.Agent(p.City);
+        var code = await rows.Order(p, agent, Today.AddDays(1));
+        await rows.Invoice(code, p, (p.Service, 100m, 2m));
+        await client.PutAsJsonAsync("/api/Order/ReopenOrder", new { orderId = code, returnReasonCode = await rows.ReturnReason() }).Data();
+        var line = program.Read(db => db.TbOrderServices.Single(s => s.OrderCode == code).OrderServiceCode);
+
+        await client.PostAsync("/api/Order/EditOrder", Form(OrderForm(p, agent, Today.AddDays(1), ("OrderCode", code), ("IsReopen", true),
+            ("OrderServices[0].OrderServiceCode", line), ("OrderServices[0].Quantity", 1)))).Data();
+
+        var order = program.Read(db => db.TbOrders.Single(o => o.OrderCode == code));
+        Assert.Equal((false, false, true), (order.IsReopen, order.IsFinish, order.IsConfirmed));
+        var invoice = program.Read(db => db.TbInvoices.Single(i => i.OrderCode == code));
+        Assert.True(invoice.IsCancel);
+        Assert.Equal((100m, 15m, 115m), (invoice.Total, invoice.Tax, invoice.Net));
     }
 
     [Fact]
