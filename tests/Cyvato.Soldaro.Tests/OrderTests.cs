@@ -38,6 +38,8 @@ public class OrderTests(ProgramFixture program)
         Assert.NotNull(program.Read(db => db.TbOrderLocations.Single(l => l.OrderCode == code).AgentLocationId));
         Assert.Equal("admin", (await client.GetAsync($"/api/Order/GetOrderTimeLine/{code}").Data()).GetProperty("createdBy").GetString());
         Assert.Equal(p.Service, (await client.GetAsync($"/api/Order/GetOrderDetails/{code}").Data()).GetProperty("tbOrderServices")[0].GetProperty("serviceCode").GetInt32());
+        var name = program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent).AgentName);
+        Assert.Equal(name, Item(await client.Post("/api/Order/GetOrdersByReview", new { pageSize = 1000 }).Data(), "orderCode", code).GetProperty("agentName").GetString());
         var day = await client.GetAsync($"/api/Order/GetCityWithOrdersAndTeams/{Today:yyyy-MM-dd}").Json();
         Assert.Contains(day.GetProperty("teamStatusList").Items(), t => t.GetProperty("isFound").GetBoolean());
     }
@@ -160,10 +162,14 @@ public class OrderTests(ProgramFixture program)
         form.Add(new ByteArrayContent([1, 2, 3]), "OrderPayments[0].File", "receipt.png");
         var code = (await client.PostAsync("/api/Order/RegisterNewOrder", form).Data()).GetProperty("id").GetInt32();
         var extra = await rows.Service(p.Category, 40);
+        var member = program.Read(db => db.TbTeamEmployees.Single(t => t.TeamCode == p.Team).EmployeeCode);
+        var worker = await program.ClientAs("worker-" + member, "order.view", new { type = "TeamLeader", employeeId = member, teamCode = p.Team });
 
-        await rows.Invoice(code, p, (p.Service, 100m, 2m), (extra, 40m, 1m));
+        await new OrderRows(program, worker).Invoice(code, p, (p.Service, 100m, 2m), (extra, 40m, 1m));
 
-        Assert.Equal((true, TeamStatus.requestFinished), (Order(code).IsFinish, Order(code).TeamStatus));
+        Assert.Equal((true, TeamStatus.requestFinished, p.Team), (Order(code).IsFinish, Order(code).TeamStatus, Order(code).TeamCode));
+        var added = (await client.Post("/api/Invoice/GetTeamServices", new { teamCode = p.Team }).Data()).Items().Single();
+        Assert.Equal((code, member, 40m), (added.GetProperty("orderCode").GetInt32(), added.GetProperty("addedByEmployeeCode").GetInt32(), added.GetProperty("price").GetDecimal()));
         Assert.Equal(new[] { 40m, 200m }, program.Read(db => db.TbOrderServices.Where(s => s.OrderCode == code).Select(s => s.Price).OrderBy(x => x).ToList()));
         var invoice = program.Read(db => db.TbInvoices.Single(i => i.OrderCode == code));
         Assert.Equal((240m, 32.4m, 248.4m), (invoice.Total, invoice.Tax, invoice.Net));

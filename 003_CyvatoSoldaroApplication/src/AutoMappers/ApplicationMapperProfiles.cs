@@ -247,7 +247,10 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<PendingEditDto, TbPending>();
             CreateMap<OrderDetailVM, OrderDetailAfterSaleDto>();
             CreateMap<OrderTarget, OrderTargetDto>();
-            CreateMap<TbOrder, OrderDto>();
+            CreateMap<TbOrder, OrderDto>()
+                .ForMember(d => d.AgentName, o => o.MapFrom(s => s.AgentCodeNavigation.AgentName))
+                .ForMember(d => d.Mobile, o => o.MapFrom(s => s.AgentCodeNavigation.Mobile))
+                .ForMember(d => d.CityName, o => o.MapFrom(s => s.CityCodeNavigation.CityName));
             CreateMap<TbOrder, OrderLookUpDto>();
             CreateMap<TbOrderPayment, PaymentDetailDto>();
             CreateMap<TbOrderService, ServiceAndPaymentDto>();

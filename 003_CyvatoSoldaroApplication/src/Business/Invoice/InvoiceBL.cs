@@ -88,7 +88,7 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
         {
             var query = _unitOfWork.OrderServiceRepo
                 .GetAll(
-                    i => i.IsTeamAdded,
+                    i => i.IsTeamAdded == true,
                     s => s.ServiceCodeNavigation,
                     t => t.AddedByTeam,
                     e => e.AddedByEmployee
