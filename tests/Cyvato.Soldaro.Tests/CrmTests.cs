@@ -116,7 +116,7 @@ public class Crm(ProgramFixture program, HttpClient admin)
     public async Task AccountDefaults()
     {
         if (!program.Read(db => db.Set<TbAgentAddStatus>().Any(s => s.AgentAddStatusCode == 1)))
-            await admin.Post("/api/AgentStatus/Register", new { agentAddStatusCode = 1, agentAddStatusName = "new" }).Data();
+            await admin.Post("/api/AgentStatus/Register", new { agentAddStatusName = "new" }).Data(); // the first status made takes code 1
         while (!program.Read(db => db.Set<PriceListMaster>().Any(p => p.Id == 16)))
             if ((await admin.Post("/api/PriceList/Register", new { name = Unique("prices"), notes = "n", isActive = true }).Data()).GetInt32() > 16)
                 break;

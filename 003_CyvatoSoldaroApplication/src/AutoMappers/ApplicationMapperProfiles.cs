@@ -166,9 +166,18 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<CustomerRequest, CustomerRequestGetDto>();
             #endregion
             #region Evaluation
-            CreateMap<EvaluationEditDto, TbEvaluation>();
+            CreateMap<EvaluationEditDto, TbEvaluation>()
+                .ForMember(d => d.TbEvaluationServices, o => o.MapFrom(s => s.EvaluationServices));
+            CreateMap<EvaluationServiceEditDto, TbEvaluationService>();
             CreateMap<EvaluationFinishEditDto, TbEvaluationFinish>();
-            CreateMap<TbEvaluation, EvaluationDto>();
+            CreateMap<TbEvaluation, EvaluationDto>()
+                .ForMember(d => d.AgentName, o => o.MapFrom(s => s.AgentCodeNavigation.AgentName))
+                .ForMember(d => d.Mobile, o => o.MapFrom(s => s.AgentCodeNavigation.Mobile))
+                .ForMember(d => d.CityName, o => o.MapFrom(s => s.CityCodeNavigation.CityName))
+                .ForMember(d => d.DistrictName, o => o.MapFrom(s => s.DistrictCodeNavigation.DistrictName))
+                .ForMember(d => d.TeamName, o => o.MapFrom(s => s.TeamCodeNavigation.TeamName))
+                .ForMember(d => d.Evaluationservices, o => o.MapFrom(s => s.TbEvaluationServices));
+            CreateMap<TbEvaluationService, EvaluationServiceDto>();
             #endregion
             #region Finance
             CreateMap<ClientCollectionEditDto, ClientCollection>().ReverseMap();
@@ -226,14 +235,26 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             #endregion
             #region Order
             CreateMap<InvoiceOrderDto, TbOrder>();
-            CreateMap<OrderEditDto, TbOrder>().ReverseMap();
+            CreateMap<OrderEditDto, TbOrder>()
+                .ForMember(d => d.AgentCodeNavigation, o => o.MapFrom(s => s.Agent))
+                .ForMember(d => d.TbOrderServices, o => o.MapFrom(s => s.OrderServices))
+                .ForMember(d => d.TbOrderTeams, o => o.MapFrom(s => s.OrderTeams))
+                .ForMember(d => d.TbOrderLocations, o => o.MapFrom(s => s.OrderLocations))
+                .ForMember(d => d.TbOrderPayments, o => o.MapFrom(s => s.OrderPayments)).ReverseMap();
+            CreateMap<OrderServiceEditDto, TbOrderService>().ReverseMap();
+            CreateMap<OrderTeamEditDto, TbOrderTeam>().ReverseMap();
+            CreateMap<TbOrderLocation, OrderLocationEditDto>();
+            CreateMap<TbOrderPayment, OrderPaymentEditDto>();
             CreateMap<OrderLocationEditDto, TbOrderLocation>();
             CreateMap<OrderPaymentEditDto, TbOrderPayment>();
             CreateMap<OrderTargetEditDto, OrderTarget>().ReverseMap();
             CreateMap<PendingEditDto, TbPending>();
             CreateMap<OrderDetailVM, OrderDetailAfterSaleDto>();
             CreateMap<OrderTarget, OrderTargetDto>();
-            CreateMap<TbOrder, OrderDto>();
+            CreateMap<TbOrder, OrderDto>()
+                .ForMember(d => d.AgentName, o => o.MapFrom(s => s.AgentCodeNavigation.AgentName))
+                .ForMember(d => d.Mobile, o => o.MapFrom(s => s.AgentCodeNavigation.Mobile))
+                .ForMember(d => d.CityName, o => o.MapFrom(s => s.CityCodeNavigation.CityName));
             CreateMap<TbOrder, OrderLookUpDto>();
             CreateMap<TbOrderPayment, PaymentDetailDto>();
             CreateMap<TbOrderService, ServiceAndPaymentDto>();
