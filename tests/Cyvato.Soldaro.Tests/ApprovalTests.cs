@@ -24,7 +24,7 @@ public class ApprovalTests(ProgramFixture program)
 
     private async Task<int> Request(HttpClient admin, int positionId)
     {
-        var details = Crm.Unique("request");
+        var details = Unique("request");
         await admin.Post("/api/ApprovalRequest/Register", new { positionId, details, type = RequestType.ProductSalesRequest }).Data();
         return program.Read(db => db.ApprovalRequests.Single(r => r.Details == details).Id);
     }
@@ -145,7 +145,7 @@ public class ApprovalTests(ProgramFixture program)
         var org = new Crm(program, admin);
         var approver = await org.Holder(await org.Department(), true);
         await org.Setting(RequestType.OpenCustomerAccount, false, approver.PositionId);
-        var (group, city) = (await org.ClientGroup(limit: 7000), await org.City());
+        var (group, city) = (await org.ClientGroup(limit: 7000), await program.City(admin));
         await org.AccountDefaults();
         var (approved, rejected) = (await org.CustomerRequest(group, city), await org.CustomerRequest(group, city));
         int RequestOf(int master) => program.Read(db => db.ApprovalRequests.Single(r => r.MasterId == master && r.Type == RequestType.OpenCustomerAccount).Id);

@@ -15,21 +15,11 @@ public record Holder(int PositionId, int EmployeeCode, string Name, HttpClient C
 /// <summary>Makes the rows of this area through the program's routes.</summary>
 public class Crm(ProgramFixture program, HttpClient admin)
 {
-    public static string Unique(string prefix) => prefix + "-" + Guid.NewGuid().ToString("N")[..8];
-
     public static async Task<HttpClient> Admin(ProgramFixture program, string user = "admin", string permissions = "*", object? more = null)
     {
         var client = await program.ClientAs(user, permissions, more);
         client.DefaultRequestHeaders.AcceptLanguage.ParseAdd("en");
         return client;
-    }
-
-    public static MultipartFormDataContent Form(object fields)
-    {
-        var form = new MultipartFormDataContent();
-        foreach (var p in fields.GetType().GetProperties().Where(p => p.GetValue(fields) != null))
-            form.Add(new StringContent(Convert.ToString(p.GetValue(fields), System.Globalization.CultureInfo.InvariantCulture)!), p.Name);
-        return form;
     }
 
     public async Task<int> Department(int? parent = null)
@@ -91,17 +81,10 @@ public class Crm(ProgramFixture program, HttpClient admin)
         return program.Read(db => db.ClientGroups.Single(g => g.NameEn == name).Id);
     }
 
-    public async Task<int> City()
-    {
-        var name = Unique("city");
-        await admin.Post("/api/City/Register", new { cityName = name, isActive = true }).Data();
-        return program.Read(db => db.TbCities.Single(c => c.CityName == name).CityCode);
-    }
-
     public async Task<(int Id, string Name)> CustomerRequest(int group, int city)
     {
         var name = Unique("shop");
-        return ((await admin.PostAsync("/api/CustomerRequest/Register", Form(CustomerFields(name, group, city))).Data()).GetInt32(), name);
+        return ((await admin.PostAsync("/api/CustomerRequest/Register", FormOf(CustomerFields(name, group, city))).Data()).GetInt32(), name);
     }
 
     public static object CustomerFields(string name, int group, int city, string district = "North", int? id = null) => new
@@ -196,14 +179,14 @@ public class CrmTests(ProgramFixture program)
         var admin = await Crm.Admin(program);
         async Task<(int, string)> Branch()
         {
-            var name = Crm.Unique("branch");
+            var name = Unique("branch");
             await admin.Post("/api/Branch/Register", new { name, apiId = "b1" }).Data();
             return ((await admin.Post("/api/Branch", new { name }).Data()).One(), name);
         }
         var (branchId, branch) = await Branch();
         var (otherId, other) = await Branch();
 
-        var fiscal = Crm.Unique("fiscal");
+        var fiscal = Unique("fiscal");
         await admin.Post("/api/FiscalPosition/Register", new { name = fiscal, sequence = 1, apiId = "f", branchPositions = new[] { new { branchId } } }).Data();
         var fiscalId = (await admin.Post("/api/FiscalPosition", new { name = fiscal }).Data()).One();
         Assert.Equal(branch, (await admin.Get($"/api/FiscalPosition/{fiscalId}")).GetProperty("branchPositions")[0].S("branchName"));
@@ -212,7 +195,7 @@ public class CrmTests(ProgramFixture program)
         Assert.Equal(("2", other), (edited.S("sequence"), edited.GetProperty("branchPositions").EnumerateArray().Single().S("branchName")));
         await admin.DeleteAsync($"/api/FiscalPosition/SoftDelete/{fiscalId}").Data();
 
-        var tax = Crm.Unique("vat");
+        var tax = Unique("vat");
         await admin.Post("/api/TaxesID/Register", new { name = tax, type = 10, isActive = true, labelOnInvoices = "VAT", apiId = "t", branchTaxes = new[] { new { branchId } } }).Data();
         var taxId = (await admin.Post("/api/TaxesID", new { name = tax }).Data()).One();
         await admin.Post($"/api/TaxesID/Edit/{taxId}", new { id = taxId, name = tax, type = 10, isActive = false, labelOnInvoices = "VAT15", apiId = "t", branchTaxes = new[] { new { branchId = otherId } } }).Data();
@@ -230,7 +213,7 @@ public class CrmTests(ProgramFixture program)
         var org = new Crm(program, admin);
         await org.Setting(RequestType.OpenCustomerAccount, false, (await org.Holder(await org.Department(), true)).PositionId);
         var group = await org.ClientGroup();
-        var city = await org.City();
+        var city = await program.City(admin);
         int Approvals(int master) => program.Read(db => db.ApprovalRequests.Count(r => r.MasterId == master && r.Type == RequestType.OpenCustomerAccount));
         CustomerRequest Row(int id) => program.Read(db => db.Set<CustomerRequest>().Single(c => c.Id == id));
 
@@ -239,7 +222,7 @@ public class CrmTests(ProgramFixture program)
         Assert.Equal(1, Approvals(id));
         Assert.Equal(id, (await admin.Post("/api/CustomerRequest", new { customerName = name, clientGroupId = group }).Data()).One());
 
-        await admin.PostAsync($"/api/CustomerRequest/Edit/{id}", Crm.Form(Crm.CustomerFields(name, group, city, "South", id))).Data();
+        await admin.PostAsync($"/api/CustomerRequest/Edit/{id}", FormOf(Crm.CustomerFields(name, group, city, "South", id))).Data();
         Assert.Equal("South", Row(id).District);
         await admin.PutAsync($"/api/CustomerRequest/Send/{id}", null).Data();
         Assert.Equal((2, RequestPersonStatus.UnderReview), (Approvals(id), Row(id).Status));
@@ -247,7 +230,7 @@ public class CrmTests(ProgramFixture program)
         await admin.DeleteAsync($"/api/CustomerRequest/Delete/{id}").Data();
         Assert.Empty((await admin.Post("/api/CustomerRequest", new { customerName = name }).Data()).EnumerateArray());
 
-        var stranger = await Crm.Admin(program, Crm.Unique("user"), "leads.view");
+        var stranger = await Crm.Admin(program, Unique("user"), "leads.view");
         Assert.Equal(HttpStatusCode.Forbidden, (await stranger.PostAsJsonAsync("/api/CustomerRequest", new { })).StatusCode);
     }
 
@@ -255,8 +238,8 @@ public class CrmTests(ProgramFixture program)
     public async Task Leads_are_registered_filtered_edited_and_guarded_by_their_permission()
     {
         var admin = await Crm.Admin(program);
-        var city = await new Crm(program, admin).City();
-        var name = Crm.Unique("lead");
+        var city = await program.City(admin);
+        var name = Unique("lead");
         object Lead(string mobile, int type, int? id = null) => new { id, cityId = city, mobile, name, email = "a@b.c", leadsTypes = type };
         await admin.Post("/api/Leads/register", Lead("0555", 3)).Data();
         var id = (await admin.Post("/api/Leads", new { name, leadsTypes = 3 }).Data()).One();
@@ -266,7 +249,7 @@ public class CrmTests(ProgramFixture program)
         await admin.DeleteAsync($"/api/Leads/{id}").Data();
         Assert.True(program.Read(db => db.Leads.Single(l => l.Id == id).IsDeleted));
 
-        var stranger = await Crm.Admin(program, Crm.Unique("user"), "customerRequest.view");
+        var stranger = await Crm.Admin(program, Unique("user"), "customerRequest.view");
         Assert.Equal(HttpStatusCode.Forbidden, (await stranger.GetAsync($"/api/Leads/{id}")).StatusCode);
     }
 
@@ -274,7 +257,7 @@ public class CrmTests(ProgramFixture program)
     public async Task Projects_list_by_date_window_and_offer_active_ones()
     {
         var admin = await Crm.Admin(program);
-        var name = Crm.Unique("project");
+        var name = Unique("project");
         await admin.Post("/api/Project/register", new { nameEn = name, nameAr = name, isActive = true, startDate = "2031-03-05", endDate = "2031-03-20" }).Data();
         var id = (await admin.Post("/api/Project", new { nameEn = name, startDate = "2031-03-01", endDate = "2031-03-31" }).Data()).One();
         Assert.Empty((await admin.Post("/api/Project", new { nameEn = name, startDate = "2031-03-10", endDate = "2031-03-31" }).Data()).EnumerateArray());
@@ -305,8 +288,8 @@ public class CrmTests(ProgramFixture program)
         var month = await holder.Client.GetAsync("/api/EmployeeTarget/GetOrderVisitTarget/0").Data();
         Assert.Equal(("450", "0"), (month.S("monthCost"), month.S("percentage")));
 
-        var team = Crm.Unique("team");
-        await admin.Post("/api/Team/Register", new { teamName = team, cityCode = await org.City(), target = 1, isActive = true }).Data();
+        var team = Unique("team");
+        await admin.Post("/api/Team/Register", new { teamName = team, cityCode = await program.City(admin), target = 1, isActive = true }).Data();
         var teamId = program.Read(db => db.TbTeams.Single(t => t.TeamName == team).TeamCode);
         object Team(int team, string from, string to, int? id = null) => new { id, teamId = team, dateFrom = from, dateTo = to, cost = 100, note = "n" };
         await admin.Post("/api/TeamTarget/register", Team(-1, "2032-01-01", "2032-01-31")).Refused();
@@ -315,7 +298,7 @@ public class CrmTests(ProgramFixture program)
         var teamTarget = (await admin.Post("/api/TeamTarget", new { teamName = team }).Data()).One();
         await admin.Put($"/api/TeamTarget/Edit/{teamTarget}", Team(teamId, "2032-01-05", "2032-01-25", teamTarget)).Data();
 
-        var note = Crm.Unique("order");
+        var note = Unique("order");
         await admin.Post("/api/OrderTarget/register", new { dateFrom = "2033-01-01", dateTo = "2033-01-31", cost = 321, note }).Data();
         var orderTarget = (await admin.Post("/api/OrderTarget", new { note, dateFrom = "2033-01-15" }).Data()).One();
         Assert.Empty((await admin.Post("/api/OrderTarget", new { note, dateFrom = "2033-02-01" }).Data()).EnumerateArray());
@@ -328,7 +311,7 @@ public class CrmTests(ProgramFixture program)
     public async Task A_client_review_grades_its_answers_by_the_result_bands()
     {
         var admin = await Crm.Admin(program);
-        var question = Crm.Unique("question");
+        var question = Unique("question");
         object Question(int sort, int? id = null) => new { id, nameAr = question, nameEn = question, isActive = true, sort, point = 5, answerType = 0 };
         await admin.Post("/api/ReviewQuestion/register", Question(1)).Data();
         var questionId = (await admin.Post("/api/ReviewQuestion", new { nameEn = question }).Data()).One();
@@ -337,17 +320,17 @@ public class CrmTests(ProgramFixture program)
         var answerId = (await admin.Post("/api/ReviewAnswer", new { reviewQuestionId = questionId }).Data()).One();
 
         // A band far from any other test's scores, so only it can match.
-        var band = Crm.Unique("band");
+        var band = Unique("band");
         await admin.Post("/api/ClientReviewFinalResult/register", new { nameAr = band, nameEn = band, isActive = true, scoreFrom = 9001, scoreTo = 9100, color = "red" }).Data();
         var bandId = (await admin.Post("/api/ClientReviewFinalResult", new { nameEn = band }).Data()).One();
         await admin.Put($"/api/ClientReviewFinalResult/Edit/{bandId}", new { id = bandId, nameAr = band, nameEn = band, isActive = true, scoreFrom = 9001, scoreTo = 9200, color = "green" }).Data();
         Assert.Contains(bandId, (await admin.Get("/api/ClientReview/ClientReviewLookUp")).GetProperty("clientReviewFinalResult").Ids());
-        var action = Crm.Unique("call");
+        var action = Unique("call");
         await admin.Post("/api/ClientReviewActionDoing/register", new { nameAr = action, nameEn = action, isActive = true }).Data();
         var actionId = (await admin.Post("/api/ClientReviewActionDoing", new { nameEn = action }).Data()).One();
 
-        var client = Crm.Unique("client");
-        await admin.PostAsync("/api/Agent/Register", Crm.Form(new { agentName = client, mobile = "0511", cityCode = await new Crm(program, admin).City(), numberMunicipalLicense = Random.Shared.NextInt64(1, long.MaxValue) })).Data();
+        var client = Unique("client");
+        await admin.PostAsync("/api/Agent/Register", FormOf(new { agentName = client, mobile = "0511", cityCode = await program.City(admin), numberMunicipalLicense = Random.Shared.NextInt64(1, long.MaxValue) })).Data();
         var clientId = program.Read(db => db.Set<TbAgent>().Single(a => a.AgentName == client).AgentCode);
         await admin.Post("/api/ClientReview/register", new { isCalc = true, clientId, clientPrice = 10, clientReviewAnswers = new[] { new { reviewQuestionId = questionId, value = "9150" } } }).Data();
         var row = (await admin.Post("/api/ClientReview", new { clientId }).Data()).EnumerateArray().Single();
@@ -360,7 +343,7 @@ public class CrmTests(ProgramFixture program)
         var chart = await admin.Post("/api/ClientReview/ClientReviewChartCount", new { dateFrom = DateTime.Now.AddDays(-1), dateTo = DateTime.Now.AddDays(1), questionId }).Data();
         Assert.Equal(1, chart.GetProperty("typeCounts")[chart.GetProperty("types").Ids().ToList().IndexOf(bandId)].GetInt32());
 
-        var stranger = await Crm.Admin(program, Crm.Unique("user"), "leads.view");
+        var stranger = await Crm.Admin(program, Unique("user"), "leads.view");
         Assert.Equal(HttpStatusCode.Forbidden, (await stranger.GetAsync("/api/ClientReview/ClientReviewLookUp")).StatusCode);
     }
 }

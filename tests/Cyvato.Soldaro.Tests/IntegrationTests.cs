@@ -70,7 +70,7 @@ public class IntegrationTests(ProgramFixture program)
     {
         var client = await program.ClientAs();
         await WhatsAppAccount(client);
-        var title = LookupTests.Unique("Order ");
+        var title = Unique("Order ");
         await client.Post("/api/WhatsAppTemplate/Register", new { title, body = "Your sales order", type = 12, isActive = true }).Data();
         string a = Mobile(), b = Mobile();
 
@@ -89,7 +89,7 @@ public class IntegrationTests(ProgramFixture program)
     public async Task Whatsapp_templates_are_registered_filtered_edited_and_soft_deleted()
     {
         var client = await program.ClientAs();
-        var title = LookupTests.Unique("tpl");
+        var title = Unique("tpl");
         await client.Post("/api/WhatsAppTemplate/Register", new { title, body = "Hello", type = 15, isActive = true }).Data();
 
         var page = await client.Post("/api/WhatsAppTemplate", new { title, type = 15 }).Data();
@@ -106,12 +106,12 @@ public class IntegrationTests(ProgramFixture program)
     [Fact]
     public async Task A_mail_to_a_user_is_kept_unread_and_sent_to_the_users_address()
     {
-        var recipientName = LookupTests.Unique("mailto");
+        var recipientName = Unique("mailto");
         var email = recipientName + "@cyvato.local";
         var recipient = await program.ClientAs(recipientName, "", new { email });
         var recipientId = program.Read(db => db.TbUsers.Single(u => u.UserName == recipientName).Id);
         var client = await program.ClientAs();
-        var subject = LookupTests.Unique("Subject ");
+        var subject = Unique("Subject ");
 
         var form = new MultipartFormDataContent { { new StringContent(recipientId.ToString()), "RecipientId" }, { new StringContent(subject), "Subject" },
             { new StringContent("<p>Body</p>"), "Body" }, { new ByteArrayContent("note"u8.ToArray()) { Headers = { ContentType = new("text/plain") } }, "Attachments", "note.txt" } };
@@ -143,7 +143,7 @@ public class IntegrationTests(ProgramFixture program)
             customerUrl = "/api/customer", companyId = "1", companyName = "Cyvato", apiKey = "dev-outsystem-key", clientServiceId = "1", currencyName = "SAR"
         }).Data();
 
-        var name = LookupTests.Unique("Product ");
+        var name = Unique("Product ");
         var code = await FinanceRows.Product(program, client, name);
         await client.Post("/api/Service/SyncOdoo", new { id = code }).Data();
 

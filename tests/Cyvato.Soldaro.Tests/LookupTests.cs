@@ -8,7 +8,6 @@ namespace Cyvato.Soldaro.Tests;
 [Collection("program")]
 public class LookupTests(ProgramFixture program)
 {
-    public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
 
     /// <summary>
     /// A code lookup through its routes: register (numbered by the next code), find it by the

@@ -16,7 +16,7 @@ public class OfferOrderTests(ProgramFixture program)
         var (rep, unit) = (await program.Employee(admin), await program.Unit(admin));
         var client = await program.Client(admin, rep: rep);
         var (a, b) = (await program.Item(admin, 100, unit), await program.Item(admin, 50, unit));
-        var c = await program.ClientAs(SalesRows.Name("rep"), "salesOrder.view", new { type = "SalesPerson", employeeId = rep });
+        var c = await program.ClientAs(Unique("rep"), "salesOrder.view", new { type = "SalesPerson", employeeId = rep });
 
         // Lines: 3 x 100 less 10% of the price = 290, 2 x 50 less 5 = 95; less 10 on the order = 375, VAT 56.25.
         var id = (await c.Ok("/api/OfferOrder/Register", new
@@ -70,7 +70,7 @@ public class OfferOrderTests(ProgramFixture program)
         Assert.Equal((10, 20), (history.I("oldStatus"), history.I("newStatus")));
 
         await c.Post("/api/OfferOrder/CancelOfferOrder", new { id = order.Id, cancelReasonId = 987654 }).Refused();
-        var reason = SalesRows.Name("reason");
+        var reason = Unique("reason");
         await c.Ok("/api/CancelReason/Register", new { cancelReasonName = reason, isActive = true });
         var reasonId = program.Read(db => db.TbCancelReasons.Single(r => r.CancelReasonName == reason).CancelReasonCode);
         await c.Ok("/api/OfferOrder/CancelOfferOrder", new { id = order.Id, cancelReasonId = reasonId });
@@ -91,7 +91,7 @@ public class OfferOrderTests(ProgramFixture program)
 
         await c.Put("/api/OfferOrder/UpdateTruck", new { id = order.Id, acutalVisitDate = DateTime.Today.AddDays(3), shippingTruckId = order.Truck }).Data();
         Assert.Equal(DateTime.Today.AddDays(3), Saved(order.Id).AcutalVisitDate);
-        var viewer = await program.ClientAs(SalesRows.Name("store"), "salesOrder.view");
+        var viewer = await program.ClientAs(Unique("store"), "salesOrder.view");
         var trucks = await viewer.Ok("/api/OfferOrder/GetTrucks", new { clientName = order.Client.Name });
         Assert.Equal(order.Id, trucks.GetProperty("trucks").Rows().Single().Id());
     }
@@ -108,7 +108,7 @@ public class OfferOrderTests(ProgramFixture program)
         Assert.Equal((OfferOrderStatus.Assign, order.Truck, order.Driver), (offer.OfferOrderStatus, offer.ShippingTruckId!.Value, offer.TruckDriverId!.Value));
         Assert.Equal(3m, program.Read(db => db.OfferOrderDetails.Single(d => d.OfferOrderMasterId == order.Id).DeliveryQuantity));
 
-        var driver = await program.ClientAs(SalesRows.Name("driver"), "assignTruckOrder.view");
+        var driver = await program.ClientAs(Unique("driver"), "assignTruckOrder.view");
         var byClient = new { clientName = order.Client.Name };
         Assert.Equal(received.Id, (await driver.Ok("/api/OrderReceived", byClient)).Rows().Single().Id());
         Assert.Equal(3m, (await c.Get($"/api/OrderReceived/{received.Id}")).D("totalQuantity"));
@@ -132,10 +132,10 @@ public static class Orders
     {
         city ??= await p.City(admin);
         rep ??= await p.Employee(admin);
-        var (client, unit, driver, truck) = (await p.Client(admin, city), await p.Unit(admin), await p.Employee(admin, 10), SalesRows.Name("truck"));
+        var (client, unit, driver, truck) = (await p.Client(admin, city), await p.Unit(admin), await p.Employee(admin, 10), Unique("truck"));
         var item = await p.Item(admin, 100, unit);
         await admin.Ok("/api/ShippingTruck/Register", new { name = truck, truckNumber = "1", isActive = true, truckDriverId = driver, cities = new[] { new { cityId = city } } });
-        var c = await p.ClientAs(SalesRows.Name("rep"), "", new { type = "SalesPerson", employeeId = rep });
+        var c = await p.ClientAs(Unique("rep"), "", new { type = "SalesPerson", employeeId = rep });
         var id = (await c.Ok("/api/OfferOrder/Register", new
         {
             clientId = client.Id, clientLocationId = client.Location,

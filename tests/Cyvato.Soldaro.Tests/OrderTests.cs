@@ -298,20 +298,9 @@ public record Place(int City, int Category, int Service, int Shift, int Team, in
 /// <summary>Makes the rows of the orders and customers area through the program's routes.</summary>
 public class OrderRows(ProgramFixture program, HttpClient client)
 {
-    public static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N")[..8];
-
     public static string Mobile() => "05" + Random.Shared.Next(10000000, 99999999);
 
     public static long Licence() => Random.Shared.NextInt64(1, long.MaxValue);
-
-    /// <summary>A multipart form; a later pair replaces an earlier one of its key, a null value drops it.</summary>
-    public static MultipartFormDataContent Form(params (string Key, object? Value)[] fields)
-    {
-        var form = new MultipartFormDataContent();
-        foreach (var (key, value) in fields.GroupBy(f => f.Key).Select(g => g.Last()).Where(f => f.Value != null))
-            form.Add(new StringContent(Convert.ToString(value, CultureInfo.InvariantCulture)!), key);
-        return form;
-    }
 
     public static JsonElement Item(JsonElement list, string property, int value) => list.Items().Single(e => e.GetProperty(property).GetInt32() == value);
 

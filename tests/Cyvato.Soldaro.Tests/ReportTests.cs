@@ -33,7 +33,7 @@ public class ReportTests(ProgramFixture program)
     private async Task<(TbEmployee Employee, TbAgent Client, HttpClient Seller)> SalesMonth()
     {
         var admin = await program.ClientAs();
-        var employee = new TbEmployee { EmployeeName = LookupTests.Unique("Seller "), IsActive = true, EmployeeGroup = UserType.SalesPerson, CreatedDate = DateTime.Now };
+        var employee = new TbEmployee { EmployeeName = Unique("Seller "), IsActive = true, EmployeeGroup = UserType.SalesPerson, CreatedDate = DateTime.Now };
         program.Read(db =>
         {
             employee.EmployeeCode = (db.TbEmployees.Max(e => (int?)e.EmployeeCode) ?? 0) + 1000;
@@ -44,8 +44,8 @@ public class ReportTests(ProgramFixture program)
         });
         var client = await FinanceRows.Client(program, admin, salesPerson: employee.EmployeeCode);
         var order = await FinanceRows.DeliveredOrder(program, admin, client, 200, employee.EmployeeCode);
-        await admin.PostAsync("/api/InvoiceMaster/FinishOrder", FinanceRows.Form(new { OrderId = order.Id })).Data();
-        var seller = await program.ClientAs(LookupTests.Unique("seller"), "clientCollection.view", new { type = "SalesPerson", employeeId = employee.EmployeeCode });
+        await admin.PostAsync("/api/InvoiceMaster/FinishOrder", FormOf(new { OrderId = order.Id })).Data();
+        var seller = await program.ClientAs(Unique("seller"), "clientCollection.view", new { type = "SalesPerson", employeeId = employee.EmployeeCode });
         var payType = await FinanceRows.PaymentType(program, admin);
         await FinanceRows.Collect(seller, client, payType, 40).Data();
         return (employee, client, seller);

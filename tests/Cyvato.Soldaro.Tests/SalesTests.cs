@@ -18,7 +18,7 @@ public class SalesTests(ProgramFixture program)
         var c = await program.ClientAs();
         foreach (var (route, edit) in new[] { ("Unit", HttpMethod.Put), ("ItemGroup", HttpMethod.Post) })
         {
-            var name = SalesRows.Name(route);
+            var name = Unique(route);
             await c.Ok($"/api/{route}/Register", new { nameEn = name, nameAr = name, isActive = true });
             var id = (await c.Ok($"/api/{route}", new { nameEn = name })).Find("nameEn", name).Id();
             await c.SendAsync(new HttpRequestMessage(edit, $"/api/{route}/Edit/{id}") { Content = JsonContent.Create(new { id, nameEn = name + "x", nameAr = "ar", isActive = false }) }).Data();
@@ -34,11 +34,11 @@ public class SalesTests(ProgramFixture program)
     public async Task Store_item_units_register_list_edit_and_items_are_found_by_group()
     {
         var c = await program.ClientAs();
-        var (large, small, group) = (await program.Unit(c), await program.Unit(c), SalesRows.Name("group"));
+        var (large, small, group) = (await program.Unit(c), await program.Unit(c), Unique("group"));
         await c.Ok("/api/ItemGroup/Register", new { nameEn = group, nameAr = group, isActive = true });
         var groupId = (await c.Ok("/api/ItemGroup", new { nameEn = group })).Find("nameEn", group).Id();
         // No route makes stores or store items: they are written through the program's context.
-        var item = SalesRows.Name("storeitem");
+        var item = Unique("storeitem");
         var itemId = program.Write(db =>
         {
             var row = db.Add(new StoreItem { NameAr = item, NameEn = item, ItemGroupId = groupId, Store = new Store { NameAr = "s", NameEn = "s" } }).Entity;
@@ -61,7 +61,7 @@ public class SalesTests(ProgramFixture program)
     public async Task Shipping_trucks_register_with_cities_list_edit_and_drop_down()
     {
         var c = await program.ClientAs();
-        var (driver, city, other, name) = (await program.Employee(c, 10), await program.City(c), await program.City(c), SalesRows.Name("truck"));
+        var (driver, city, other, name) = (await program.Employee(c, 10), await program.City(c), await program.City(c), Unique("truck"));
         await c.Ok("/api/ShippingTruck/Register", new { name, truckNumber = "T-1", isActive = true, truckDriverId = driver, cities = new[] { new { cityId = city } } });
         var truck = (await c.Ok("/api/ShippingTruck", new { name })).Rows().Single();
         Assert.Equal(driver, truck.I("truckDriverId"));
@@ -81,7 +81,7 @@ public class SalesTests(ProgramFixture program)
     {
         var c = await program.ClientAs();
         var unit = await program.Unit(c);
-        var (item, name) = (await program.Item(c, 200, unit), SalesRows.Name("prices"));
+        var (item, name) = (await program.Item(c, 200, unit), Unique("prices"));
         var id = (await c.Ok("/api/PriceList/Register", new { name, isActive = true, discountType = 2, discount = 10 })).GetInt32();
         Assert.Equal(id, (await c.Ok("/api/PriceList", new { name })).Rows().Single().Id());
 
@@ -101,7 +101,7 @@ public class SalesTests(ProgramFixture program)
     public async Task Product_offer_registers_reads_back_and_is_active_only_in_its_dates()
     {
         var c = await program.ClientAs();
-        var (x, y, title) = (await program.Item(c), await program.Item(c), SalesRows.Name("offer"));
+        var (x, y, title) = (await program.Item(c), await program.Item(c), Unique("offer"));
         object Offer(bool active, int? id = null) => new
         {
             id, title, isActive = active, offerType = 1, quantityX = 2, quantityY = 1, startDate = DateTime.Today.AddDays(-1), endDate = DateTime.Today.AddDays(5),
@@ -129,7 +129,7 @@ public class SalesTests(ProgramFixture program)
         var (rep, client, unit) = (await program.Employee(admin), await program.Client(admin), await program.Unit(admin));
         var (item, plan) = (await program.Item(admin, 50, unit), await Visits.Plan(program, admin));
         var visit = program.Read(db => db.Set<RepresentativeVisitPlanDetail>().Single(v => v.RepresentativeVisitPlanMasterId == plan.Id).Id);
-        var c = await program.ClientAs(SalesRows.Name("rep"), "salesRequest.view,salesRequest.viewByCreate", new { type = "SalesPerson", employeeId = rep });
+        var c = await program.ClientAs(Unique("rep"), "salesRequest.view,salesRequest.viewByCreate", new { type = "SalesPerson", employeeId = rep });
         object Request(decimal approved, int? detail = null, int? id = null) => new
         {
             id, clientId = client.Id, clientLocationId = client.Location, clientVisitDate = DateTime.Today, totalAddDiscount = 10, totalAddDiscountType = 2, approvalDetails = "d", visitId = visit,
@@ -193,7 +193,7 @@ public class SalesTests(ProgramFixture program)
     public async Task Credit_limit_request_is_sent_once_listed_and_viewed()
     {
         program.ApprovalSetting(RequestType.CustomerLimitRequest);
-        var c = await program.ClientAs(SalesRows.Name("seller"), "requestPersonSales.view,requestPersonSales.viewByCreate");
+        var c = await program.ClientAs(Unique("seller"), "requestPersonSales.view,requestPersonSales.viewByCreate");
         var client = await program.Client(await program.ClientAs());
         await c.Ok("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 900, approvalDetails = "d" });
         var id = (await c.Ok("/api/RequestPersonSales", new { clientId = client.Id })).Rows().Single().Id();
@@ -236,19 +236,10 @@ public class SalesTests(ProgramFixture program)
 /// <summary>Makes the rows the sales tests rest on through the program's routes, and reads answers briefly.</summary>
 public static class SalesRows
 {
-    public static string Name(string prefix) => prefix + "-" + Guid.NewGuid().ToString("N")[..8];
-
-    public static async Task<int> City(this ProgramFixture p, HttpClient c)
-    {
-        var name = Name("city");
-        await c.Ok("/api/City/Register", new { cityName = name, isActive = true });
-        return p.Read(db => db.TbCities.Single(x => x.CityName == name).CityCode);
-    }
-
     /// <summary>A client, then its main location.</summary>
     public static async Task<(int Id, int Location, string Name)> Client(this ProgramFixture p, HttpClient c, int? city = null, int? rep = null)
     {
-        var (name, licence) = (Name("client"), Random.Shared.NextInt64(1, long.MaxValue).ToString());
+        var (name, licence) = (Unique("client"), Random.Shared.NextInt64(1, long.MaxValue).ToString());
         city ??= await p.City(c);
         await c.PostAsync("/api/Agent/Register", Form(("AgentName", name), ("CityCode", $"{city}"), ("Mobile", "0500000000"), ("NumberMunicipalLicense", licence), ("SalesPersonId", $"{rep}"))).Data();
         var id = p.Read(db => db.TbAgents.Single(x => x.AgentName == name).AgentCode);
@@ -258,21 +249,21 @@ public static class SalesRows
 
     public static async Task<int> Employee(this ProgramFixture p, HttpClient c, int group = 9)
     {
-        var name = Name("emp");
+        var name = Unique("emp");
         await c.Ok("/api/Employee/Register", new { employeeName = name, employeeGroup = group, isActive = true });
         return p.Read(db => db.TbEmployees.Single(x => x.EmployeeName == name).EmployeeCode);
     }
 
     public static async Task<int> Unit(this ProgramFixture p, HttpClient c)
     {
-        var name = Name("unit");
+        var name = Unique("unit");
         await c.Ok("/api/Unit/Register", new { nameEn = name, nameAr = name, isActive = true });
         return p.Read(db => db.Set<Unit>().Single(x => x.NameEn == name).Id);
     }
 
     public static async Task<int> Category(this ProgramFixture p, HttpClient c)
     {
-        var name = Name("cat");
+        var name = Unique("cat");
         await c.PostAsync("/api/ServiceCategory/Register", Form(("ServiceCategoryName", name), ("IsItemStore", "true"), ("IsActive", "true"))).Data();
         return p.Read(db => db.TbServiceCategories.Single(x => x.ServiceCategoryName == name).ServiceCategoryCode);
     }
@@ -280,20 +271,12 @@ public static class SalesRows
     /// <summary>A store item of the catalogue (a service flagged as store item), sold in the given unit.</summary>
     public static async Task<int> Item(this ProgramFixture p, HttpClient c, decimal price = 100, int? unit = null)
     {
-        var name = Name("item");
-        var fields = new List<(string, string)> { ("ServiceName", name), ("ServiceCategoryCode", $"{await p.Category(c)}"), ("Price", $"{price}"), ("IsStore", "true"), ("IsActive", "true") };
+        var name = Unique("item");
+        var fields = new List<(string Key, object Value)> { ("ServiceName", name), ("ServiceCategoryCode", $"{await p.Category(c)}"), ("Price", $"{price}"), ("IsStore", "true"), ("IsActive", "true") };
         if (unit != null)
-            fields.AddRange(new[] { ("ServiceUnits[0].LargeUnitId", $"{unit}"), ("ServiceUnits[0].ConversionFactor", "1") });
+            fields.AddRange(new (string, object)[] { ("ServiceUnits[0].LargeUnitId", $"{unit}"), ("ServiceUnits[0].ConversionFactor", "1") });
         await c.PostAsync("/api/Service/Register", Form(fields.ToArray())).Data();
         return p.Read(db => db.TbServices.Single(x => x.ServiceName == name).ServiceCode);
-    }
-
-    public static MultipartFormDataContent Form(params (string Name, string Value)[] fields)
-    {
-        var form = new MultipartFormDataContent();
-        foreach (var (name, value) in fields)
-            form.Add(new StringContent(value), name);
-        return form;
     }
 
     /// <summary>Writes through the program's own context rows that no route makes.</summary>

@@ -12,8 +12,6 @@ namespace Cyvato.Soldaro.Tests;
 /// <summary>Makes the rows of the tasks area through the program's routes.</summary>
 public class TaskRows(ProgramFixture program, HttpClient client)
 {
-    public static string Unique(string name) => name + "-" + Guid.NewGuid().ToString("N")[..8];
-
     /// <summary>A task manager: "*" would also hold tasklist.viewByCreate/viewByAssign, which narrow the lists.</summary>
     public static Task<HttpClient> Manager(ProgramFixture program) => program.ClientAs("task-manager", "tasklist.view");
 
@@ -63,7 +61,6 @@ public class TaskRows(ProgramFixture program, HttpClient client)
 [Collection("program")]
 public class TaskTests(ProgramFixture program)
 {
-    private static string Unique(string name) => TaskRows.Unique(name);
 
     private int Notifications(int employee, string description) =>
         program.Read(db => db.Notifications.Count(n => n.EmployeeId == employee && n.Description == description));

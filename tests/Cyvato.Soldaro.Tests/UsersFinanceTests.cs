@@ -11,28 +11,13 @@ namespace Cyvato.Soldaro.Tests;
 /// <summary>Rows the finance jobs rest on, made where the program has no route of this area for them.</summary>
 public static class FinanceRows
 {
-    public static MultipartFormDataContent Form(object fields)
-    {
-        var form = new MultipartFormDataContent();
-        foreach (var p in fields.GetType().GetProperties())
-            form.Add(new StringContent(Convert.ToString(p.GetValue(fields), System.Globalization.CultureInfo.InvariantCulture)!), p.Name);
-        return form;
-    }
-
     /// <summary>Registers a collection; its answer.</summary>
     public static Task<HttpResponseMessage> Collect(HttpClient client, TbAgent agent, int payType, decimal cost)
-        => client.PostAsync("/api/ClientCollection/Register", Form(new { ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = cost }));
-
-    public static async Task<int> City(ProgramFixture program, HttpClient client)
-    {
-        var name = LookupTests.Unique("city");
-        await client.Post("/api/City/Register", new { cityName = name, isActive = true }).Data();
-        return program.Read(db => db.TbCities.Single(c => c.CityName == name).CityCode);
-    }
+        => client.PostAsync("/api/ClientCollection/Register", FormOf(new { ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = cost }));
 
     public static async Task<int> PaymentType(ProgramFixture program, HttpClient client)
     {
-        var name = LookupTests.Unique("pay");
+        var name = Unique("pay");
         await client.Post("/api/PaymentType/Register", new { paymentTypeName = name, isActive = true }).Data();
         return program.Read(db => db.TbPaymentTypes.Single(p => p.PaymentTypeName == name).PaymentTypeCode);
     }
@@ -40,16 +25,16 @@ public static class FinanceRows
     /// <summary>A product of a new category, through the service routes; its code.</summary>
     public static async Task<int> Product(ProgramFixture program, HttpClient client, string name)
     {
-        await client.PostAsync("/api/ServiceCategory/Register", Form(new { ServiceCategoryName = name, IsActive = true })).Data();
+        await client.PostAsync("/api/ServiceCategory/Register", FormOf(new { ServiceCategoryName = name, IsActive = true })).Data();
         var category = program.Read(db => db.TbServiceCategories.Single(c => c.ServiceCategoryName == name).ServiceCategoryCode);
-        await client.PostAsync("/api/Service/Register", Form(new { ServiceName = name, ServiceCategoryCode = category, Price = 10, IsActive = true })).Data();
+        await client.PostAsync("/api/Service/Register", FormOf(new { ServiceName = name, ServiceCategoryCode = category, Price = 10, IsActive = true })).Data();
         return program.Read(db => db.TbServices.Single(s => s.ServiceName == name).ServiceCode);
     }
 
     /// <summary>A company client (customers are another area's job).</summary>
     public static async Task<TbAgent> Client(ProgramFixture program, HttpClient client, decimal openBalance = 0, decimal dept = 0, int? salesPerson = null)
     {
-        var agent = new TbAgent { AgentName = LookupTests.Unique("Client "), CityCode = await City(program, client), IsActive = true, CreatedDate = DateTime.Now,
+        var agent = new TbAgent { AgentName = Unique("Client "), CityCode = await program.City(client), IsActive = true, CreatedDate = DateTime.Now,
             ClientType = ClientType.Company, OpenBalance = openBalance, Dept = dept, SalesPersonId = salesPerson };
         // Codes are the highest code plus one, as the program gives them.
         program.Read(db => { agent.AgentCode = db.TbAgents.Max(a => (int?)a.AgentCode) + 1 ?? 1; db.Add(agent); return db.SaveChanges(); });
@@ -59,10 +44,10 @@ public static class FinanceRows
     /// <summary>A delivered sales order of a client with one line (orders are another area's job).</summary>
     public static async Task<SalesOrderReceivedMaster> DeliveredOrder(ProgramFixture program, HttpClient http, TbAgent client, decimal beforeVat, int? salesPerson = null)
     {
-        var item = await Product(program, http, LookupTests.Unique("Item "));
+        var item = await Product(program, http, Unique("Item "));
         var offer = new OfferOrderMaster { ClientId = client.AgentCode, Notes = "", Terms = "", ChangeQuantityMessage = "", TotalPriceBeforVAT = beforeVat,
             NetPrice = beforeVat * 1.15m, SalsePersonId = salesPerson, CreationTime = DateTime.Now, TotalQuantity = 2,
-            Store = new() { NameAr = LookupTests.Unique("Store "), NameEn = "Store", IsActive = true },
+            Store = new() { NameAr = Unique("Store "), NameEn = "Store", IsActive = true },
             OfferOrderDetails = [new OfferOrderDetail { ItemId = item, ApprovedQuantity = 2, ClientQuantity = 2, Price = beforeVat / 2, Unit = new() { NameAr = "Carton", NameEn = "Carton", IsActive = true } }] };
         var order = new SalesOrderReceivedMaster { OfferOrderMaster = offer, Notes = "order notes", Terms = "", TotalPriceBeforVAT = beforeVat, NetPrice = beforeVat * 1.15m,
             VAT = beforeVat * 0.15m, TotalQuantity = 2, DeliveryDate = DateTime.Now, CreationTime = DateTime.Now,
@@ -81,10 +66,10 @@ public class UsersFinanceTests(ProgramFixture program)
         var client = await program.ClientAs();
         var agent = await FinanceRows.Client(program, client, openBalance: 100, dept: 40);
         var order = await FinanceRows.DeliveredOrder(program, client, agent, 20);
-        await client.PostAsync("/api/InvoiceMaster/FinishOrder", FinanceRows.Form(new { OrderId = order.Id })).Data();
+        await client.PostAsync("/api/InvoiceMaster/FinishOrder", FormOf(new { OrderId = order.Id })).Data();
         var payType = await FinanceRows.PaymentType(program, client);
 
-        await client.PostAsync("/api/ClientCollection/Register", FinanceRows.Form(new { ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = 25m, Notes = "cash", BankName = "Bank" })).Data();
+        await client.PostAsync("/api/ClientCollection/Register", FormOf(new { ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = 25m, Notes = "cash", BankName = "Bank" })).Data();
 
         var saved = program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent.AgentCode));
         Assert.Equal(25, saved.Credit);
@@ -120,9 +105,9 @@ public class UsersFinanceTests(ProgramFixture program)
         Assert.Equal(rows[0].Serial + 1, rows[1].Serial);
         Assert.Equal(15, program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent.AgentCode).Credit));
 
-        await client.PutAsync($"/api/ClientCollection/Edit/{rows[0].Id}", FinanceRows.Form(new { Id = rows[0].Id, ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = 12m })).Data();
+        await client.PutAsync($"/api/ClientCollection/Edit/{rows[0].Id}", FormOf(new { Id = rows[0].Id, ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = 12m })).Data();
         Assert.Equal(12, (await client.GetAsync($"/api/ClientCollection/{rows[0].Id}").Data()).GetProperty("cost").GetDecimal());
-        var zero = await client.PutAsync($"/api/ClientCollection/Edit/{rows[0].Id}", FinanceRows.Form(new { Id = rows[0].Id, ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = 0m })).Json();
+        var zero = await client.PutAsync($"/api/ClientCollection/Edit/{rows[0].Id}", FormOf(new { Id = rows[0].Id, ClientId = agent.AgentCode, PaymentTypeId = payType, Cost = 0m })).Json();
         Assert.False(zero.GetProperty("success").GetBoolean());
 
         await client.DeleteAsync($"/api/ClientCollection/SoftDelete/{rows[1].Id}").Data();
@@ -135,9 +120,9 @@ public class UsersFinanceTests(ProgramFixture program)
         var admin = await program.ClientAs();
         var agent = await FinanceRows.Client(program, admin);
         var payType = await FinanceRows.PaymentType(program, admin);
-        var own = await program.ClientAs(LookupTests.Unique("collector"), "clientCollection.view,clientCollection.viewByCreate");
-        var none = await program.ClientAs(LookupTests.Unique("nobody"), "salesInvoices.view");
-        var manager = await program.ClientAs(LookupTests.Unique("manager"), "clientCollection.view");
+        var own = await program.ClientAs(Unique("collector"), "clientCollection.view,clientCollection.viewByCreate");
+        var none = await program.ClientAs(Unique("nobody"), "salesInvoices.view");
+        var manager = await program.ClientAs(Unique("manager"), "clientCollection.view");
 
         await FinanceRows.Collect(manager, agent, payType, 7m).Data();
         await FinanceRows.Collect(own, agent, payType, 9m).Data();
@@ -153,7 +138,7 @@ public class UsersFinanceTests(ProgramFixture program)
         var client = await program.ClientAs();
         var agent = await FinanceRows.Client(program, client);
         var order = await FinanceRows.DeliveredOrder(program, client, agent, 200);
-        var form = FinanceRows.Form(new { OrderId = order.Id });
+        var form = FormOf(new { OrderId = order.Id });
         form.Add(new ByteArrayContent("signed"u8.ToArray()) { Headers = { ContentType = new("image/png") } }, "Attachmens", "receipt.png");
 
         await client.PostAsync("/api/InvoiceMaster/FinishOrder", form).Data();
@@ -169,14 +154,14 @@ public class UsersFinanceTests(ProgramFixture program)
         Assert.Equal(agent.AgentName, Assert.Single(listed.EnumerateArray()).GetProperty("clientName").GetString());
 
         var payType = await FinanceRows.PaymentType(program, client);
-        await client.PostAsync("/api/InvoiceMaster/AddPaymentToInvoice", FinanceRows.Form(new { InvoiceMasterId = invoice.Id, Cost = 150m, PaymentTypeId = payType, Notes = "first" })).Data();
-        var over = await client.PostAsync("/api/InvoiceMaster/AddPaymentToInvoice", FinanceRows.Form(new { InvoiceMasterId = invoice.Id, Cost = 60m, PaymentTypeId = payType, Notes = "" })).Json();
+        await client.PostAsync("/api/InvoiceMaster/AddPaymentToInvoice", FormOf(new { InvoiceMasterId = invoice.Id, Cost = 150m, PaymentTypeId = payType, Notes = "first" })).Data();
+        var over = await client.PostAsync("/api/InvoiceMaster/AddPaymentToInvoice", FormOf(new { InvoiceMasterId = invoice.Id, Cost = 60m, PaymentTypeId = payType, Notes = "" })).Json();
         Assert.False(over.GetProperty("success").GetBoolean());
         var payment = (await client.GetAsync($"/api/InvoiceMaster/{invoice.Id}").Data()).GetProperty("payments")[0];
         Assert.Equal(150, payment.GetProperty("cost").GetDecimal());
 
         var paymentId = payment.GetProperty("id").GetInt32();
-        await client.PostAsync("/api/InvoiceMaster/EditPayment", FinanceRows.Form(new { Id = paymentId, InvoiceMasterId = invoice.Id, Cost = 200m, PaymentTypeId = payType, Notes = "all" })).Data();
+        await client.PostAsync("/api/InvoiceMaster/EditPayment", FormOf(new { Id = paymentId, InvoiceMasterId = invoice.Id, Cost = 200m, PaymentTypeId = payType, Notes = "all" })).Data();
         Assert.Equal(200, (await client.GetAsync($"/api/InvoiceMaster/{invoice.Id}").Data()).GetProperty("payments")[0].GetProperty("cost").GetDecimal());
         await client.DeleteAsync($"/api/InvoiceMaster/DeletePaymentSoftById/{paymentId}").Data();
         Assert.Empty((await client.GetAsync($"/api/InvoiceMaster/{invoice.Id}").Data()).GetProperty("payments").EnumerateArray());
@@ -196,7 +181,7 @@ public class UsersFinanceTests(ProgramFixture program)
     [Fact]
     public async Task Users_are_listed_edited_given_a_password_and_soft_deleted()
     {
-        var name = LookupTests.Unique("user");
+        var name = Unique("user");
         await program.ClientAs(name, "");
         var client = await program.ClientAs();
         var id = program.Read(db => db.TbUsers.Single(u => u.UserName == name).Id);
@@ -220,7 +205,7 @@ public class UsersFinanceTests(ProgramFixture program)
     [Fact]
     public async Task Users_without_an_employee_are_linked_by_email_and_pass_their_type_to_it()
     {
-        var name = LookupTests.Unique("linked");
+        var name = Unique("linked");
         var employee = new Cyvato.Soldaro.Core.Entities.Lookup.TbEmployee { EmployeeName = "Employee " + name, Email = name.ToUpper() + "@cyvato.local", IsActive = true, CreatedDate = DateTime.Now };
         program.Read(db => { employee.EmployeeCode = (db.TbEmployees.Max(e => (int?)e.EmployeeCode) ?? 0) + 1000; db.Add(employee); return db.SaveChanges(); });
         await program.ClientAs(name, "", new { email = name + "@cyvato.local", type = "Driver" });

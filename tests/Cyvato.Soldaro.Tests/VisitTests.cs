@@ -28,7 +28,7 @@ public class VisitTests(ProgramFixture program)
     [Fact]
     public async Task Visit_plan_registers_refuses_overlaps_is_approved_copied_and_counted()
     {
-        var c = await program.ClientAs(SalesRows.Name("planner"), "visitPlan.view");
+        var c = await program.ClientAs(Unique("planner"), "visitPlan.view");
         var admin = await program.ClientAs();
         var plan = await Visits.Plan(program, admin);
         Assert.Equal(plan.Client, (await c.Get($"/api/RepresentativeVisitPlan/{plan.Id}")).GetProperty("visits").Rows().Single().I("clientId"));
@@ -70,7 +70,7 @@ public class VisitTests(ProgramFixture program)
     {
         var admin = await program.ClientAs();
         var plan = await Visits.Plan(program, admin);
-        var c = await program.ClientAs(SalesRows.Name("rep"), "visits.view,visits.viewByAssign", new { type = "SalesPerson", employeeId = plan.Rep });
+        var c = await program.ClientAs(Unique("rep"), "visits.view,visits.viewByAssign", new { type = "SalesPerson", employeeId = plan.Rep });
         object Body(int day, int? id = null) => new { id, clientId = plan.Client, date = plan.From.AddDays(day), visitTypeId = plan.Type, representativeVisitPlanMasterId = plan.Id, salesPersonNote = "n", visitObjectivePlans = new[] { new { visitObjectiveId = plan.Objective } } };
 
         await c.Post("/api/RepresentativeVisitPlanDetail/Register", Body(2)).Refused();
@@ -123,7 +123,7 @@ public class VisitTests(ProgramFixture program)
         var visit = VisitsOf(plan.Id).Single();
         const string detail = "/api/RepresentativeVisitPlanDetail/";
         // A comment of the plan's own sales person is the main one.
-        var rep = await program.ClientAs(SalesRows.Name("rep"), "", new { type = "SalesPerson", employeeId = plan.Rep });
+        var rep = await program.ClientAs(Unique("rep"), "", new { type = "SalesPerson", employeeId = plan.Rep });
         await rep.Ok(detail + "AddVisitComment", new { visitId = visit, message = "mine" });
         await c.Ok(detail + "AddVisitComment", new { visitId = visit, message = "hello" });
         var comments = (await c.Get(detail + visit)).GetProperty("visitComments").Rows().ToDictionary(m => m.S("message")!);
@@ -134,7 +134,7 @@ public class VisitTests(ProgramFixture program)
         var saved = program.Read(db => db.Set<VisitComment>().Single(m => m.Id == comment));
         Assert.Equal(("changed", true), (saved.Message, saved.IsDeleted));
 
-        var form = SalesRows.Form(("VisitId", $"{visit}"));
+        var form = Form(("VisitId", $"{visit}"));
         form.Add(new ByteArrayContent(new byte[] { 0x89, 0x50, 0x4E, 0x47 }), "File", "shelf.png");
         var path = (await c.PostAsync(detail + "AddVisitFile", form).Data()).GetString();
         Assert.Equal(path, (await c.Get(detail + $"GetVisitPath/{visit}")).GetString());
@@ -143,7 +143,7 @@ public class VisitTests(ProgramFixture program)
 
         var category = await program.Category(c);
         Assert.True((await c.Get("/api/VisitCategory/GetSeviceCategory")).Has(category));
-        await c.PostAsync("/api/VisitCategory/Register", SalesRows.Form(("[0].Id", "0"), ("[0].VisitId", $"{visit}"), ("[0].ServiceCategoryId", $"{category}"), ("[0].Quantity", "4"))).Data();
+        await c.PostAsync("/api/VisitCategory/Register", Form(("[0].Id", "0"), ("[0].VisitId", $"{visit}"), ("[0].ServiceCategoryId", $"{category}"), ("[0].Quantity", "4"))).Data();
         var shown = (await c.Get($"/api/VisitCategory/GetBySevice/{visit}")).Rows().Single();
         Assert.Equal((category, 4), (shown.I("serviceCategoryId"), (await c.Get($"/api/VisitCategory/{visit}")).I("quantity")));
         await c.Del($"/api/VisitCategory/{shown.Id()}");
@@ -162,7 +162,7 @@ public static class Visits
 
     public static async Task<int> Lookup(HttpClient c, string route)
     {
-        var name = SalesRows.Name(route);
+        var name = Unique(route);
         await c.Ok($"/api/{route}/Register", new { nameEn = name, nameAr = name, isActive = true });
         return (await c.Ok($"/api/{route}", Newest)).Find("nameEn", name).Id();
     }
@@ -174,7 +174,7 @@ public static class Visits
         var (type, objective, from) = (await Lookup(c, "VisitType"), await Lookup(c, "VisitObjective"), DateTime.Today.AddDays(7));
         var id = (await c.Ok("/api/RepresentativeVisitPlan/Register", new
         {
-            name = SalesRows.Name("plan"), dateFrom = from, dateTo = from.AddDays(6), salesPersonId = rep, totalVisitDaily = 1,
+            name = Unique("plan"), dateFrom = from, dateTo = from.AddDays(6), salesPersonId = rep, totalVisitDaily = 1,
             visits = Enumerable.Range(0, visits).Select(day => new { clientId = client.Id, date = from.AddDays(day), visitTypeId = type, status = 10, sort = day + 1, salesPersonNote = "", visitObjectivePlans = new[] { new { visitObjectiveId = objective } } }),
         })).Id();
         return new Plan(id, rep, client.Id, client.Name, type, objective, from);
