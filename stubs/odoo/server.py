@@ -12,8 +12,10 @@ any POST path ending in /auth, /customer(s), /invoice(s) or /product(s) is serve
   "status":201,"message":...,"result":{"id":N,"<kind>_id":N}}}.
 Every request is appended as one JSON line to data/received.jsonl; GET /_received returns them.
 """
-import json, os, secrets, sys, threading, time
-from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+import json, os, secrets, sys, time
+from http.server import ThreadingHTTPServer
+sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "outside"))
+from jsonhttp import JsonHandler, lock, rpc
 
 PORT = int(sys.argv[1]) if len(sys.argv) > 1 else 5101
 API_KEY = os.environ.get("ODOO_API_KEY", "dev-odoo-key")
@@ -21,7 +23,6 @@ DATA = os.path.join(os.path.dirname(os.path.abspath(__file__)), "data")
 LOG = os.path.join(DATA, "received.jsonl")
 KINDS = {"auth": "auth", "customer": "customer", "customers": "customer", "invoice": "invoice",
          "invoices": "invoice", "product": "product", "products": "product"}
-lock = threading.Lock()
 tokens = set()
 last_id = {}
 
@@ -36,39 +37,8 @@ def load():
                     last_id[rec["kind"]] = max(last_id.get(rec["kind"], 0), rec["id"])
 
 
-def rpc(result):
-    return {"jsonrpc": "2.0", "id": None, "result": result}
-
-
-class Handler(BaseHTTPRequestHandler):
-    def send_json(self, status, obj):
-        body = json.dumps(obj).encode()
-        self.send_response(status)
-        self.send_header("Content-Type", "application/json")
-        self.send_header("Content-Length", str(len(body)))
-        self.end_headers()
-        self.wfile.write(body)
-
-    def read_body(self):
-        # HttpClient's PostAsJsonAsync sends JsonContent chunked.
-        if "chunked" in self.headers.get("Transfer-Encoding", "").lower():
-            data = b""
-            while True:
-                size = int(self.rfile.readline().split(b";")[0], 16)
-                if size == 0:
-                    while self.rfile.readline() not in (b"\r\n", b"\n", b""):
-                        pass
-                    return data
-                data += self.rfile.read(size)
-                self.rfile.readline()
-        return self.rfile.read(int(self.headers.get("Content-Length") or 0))
-
-    def do_GET(self):
-        if self.path.split("?")[0] != "/_received":
-            return self.send_json(404, {"error": "not found"})
-        with lock:
-            lines = open(LOG, encoding="utf-8").readlines() if os.path.exists(LOG) else []
-        self.send_json(200, [json.loads(l) for l in lines])
+class Handler(JsonHandler):
+    log = LOG
 
     def do_POST(self):
         kind = KINDS.get(self.path.split("?")[0].rstrip("/").rsplit("/", 1)[-1].lower())

@@ -13,8 +13,10 @@ of the OutSystem row: any POST path ending in /auth, /product(s) or /invoice(s) 
   default_code, or an invoice without api_id or lines, gets status 400.
 Every request is appended as one JSON line to data/received.jsonl; GET /_received returns them.
 """
-import json, os, secrets, sys, threading, time
-from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+import json, os, secrets, sys, time
+from http.server import ThreadingHTTPServer
+sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "outside"))
+from jsonhttp import JsonHandler, lock, rpc
 
 PORT = int(sys.argv[1]) if len(sys.argv) > 1 else 5103
 API_KEY = os.environ.get("OUTSYSTEM_API_KEY", "dev-outsystem-key")
@@ -24,7 +26,6 @@ KINDS = {"auth": "auth", "product": "product", "products": "product",
          "invoice": "invoice", "invoices": "invoice"}
 KEYS = {"product": ("default_code", "api_id"), "invoice": ("api_id",)}
 REQUIRED = {"product": ("name", "default_code"), "invoice": ("api_id", "lines")}
-lock = threading.Lock()
 tokens = set()
 last_id = {}
 known = {}  # (kind, field, value) -> id
@@ -47,38 +48,8 @@ def load():
                     remember(rec["kind"], rec["body"], rec["id"])
 
 
-def rpc(result):
-    return {"jsonrpc": "2.0", "id": None, "result": result}
-
-
-class Handler(BaseHTTPRequestHandler):
-    def send_json(self, status, obj):
-        body = json.dumps(obj).encode()
-        self.send_response(status)
-        self.send_header("Content-Type", "application/json")
-        self.send_header("Content-Length", str(len(body)))
-        self.end_headers()
-        self.wfile.write(body)
-
-    def read_body(self):
-        if "chunked" in self.headers.get("Transfer-Encoding", "").lower():
-            data = b""
-            while True:
-                size = int(self.rfile.readline().split(b";")[0], 16)
-                if size == 0:
-                    while self.rfile.readline() not in (b"\r\n", b"\n", b""):
-                        pass
-                    return data
-                data += self.rfile.read(size)
-                self.rfile.readline()
-        return self.rfile.read(int(self.headers.get("Content-Length") or 0))
-
-    def do_GET(self):
-        if self.path.split("?")[0] != "/_received":
-            return self.send_json(404, {"error": "not found"})
-        with lock:
-            lines = open(LOG, encoding="utf-8").readlines() if os.path.exists(LOG) else []
-        self.send_json(200, [json.loads(l) for l in lines])
+class Handler(JsonHandler):
+    log = LOG
 
     def do_POST(self):
         kind = KINDS.get(self.path.split("?")[0].rstrip("/").rsplit("/", 1)[-1].lower())

@@ -11,9 +11,11 @@ Answers {"success":true,"status":200,"message":"sent","id":N,"numbers":[...]}; 4
 account, 400 without numbers or message (or fileurl for type 2).
 Every call is appended as one JSON line to data/received.jsonl; GET /_received returns them.
 """
-import json, os, re, sys, threading, time
-from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+import json, os, re, sys, time
+from http.server import ThreadingHTTPServer
 from urllib.parse import parse_qsl
+sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "outside"))
+from jsonhttp import JsonHandler, lock, rpc
 
 PORT = int(sys.argv[1]) if len(sys.argv) > 1 else 5104
 ACCOUNT = {"mobile": os.environ.get("WHATSAPP_MOBILE", "966500000000"),
@@ -21,7 +23,6 @@ ACCOUNT = {"mobile": os.environ.get("WHATSAPP_MOBILE", "966500000000"),
            "instanceid": os.environ.get("WHATSAPP_INSTANCE", "dev-instance")}
 DATA = os.path.join(os.path.dirname(os.path.abspath(__file__)), "data")
 LOG = os.path.join(DATA, "received.jsonl")
-lock = threading.Lock()
 last_id = 0
 
 
@@ -33,22 +34,14 @@ def load():
                 last_id = max(last_id, json.loads(line).get("id") or 0)
 
 
-class Handler(BaseHTTPRequestHandler):
-    def send_json(self, status, obj):
-        body = json.dumps(obj).encode()
-        self.send_response(status)
-        self.send_header("Content-Type", "application/json")
-        self.send_header("Content-Length", str(len(body)))
-        self.end_headers()
-        self.wfile.write(body)
+class Handler(JsonHandler):
+    log = LOG
 
     def do_GET(self):
         global last_id
         path, query = re.match(r"([^?&]*)[?&]?(.*)", self.path, re.S).groups()
         if path == "/_received":
-            with lock:
-                lines = open(LOG, encoding="utf-8").readlines() if os.path.exists(LOG) else []
-            return self.send_json(200, [json.loads(l) for l in lines])
+            return self.send_received()
         q = dict(parse_qsl(query.replace("?", "&"), keep_blank_values=True))
         numbers = [n.strip() for n in q.get("numbers", "").split(",") if n.strip()]
         kind = "file" if q.get("type") == "2" else "text"
