@@ -1,5 +1,5 @@
 """What the HTTP stand-ins of the outside servers (stubs/odoo, stubs/outsystem, stubs/whatsapp)
-share: a JSON answer, the request body (sized or chunked), the JSON-RPC envelope, and
+share: a JSON answer, the request body (sized or chunked, read as JSON), the JSON-RPC envelope, and
 GET /_received, which lists the stand-in's data/received.jsonl (the file named by `log`)."""
 import json, os, threading
 from http.server import BaseHTTPRequestHandler
@@ -35,6 +35,14 @@ class JsonHandler(BaseHTTPRequestHandler):
                 data += self.rfile.read(size)
                 self.rfile.readline()
         return self.rfile.read(int(self.headers.get("Content-Length") or 0))
+
+    def read_json(self):
+        """The body as JSON, or as text where it is not JSON."""
+        raw = self.read_body()
+        try:
+            return json.loads(raw or b"{}")
+        except ValueError:
+            return raw.decode("utf-8", "replace")
 
     def send_received(self):
         with lock:

@@ -53,11 +53,7 @@ class Handler(JsonHandler):
 
     def do_POST(self):
         kind = KINDS.get(self.path.split("?")[0].rstrip("/").rsplit("/", 1)[-1].lower())
-        raw = self.read_body()
-        try:
-            body = json.loads(raw or b"{}")
-        except ValueError:
-            body = raw.decode("utf-8", "replace")
+        body = self.read_json()
         if kind is None:
             return self.send_json(404, rpc({"success": False, "status": 404, "message": "unknown path"}))
         auth = self.headers.get("Authorization", "")
