@@ -7,14 +7,17 @@ namespace Cyvato.Soldaro.Tests;
 
 /// <summary>
 /// What the program sends to the outside servers, as their stand-ins received it. The running
-/// stand-ins were started from the main checkout and keep what they receive there.
+/// stand-ins (stubs/start.sh) keep what they receive in this checkout's stubs/&lt;name&gt;/data.
 /// </summary>
 [Collection("program")]
 public class IntegrationTests(ProgramFixture program)
 {
+    private static readonly string Stubs = Environment.GetEnvironmentVariable("CYVATO_STUBS")
+        ?? Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs"));
+
     private static List<JsonElement> Received(string stub)
     {
-        var file = $"{Environment.GetEnvironmentVariable("CYVATO_STUBS") ?? "/work/main/stubs"}/{stub}/data/received.jsonl";
+        var file = $"{Stubs}/{stub}/data/received.jsonl";
         return File.Exists(file) ? File.ReadAllLines(file).Select(l => JsonDocument.Parse(l).RootElement.Clone()).ToList() : new();
     }
 
