@@ -45,7 +45,9 @@ public class ApprovalTests(ProgramFixture program)
         var dept = await org.Department();
         var one = await org.Position(dept, true);
         var two = await org.Position(dept, false);
-        var type = org.TransactionType(RequestType.ProductSalesRequest, active: false);
+        var type = org.TransactionType(RequestType.ProductSalesRequest);
+        foreach (var other in (await admin.Post("/api/ApprovalSetting/Get", new { approvalTransactionTypeId = type }).Data()).Ids())
+            await admin.DeleteAsync($"/api/ApprovalSetting/{other}").Data();
         var steps = new[] { new { stepOrder = 2, positionId = two }, new { stepOrder = 1, positionId = one } };
         await admin.Post("/api/ApprovalSetting/Register", new { approvalTransactionTypeId = type, isHierarchy = false, steps }).Data();
         await admin.Post("/api/ApprovalSetting/Register", new { approvalTransactionTypeId = type, steps }).Refused();
@@ -159,5 +161,36 @@ public class ApprovalTests(ProgramFixture program)
         Assert.Equal((RequestPersonStatus.Approved, RequestPersonStatus.Rejected), (Status(approved.Id), Status(rejected.Id)));
         Assert.Equal(7000, program.Read(db => db.Set<TbAgent>().Single(a => a.AgentName == approved.Name).CreditLimit));
         Assert.False(program.Read(db => db.Set<TbAgent>().Any(a => a.AgentName == rejected.Name)));
+    }
+
+    [Fact]
+    public async Task Sales_and_credit_limit_requests_pass_the_steps_of_their_seeded_types()
+    {
+        var admin = await Crm.Admin(program);
+        var org = new Crm(program, admin);
+        var dept = await org.Department();
+        var (first, second) = (await org.Holder(dept, true), await org.Holder(dept, false));
+        foreach (var type in new[] { RequestType.SalesRequest, RequestType.CustomerLimitRequest })
+            await org.Setting(type, false, first.PositionId, second.PositionId);
+        var (rep, client, unit) = (await program.Employee(admin), await program.Client(admin), await program.Unit(admin));
+        var item = await program.Item(admin, 100, unit);
+        var seller = await program.ClientAs(Unique("rep"), "*", new { type = "SalesPerson", employeeId = rep });
+        var sales = (await seller.Ok("/api/SalesRequest/Register", new { clientId = client.Id, clientVisitDate = DateTime.Today, approvalDetails = "d",
+            salesRequestDetails = new[] { new { itemId = item, clientQuantity = 1, price = 100, discountType = 1, unitId = unit } } })).Id();
+        await seller.Ok("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 900, approvalDetails = "d" });
+        var limit = program.Read(db => db.RequestPersonSales.Single(r => r.ClientId == client.Id).Id);
+        int RequestOf(int master, RequestType type) => program.Read(db => db.ApprovalRequests.Single(r => r.MasterId == master && r.Type == type).Id);
+        var (salesRequest, limitRequest) = (RequestOf(sales, RequestType.SalesRequest), RequestOf(limit, RequestType.CustomerLimitRequest));
+
+        await Do(first, "Approve", salesRequest);
+        await Do(second, "Approve", salesRequest);
+        await Do(first, "Approve", limitRequest);
+        await Do(second, "Reject", limitRequest);
+
+        Assert.Equal(("Approved: Approved,Approved", "Rejected: Approved,Rejected"), (State(salesRequest), State(limitRequest)));
+        Assert.Equal(SalesRequestStatus.Approved, program.Read(db => db.Set<SalesRequestMaster>().Single(s => s.Id == sales).SalesRequestStatus));
+        Assert.Equal(RequestPersonStatus.Rejected, program.Read(db => db.RequestPersonSales.Single(r => r.Id == limit).RequestPersonStatus));
+        Assert.Equal(("2", "1"), ((await first.Client.Get("/api/ApprovalRequest/GetApprovalRequestCount")).S("byStatus1"),
+            (await second.Client.Get("/api/ApprovalRequest/GetApprovalRequestCount")).S("byStatus3")));
     }
 }

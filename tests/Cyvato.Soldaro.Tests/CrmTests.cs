@@ -53,17 +53,8 @@ public class Crm(ProgramFixture program, HttpClient admin)
         return new Holder(position, code, name, await Admin(program, name, "*", new { employeeId = code, positionId = position }));
     }
 
-    /// <summary>No route makes transaction types: the one row is added through the program's context.</summary>
-    public int TransactionType(RequestType type, bool active = true) => program.Read(db =>
-    {
-        var row = active ? db.ApprovalTransactionTypes.FirstOrDefault(t => t.Type == type && t.IsActive) : null;
-        if (row == null)
-        {
-            db.Add(row = new ApprovalTransactionType { NameAr = type.ToString(), NameEn = type.ToString(), IsActive = active, Type = type });
-            db.SaveChanges();
-        }
-        return row.Id;
-    });
+    /// <summary>The transaction type the program seeds at start for this request type.</summary>
+    public int TransactionType(RequestType type) => program.Read(db => db.ApprovalTransactionTypes.Single(t => t.Type == type && t.IsActive).Id);
 
     /// <summary>The approval setting of this request type, registered or edited to these steps.</summary>
     public async Task Setting(RequestType type, bool hierarchy, params int[] positions)

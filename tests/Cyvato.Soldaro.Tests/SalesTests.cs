@@ -124,7 +124,7 @@ public class SalesTests(ProgramFixture program)
     [Fact]
     public async Task Sales_request_registers_with_totals_and_an_approval_request_then_edits_and_deletes()
     {
-        program.ApprovalSetting(RequestType.SalesRequest);
+        await program.ApprovalSetting(RequestType.SalesRequest);
         var admin = await program.ClientAs();
         var (rep, client, unit) = (await program.Employee(admin), await program.Client(admin), await program.Unit(admin));
         var (item, plan) = (await program.Item(admin, 50, unit), await Visits.Plan(program, admin));
@@ -162,8 +162,8 @@ public class SalesTests(ProgramFixture program)
     [Fact]
     public async Task Sales_request_goes_under_review_only_within_the_client_credit_limit()
     {
-        program.ApprovalSetting(RequestType.SalesRequest);
-        program.ApprovalSetting(RequestType.CustomerLimitRequest);
+        await program.ApprovalSetting(RequestType.SalesRequest);
+        await program.ApprovalSetting(RequestType.CustomerLimitRequest);
         var c = await program.ClientAs();
         var (client, unit) = (await program.Client(c), await program.Unit(c));
         var item = await program.Item(c, 100, unit);
@@ -192,7 +192,7 @@ public class SalesTests(ProgramFixture program)
     [Fact]
     public async Task Credit_limit_request_is_sent_once_listed_and_viewed()
     {
-        program.ApprovalSetting(RequestType.CustomerLimitRequest);
+        await program.ApprovalSetting(RequestType.CustomerLimitRequest);
         var c = await program.ClientAs(Unique("seller"), "requestPersonSales.view,requestPersonSales.viewByCreate");
         var client = await program.Client(await program.ClientAs());
         await c.Ok("/api/RequestPersonSales/Register", new { clientId = client.Id, cost = 900, approvalDetails = "d" });
@@ -286,13 +286,13 @@ public static class SalesRows
         return write(scope.ServiceProvider.GetRequiredService<AppDbContext>());
     }
 
-    /// <summary>The approval set-up of a request type, kept in the database (no route makes it).</summary>
-    public static void ApprovalSetting(this ProgramFixture p, RequestType type) => p.Write(db =>
+    /// <summary>An approval setting of the request type's seeded transaction type, registered where missing.</summary>
+    public static async Task ApprovalSetting(this ProgramFixture p, RequestType type)
     {
-        if (!db.ApprovalTransactionTypes.Any(t => t.Type == type && t.IsActive))
-            db.Add(new ApprovalSetting { ApprovalTransactionType = new() { NameAr = $"{type}", NameEn = $"{type}", IsActive = true, Type = type } });
-        return db.SaveChanges();
-    });
+        var typeId = new Crm(p, null).TransactionType(type);
+        if (!p.Read(db => db.ApprovalSettings.Any(s => s.ApprovalTransactionTypeId == typeId)))
+            await (await p.ClientAs()).Ok("/api/ApprovalSetting/Register", new { approvalTransactionTypeId = typeId, isHierarchy = false, steps = Array.Empty<object>() });
+    }
 
     public static Task<JsonElement> Ok(this HttpClient c, string url, object body) => c.Post(url, body).Data();
     public static Task<JsonElement> Del(this HttpClient c, string url) => c.DeleteAsync(url).Data();

@@ -1,4 +1,6 @@
 using Cyvato.Soldaro.Application.Permissions;
+using Cyvato.Soldaro.Core.Entities.Identity.Enumsl;
+using Cyvato.Soldaro.Core.Entities.Stores;
 using Cyvato.Soldaro.Infrastructure.Data;
 using Cyvato.Soldaro.Infrastructure.Services.Permission;
 
@@ -21,6 +23,12 @@ namespace Cyvato.Soldaro.CoreWebApi.Permissions
                     _applicationpermissionProvider.AddPermissions();
                     _authPermissionProvider.ConfigPermission(_context);
                 }
+
+                // Every approval looks up an active transaction type of its request type.
+                var context = service.GetRequiredService<AppDbContext>();
+                foreach (var type in Enum.GetValues<RequestType>().Where(t => !context.ApprovalTransactionTypes.Any(a => a.Type == t && a.IsActive)))
+                    context.ApprovalTransactionTypes.Add(new ApprovalTransactionType { NameAr = type.ToString(), NameEn = type.ToString(), IsActive = true, Type = type });
+                context.SaveChanges();
 
             }
             return host;
