@@ -95,8 +95,11 @@ internal class Program
             var app = builder.Build();
 
             using var scope = app.Services.CreateScope();
-            // A new database gets its schema from the model (the migrations are an incomplete history).
-            scope.ServiceProvider.GetRequiredService<AppDbContext>().Database.EnsureCreated();
+            // A new database gets its schema from the model (the migrations are an incomplete history)
+            // and its views from Data/Views.sql.
+            var database = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+            if (database.Database.EnsureCreated())
+                database.CreateViews();
             scope.ServiceProvider.GetRequiredService<AppHelperContext>().Database.EnsureCreated();
             var logCustom = scope.ServiceProvider.GetRequiredService<ILogCustom>();
             logCustom.AppStartClose("appstart", true);

@@ -1,6 +1,5 @@
 using System.Net.Http.Json;
 using System.Text.Json;
-using Microsoft.EntityFrameworkCore;
 using Xunit;
 
 namespace Cyvato.Soldaro.Tests;
@@ -49,23 +48,43 @@ public class IntegrationTests(ProgramFixture program)
     }
 
     [Fact]
-    public async Task An_order_message_goes_to_the_orders_mobile_and_an_unknown_order_is_refused()
+    public async Task The_order_messages_go_to_the_mobile_of_an_orders_client_and_an_unknown_order_is_refused()
     {
         var client = await program.ClientAs();
         await WhatsAppAccount(client);
-        await client.Post("/api/WhatsAppTemplate/Register", new { title = "Call", body = "We called you", type = 10, isActive = true }).Data();
-        var (order, mobile) = (Random.Shared.Next(100_000, 999_999), Mobile());
-        // The order read model is a view of the older order tables in the real database.
-        program.Read(db => db.Database.ExecuteSqlInterpolated($"""
-            INSERT INTO "OrderDetailVM" ("OrderCode", "AgentCode", "AgentName", "CanReOpen", "ChannelCode", "CityCode", "CityName", "CreatedBy", "CreatedDate", "DiscountType",
-              "DistrictName", "Email", "IsAssign", "IsCancel", "IsConfirmed", "IsFinish", "IsFree", "IsReopen", "IsReview", "IsUrgent", "Mobile", "TeamNames", "TeamStatus", "VisitDate")
-            VALUES ({order}, 1, 'Client', 0, 0, 0, '', 1, now(), 0, '', '', false, false, false, false, false, false, false, false, {mobile}, '', 0, now())
-            """));
+        foreach (var (type, body) in new[] { (10, "We called you"), (11, "New order "), (8, "Your invoice ") })
+            await client.Post("/api/WhatsAppTemplate/Register", new { title = "Order", body, type, isActive = true }).Data();
+        var rows = new OrderRows(program, client);
+        var (p, mobile) = (await rows.Place(), OrderRows.Mobile());
+        var order = await rows.Order(p, await rows.Agent(p.City, mobile), DateTime.Today.AddDays(1));
 
-        await client.PostAsync($"/api/WhatsAppMessages/SendCallCounterMessage/{order}", null).Data();
+        foreach (var message in new[] { "SendCallCounterMessage", "SendNewOrderMessage", "SendInvoiceMessage" })
+            await client.PostAsync($"/api/WhatsAppMessages/{message}/{order}", null).Data();
 
-        Assert.Equal("We called you", Assert.Single(Received("whatsapp"), r => r.GetProperty("numbers").EnumerateArray().Any(n => n.GetString() == mobile)).GetProperty("message").GetString());
-        Assert.False((await client.PostAsync("/api/WhatsAppMessages/SendCallCounterMessage/1", null).Json()).GetProperty("success").GetBoolean());
+        Assert.Equal(new[] { "We called you", "New order " + Encrypt($"{order}"), "Your invoice " + Encrypt($"{order}") },
+            Received("whatsapp").Where(r => r.GetProperty("numbers").EnumerateArray().Any(n => n.GetString() == mobile)).Select(r => r.GetProperty("message").GetString()));
+        Assert.False((await client.PostAsync("/api/WhatsAppMessages/SendCallCounterMessage/999999", null).Json()).GetProperty("success").GetBoolean());
+    }
+
+    [Fact]
+    public async Task The_visit_job_reminds_the_client_of_an_order_visited_tomorrow_at_its_work_time()
+    {
+        var client = await program.ClientAs();
+        await WhatsAppAccount(client);
+        await client.Post("/api/WhatsAppTemplate/Register", new { title = "Visit", body = "Visit at {0}", type = 5, isActive = true }).Data();
+        var rows = new OrderRows(program, client);
+        var (p, mobile, job) = (await rows.Place(), OrderRows.Mobile(), Unique("visits"));
+        await rows.Order(p, await rows.Agent(p.City, mobile), DateTime.UtcNow.Date.AddDays(1));
+        await client.Post("/api/JobSchedule/register", new { jobName = job, runAtSpecificTime = "08:30:00", jobType = 1, eventSchedule = 6, moduleType = 1, selectedDays = Array.Empty<int>() }).Data();
+
+        (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{job}")).EnsureSuccessStatusCode();
+
+        // The job hands each message to Hangfire, which sends it in the background.
+        var number = "966" + mobile[1..];
+        for (var i = 0; i < 100 && !Received("whatsapp").Any(r => r.GetProperty("numbers")[0].GetString() == number); i++)
+            await Task.Delay(300);
+        var workTime = program.Read(db => db.TbWorkTimes.Single(w => w.WorkTimeCode == p.Shift).WorkTime);
+        Assert.Equal("Visit at " + workTime, Received("whatsapp").Single(r => r.GetProperty("numbers")[0].GetString() == number).GetProperty("message").GetString());
     }
 
     [Fact]

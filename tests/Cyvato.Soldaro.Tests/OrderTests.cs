@@ -113,6 +113,33 @@ public class OrderTests(ProgramFixture program)
     }
 
     [Fact]
+    public async Task Order_lists_and_invoice_reads_show_orders_made_through_the_routes_with_their_names()
+    {
+        var (client, rows, p, agent) = await Start();
+        var (first, second) = (await rows.Order(p, agent, Today.AddDays(4)), await rows.Order(p, agent, Today.AddDays(5)));
+        await rows.Invoice(second, p, (p.Service, 100m, 2m));
+        var names = program.Read(db => new[] { db.TbAgents.Single(a => a.AgentCode == agent).AgentName, db.TbCities.Single(c => c.CityCode == p.City).CityName,
+            db.TbChannels.Single(c => c.ChannelCode == p.Channel).ChannelName, db.TbTeams.Single(t => t.TeamCode == p.Team).TeamName,
+            db.TbWorkTimes.Single(w => w.WorkTimeCode == p.Shift).WorkTime, db.TbServices.Single(s => s.ServiceCode == p.Service).ServiceName, "admin" });
+        var (payment, invoice) = program.Read(db => (db.TbPaymentTypes.Single(t => t.PaymentTypeCode == p.PaymentType).PaymentTypeName, db.TbInvoices.Single(i => i.OrderCode == second).InvoiceCode));
+        async Task<int[]> Codes(string route, object filter) => (await client.Post(route, filter).Data()).Items().Select(o => o.GetProperty("orderCode").GetInt32()).ToArray();
+
+        var listed = await client.Post("/api/Order", new { cityCode = p.City, filterType = "VisitDate", sortType = "asc" }).Data();
+        Assert.Equal(new[] { first, second }, listed.Items().Select(o => o.GetProperty("orderCode").GetInt32()));
+        Assert.Equal(names, new[] { "agentName", "cityName", "channelName", "teamNames", "workTimes", "servicesName", "creationUser" }.Select(n => listed[0].S(n)));
+        Assert.Equal((payment, "200#27.00#207.00"), (listed[1].S("paymentTypeName"), listed[1].S("totalTaxNet")));
+        Assert.Equal(new[] { second }, await Codes("/api/Order", new { paymentTypeName = payment }));
+        Assert.Equal(new[] { second, first }, await Codes("/api/Order", new { teamName = names[3], serviceName = names[5], filterType = "VisitDate", sortType = "desc" }));
+        Assert.Equal(new[] { second, first }, await Codes("/api/Order/GetAfterSale", new { agentName = names[0] }));
+        Assert.Equal(new[] { second, first }, await Codes("/api/Agent/ClientOrders", new { agentCode = agent, cityName = names[1] }));
+
+        var byOrder = await client.GetAsync($"/api/Invoice/GetByCode/{second}").Data();
+        Assert.Equal((invoice, names[0], payment), (byOrder.GetProperty("invoiceCode").GetInt32(), byOrder.S("agentName"), byOrder.S("paymentTypeName")));
+        Assert.Equal(names[5], byOrder.GetProperty("services").Items().Single().S("name"));
+        Assert.Equal(second, (await client.GetAsync($"/api/Invoice/GetByInvoiceCode/{invoice}").Data()).GetProperty("orderCode").GetInt32());
+    }
+
+    [Fact]
     public async Task Booking_grid_shows_a_booked_cell_with_its_taxed_price_a_free_cell_and_a_team_day_off()
     {
         var (client, rows, p, agent) = await Start();

@@ -19,6 +19,14 @@ namespace Cyvato.Soldaro.Infrastructure.Data
         public DbSet<Core.Entities.Finance.ClientCollection> ClientCollections { get; set; }
         public DbSet<Core.Entities.Integration.OutSystem> OutSystems { get; set; }
 
+        /// <summary>Creates the views of Data/Views.sql in a database that EnsureCreated has just made.</summary>
+        public void CreateViews()
+        {
+            using var views = new StreamReader(typeof(AppDbContext).Assembly.GetManifestResourceStream("Cyvato.Soldaro.Infrastructure.Data.Views.sql")!);
+            foreach (var view in views.ReadToEnd().Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                Database.ExecuteSqlRaw(view);
+        }
+
         protected override void OnModelCreating(ModelBuilder builder)
         {
             base.OnModelCreating(builder);
@@ -66,6 +74,12 @@ namespace Cyvato.Soldaro.Infrastructure.Data
                         .HasForeignKey(column);
                 }
             }
+
+            // Read models over the order tables: views of Data/Views.sql, which CreateViews makes.
+            builder.Entity<OrderDetailVM>().ToView("OrderDetailVM");
+            builder.Entity<Core.Entities.Invoice.VwInvoice>().ToView("VwInvoice");
+            builder.Entity<VwOrder>().ToView("VwOrder");
+            builder.Entity<VwCampaignAgent>().ToView("VwCampaignAgent");
 
             // The order, invoice and team classes number these rows themselves (the highest code plus one).
             foreach (var numbered in new[] { typeof(TbOrder), typeof(TbOrderService), typeof(TbOrderTeam), typeof(TbOrderLocation),

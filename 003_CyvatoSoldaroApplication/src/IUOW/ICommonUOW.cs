@@ -44,8 +44,8 @@ namespace Cyvato.Soldaro.Application.IUOW
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Soldaro.TbTeamWorkTime> TeamWorkTimeRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Soldaro.TbTeamServiceCategory> TeamServiceCategoryRepo { get; }
         /// <summary>
-        /// OrderDetailVM is used here as a stored entity type even though its name reads as a view
-        /// model; its repository works like the rest.
+        /// OrderDetailVM is a view over the order tables (Data/Views.sql of the Infrastructure
+        /// part); its repository reads it like the rest.
         /// </summary>
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Order.OrderDetailVM> OrderDetailRepo { get; }
         IRepositoryApp<Cyvato.Soldaro.Core.Entities.Order.TbOrder> OrderRepo { get; }

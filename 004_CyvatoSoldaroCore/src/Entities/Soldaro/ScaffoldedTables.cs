@@ -27,9 +27,14 @@ public partial class TbAuthority
     public int AuthorityCode { get; set; }
 }
 
+/// <summary>
+/// A customer of a campaign; read through the view VwCampaignAgent.
+/// </summary>
 public partial class TbCampaignAgent
 {
     public int CampaignAgentCode { get; set; }
+    public int CampaignCode { get; set; }
+    public int AgentCode { get; set; }
 }
 
 public partial class TbCampaignCondition
@@ -75,6 +80,10 @@ public partial class TbCampaign
     public int CampaignCode { get; set; }
     public bool IsSent { get; set; }
     public DateTime? UpdatedDate { get; set; }
+    public DateTime? StartDate { get; set; }
+    public bool SendNow { get; set; }
+    public bool IsActive { get; set; }
+    public bool IsDeleted { get; set; }
 }
 
 /// <summary>
