@@ -103,7 +103,10 @@ public class IntegrationTests(ProgramFixture program)
         {
             var file = Assert.Single(Received("whatsapp"), r => r.GetProperty("numbers").EnumerateArray().Any(n => n.GetString() == mobile));
             Assert.Equal(("file", 200), (file.GetProperty("kind").GetString(), file.GetProperty("status").GetInt32()));
-            Assert.Matches(@"^http://127\.0\.0\.1:5000/.+\.pdf$", file.GetProperty("fileurl").GetString());
+            var link = file.GetProperty("fileurl").GetString();
+            Assert.Matches(@"^http://127\.0\.0\.1:5000/.+\.pdf$", link);
+            // The test server answers the link's path as the program would on 127.0.0.1:5000.
+            Assert.StartsWith("%PDF", await client.GetStringAsync(new Uri(link).AbsolutePath));
         }
     }
 

@@ -331,6 +331,7 @@ public class TaskTests(ProgramFixture program)
         var banner = program.Read(db => db.TbBanners.Single(b => b.BannerName == name));
         var (code, image) = (banner.BannerCode, banner.ImageUrl);
         Assert.StartsWith("Banner/", image);
+        Assert.Equal("jpg", await client.GetStringAsync(new Uri(ProgramFixture.Setting("AppSettings:AppMediaBaseUrl") + image).AbsolutePath));
         Assert.Equal(image, (await client.GetAsync($"/api/Banner/{code}").Data()).GetProperty("imageUrl").GetString());
 
         using var edit = new MultipartFormDataContent { { new StringContent(name + "!"), "bannerName" }, { new StringContent("true"), "isActive" } };
