@@ -187,17 +187,18 @@ public class IntegrationTests(ProgramFixture program)
     }
 
     [Fact]
-    public async Task The_odoo_token_is_asked_for_at_the_auth_address_of_the_settings()
+    public async Task The_settings_edit_stores_the_odoo_addresses_and_the_token_is_asked_for_at_the_auth_address()
     {
         var client = await program.ClientAs();
         var auth = $"odoo-{Guid.NewGuid():N}/auth";
         var settings = await client.PostAsync("/api/GeneralSetting", null).Data();
         var id = settings.ValueKind == JsonValueKind.Null ? 0 : settings.GetProperty("id").GetInt32();
-        if (id == 0)
-            await client.Post("/api/GeneralSetting/Edit/0", new { taskPerfix = "T", orderPerfix = "O", visitMessage = "v", reviewMessage = "r", recallMessage = "r", compainMessage = "c",
-                confirmOrderMessage = "c", invoiceMessageWithDiscount = "i", invoiceMessageWithOutDiscount = "i", tax = 15 }).Data();
-        // The Odoo addresses have no route; they are entered in the row directly.
-        program.Read(db => { db.GeneralSetting.First().OdooAuthUrl = auth; return db.SaveChanges(); });
+        var odoo = new[] { auth, "api/customers", "api/invoices", "api/products" };
+        await client.Post($"/api/GeneralSetting/Edit/{id}", new { id, taskPerfix = "T", orderPerfix = "O", visitMessage = "v", reviewMessage = "r", recallMessage = "r", compainMessage = "c",
+            confirmOrderMessage = "c", invoiceMessageWithDiscount = "i", invoiceMessageWithOutDiscount = "i", tax = 15,
+            odooAuthUrl = odoo[0], odooCustomerUrl = odoo[1], odooInvoiceUrl = odoo[2], odooProductUrl = odoo[3] }).Data();
+        var stored = await client.PostAsync("/api/GeneralSetting", null).Data();
+        Assert.Equal(odoo, new[] { "odooAuthUrl", "odooCustomerUrl", "odooInvoiceUrl", "odooProductUrl" }.Select(n => stored.S(n)));
 
         var token = await (await client.GetAsync("/api/Odoo/GetAuthTokenAsync")).Content.ReadAsStringAsync();
 

@@ -45,7 +45,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
         {
             // Settings are treated as a single row: FirstOrDefaultAsync takes the first one and
             // returns null data when the table is empty.
-            var Settings = await _repo.GetAll().Select(a => new { a.Id, a.TaskPerfix, a.OrderPerfix, a.VisitMessage, a.ReviewMessage, a.RecallMessage, a.CompainMessage, a.ConfirmOrderMessage, a.InvoiceMessageWithDiscount, a.InvoiceMessageWithOutDiscount, a.Tax, a.SalesOrderApproval, a.OrderTargetNormal, a.OrderTargetHoliday, a.SendInvoiceOdoo }).FirstOrDefaultAsync();
+            var Settings = await _repo.GetAll().Select(a => new { a.Id, a.TaskPerfix, a.OrderPerfix, a.VisitMessage, a.ReviewMessage, a.RecallMessage, a.CompainMessage, a.ConfirmOrderMessage, a.InvoiceMessageWithDiscount, a.InvoiceMessageWithOutDiscount, a.Tax, a.SalesOrderApproval, a.OrderTargetNormal, a.OrderTargetHoliday, a.SendInvoiceOdoo, a.OdooAuthUrl, a.OdooCustomerUrl, a.OdooInvoiceUrl, a.OdooProductUrl }).FirstOrDefaultAsync();
             return _iGeneralResponseMessageService.SuccessMessage(Settings, "");
         }
 

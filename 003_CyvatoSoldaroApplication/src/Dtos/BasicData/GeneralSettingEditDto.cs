@@ -42,6 +42,10 @@ namespace Cyvato.Soldaro.Application.Dtos.BasicData
         public string? ReferencePointLong { get; set; } = null!;
 
         public bool SendInvoiceOdoo { get; set; }
+        public string? OdooAuthUrl { get; set; }
+        public string? OdooCustomerUrl { get; set; }
+        public string? OdooInvoiceUrl { get; set; }
+        public string? OdooProductUrl { get; set; }
         /// <summary>
         /// Left out of a request, this stays true, which keeps approval on.
         /// </summary>

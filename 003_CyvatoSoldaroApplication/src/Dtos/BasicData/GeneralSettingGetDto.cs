@@ -51,6 +51,10 @@ namespace Cyvato.Soldaro.Application.Dtos.BasicData
         public string? ReferencePointLong { get; set; } = null!;
 
         public bool SendInvoiceOdoo { get; set; }
+        public string? OdooAuthUrl { get; set; }
+        public string? OdooCustomerUrl { get; set; }
+        public string? OdooInvoiceUrl { get; set; }
+        public string? OdooProductUrl { get; set; }
         /// <summary>
         /// Defaults to true when it is not set.
         /// </summary>
