@@ -164,7 +164,7 @@ public class ApprovalTests(ProgramFixture program)
     }
 
     [Fact]
-    public async Task Sales_and_credit_limit_requests_pass_the_steps_of_their_seeded_types()
+    public async Task Sales_and_credit_limit_requests_pass_the_steps_of_their_seeded_types_and_the_approved_sale_counts_as_approved()
     {
         var admin = await Crm.Admin(program);
         var org = new Crm(program, admin);
@@ -192,5 +192,11 @@ public class ApprovalTests(ProgramFixture program)
         Assert.Equal(RequestPersonStatus.Rejected, program.Read(db => db.RequestPersonSales.Single(r => r.Id == limit).RequestPersonStatus));
         Assert.Equal(("2", "1"), ((await first.Client.Get("/api/ApprovalRequest/GetApprovalRequestCount")).S("byStatus1"),
             (await second.Client.Get("/api/ApprovalRequest/GetApprovalRequestCount")).S("byStatus3")));
+
+        // The approved request and the offer order its approval makes count as approved, and the order's item is in the approved sales figures.
+        var counts = await program.ClientAs(Unique("rep"), "salesRequest.view,salesRequest.viewByAssign,salesOrder.view", new { type = "SalesPerson", employeeId = rep });
+        Assert.Equal((1, 1), ((await counts.Get("/api/SalesRequest/SalesRequestCount")).I("approved"), (await counts.Get("/api/OfferOrder/OfferOrderCount")).I("allApproval")));
+        var period = new { dateFrom = DateTime.Today.AddDays(-1), dateTo = DateTime.Today.AddDays(1), city = program.Read(db => db.TbAgents.Single(a => a.AgentCode == client.Id).CityCode) };
+        Assert.Equal(item, (await admin.Ok("/api/SalesStatistics/all-products", period)).Rows().Single().I("productId"));
     }
 }

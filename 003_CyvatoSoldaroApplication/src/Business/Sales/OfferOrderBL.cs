@@ -118,7 +118,7 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
         customerOrderCounter.AllProcessing = query.Where(a => a.customerOrderStatus == OfferOrderStatus.Pending).Count();
 
         //count all Approval
-        customerOrderCounter.AllApproval = query.Where(a => a.customerOrderStatus == OfferOrderStatus.StoreDeliveryOrder).Count();
+        customerOrderCounter.AllApproval = query.Where(a => a.customerOrderStatus == OfferOrderStatus.Approved).Count();
 
         //count all Rejected
         customerOrderCounter.AllRejected = query.Where(a => a.customerOrderStatus == OfferOrderStatus.Cancel).Count();

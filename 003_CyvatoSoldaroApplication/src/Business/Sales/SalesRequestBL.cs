@@ -563,10 +563,10 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                         Draft = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Draft),
                         Pending = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Pending),
                         UnderReview = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.UnderReview),
-                        Approved = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.StoreDeliveryOrder),
+                        Approved = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Approved),
                         Assign = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Assign),
                         Cancel = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Cancel),
-                        RepareOrder = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.StoreDeliveryOrder || (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.RepareOrder),
+                        RepareOrder = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Approved || (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.RepareOrder),
                         Finished = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.Finished),
                         ChangeQuantity = g.Count(a => (int?)a.SalesRequestStatus == (int?)SalesRequestStatus.ChangeQuantity),
                         All = g.Count()

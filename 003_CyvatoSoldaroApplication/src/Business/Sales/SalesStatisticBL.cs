@@ -289,7 +289,7 @@ public class SalesStatisticBL : ISalesStatisticBL
         // Unlike GetTopProducts, only approved and non-deleted orders count here. The result is
         // still limited to the five best sellers by amount.
         var allProducts = await _commonUOW.OfferOrderDetailRepo
-            .GetAll(od => !od.OfferOrderMaster.IsDeleted && od.OfferOrderMaster.OfferOrderStatus == OfferOrderStatus.StoreDeliveryOrder && od.OfferOrderMaster.CreationTime >= dateFrom && od.OfferOrderMaster.CreationTime <= dateTo,
+            .GetAll(od => !od.OfferOrderMaster.IsDeleted && od.OfferOrderMaster.OfferOrderStatus == OfferOrderStatus.Approved && od.OfferOrderMaster.CreationTime >= dateFrom && od.OfferOrderMaster.CreationTime <= dateTo,
                 od => od.Item, od => od.Item.ServiceCategoryCodeNavigation, od => od.OfferOrderMaster)
             .WhereIf(request.Region != null, od => od.OfferOrderMaster.Client.CityCodeNavigation.RegionId == request.Region)
             .WhereIf(request.City != null, od => od.OfferOrderMaster.Client.CityCode == request.City)
@@ -421,14 +421,14 @@ public class SalesStatisticBL : ISalesStatisticBL
 
             // 1. Total Sales from OfferOrderMaster
             decimal totalSales = await _commonUOW.OfferOrderMasterRepo
-                .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus == OfferOrderStatus.StoreDeliveryOrder)
+                .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus == OfferOrderStatus.Approved)
                 .SumAsync(a => a.TotalPriceBeforVAT - a.TotalDiscount);
 
             // These are orders that are neither approved nor cancelled. Adding them to the
             // approved sum means the monthly total covers every non-deleted order except cancelled
             // ones.
             var Cancelledle = await _commonUOW.OfferOrderMasterRepo
-               .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus != OfferOrderStatus.StoreDeliveryOrder && a.OfferOrderStatus != OfferOrderStatus.Cancel)
+               .GetAll(a => !a.IsDeleted && a.CreationTime >= from && a.CreationTime <= to && a.OfferOrderStatus != OfferOrderStatus.Approved && a.OfferOrderStatus != OfferOrderStatus.Cancel)
                .SumAsync(a => a.TotalPriceBeforVAT - a.TotalDiscount);
 
             totalSales = totalSales + Cancelledle;
