@@ -241,6 +241,9 @@ public class OrderTests(ProgramFixture program)
         var details = await leader.Post("/api/OrderAssign/GetOrderDetails", new { orderId = code, teamId = p.Team }).Data();
         Assert.Equal(program.Read(db => db.TbTeams.Single(t => t.TeamCode == p.Team).TeamName), details.GetProperty("teamNames").GetString());
         Assert.Equal("24.71", (await leader.Post("/api/OrderAssign/GetMappAssignedAll", new { }).Data())[0].GetProperty("orderLocations")[0].GetProperty("lat").GetString());
+        // Past the last page both lists still give the one order's total, not the page number.
+        foreach (var list in new[] { "/api/OrderAssign", "/api/OrderAssign/GetMappAssignedAll" })
+            Assert.Equal(1, (await leader.Post(list, new { pageNumber = 3 }).Json()).GetProperty("totalItems").GetInt32());
 
         var report = await client.Post("/api/OrderReport/GetTeamByCity", new { dateFrom = Today, dateTo = Today, cityId = p.City }).Data();
         var cell = report.GetProperty("teams").Items().Single(t => t.GetProperty("timeCode").GetInt32() == p.Shift).GetProperty("orderTeamTimeDailys")[0];

@@ -143,7 +143,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 UpdateUser = o.UpdateUser
             }).ToList();
 
-            PagedList<OrderAssignedDetailDto> entitiesResult = new(dtos, paginationParam.PageNumber, paginationParam.PageSize, totalCount);
+            PagedList<OrderAssignedDetailDto> entitiesResult = new(dtos, totalCount, paginationParam.PageNumber, paginationParam.PageSize);
             return _responseMessageService.SuccessMessagePagination(entitiesResult, entitiesResult.TotalItems, "", 200);
         }
 
@@ -305,7 +305,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 }).ToList()
             }).ToList();
 
-            PagedList<OrderAssignedMappDetailDto> entitiesResult = new(dtoslist, paginationParam.PageNumber, paginationParam.PageSize, totalCount);
+            PagedList<OrderAssignedMappDetailDto> entitiesResult = new(dtoslist, totalCount, paginationParam.PageNumber, paginationParam.PageSize);
 
             return _responseMessageService.SuccessMessagePagination(entitiesResult, entitiesResult.TotalItems, "DataFound", 200);
         }
