@@ -229,11 +229,14 @@ public class CrmTests(ProgramFixture program)
     public async Task Leads_are_registered_filtered_edited_and_guarded_by_their_permission()
     {
         var admin = await Crm.Admin(program);
-        var city = await program.City(admin);
+        var (city, channel) = (await program.City(admin), await new OrderRows(program, admin).Channel());
         var name = Unique("lead");
-        object Lead(string mobile, int type, int? id = null) => new { id, cityId = city, mobile, name, email = "a@b.c", leadsTypes = type };
+        object Lead(string mobile, int type, int? id = null) => new { id, cityId = city, channelId = channel, mobile, name, email = "a@b.c", leadsTypes = type };
         await admin.Post("/api/Leads/register", Lead("0555", 3)).Data();
-        var id = (await admin.Post("/api/Leads", new { name, leadsTypes = 3 }).Data()).One();
+        var lead = (await admin.Post("/api/Leads", new { name, leadsTypes = 3 }).Data()).EnumerateArray().Single();
+        var id = lead.GetProperty("id").GetInt32();
+        Assert.Equal((program.Read(db => db.TbCities.Single(c => c.CityCode == city).CityName), program.Read(db => db.TbChannels.Single(c => c.ChannelCode == channel).ChannelName), "VIP"),
+            (lead.S("cityName"), lead.S("channelName"), lead.S("leadsTypeName")));
         Assert.Empty((await admin.Post("/api/Leads", new { name, leadsTypes = 1 }).Data()).EnumerateArray());
         await admin.Put($"/api/Leads/Edit/{id}", Lead("0666", 2, id)).Data();
         Assert.Equal("0666", (await admin.Get($"/api/Leads/{id}")).S("mobile"));
@@ -274,6 +277,7 @@ public class CrmTests(ProgramFixture program)
         await admin.Post("/api/EmployeeTarget/register", Target("2032-01-01", "2032-01-31", 600, (int)TargetType.Collection)).Data();
         var list = await admin.Post("/api/EmployeeTarget", new { employeeName = holder.Name, targetType = TargetType.OrderMaintenance }).Data();
         var first = list.One();
+        Assert.Equal(holder.Name, list[0].S("employeeName"));
         await admin.Post($"/api/EmployeeTarget/Edit/{first}", Target("2032-01-10", "2032-01-20", 450, id: first)).Data();
         Assert.Equal("450", (await admin.Get($"/api/EmployeeTarget/{first}")).S("cost"));
         var month = await holder.Client.GetAsync("/api/EmployeeTarget/GetOrderVisitTarget/0").Data();
@@ -286,7 +290,9 @@ public class CrmTests(ProgramFixture program)
         await admin.Post("/api/TeamTarget/register", Team(-1, "2032-01-01", "2032-01-31")).Refused();
         await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-10", "2032-01-20")).Data();
         await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-01", "2032-01-31")).Refused();
-        var teamTarget = (await admin.Post("/api/TeamTarget", new { teamName = team }).Data()).One();
+        var teamTargets = await admin.Post("/api/TeamTarget", new { teamName = team }).Data();
+        var teamTarget = teamTargets.One();
+        Assert.Equal(team, teamTargets[0].S("teamName"));
         await admin.Put($"/api/TeamTarget/Edit/{teamTarget}", Team(teamId, "2032-01-05", "2032-01-25", teamTarget)).Data();
 
         var note = Unique("order");
@@ -325,6 +331,8 @@ public class CrmTests(ProgramFixture program)
         var clientId = program.Read(db => db.Set<TbAgent>().Single(a => a.AgentName == client).AgentCode);
         await admin.Post("/api/ClientReview/register", new { isCalc = true, clientId, clientPrice = 10, clientReviewAnswers = new[] { new { reviewQuestionId = questionId, value = "9150" } } }).Data();
         var row = (await admin.Post("/api/ClientReview", new { clientId }).Data()).EnumerateArray().Single();
+        var price = (await admin.Post("/api/ClientReview/GetClientReviewPrice", new { filterValue = client }).Data()).EnumerateArray().Single();
+        Assert.Equal((client, "0511"), (price.S("clientName"), price.S("mobile")));
         Assert.Equal((band, bandId.ToString()), (row.S("startStatusName"), row.S("endStatusId")));
         var answer = row.GetProperty("id").GetInt32();
         await admin.Post("/api/ClientReview/ClientReviewQuestionEdit", new { id = answer, clientReviewActionDoingId = actionId, endStatusId = bandId, value = "9150" }).Data();

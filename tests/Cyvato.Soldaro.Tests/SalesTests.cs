@@ -81,9 +81,10 @@ public class SalesTests(ProgramFixture program)
     {
         var c = await program.ClientAs();
         var unit = await program.Unit(c);
-        var (item, name) = (await program.Item(c, 200, unit), Unique("prices"));
-        var id = (await c.Ok("/api/PriceList/Register", new { name, isActive = true, discountType = 2, discount = 10 })).GetInt32();
-        Assert.Equal(id, (await c.Ok("/api/PriceList", new { name })).Rows().Single().Id());
+        var (item, name, group) = (await program.Item(c, 200, unit), Unique("prices"), await new Crm(program, c).ClientGroup());
+        var id = (await c.Ok("/api/PriceList/Register", new { name, isActive = true, discountType = 2, discount = 10, clientGroupId = group })).GetInt32();
+        var listed = (await c.Ok("/api/PriceList", new { name })).Rows().Single();
+        Assert.Equal((id, program.Read(db => db.ClientGroups.Single(g => g.Id == group).NameAr)), (listed.Id(), listed.S("clientGroupName")));
 
         await c.Get($"/api/PriceList/UpdatePriceListItemUnit/{id}");
         var line = (await c.Get($"/api/PriceList/GetPriceListWithUnits/{id}")).Find("itemId", item);

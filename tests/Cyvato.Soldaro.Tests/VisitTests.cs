@@ -19,7 +19,7 @@ public class VisitTests(ProgramFixture program)
             var id = await Visits.Lookup(c, route);
             await c.Put($"/api/{route}/Edit/{id}", new { id, nameEn = "renamed", nameAr = "ar", isActive = true }).Data();
             Assert.Equal("renamed", (await c.Get($"/api/{route}/{id}")).S("nameEn"));
-            Assert.True((await c.Get($"/api/{route}/GetDropDown")).Has(id));
+            Assert.Equal("ar", (await c.Get($"/api/{route}/GetDropDown")).Find("id", id).S(route.EndsWith("Reason") ? "name" : "nameAr"));
             await c.Del($"/api/{route}/{id}");
             Assert.False((await c.Ok($"/api/{route}", Visits.Newest)).Has(id));
         }

@@ -153,17 +153,26 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<ClientReviewFinalResultEditDto, ClientReviewFinalResult>().ReverseMap();
             CreateMap<ReviewAnswerEditDto, ReviewAnswer>().ReverseMap();
             CreateMap<ReviewQuestionEditDto, ReviewQuestion>().ReverseMap();
-            CreateMap<ClientReview, ClientReviewGetDto>();
-            CreateMap<ClientReview, ClientReviewPriceGetDto>();
+            CreateMap<ClientReview, ClientReviewGetDto>()
+                .ForMember(d => d.ClientName, o => o.MapFrom(s => s.Client.AgentName));
+            CreateMap<ClientReview, ClientReviewPriceGetDto>()
+                .ForMember(d => d.ClientName, o => o.MapFrom(s => s.Client.AgentName))
+                .ForMember(d => d.Mobile, o => o.MapFrom(s => s.Client.Mobile))
+                .ForMember(d => d.TeamName, o => o.MapFrom(s => s.Order.TeamCodeNavigation.TeamName));
             CreateMap<ClientReviewActionDoing, ClientReviewActionDoingGetDto>();
             CreateMap<ClientReviewFinalResult, ClientReviewFinalResultGetDto>();
-            CreateMap<Leads, LeadsGetDto>();
+            CreateMap<Leads, LeadsGetDto>()
+                .ForMember(d => d.CityName, o => o.MapFrom(s => s.City.CityName))
+                .ForMember(d => d.ChannelName, o => o.MapFrom(s => s.Channel.ChannelName))
+                .ForMember(d => d.LeadsTypeName, o => o.MapFrom(s => s.LeadsTypes.ToString()));
             CreateMap<ReviewAnswer, ReviewAnswerGetDto>();
             CreateMap<ReviewQuestion, ReviewQuestionGetDto>();
             #endregion
             #region Customers
             CreateMap<CustomerRequestEditDto, CustomerRequest>().ReverseMap();
-            CreateMap<CustomerRequest, CustomerRequestGetDto>();
+            CreateMap<CustomerRequest, CustomerRequestGetDto>()
+                .ForMember(d => d.ClientGroupName, o => o.MapFrom(s => s.ClientGroup.NameAr))
+                .ForMember(d => d.CityName, o => o.MapFrom(s => s.City.CityName));
             #endregion
             #region Evaluation
             CreateMap<EvaluationEditDto, TbEvaluation>()
@@ -183,7 +192,9 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<ClientCollectionEditDto, ClientCollection>().ReverseMap();
             CreateMap<EditInvoiceMasterDto, InvoiceMaster>().ReverseMap();
             CreateMap<EditInvoicePaymentDto, InvoicePayment>();
-            CreateMap<ClientCollection, ClientCollectionGetDto>();
+            CreateMap<ClientCollection, ClientCollectionGetDto>()
+                .ForMember(d => d.ClientName, o => o.MapFrom(s => s.Client.AgentName))
+                .ForMember(d => d.PaymentTypeName, o => o.MapFrom(s => s.PaymentType.PaymentTypeName));
             CreateMap<InvoiceMaster, InvoiceMasterGetDto>();
             #endregion
             #region Hr
@@ -194,19 +205,24 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<EmployeeTargetEditDto, EmployeeTarget>().ReverseMap();
             CreateMap<TeamTargetEditDto, TeamTarget>().ReverseMap();
             CreateMap<ClientGroup, ClientGroupDto>();
-            CreateMap<Department, DepartmentDto>();
+            CreateMap<Department, DepartmentDto>()
+                .ForMember(d => d.HeadOfDepartmentNameEn, o => o.MapFrom(s => s.HeadOfDepartment.PositionName.NameEn))
+                .ForMember(d => d.HeadOfDepartmentNameAr, o => o.MapFrom(s => s.HeadOfDepartment.PositionName.NameAr));
             CreateMap<EmployeeChangeShift, BaseListDto>();
             CreateMap<EmployeeHoliday, BaseListDto>();
-            CreateMap<EmployeeTarget, EmployeeTargetDto>();
+            CreateMap<EmployeeTarget, EmployeeTargetDto>()
+                .ForMember(d => d.EmployeeName, o => o.MapFrom(s => s.Employee.EmployeeName));
             CreateMap<Position, PositionDto>();
             CreateMap<PositionName, PositionNameDto>();
             CreateMap<TbAgent, AgentNoLocationDto>();
-            CreateMap<TeamTarget, TeamTargetDto>();
+            CreateMap<TeamTarget, TeamTargetDto>()
+                .ForMember(d => d.TeamName, o => o.MapFrom(s => s.Team.TeamName));
             #endregion
             #region Invoice
             CreateMap<InvoiceEditDto, TbInvoice>();
             CreateMap<InvoiceServiceDto, TbInvoiceService>();
-            CreateMap<TbInvoice, InvoiceDto>();
+            CreateMap<TbInvoice, InvoiceDto>()
+                .ForMember(d => d.PaymentTypeName, o => o.MapFrom(s => s.PaymentTypeCodeNavigation.PaymentTypeName));
             #endregion
             #region Lookup
             CreateMap<EditBranchDto, Branch>().ReverseMap();
@@ -256,8 +272,10 @@ namespace Cyvato.Soldaro.Application.AutoMappers
                 .ForMember(d => d.Mobile, o => o.MapFrom(s => s.AgentCodeNavigation.Mobile))
                 .ForMember(d => d.CityName, o => o.MapFrom(s => s.CityCodeNavigation.CityName));
             CreateMap<TbOrder, OrderLookUpDto>();
-            CreateMap<TbOrderPayment, PaymentDetailDto>();
-            CreateMap<TbOrderService, ServiceAndPaymentDto>();
+            CreateMap<TbOrderPayment, PaymentDetailDto>()
+                .ForMember(d => d.PaymentTypeName, o => o.MapFrom(s => s.PaymentTypeCodeNavigation.PaymentTypeName));
+            CreateMap<TbOrderService, ServiceAndPaymentDto>()
+                .ForMember(d => d.ServiceName, o => o.MapFrom(s => s.ServiceCodeNavigation.ServiceName));
             CreateMap<TbPaymentType, PaymentTypeEditDto>();
             #endregion
             #region Sales
@@ -273,11 +291,18 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<EditVisitTypeDto, VisitType>().ReverseMap();
             CreateMap<RequestPersonSalesEditDto, RequestPersonSales>().ReverseMap();
             CreateMap<OfferOrderHistory, OfferOrderHistoryDto>();
-            CreateMap<PriceListMaster, PriceListMasterGetDto>();
-            CreateMap<RepresentativeVisitPlanDetail, RepresentativeVisitPlanDetailDto>();
-            CreateMap<RepresentativeVisitPlanMaster, GetRepresentativeVisitPlanMasterByIdDto>();
-            CreateMap<RequestPersonSales, RequestPersonSalesGetDto>();
-            CreateMap<SalesOrderReceivedMaster, GetSalesOrderReceivedMasterDto>();
+            CreateMap<PriceListMaster, PriceListMasterGetDto>()
+                .ForMember(d => d.ClientGroupName, o => o.MapFrom(s => s.ClientGroup.NameAr));
+            CreateMap<RepresentativeVisitPlanDetail, RepresentativeVisitPlanDetailDto>()
+                .ForMember(d => d.ClientName, o => o.MapFrom(s => s.Client.AgentName))
+                .ForMember(d => d.VisitTypenameAr, o => o.MapFrom(s => s.VisitType.NameAr));
+            CreateMap<RepresentativeVisitPlanMaster, GetRepresentativeVisitPlanMasterByIdDto>()
+                .ForMember(d => d.SalesPersonName, o => o.MapFrom(s => s.SalesPerson.EmployeeName));
+            CreateMap<RequestPersonSales, RequestPersonSalesGetDto>()
+                .ForMember(d => d.ClientName, o => o.MapFrom(s => s.Client.AgentName));
+            CreateMap<SalesOrderReceivedMaster, GetSalesOrderReceivedMasterDto>()
+                .ForMember(d => d.ClientName, o => o.MapFrom(s => s.OfferOrderMaster.Client.AgentName))
+                .ForMember(d => d.SalsePersonName, o => o.MapFrom(s => s.OfferOrderMaster.SalsePerson.EmployeeName));
             CreateMap<ShippingTruck, ShippingTruckDto>()
                 .ForMember(d => d.TruckDriverName, o => o.MapFrom(s => s.TruckDriver.EmployeeName));
             CreateMap<VisitObjective, VisitObjectiveDto>();
@@ -287,15 +312,19 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<EditVisitCategoryDto, VisitCategory>().ReverseMap();
             CreateMap<VisitCancelReasonEditDto, VisitCancelReason>().ReverseMap();
             CreateMap<VisitRescheduleReasonEditDto, VisitRescheduleReason>().ReverseMap();
-            CreateMap<VisitCancelReason, BaseListDto>();
+            CreateMap<VisitCancelReason, BaseListDto>()
+                .ForMember(d => d.Name, o => o.MapFrom(s => s.NameAr));
             CreateMap<VisitCancelReason, VisitCancelReasonDto>();
-            CreateMap<VisitCategory, VisitCategoryDto>();
-            CreateMap<VisitRescheduleReason, BaseListDto>();
+            CreateMap<VisitCategory, VisitCategoryDto>()
+                .ForMember(d => d.ServiceCategoryName, o => o.MapFrom(s => s.ServiceCategory.ServiceCategoryName));
+            CreateMap<VisitRescheduleReason, BaseListDto>()
+                .ForMember(d => d.Name, o => o.MapFrom(s => s.NameAr));
             CreateMap<VisitRescheduleReason, VisitRescheduleReasonDto>();
             #endregion
             #region Soldaro
             CreateMap<ExpensesOrderEditDto, TbExpensesOrder>();
-            CreateMap<TbExpensesOrder, ExpensesOrderDto>();
+            CreateMap<TbExpensesOrder, ExpensesOrderDto>()
+                .ForMember(d => d.ExpensesItemName, o => o.MapFrom(s => s.ExpensesItemCodeNavigation.ExpensesItemName));
             #endregion
             #region Stores
             CreateMap<EditItemGroupDto, ItemGroup>().ReverseMap();
@@ -309,7 +338,10 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<StockingDetailEditDto, StockingDetail>();
             CreateMap<StockingMasterEditDto, StockingMaster>().ReverseMap();
             CreateMap<ApprovalRequest, ApprovalRequestByIdDto>();
-            CreateMap<ApprovalRequest, ApprovalRequestDto>();
+            CreateMap<ApprovalRequest, ApprovalRequestDto>()
+                .ForMember(d => d.PositionNameAr, o => o.MapFrom(s => s.Position.PositionName.NameAr))
+                .ForMember(d => d.PositionNameEn, o => o.MapFrom(s => s.Position.PositionName.NameEn))
+                .ForMember(d => d.ApprovalTransactionTypeNemeAr, o => o.MapFrom(s => s.ApprovalTransactionType.NameAr));
             CreateMap<ApprovalSetting, ApprovalSettingByIdDto>();
             CreateMap<ApprovalSetting, ApprovalSettingDto>();
             CreateMap<ApprovalTransactionType, ApprovalTransactionTypeDto>();
@@ -337,10 +369,14 @@ namespace Cyvato.Soldaro.Application.AutoMappers
             CreateMap<EmployeeSalesCity, EmployeeSalesCityEditDto>();
             CreateMap<TeamDayOff, TeamDayOffEditDto>();
             CreateMap<OfferOrderDetail, OfferOrderDetailDto>()
-                .ForMember(d => d.ItemName, o => o.MapFrom(s => s.Item.ServiceName));
-            CreateMap<SalesOrderReceivedDetail, GetSalesOrderReceivedDetailDto>();
+                .ForMember(d => d.ItemName, o => o.MapFrom(s => s.Item.ServiceName))
+                .ForMember(d => d.UnitName, o => o.MapFrom(s => s.Unit.NameAr));
+            CreateMap<SalesOrderReceivedDetail, GetSalesOrderReceivedDetailDto>()
+                .ForMember(d => d.ItemName, o => o.MapFrom(s => s.Item.ServiceName))
+                .ForMember(d => d.UnitName, o => o.MapFrom(s => s.Unit.NameAr));
             CreateMap<SalesRequestDetail, SalesRequestDetailDto>()
-                .ForMember(d => d.ItemName, o => o.MapFrom(s => s.Item.ServiceName));
+                .ForMember(d => d.ItemName, o => o.MapFrom(s => s.Item.ServiceName))
+                .ForMember(d => d.UnitName, o => o.MapFrom(s => s.Unit.NameAr));
             CreateMap<VisitComment, VisitCommentDto>();
             CreateMap<ApprovalRequestStep, ApprovalRequestStepByIdDto>();
             CreateMap<StoreItemUnit, Dtos.Store.StoreItemUnitDto>();

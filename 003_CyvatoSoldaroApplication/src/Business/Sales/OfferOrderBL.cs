@@ -68,6 +68,8 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
             nameof(OfferOrderMaster.Client),
             nameof(OfferOrderMaster.ClientLocation),
             $"{nameof(OfferOrderMaster.OfferOrderDetails)}.{nameof(OfferOrderDetail.Item)}",
+            $"{nameof(OfferOrderMaster.OfferOrderDetails)}.{nameof(OfferOrderDetail.Unit)}",
+            nameof(OfferOrderMaster.SalsePerson),
             nameof(OfferOrderMaster.CancelReason));
             var dto = _mapper.Map<OfferOrderDto>(obj);
         if (dto == null)
@@ -85,7 +87,9 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
             nameof(OfferOrderMaster.ShippingTruck), 
             nameof(OfferOrderMaster.Client),
             nameof(OfferOrderMaster.ClientLocation),
-            $"{nameof(OfferOrderMaster.OfferOrderDetails)}.{nameof(OfferOrderDetail.Item)}");
+            $"{nameof(OfferOrderMaster.OfferOrderDetails)}.{nameof(OfferOrderDetail.Item)}",
+            $"{nameof(OfferOrderMaster.OfferOrderDetails)}.{nameof(OfferOrderDetail.Unit)}",
+            nameof(OfferOrderMaster.SalsePerson));
             var dto = _mapper.Map<OfferOrderDto>(offerOrder);
         if (dto == null)
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"], 400);

@@ -205,6 +205,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
             {
                 Id = a.Id,
                 OfferOrderMasterId = a.OfferOrderMasterId,
+                OfferOrderMaster = a.OfferOrderMaster,
                 TotalQuantity = a.TotalQuantity,
                 TotalDiscount = a.TotalDiscount,
                 TotalAddDiscount = a.TotalAddDiscount,

@@ -119,7 +119,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         }
         public async override Task<GeneralResponse> GetByIdAsync(int id)
         {
-            var result = await _repo.GetByIdWithIncludeAsync(a => a.Id == id , "Visits.VisitObjectivePlans" , "Visits.Client");
+            var result = await _repo.GetByIdWithIncludeAsync(a => a.Id == id , "Visits.VisitObjectivePlans" , "Visits.Client", "SalesPerson");
             var filteredResult = _mapper.Map<GetRepresentativeVisitPlanMasterByIdDto>(result);
             if (filteredResult == null)
             {

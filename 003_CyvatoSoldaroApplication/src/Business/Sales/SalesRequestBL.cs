@@ -66,6 +66,9 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         {
             var found = await _repo.GetByIdWithIncludeAsync(a => a.Id == id,
                 "SalesRequestDetails"
+                , "SalesRequestDetails.Item"
+                , "SalesRequestDetails.Unit"
+                , "SalsePerson"
                 , "Client"
                 , "ClientLocation"
 
