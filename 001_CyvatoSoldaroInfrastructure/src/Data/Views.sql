@@ -15,17 +15,11 @@ SELECT o."OrderCode", o."EvaluationFinishCode", o."PendingCode", o."AgentCode", 
     CASE WHEN l."OrderLocationCode" IS NULL THEN NULL ELSE CONCAT(l."Lat", ',', l."Lng") END AS "Map",
     CASE WHEN o."IsFinish" = 'true' AND o."IsCancel" = 'false' THEN 1 ELSE 0 END AS "CanReOpen",
     o."DiscountAmountAdd", ch."ChannelName",
-    (SELECT STRING_AGG(t."TeamName", ', ') FROM "TbOrderTeams" ot JOIN "TbTeams" t ON t."TeamCode" = ot."TeamCode"
-        WHERE ot."OrderCode" = o."OrderCode") AS "TeamNames",
-    (SELECT STRING_AGG(s."ServiceName", ', ') FROM "TbOrderServices" os JOIN "TbServices" s ON s."ServiceCode" = os."ServiceCode"
-        WHERE os."OrderCode" = o."OrderCode") AS "Services",
-    (SELECT STRING_AGG(w."WorkTime", ', ') FROM "TbOrderTeams" ot JOIN "TbWorkTimes" w ON w."WorkTimeCode" = ot."WorkTimeCode"
-        WHERE ot."OrderCode" = o."OrderCode") AS "WorkTimes",
+    teams."TeamNames", services."Names" AS "Services", teams."WorkTimes",
     pt."PaymentTypeName",
     CASE WHEN i."InvoiceCode" IS NULL THEN NULL ELSE CONCAT(i."Total", '#', i."Tax", '#', i."Net") END AS "TotalTaxNet",
     finisher."Name" AS "FinishUser",
-    (SELECT STRING_AGG(s."ServiceName", ', ') FROM "TbOrderServices" os JOIN "TbServices" s ON s."ServiceCode" = os."ServiceCode"
-        WHERE os."OrderCode" = o."OrderCode") AS "ServicesName",
+    services."Names" AS "ServicesName",
     assigner."Name" AS "AssignUser", o."IsReview", o."TeamStatus", o."TeamStatusNotes",
     i."Discount", i."ExternalId", i."SendDate"
 FROM "TbOrders" o
@@ -39,6 +33,12 @@ LEFT JOIN "TbUsers" creator ON creator."Id" = o."CreatedBy"
 LEFT JOIN "TbUsers" updater ON updater."Id" = o."UpdatedBy"
 LEFT JOIN "TbUsers" finisher ON finisher."Id" = o."FinishBy"
 LEFT JOIN "TbUsers" assigner ON assigner."Id" = o."AssignBy"
+LEFT JOIN (SELECT ot."OrderCode", STRING_AGG(t."TeamName", ', ') AS "TeamNames", STRING_AGG(w."WorkTime", ', ') AS "WorkTimes"
+    FROM "TbOrderTeams" ot LEFT JOIN "TbTeams" t ON t."TeamCode" = ot."TeamCode" LEFT JOIN "TbWorkTimes" w ON w."WorkTimeCode" = ot."WorkTimeCode"
+    GROUP BY ot."OrderCode") teams ON teams."OrderCode" = o."OrderCode"
+LEFT JOIN (SELECT os."OrderCode", STRING_AGG(s."ServiceName", ', ') AS "Names"
+    FROM "TbOrderServices" os JOIN "TbServices" s ON s."ServiceCode" = os."ServiceCode"
+    GROUP BY os."OrderCode") services ON services."OrderCode" = o."OrderCode"
 LEFT JOIN "TbOrderLocations" l ON l."OrderLocationCode" =
     (SELECT MIN(x."OrderLocationCode") FROM "TbOrderLocations" x WHERE x."OrderCode" = o."OrderCode")
 LEFT JOIN "TbInvoices" i ON i."InvoiceCode" =
