@@ -22,6 +22,18 @@ public class ApprovalTests(ProgramFixture program)
     private static async Task Do(Holder holder, string action, int requestId, RejectAction? rejectAction = null) =>
         await holder.Client.Put($"/api/ApprovalRequest/{action}", Act(await Pending(holder, requestId), rejectAction)).Data();
 
+    /// <summary>A department's head and a member, the first and second step of each type's approval setting.</summary>
+    private async Task<(HttpClient Admin, Crm Org, int Dept, Holder First, Holder Second)> TwoSteps(params RequestType[] types)
+    {
+        var admin = await Crm.Admin(program);
+        var org = new Crm(program, admin);
+        var dept = await org.Department();
+        var (first, second) = (await org.Holder(dept, true), await org.Holder(dept, false));
+        foreach (var type in types)
+            await org.Setting(type, false, first.PositionId, second.PositionId);
+        return (admin, org, dept, first, second);
+    }
+
     private async Task<int> Request(HttpClient admin, int positionId)
     {
         var details = Unique("request");
@@ -68,11 +80,7 @@ public class ApprovalTests(ProgramFixture program)
     [Fact]
     public async Task A_request_passes_its_steps_in_order_by_their_holders_and_ends_approved()
     {
-        var admin = await Crm.Admin(program);
-        var org = new Crm(program, admin);
-        var dept = await org.Department();
-        var (first, second) = (await org.Holder(dept, true), await org.Holder(dept, false));
-        await org.Setting(RequestType.ProductSalesRequest, false, first.PositionId, second.PositionId);
+        var (admin, org, dept, first, second) = await TwoSteps(RequestType.ProductSalesRequest);
 
         var id = await Request(admin, (await org.Holder(dept, false)).PositionId);
         Assert.Equal("WaitingForApproval: WaitingForApproval,PreSteps", State(id));
@@ -95,11 +103,7 @@ public class ApprovalTests(ProgramFixture program)
     [Fact]
     public async Task Reject_ends_the_request_and_roll_back_returns_it_a_step_or_cancels_it()
     {
-        var admin = await Crm.Admin(program);
-        var org = new Crm(program, admin);
-        var dept = await org.Department();
-        var (first, second) = (await org.Holder(dept, true), await org.Holder(dept, false));
-        await org.Setting(RequestType.ProductSalesRequest, false, first.PositionId, second.PositionId);
+        var (admin, _, _, first, second) = await TwoSteps(RequestType.ProductSalesRequest);
 
         var rejected = await Request(admin, second.PositionId);
         await Do(first, "Reject", rejected);
@@ -166,12 +170,7 @@ public class ApprovalTests(ProgramFixture program)
     [Fact]
     public async Task Sales_and_credit_limit_requests_pass_the_steps_of_their_seeded_types_and_the_approved_sale_counts_as_approved()
     {
-        var admin = await Crm.Admin(program);
-        var org = new Crm(program, admin);
-        var dept = await org.Department();
-        var (first, second) = (await org.Holder(dept, true), await org.Holder(dept, false));
-        foreach (var type in new[] { RequestType.SalesRequest, RequestType.CustomerLimitRequest })
-            await org.Setting(type, false, first.PositionId, second.PositionId);
+        var (admin, _, _, first, second) = await TwoSteps(RequestType.SalesRequest, RequestType.CustomerLimitRequest);
         var (rep, client, unit) = (await program.Employee(admin), await program.Client(admin), await program.Unit(admin));
         var item = await program.Item(admin, 100, unit);
         var seller = await program.ClientAs(Unique("rep"), "*", new { type = "SalesPerson", employeeId = rep });
