@@ -10,8 +10,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Cyvato.Soldaro.Infrastructure.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250223185500_AddApprovalAndDepartmentTables")]
     public partial class AddApprovalAndDepartmentTables : Migration
     {
         /// <inheritdoc />
