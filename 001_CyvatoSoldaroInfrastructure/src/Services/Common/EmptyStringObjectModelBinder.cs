@@ -26,7 +26,7 @@ namespace Cyvato.Soldaro.Infrastructure.Services.Common
             {
                 var value = propertyInfo.GetValue(bindingContext.Model);
 
-                if (propertyInfo.PropertyType == typeof(string) && value == null)
+                if (propertyInfo.PropertyType == typeof(string) && value == null && propertyInfo.CanWrite)
                 {
                     propertyInfo.SetValue(bindingContext.Model, string.Empty);
                 }
