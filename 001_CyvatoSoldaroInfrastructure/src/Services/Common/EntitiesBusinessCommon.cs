@@ -83,7 +83,7 @@ public class EntitiesBusinessCommon<T, TDtoGet, TEdit, TPagination> : IEntitiesB
     /// <returns></returns>
     public virtual async Task<GeneralResponse> GetAll(TPagination paginationParam)
     {
-        var QueryObject = _repo.GetAll();
+        var QueryObject = _repo.GetAll(x => !x.IsDeleted);
 
         // The filter applies only when both FilterType and FilterValue are non-empty.
         if (!string.IsNullOrEmpty(paginationParam.FilterType) && !string.IsNullOrEmpty(paginationParam.FilterValue))
@@ -107,7 +107,7 @@ public class EntitiesBusinessCommon<T, TDtoGet, TEdit, TPagination> : IEntitiesB
     /// <returns></returns>
     public virtual async Task<GeneralResponse> GetDropDown()
     {
-        var query = _repo.GetAll().AsNoTracking();
+        var query = _repo.GetAll(x => !x.IsDeleted).AsNoTracking();
         List<BaseListDto> ListEntities = await _mapper.ProjectTo<BaseListDto>(query).ToListAsync();
 
         return _iGeneralResponseMessageService.SuccessMessage(ListEntities);
@@ -118,7 +118,7 @@ public class EntitiesBusinessCommon<T, TDtoGet, TEdit, TPagination> : IEntitiesB
     /// <returns></returns>
     public virtual async Task<GeneralResponse> GetAllList()
     {
-        var query = _repo.GetAll().AsNoTracking();
+        var query = _repo.GetAll(x => !x.IsDeleted).AsNoTracking();
         List<BaseListDto> ListEntities = await _mapper.ProjectTo<BaseListDto>(query).ToListAsync();
 
         return _iGeneralResponseMessageService.SuccessMessage(ListEntities,"");
@@ -351,9 +351,9 @@ public class EntitiesBusinessCommon<T, TDtoGet, TEdit, TPagination> : IEntitiesB
     }
     private int GetNextCode()
     {
-        // The next code is the count of rows not marked deleted, plus one. For example, 4 active
-        // rows give code 5.
-        return _repo.GetAll(x => !x.IsDeleted).Count() + 1;
+        // The next code is the count of all rows, including those marked deleted, plus one. For
+        // example, 4 rows give code 5.
+        return _repo.GetAll().Count() + 1;
     }
     /// <summary>
     /// Does nothing here; subclasses override it to narrow the query using the pagination
