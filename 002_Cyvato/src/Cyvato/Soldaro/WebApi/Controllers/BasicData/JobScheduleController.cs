@@ -8,7 +8,7 @@ using Serilog;
 namespace Cyvato.Soldaro.WebApi.Controllers.BasicData
 {
     [Route("api/[controller]")]
-    [AllowAnonymous]
+    [Authorize]
     public class JobScheduleController : ControllerBase
     {
         private readonly IJobScheduleService _jobSchedualeBL;
