@@ -27,6 +27,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Hr
         }
 
         [HttpPost("ActivatePendingAgents")]
+        [Authorize(Policy = "customerRequest.view")]
         public async Task<IActionResult> ActivatePendingAgents()
         {
             var result = await _customerRequestService.ActivatePendingAgents();
@@ -49,6 +50,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Hr
         }
 
         [HttpPost("Edit/{id}")]
+        [Authorize(Policy = "customerRequest.view")]
         public async Task<IActionResult> Edit(int id, [FromForm] CustomerRequestEditDto CustomerRequestEditDto)
         {
             var result = await _customerRequestService.Edit(id, CustomerRequestEditDto);
@@ -56,6 +58,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Hr
         }
 
         [HttpPut("Send/{id}")]
+        [Authorize(Policy = "customerRequest.view")]
         public async Task<IActionResult> Send(int id)
         {
             var result = await _customerRequestService.Send(id);
@@ -63,6 +66,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Hr
         }
 
         [HttpDelete("Delete/{id}")]
+        [Authorize(Policy = "customerRequest.view")]
         public async Task<IActionResult> SoftDelete(int id)
         {
             var result = await _customerRequestService.DeleteSoftById(id);
