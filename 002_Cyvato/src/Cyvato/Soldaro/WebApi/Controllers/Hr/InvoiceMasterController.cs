@@ -7,7 +7,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Hr
 {
     [Route("api/[controller]")]
     [ApiController]
-    [AllowAnonymous]
+    [Authorize]
     public class InvoiceMasterController : ControllerBase
     {
         private readonly IInvoiceMasterBL _InvoiceMasterService;
