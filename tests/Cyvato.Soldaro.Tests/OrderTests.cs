@@ -177,7 +177,9 @@ public class OrderTests(ProgramFixture program)
         Assert.True(program.Read(db => db.TbPendings.Single(x => x.PendingCode == pending).IsInquiry && db.Leads.Any(l => l.Mobile == mobile && l.CityId == city)));
         Assert.Empty((await List("Recall")).Items());
         var caller = await program.ClientAs("pending-only", "pending.view");
-        Assert.Equal(HttpStatusCode.Forbidden, (await caller.GetAsync("/api/OrderPending/GetCountPending")).StatusCode);
+        await caller.GetAsync("/api/OrderPending/GetCountPending").Data();
+        await caller.Post("/api/OrderPending/GetAllPendingOrder", new { mobile }).Data();
+        Assert.Equal(HttpStatusCode.Forbidden, (await caller.Post("/api/OrderPending/GetAllRecallOrder", new { mobile })).StatusCode);
     }
 
     [Fact]

@@ -7,8 +7,6 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Order
 {
     [Route("api/[controller]")]
     [ApiController]
-    [Authorize(Policy = "pending.view")]
-    [Authorize(Policy = "recall.view")]
     public class OrderPendingController : ControllerBase
     {
         private readonly IOrderPenddingBL _iOrderPenddingBL;
@@ -19,6 +17,8 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Order
         }
 
         [HttpGet("GetCallHistory/{id}")]
+        [Authorize(Policy = "pending.view")]
+        [Authorize(Policy = "recall.view")]
         public async Task<IActionResult> GetCallHistory(int id)
         {
             var response = await _iOrderPenddingBL.GetCallHistory(id);
@@ -26,6 +26,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Order
         }
         
         [HttpPost("GetAllPendingOrder")]
+        [Authorize(Policy = "pending.view")]
         public async Task<IActionResult> GetAllPendingOrder([FromBody] OrderPendingParam paginationParam)
         {
             var response = await _iOrderPenddingBL.GetPendingOrder(paginationParam);
@@ -33,6 +34,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Order
         }
 
         [HttpPost("GetAllRecallOrder")]
+        [Authorize(Policy = "recall.view")]
         public async Task<IActionResult> GetAllRecallOrder([FromBody] OrderPendingParam paginationParam)
         {
             var response = await _iOrderPenddingBL.GetPendingRecallOrder(paginationParam);
@@ -40,6 +42,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Order
         }
 
         [HttpGet("GetCountPending")]
+        [Authorize(Policy = "pending.view")]
         public async Task<IActionResult> GetCountPending()
         {
             var response = await _iOrderPenddingBL.GetCountPending();
