@@ -14,7 +14,7 @@ namespace Users.API.Controllers.Management
 {
     [Route("api/[controller]")]
     [ApiController]
-    [AllowAnonymous]
+    [Authorize]
     public class UsersController : ControllerBase
     {
         private readonly IUserBusiness _iUserRepository;
