@@ -8,7 +8,7 @@ namespace WebApi.Controllers.Request
 {
     [Route("api/[controller]")]
     [ApiController]
-    [AllowAnonymous]
+    [Authorize]
     public class NotificationController : ControllerBase
     {
         private readonly INotificationBL _iNotificationBL;
