@@ -87,6 +87,10 @@ namespace Application.Business.Integration
             {
                 unreadNotifications = unreadNotifications.Where(a=>a.UserId==_iCurrentUser.Id);
             }
+            else
+            {
+                unreadNotifications = unreadNotifications.Where(a => false);
+            }
 
             unreadNotifications=unreadNotifications.OrderByDescending(a=>a.LastModificationTime);
 
@@ -126,6 +130,10 @@ namespace Application.Business.Integration
             else if (_iCurrentUser.Id>0)
             {
                 unreadNotifications = unreadNotifications.Where(a=>a.UserId==_iCurrentUser.Id);
+            }
+            else
+            {
+                unreadNotifications = unreadNotifications.Where(a => false);
             }
 
             var notifications = await unreadNotifications.ToListAsync();
