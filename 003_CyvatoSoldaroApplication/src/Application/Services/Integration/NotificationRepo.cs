@@ -46,7 +46,7 @@ namespace Application.Services.Integration
             entity.Description=description;
             _db.Add(entity);
             await SaveAllAsync();
-            await _hubContext.Clients.User(userId.ToString()).SendAsync("ReceiveNotification", title, description);
+            await _hubContext.Clients.User((userId ?? employeeId).ToString()).SendAsync("ReceiveNotification", title, description);
         }
         protected void LogRowRegister(ref Notification entity)
         {
