@@ -280,8 +280,10 @@ public class CrmTests(ProgramFixture program)
         Assert.Equal(holder.Name, list[0].S("employeeName"));
         await admin.Post($"/api/EmployeeTarget/Edit/{first}", Target("2032-01-10", "2032-01-20", 450, id: first)).Data();
         Assert.Equal("450", (await admin.Get($"/api/EmployeeTarget/{first}")).S("cost"));
-        var month = await holder.Client.GetAsync("/api/EmployeeTarget/GetOrderVisitTarget/0").Data();
+        var january2032 = (2032 - DateTime.Now.Year) * 12 + 1 - DateTime.Now.Month;
+        var month = await holder.Client.GetAsync($"/api/EmployeeTarget/GetOrderVisitTarget/{january2032}").Data();
         Assert.Equal(("450", "0"), (month.S("monthCost"), month.S("percentage")));
+        Assert.Equal("0", (await holder.Client.GetAsync("/api/EmployeeTarget/GetOrderVisitTarget/0").Data()).S("monthCost"));
 
         var team = Unique("team");
         await admin.Post("/api/Team/Register", new { teamName = team, cityCode = await program.City(admin), target = 1, isActive = true }).Data();

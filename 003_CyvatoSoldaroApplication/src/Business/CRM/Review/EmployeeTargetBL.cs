@@ -46,13 +46,13 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
         {
             try
             {
-                // Rejects the new target only when an undeleted target of the same type and
-                // employee lies wholly inside the new date range. Dates are compared without their
+                // Rejects the new target when an undeleted target of the same type and
+                // employee overlaps the new date range. Dates are compared without their
                 // time parts.
                 var itemDB = await _commonUOW.EmployeeTargetRepo.GetAll(a =>
                 ((int)a.TargetType == (int)TRegister.TargetType) &&
                 a.EmployeeId == TRegister.EmployeeId &&
-                (a.DateFrom.Date >= TRegister.DateFrom.Date) && (a.DateTo.Date <= TRegister.DateTo.Date)
+                (a.DateFrom.Date <= TRegister.DateTo.Date) && (a.DateTo.Date >= TRegister.DateFrom.Date)
                 && (!a.IsDeleted)).FirstOrDefaultAsync();
 
                 if (itemDB != null)
@@ -91,8 +91,8 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                                                                          && ((int)a.TargetType == (int)entityEdit.TargetType)
                                                                          && a.Id != id
                                                                          && a.EmployeeId == entityEdit.EmployeeId
-                                                               && (a.DateFrom.Date >= entityEdit.DateFrom.Date)
-                                                               && (a.DateTo.Date <= entityEdit.DateTo.Date))
+                                                               && (a.DateFrom.Date <= entityEdit.DateTo.Date)
+                                                               && (a.DateTo.Date >= entityEdit.DateFrom.Date))
                                                                .FirstOrDefaultAsync();
             if (itemDB != null)
             {
@@ -175,7 +175,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             // within the month.
             var totalOrders = await _commonUOW.OrderDetailRepo.GetAll(a =>
                                     a.FinishDate >= dateFrom
-                                    && a.FinishDate <= dateTo
+                                    && a.FinishDate < dateTo.AddDays(1)
                                     && a.IsFinish
                                     && a.CreatedBy == _iCurrentUser.Id).Select(order =>
                                     new
@@ -228,9 +228,10 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             });
 
             // The cost comes from the first undeleted OrderMaintenance target of the current
-            // employee. The result is 0 when there is none.
+            // employee whose range touches the month. The result is 0 when there is none.
             var monthCost = await _commonUOW.EmployeeTargetRepo
-                .GetAll(e => !e.IsDeleted && e.EmployeeId == _iCurrentUser.EmployeeId && (int)e.TargetType == (int)TargetType.OrderMaintenance)
+                .GetAll(e => !e.IsDeleted && e.EmployeeId == _iCurrentUser.EmployeeId && (int)e.TargetType == (int)TargetType.OrderMaintenance
+                    && e.DateFrom.Date <= dateTo && e.DateTo.Date >= dateFrom)
                 .Select(e => e.Cost)
                 .FirstOrDefaultAsync();
 
