@@ -53,12 +53,12 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["teamNotFound"], StatusCodes.Status400BadRequest);
                 }
 
-                // A clash is only an existing target for the same team that lies wholly inside the
+                // A clash is any existing target for the same team whose period overlaps the
                 // new period, compared by date with time ignored. Example: a new target for 1–31
-                // Mar is rejected if an existing one covers 5–10 Mar, but one covering 25 Feb–5
-                // Mar does not match this condition.
-                TeamTarget? exist = await _commonUOW.TeamTargetRepo.GetByIdAsync(a => a.TeamId == TRegister.TeamId && a.DateFrom.Date >= TRegister.DateFrom.Date
-                && a.DateTo.Date <= TRegister.DateTo.Date);
+                // Mar is rejected if an existing one covers 5–10 Mar, and also if one covers 25 Feb–5
+                // Mar.
+                TeamTarget? exist = await _commonUOW.TeamTargetRepo.GetByIdAsync(a => a.TeamId == TRegister.TeamId && a.DateFrom.Date <= TRegister.DateTo.Date
+                && a.DateTo.Date >= TRegister.DateFrom.Date);
                 if (exist != null)
                 {
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["teamHasTargetInSamePeriod"], StatusCodes.Status400BadRequest);
@@ -96,8 +96,8 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
 
             // Excludes the target being edited by its id, so saving it with an unchanged period
             // does not clash with itself.
-            TeamTarget? exist = await _commonUOW.TeamTargetRepo.GetAll(a => a.Id != id && a.TeamId == entityEdit.TeamId && a.DateFrom.Date >= entityEdit.DateFrom.Date
-                && a.DateTo.Date <= entityEdit.DateTo.Date).FirstOrDefaultAsync();
+            TeamTarget? exist = await _commonUOW.TeamTargetRepo.GetAll(a => a.Id != id && a.TeamId == entityEdit.TeamId && a.DateFrom.Date <= entityEdit.DateTo.Date
+                && a.DateTo.Date >= entityEdit.DateFrom.Date).FirstOrDefaultAsync();
             if (exist != null)
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["teamHasTargetInSamePeriod"], StatusCodes.Status400BadRequest);
