@@ -314,12 +314,12 @@ namespace Cyvato.Soldaro.Application.Business.Expenses
 
             if (paginationParam.IsEvaluationFinish)
             {
-                filter = filter.And(a => !a.IsAssign && a.IsFinish && !a.IsCancel);
+                filter = filter.And(a => a.IsFinish && !a.IsCancel);
             }
 
             if (paginationParam.IsEvaluationCancele)
             {
-                filter = filter.And(a => !a.IsAssign && !a.IsFinish && a.IsCancel);
+                filter = filter.And(a => !a.IsFinish && a.IsCancel);
             }
 
             if (_iRolePermission.CheckRoleFound("priceEval.viewByCreate")) filter = filter.And(o => o.CreatedBy == _currentUser.Id);
