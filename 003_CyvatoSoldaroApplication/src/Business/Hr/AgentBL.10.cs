@@ -71,15 +71,15 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                                                                                   && a.ClientId == clientId)
                                                      .SumAsync(a => a.Cost);
 
-            // SupplierCreditBalance is null when no undeleted agent has this code, so the member
-            // reads below would throw.
+            // SupplierCreditBalance is null when no undeleted agent has this code, so the agent
+            // fields below are then returned as null.
             return _iGeneralResponseMessageService.SuccessMessage(new
             {
-                SupplierCreditBalance.AgentName
+                AgentName = SupplierCreditBalance?.AgentName
                 ,
-                SupplierCreditBalance.CreditLimit
+                CreditLimit = SupplierCreditBalance?.CreditLimit
                 ,
-                LastInvoice = lastInvoice ?? SupplierCreditBalance.LastInvoice
+                LastInvoice = lastInvoice ?? SupplierCreditBalance?.LastInvoice
                 ,
                 InvoiceCount = invoicecount
                 ,
@@ -87,7 +87,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                 ,
                 AmountPaid = amountpaid
                 ,
-                SupplierCreditBalance.TotalBalance
+                TotalBalance = SupplierCreditBalance?.TotalBalance
             });
         }
 
