@@ -141,7 +141,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
 
                     case ClientCategory.New:
                         // New means the customer was created in the current calendar month.
-                        predicate.And(a => a.CreatedDate.Date >= firstDay && a.CreatedDate <= lastDay);
+                        predicate.And(a => a.CreatedDate.Date >= firstDay && a.CreatedDate.Date <= lastDay);
                         break;
 
                     default: break;
