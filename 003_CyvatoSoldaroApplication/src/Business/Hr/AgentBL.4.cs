@@ -255,6 +255,8 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             // attached again.
             var client = await _iCommonUOW.AgentRepo.GetAll(a => a.AgentCode == id, a => a.ClientGroup, s => s.TbAgentLocations)
                 .AsNoTracking().FirstOrDefaultAsync();
+            if (client == null)
+                return null;
             client.TbAgentLocations = (await _iCommonUOW.AgentLocationRepo.GetAllAsync(a => a.AgentCode == client.AgentCode)).ToList();
             return client;
         }
