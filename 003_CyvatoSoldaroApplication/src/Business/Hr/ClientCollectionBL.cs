@@ -131,6 +131,8 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
         }
 
+        var oldCost = entity.Cost;
+        var oldClientId = entity.ClientId;
         var tempEntity = _mapper.Map(entityEdit, entity);
 
         if (entityEdit != null && entityEdit.Image is not null)
@@ -146,7 +148,21 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
         LogRowEdit(ref tempEntity);
         _repo.Update(tempEntity);
 
-        // Editing only updates the payment row; the client's balance is not touched here.
+        // Editing moves the old amount out of the old client's balance and the new amount into the
+        // new client's.
+        var newClientId = tempEntity.ClientId;
+        var oldAgent = _commonUOW.AgentRepo.GetById(a => a.AgentCode == oldClientId);
+        var newAgent = oldClientId == newClientId ? oldAgent : _commonUOW.AgentRepo.GetById(a => a.AgentCode == newClientId);
+        oldAgent.Credit = oldAgent.Credit - oldCost;
+        oldAgent.TotalBalance = oldAgent.OpenBalance - oldAgent.Dept + oldAgent.Credit;
+        newAgent.Credit = newAgent.Credit + tempEntity.Cost;
+        newAgent.TotalBalance = newAgent.OpenBalance - newAgent.Dept + newAgent.Credit;
+        _commonUOW.AgentRepo.Update(oldAgent);
+        if (!ReferenceEquals(oldAgent, newAgent))
+        {
+            _commonUOW.AgentRepo.Update(newAgent);
+        }
+
         await _repo.SaveAllAsync(false);
         return _iGeneralResponseMessageService.SuccessMessage();
     }
@@ -157,6 +173,15 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
         if (entity == null)
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
+        }
+
+        if (!entity.IsDeleted)
+        {
+            var clientId = entity.ClientId;
+            var agent = _commonUOW.AgentRepo.GetById(a => a.AgentCode == clientId);
+            agent.Credit = agent.Credit - entity.Cost;
+            agent.TotalBalance = agent.OpenBalance - agent.Dept + agent.Credit;
+            _commonUOW.AgentRepo.Update(agent);
         }
 
         // The row is only flagged, so it drops out of Filter and Print but still exists.
@@ -288,7 +313,7 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
     {
         var year = DateTime.Now.Year % 100;
         var yearString = year.ToString();
-        var lastSerial = _commonUOW.ClientCollectionRepo.GetAll(a => !a.IsDeleted).OrderByDescending(a => a.Serial)
+        var lastSerial = _commonUOW.ClientCollectionRepo.GetAll(a => !a.IsDeleted).OrderByDescending(a => a.Id)
             .Select(a => a.Serial).FirstOrDefault();
 
         if (lastSerial == null || lastSerial == 0)
@@ -300,8 +325,8 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
 
         var lastSerialString = lastSerial.ToString();
         // The year prefix is always two characters while the year is 10 or later. The newest
-        // serial is taken by numeric order, so a long serial from an older year still outranks a
-        // new year's short one.
+        // serial is taken from the newest row, so a long serial from an older year does not
+        // outrank a new year's short one.
         if (lastSerialString.Substring(0, 2) == yearString)
         {
             var serial = int.Parse(lastSerialString.Substring(2));
