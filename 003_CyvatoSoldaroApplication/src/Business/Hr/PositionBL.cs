@@ -39,7 +39,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             // Positions that are not heads skip it.
             if (role.IsHead == true)
             {
-                var departmentHead = _commonUOW.PositionRepo.GetAll().Any(p => p.DepartmentId == role.DepartmentId && p.IsHead && p.Id != role.Id);
+                var departmentHead = _commonUOW.PositionRepo.GetAll().Any(p => p.DepartmentId == role.DepartmentId && p.IsHead && !p.IsDeleted && p.Id != role.Id);
                 if (departmentHead)
                 {
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["DepartmentHeadAlreadyExists"], 400, null);
@@ -82,7 +82,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
             if (entityEdit.IsHead == true)
             {
                 var departmentHead = await _commonUOW.PositionRepo.GetAll().AnyAsync(
-                     p => p.DepartmentId == entity.DepartmentId && p.IsHead == true && p.Id != id);
+                     p => p.DepartmentId == entity.DepartmentId && p.IsHead == true && !p.IsDeleted && p.Id != id);
                 if (departmentHead)
                 {
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["DepartmentHeadAlreadyExists"], 400, null);
@@ -182,7 +182,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                         NameAr = position.PositionName.NameAr,
                         NameEn = position.PositionName.NameEn,
                         PositionId = position.Id,
-                        EmployeeId = position.Employee.EmployeeCode,
+                        EmployeeId = position.Employee?.EmployeeCode ?? 0,
                         Order = order++
                     });
 
@@ -193,7 +193,7 @@ namespace Cyvato.Soldaro.Application.Business.Hr
                     // The next step is the head position of the parent department. If none exists,
                     // position becomes null and the loop ends.
                     position = await _commonUOW.PositionRepo
-                        .GetAll(p => p.DepartmentId == parentDepartmentId.Value && p.IsHead, p => p.Department, d => d.PositionName, e => e.Employee)
+                        .GetAll(p => p.DepartmentId == parentDepartmentId.Value && p.IsHead && !p.IsDeleted, p => p.Department, d => d.PositionName, e => e.Employee)
                         .FirstOrDefaultAsync();
                 }
 
