@@ -136,10 +136,8 @@ namespace Cyvato.Soldaro.Application.Business.Hr
 
             foreach (var unit in serviceUnits)
             {
-                // Matches on ItemId only, so when an item has several units, every unit after the
-                // first overwrites the same existing row's Price and no row is added for the other
-                // units.
-                var existingUnit = priceListDetail.FirstOrDefault(a => a.ItemId == unit.ItemId);
+                // Matches on both ItemId and UnitId, so each unit of an item has its own row.
+                var existingUnit = priceListDetail.FirstOrDefault(a => a.ItemId == unit.ItemId && a.UnitId == unit.UnitId);
                 // A missing list or a zero or negative discount leaves the catalogue price
                 // unchanged, for example 200 with a 10 percent discount gives 180, and with a
                 // fixed discount of 15 it gives 185.
