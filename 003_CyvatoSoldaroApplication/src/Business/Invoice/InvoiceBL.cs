@@ -382,8 +382,11 @@ namespace Cyvato.Soldaro.Application.Business.Invoice
             {
                 var sumPrice = serviceAndPaymentDtos.Sum(s => s.Price);
                 var discount = orderDiscount?.DiscountAmount ?? 0;
+                var discountValue = orderDiscount?.DiscountType == DiscountType.Precentage
+                    ? Math.Round(sumPrice * (discount * 0.01m), 2)
+                    : discount;
                 var tax = sumPrice * (_unitOfWork.GeneralSettingRepo.First().Tax / 100);
-                var totals = sumPrice - discount + tax;
+                var totals = sumPrice - discountValue + tax;
                 var remindTotal = totals - paid;
                 item.Tax = tax;
                 item.Total = sumPrice;
