@@ -92,10 +92,9 @@ namespace Cyvato.Soldaro.Application.Business.Job
                         // Collects every morning slot code booked for this team on this date
                         // across all its orders, so one code can appear more than once.
                         var times = date.Teams.Where(d => d.TeamCode == team.TeamCode).SelectMany(a => a.Times).ToList();
-                        // Compares the total number of booked entries against the configured slot
-                        // count; when the two are equal, the team is skipped without comparing
-                        // individual slot codes.
-                        if (team.times.Count != times.Count)
+                        // Checks each configured slot code against the booked codes; when every
+                        // configured slot is booked, the team is skipped.
+                        if (team.times.Any(a => !times.Contains(a.WorkTimeCode)))
                         {
                             foreach (var slot in team.times.Where(a => !times.Contains(a.WorkTimeCode)).ToList())
                             {
@@ -109,7 +108,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
                                     Date = date.VisitDate,
                                     TeamCodeId = team.TeamCode,
                                     TimeWorkId = slot.WorkTimeCode,
-                                    CityId = 12
+                                    CityId = city.CityCode
                                 });
                             }
 
