@@ -49,9 +49,9 @@ public partial class TaskBL: EntitiesBusinessCommon<TaskMaster, GetTaskMasterDto
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["userNotFound"], 400);
             }
 
-            // Only the first detail assigned to dto.UserId is closed, so a task holding several
+            // Only the first open detail assigned to dto.UserId is closed, so a task holding several
             // steps for the same user closes just one of them per call.
-            var taskDetail = taskMaster.TaskDetails.FirstOrDefault(d => d.UserAssineeToId == dto.UserId);
+            var taskDetail = taskMaster.TaskDetails.FirstOrDefault(d => d.UserAssineeToId == dto.UserId && d.TaskStatus != TaskStatus.Completed);
 
             if (taskDetail == null)
             {
