@@ -45,7 +45,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
         {
             var model = new List<TaskDtoChart>();
             var deptlst = await _commonUOW.EmployeeMasterRepo.GetByCondition(a => !a.IsDeleted && a.PID == paginationParam.Pid)
-                .Select(a => new { id = a.DepartmentId, name = a.Department.DepartmentName }).ToListAsync();
+                .Select(a => new { id = a.DepartmentId, name = a.Department.DepartmentName }).Distinct().ToListAsync();
             foreach (var item in deptlst)
             {
                 // A department's figures cover every non-deleted task item whose parent task has
