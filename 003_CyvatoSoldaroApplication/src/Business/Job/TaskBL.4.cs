@@ -151,11 +151,11 @@ namespace Cyvato.Soldaro.Application.Business.Job
 
             var maxDate = allDetail.Where(x => x.Change == TaskDecision.Ongoing
                                             || x.Change == TaskDecision.Closed)
-                                   .Max(x => x.AddedAt);
+                                   .Select(x => x.AddedAt).DefaultIfEmpty(DateTime.Now).Max();
 
             var minDate = allDetail.Where(x => x.Change == TaskDecision.Ongoing
                                             || x.Change == TaskDecision.Closed)
-                                   .Min(x => x.AddedAt);
+                                   .Select(x => x.AddedAt).DefaultIfEmpty(DateTime.Now).Min();
 
             int yearsDif = maxDate.Year - minDate.Year;
 
@@ -221,9 +221,11 @@ namespace Cyvato.Soldaro.Application.Business.Job
                                               .Where(x => x.AssignId != 0)
                                               .ToListAsync();
 
+            var assignIds = assignment.Select(a => a.AssignId).ToList();
+
             var data = await _unitOfWork.Repository<TaskMaster>()
                                         .Entities
-                                        .Where(x => assignment.Any(a => a.AssignId == x.Follower
+                                        .Where(x => assignIds.Contains(x.Follower
                                                                                        .Single(f => f.IsAssigned)
                                                                                        .UserId))
                                         .Select(x => new
@@ -446,10 +448,14 @@ namespace Cyvato.Soldaro.Application.Business.Job
 
             var followerUpdate = await BuildFollower(dto.Follower, dto.Creator);
 
-            followerUpdate.Add(task.Follower
-                                   .FirstOrDefault(s => s.IsAssigned));
+            var assignedFollower = task.Follower
+                                       .FirstOrDefault(s => s.IsAssigned);
 
-            if (task.Follower != followerUpdate)
+            if (assignedFollower != null)
+                followerUpdate.Add(assignedFollower);
+
+            if (!task.Follower.Select(f => f.UserId).OrderBy(i => i)
+                     .SequenceEqual(followerUpdate.Select(f => f.UserId).OrderBy(i => i)))
                 task.Track.Add(new TaskMasterTrack()
                 {
                     Change = TaskDecision.UpdateFollower,
@@ -669,7 +675,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
                 a.Detail.Goal,
                 a.Detail.Emergency,
                 a.Type,
-                creator = a.Follower.Where(a => a.AddedById == a.CreatedById).Select(b => $"{b.User.FirstName} {b.User.LastName}").First(),
+                creator = a.Follower.Where(f => f.AddedById == a.CreatedById).Select(b => $"{b.User.FirstName} {b.User.LastName}").FirstOrDefault(),
                 assign = a.Follower.Where(x => x.IsAssigned).Select(x => new { x.User.Id, x.User.FirstName, x.User.LastName }),
                 a.Detail.Start,
                 a.Detail.End,
@@ -912,7 +918,8 @@ namespace Cyvato.Soldaro.Application.Business.Job
             var taskData = await _unitOfWork.Repository<TaskMaster>()
                                   .Entities
                                   .Include(a => a.Follower)
-                                  .FirstOrDefaultAsync(x => x.Detail.Id == dtoUpdate.Id);
+                                  .Include(a => a.Detail)
+                                  .FirstOrDefaultAsync(x => x.Id == dtoUpdate.Id);
 
             #endregion Update some fields sumary
 
