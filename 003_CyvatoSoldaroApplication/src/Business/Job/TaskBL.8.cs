@@ -28,12 +28,17 @@ namespace Cyvato.Soldaro.Application.Business.Job
             // int so the enum values are compared by number.
             var predicate = PredicateBuilder.New<TaskMaster>(true)
                 .And(task => !task.IsDeleted && (int)task.TaskType == (int)type);
+            var deletedPredicate = PredicateBuilder.New<TaskMaster>(true)
+                .And(task => task.IsDeleted && (int)task.TaskType == (int)type);
 
             if (_iRolePermission.CheckRoleFound("tasklist.viewByAssign"))
             {
                 // A task that the user both follows and is assigned to still matches once, because
                 // the filter applies to each task, not to each link row.
                 predicate = predicate.And(task =>
+                    task.TaskMasterFollowers.Any(follower => follower.UserId == _iCurrentUser.EmployeeId) ||
+                    task.TaskMasterAssignees.Any(follower => follower.UserId == _iCurrentUser.EmployeeId));
+                deletedPredicate = deletedPredicate.And(task =>
                     task.TaskMasterFollowers.Any(follower => follower.UserId == _iCurrentUser.EmployeeId) ||
                     task.TaskMasterAssignees.Any(follower => follower.UserId == _iCurrentUser.EmployeeId));
             }
@@ -71,7 +76,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
             // This counts the same filtered set, so it equals the sum of the dictionary values.
             var countTodo = await taskMasterCountByStatus.CountAsync();
 
-            var deletedCount = await taskMasterCountByStatus.CountAsync(d => d.IsDeleted);
+            var deletedCount = await _repo.GetAll(deletedPredicate).CountAsync();
 
             var generalResponse = _iGeneralResponseMessageService.SuccessMessage(new
             {
