@@ -42,6 +42,8 @@ public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDt
     {
         // The detail's own creation time and creator become the first history entry.
         var task = await _commonUOW.TaskDetailRepo.GetAll(a=>a.Id == id).Select(a=> new {date=a.CreationTime, name = a.Creator.Name }).FirstOrDefaultAsync();
+        if (task == null)
+            return _iGeneralResponseMessageService.ErrorMessage(_localizer["taskMasterNotFound"], 400);
 
         var tasks = await _commonUOW.TaskTrackRepo.GetAll(a=>a.TaskDetailId == id).
             Select(a=> new TaskTrackDto {
@@ -55,7 +57,7 @@ public partial class TaskBL : EntitiesBusinessCommon<TaskMaster, GetTaskMasterDt
         tasks = tasks ?? new List<TaskTrackDto>();
 
         // The creation event has no track row, so it is added by hand with id 0 and an empty
-        // reassign name. If no detail matches id, task is null and reading task.name throws.
+        // reassign name. A missing detail has already been reported as not found above.
         tasks.Add(new TaskTrackDto { id = 0, taskStatus = Core.Entities.TaskModule.TaskStatus.notStart.ToString(), name = task.name, employeeReAssign = "", date = task.date });
 
         // Sorting by date puts the synthetic creation entry ahead of the status changes recorded
