@@ -71,7 +71,10 @@ namespace Cyvato.Soldaro.Application.Business.Job
                 _repo.Add(entity);
                 await _repo.SaveAllAsync();
                 var noti = new List<int>();
-                noti.Add(entity.TaskMasterAssignees.FirstOrDefault().UserId);
+                if (entity.TaskMasterAssignees != null && entity.TaskMasterAssignees.Any())
+                {
+                    noti.Add(entity.TaskMasterAssignees.First().UserId);
+                }
                 noti.AddRange(entity.TaskMasterFollowers.Select(a => a.UserId));
                 await _notificationRepo.CreateNotificationForMultiUsers(_localizer["newTask"], entity.Subject, noti);
                 return _iGeneralResponseMessageService.SuccessMessage(null);
