@@ -26,16 +26,16 @@ namespace Cyvato.Soldaro.Application.Business.Landing
             _localizer = localizer;
         }
         /// <summary>
-        /// Contains is a substring match, so a partial number matches any agent whose Mobile
-        /// includes it, and an empty string matches every agent. Without an OrderBy, which agent is
-        /// returned when several match is up to the database.
+        /// The mobile must match exactly, so a partial number or an empty string finds no agent.
+        /// Without an OrderBy, which agent is returned when several share a number is up to the
+        /// database.
         /// </summary>
         public async Task<GeneralResponse> GetAgentByMobile(string mobile)
         {
             try
             {
                 var result = await _iCommonUOW.AgentRepo
-                                    .GetAll(a => a.Mobile.Contains(mobile))
+                                    .GetAll(a => a.Mobile == mobile)
                                     .Select(a => new { id = a.AgentCode, name = a.AgentName, Mobile = a.Mobile })
                                     .FirstOrDefaultAsync();
                 // A missing agent answers 400, not 404, in line with the other not-found replies
