@@ -63,9 +63,9 @@ namespace Cyvato.Soldaro.Application.Business.Lookup
         }
         public async Task<GeneralResponse> GetAllDropDown()
         {
-            // Loads every row into memory, including soft-deleted ones, then maps each to a code
+            // Loads every row that is not soft-deleted into memory, then maps each to a code
             // and name pair.
-            var record = (await _repo.GetAll().ToListAsync()).Select(e => new BaseCodeListDto
+            var record = (await _repo.GetAll().Where(e => !e.IsDeleted).ToListAsync()).Select(e => new BaseCodeListDto
             {
                 Code = e.CityCode!,
                 Name = e.CityName!,
