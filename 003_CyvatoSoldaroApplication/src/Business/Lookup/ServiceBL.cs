@@ -227,7 +227,7 @@ public class ServiceBL : LookUpBusinessCommon<TbService, ServiceDto, ServiceEdit
 
 
             var folderName = Path.Combine(pathName, Core.Dtos.Helper.ImageType.service.ToString());
-            var path = Path.Combine(folderName.ToLower(), fileName);
+            var path = Path.Combine(folderName, fileName);
             var folder = Path.Combine(Directory.GetCurrentDirectory(), folderName);
 
             if (!Directory.Exists(folder))
@@ -235,7 +235,7 @@ public class ServiceBL : LookUpBusinessCommon<TbService, ServiceDto, ServiceEdit
                 Directory.CreateDirectory(folderName);
             }
 
-            using var fileStrem = new FileStream(path.ToLower(), FileMode.Create);
+            using var fileStrem = new FileStream(path, FileMode.Create);
             file.CopyTo(fileStrem);
 
             paths.Add(Core.Dtos.Helper.ImageType.service.ToString() + "/" + fileName);
