@@ -63,6 +63,8 @@ namespace Cyvato.Soldaro.Application.Business.Order
            .ThenInclude(t => t.TeamCodeNavigation)
            .Include(o => o.TbOrderServices)
            .ThenInclude(s => s.ServiceCodeNavigation)
+           .Include(o => o.TbOrderTeams)
+           .ThenInclude(t => t.WorkTimeCodeNavigation)
            .Include(o => o.TbWorkflows);
 
             orders = Filter(orders, paginationParam);
@@ -160,6 +162,8 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 .ThenInclude(t => t.TeamCodeNavigation)
                 .Include(o => o.TbOrderServices)
                 .ThenInclude(s => s.ServiceCodeNavigation)
+                .Include(o => o.TbOrderTeams)
+                .ThenInclude(t => t.WorkTimeCodeNavigation)
                 .Include(o=>o.TbWorkflows)
                 .Where(o => o.OrderCode == dto.OrderId)
             select new
