@@ -102,16 +102,16 @@ namespace Cyvato.Soldaro.Application.Business.Order
 
                     foreach (var team in city.Teams)
                     {
-                        // Only the first matching order is used for each slot, city and team. If a
-                        // team has more than one non-cancelled order in the same slot, the later
-                        // ones are left out of every total.
-                        var v = __orders.Where(a => a.TimeCode == time.WorkTimeCode && a.CityCode == city.CityCode && a.TeamCode == team.TeamCode).FirstOrDefault();
+                        // All matching orders are summed for each slot, city and team. The status
+                        // shown is taken from the first matching order.
+                        var matches = __orders.Where(a => a.TimeCode == time.WorkTimeCode && a.CityCode == city.CityCode && a.TeamCode == team.TeamCode).ToList();
+                        var v = matches.FirstOrDefault();
 
                         var orderTimeDaily = new OrderTeamTimeDailyDto();
                      
                         if (v is not null)
                         {
-                            orderTimeDaily.Total = Math.Round( v.Total,2);
+                            orderTimeDaily.Total = Math.Round( matches.Sum(a => a.Total),2);
                             orderTimeDaily.TeamCode = v.TeamCode;
                             orderTimeDaily.TeamName = v.TeamName;
                             orderTimeDaily.TimeCode = time.WorkTimeCode;
@@ -150,6 +150,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             var timeTotals = _orderTimes.OrderBy(a => a.Total).Select(a => new { time = a.TimeName, total = a.Total });
             var timeTotalCityTeams = new List<decimal>();
             var all = _orderTimes.SelectMany(o => o.OrderTeamTimeDailys).ToList();
+            var column = 0;
             foreach (var city in group)
             {
           
@@ -158,10 +159,10 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 foreach (var team in city.Teams)
                 {
                    
-                        // This matches on TeamCode only. A team code that appears under more than
-                        // one city is summed across all of them and repeated in each of its
-                        // columns.
-                        var totalCityA = all.Where(a => a.TeamCode == team.TeamCode).Sum(a => a.Total);
+                        // This sums the cells of this city and team column across all slots, since
+                        // every row holds one entry per city and team in the same order.
+                        var columnIndex = column++;
+                        var totalCityA = _orderTimes.Sum(o => o.OrderTeamTimeDailys[columnIndex].Total);
                         timeTotalCityTeams.Add(totalCityA);
                     
 
