@@ -99,8 +99,8 @@ namespace Cyvato.Soldaro.Application.Business.Order
                           IsCancel = invoice?.IsCancel ?? false,
                           AttachImagePaths = invoice?.TbInvoiceAttachImages.Select(img => img.AttachImagePath).ToList() ?? new List<string>(),
                           Discount = invoice?.Discount ?? null,
-                          CreatedDate = invoice.CreatedDate,
-                          CreatedName = await _commonUOW.UserRepo.GetAll(a => a.UserCode == invoice.CreatedBy).Select(a => a.Name).FirstOrDefaultAsync()
+                          CreatedDate = invoice != null ? invoice.CreatedDate : default,
+                          CreatedName = invoice == null ? null : await _commonUOW.UserRepo.GetAll(a => a.UserCode == invoice.CreatedBy).Select(a => a.Name).FirstOrDefaultAsync()
                 };
 
                 // Only the order header fields the view shows are projected. Agent, city and
@@ -128,6 +128,9 @@ namespace Cyvato.Soldaro.Application.Business.Order
                         DistrictName = o.DistrictCodeNavigation.DistrictName
                     })
                     .FirstOrDefaultAsync();
+
+                if (dt == null)
+                    return _responseMessageService.ErrorMessage(_localizer["notfound"], 404);
 
                 // These property names become the keys of the response object sent to callers.
                 // Renaming one changes what callers receive.
