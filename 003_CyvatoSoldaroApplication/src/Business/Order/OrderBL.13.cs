@@ -107,8 +107,8 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 {
                     return _responseMessageService.WarningMessage("Code not found");
                 }
-                // This block runs only when the pending record already holds a job reference.
-                if (pending.JobReference != null)
+                // This block runs only when the pending record has no job reference yet.
+                if (pending.JobReference == null)
                 {
                     // The job is created first, and its response message must parse as an int; a
                     // non-numeric message throws, goes to the catch, and nothing is saved or
