@@ -300,6 +300,13 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 .Include(o => o.TbOrderTeams).ThenInclude(t => t.TbOrderTeamEmployees)
                 .Include(o => o.TbOrderPartProducts).ThenInclude(opp => opp.OrderEquipment)
                 .Include(a => a.TbPartProducts)
+                .Include(o => o.TbInvoices)
+                .Include(o => o.TbInvoiceServices)
+                .Include(o => o.TbOrderReviews)
+                .Include(o => o.TbOrderAssignLogs)
+                .Include(o => o.TbOrderReOpenLogs)
+                .Include(o => o.AgentCodeNavigation)
+                .AsSplitQuery()
                 .FirstOrDefaultAsync();
 
 
