@@ -81,7 +81,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             var teams = await _commonUOW.TeamRepo.GetAll(a => !a.IsDeleted && a.IsActive).CountAsync();
             var workTimes = await _commonUOW.WorkTimeRepo.GetAll(a => !a.IsDeleted && a.IsActive).CountAsync();
             // Abs keeps the day count positive when the range is given in reverse order.
-            var diffDays = Math.Abs((filterParams.DateTo - filterParams.DateFrom).Days);
+            var diffDays = Math.Max(1, Math.Abs((filterParams.DateTo - filterParams.DateFrom).Days));
             // With no orders the average is 0 rather than a division by zero.
             var averageInvoiceAmount = totalOrder == 0 ? 0 : Math.Round((totalInvoiceAmount / totalOrder), 2);
             var averageDailOrderPerTeam = Math.Round((double)totalOrder / diffDays / teams, 2);
