@@ -33,13 +33,14 @@ namespace Cyvato.Soldaro.Application.Business.Order
                                           Name = city.CityName
                                       }).ToList();
 
-            // Each row is one team work-time entry, not one distinct shift, so a shift listed for
-            // several teams yields repeated rows with identical figures. EF Core translates the
-            // nested queries; the inner ToList makes TeamStatuses a materialized list per row.
-            var TeamStatusList = _context.TbTeamWorkTimes
+            // Each row is one work time that at least one team has, so a shift listed for several
+            // teams appears once. EF Core translates the nested queries; the inner ToList makes
+            // TeamStatuses a materialized list per row.
+            var TeamStatusList = _context.TbWorkTimes
+                .Where(workTime => workTime.TbTeamWorkTimes.Any())
                 .Select(workTime => new
                 {
-                    DisplayName = workTime.WorkTimeCodeNavigation.WorkTime,
+                    DisplayName = workTime.WorkTime,
                     TotalOrders = _context.TbOrders
                         .Where(order => order.VisitDate.Date == VisitDate.Date &&
                                         order.TbOrderTeams.Any(ot => ot.WorkTimeCode == workTime.WorkTimeCode)
