@@ -112,7 +112,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
                             order = item.OrderId;
                         }
 
-                        if (order.HasValue && services.Any())
+                        if (order.HasValue && services.Any(a => a.OrderId == order))
                         {
                             var orderlst = services.Where(a => a.OrderId == order).ToList();
                             decimal price = orderlst.Sum(a => a.Price);
