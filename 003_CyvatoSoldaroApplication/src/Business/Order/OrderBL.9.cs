@@ -36,8 +36,9 @@ namespace Cyvato.Soldaro.Application.Business.Order
                 .GetAll(a => a.OrderCode == id , a => a.TbOrderTeams, s => s.TbOrderServices, t => t.TbOrderPayments, g => g.TbOrderLocations).AsNoTracking())
                 .FirstOrDefaultAsync();
 
-            // Dereferences order before the null checks below, so an unknown id fails here rather
-            // than returning an empty result.
+            if (order == null)
+                return _responseMessageService.ErrorMessage(_localizer["notfound"], 404);
+
             order.ServiceCategoryCode = await _commonUOW.ServiceRepo.GetAll(e => order.OrderServices.Select(a => a.ServiceCode).Contains(e.ServiceCode)).Select(a => a.ServiceCategoryCode).Distinct().ToListAsync();
 
             //Check if No Lat lng Create it
