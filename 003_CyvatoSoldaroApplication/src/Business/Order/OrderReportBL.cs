@@ -95,12 +95,11 @@ public class OrderReportBL : IOrderReportBL
             }).ToList().GroupBy(a => a.CityCode)
             .Select(a => new CityDaily { total = new(), cityCode = a.Key, cityName = a.First().CityName, Teams = a.OrderBy(t => t.TeamCode).ToList() }).ToList();
 
-        // This filter compares full VisitDate values, while the order-team query below compares
-        // only the .Date parts. As a result, visits later in the day on DateTo can be left out of
-        // this list but still included in timesServices.
+        // This filter compares only the .Date parts of VisitDate, like the order-team query below,
+        // so both lists cover the same days.
         var invoicesDialy = _commonUOW.InvoiceRepo.GetAll(a => citiesId.Contains(a.OrderCodeNavigation.CityCode) &&
-                                                         a.OrderCodeNavigation.VisitDate >= filterParams.DateFrom &&
-                                                         a.OrderCodeNavigation.VisitDate <= filterParams.DateTo &&
+                                                         a.OrderCodeNavigation.VisitDate.Date >= filterParams.DateFrom.Date &&
+                                                         a.OrderCodeNavigation.VisitDate.Date <= filterParams.DateTo.Date &&
                                                          !a.OrderCodeNavigation.IsCancel && !a.IsCancel).Select(a => new OrderTeamInvoiceDialyDto
                                                          {
                                                              OrderCode = a.OrderCode,
