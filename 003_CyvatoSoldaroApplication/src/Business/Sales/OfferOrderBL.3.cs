@@ -271,9 +271,9 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             railway.ScheduleOfVaccinationVessel = dto.ScheduleOfVaccinationVessel;
             railway.ScheduleOfVesselPublication = dto.ScheduleOfVesselPublication;
             _commonUOW.OfferOrderMasterRepo.Update(railway);
+            await _commonUOW.OfferOrderMasterRepo.SaveAllAsync();
 
-
-            return _iGeneralResponseMessageService.WarningMessage();
+            return _iGeneralResponseMessageService.SuccessMessage();
         }
 
 
