@@ -163,8 +163,21 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
         entity.TotalPriceBeforVAT = entity.Details.Sum(x => (x.Quantity * x.Price) - x.Price.GetDiscountValue(x.DiscountType, x.Discount));
         var totalAddDiscount = entity.TotalPriceBeforVAT.GetDiscountValue(entity.TotalAddDiscountType, entity.TotalAddDiscount);
         entity.TotalDiscount = totalAddDiscount + entity.Details.Sum(x => x.Price.GetDiscountValue(x.DiscountType, x.Discount));
-        entity.VAT = entity.TotalPriceBeforVAT * 0.15M;
-        entity.NetPrice = entity.TotalPriceBeforVAT + entity.VAT;
+        entity.VAT = (entity.TotalPriceBeforVAT - totalAddDiscount) * 0.15M;
+        entity.NetPrice = entity.TotalPriceBeforVAT - totalAddDiscount + entity.VAT;
+    }
+    private void RevertQuantity(SalesOrderReceivedMaster order)
+    {
+        foreach (var item in order.Details.Where(d => !d.IsDeleted))
+        {
+            var orderDetail = _commonUOW.OfferOrderDetailRepo.GetAll(x => !x.IsDeleted && x.OfferOrderMasterId == order.OfferOrderMasterId && x.ItemId == item.ItemId).FirstOrDefault();
+            if (orderDetail is not null)
+            {
+                orderDetail.DeliveryQuantity -= item.Quantity;
+                LogRowEdit(orderDetail);
+                _commonUOW.OfferOrderDetailRepo.Update(orderDetail);
+            }
+        }
     }
     void UpdateQuantity(SalesOrderReceivedMaster order)
     {
@@ -188,8 +201,11 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
         }
 
+        RevertQuantity(element);
         var entity = _mapper.Map(entityEdit, element);
         LogRowEdit(ref entity);
+        CalcTotal(entity);
+        UpdateQuantity(entity);
         _repo.Update(entity);
 
         await _repo.SaveAllAsync();
@@ -237,6 +253,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
         }
 
+        RevertQuantity(mater);
         mater.IsDeleted = true;
         LogRowEdit(ref mater);
         foreach (var item in mater.Details)
@@ -250,6 +267,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
 
         return _iGeneralResponseMessageService.SuccessMessage();
     }
+    public override Task<GeneralResponse> DeleteSoftById(int id) => DeleteById(id);
 
     public IQueryable<SalesOrderReceivedMaster> FilterSalesOrders(IQueryable<SalesOrderReceivedMaster> query, OrderReceivedMasterParam filter)
     {
@@ -362,7 +380,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
 
     public async Task<byte[]> PrintOrderReceived(int id)
     {
-        var dataDtails = await _commonUOW.SalesOrderReceivedDetailRepo.GetAll(a => a.SalesOrderReceivedMaster.OfferOrderMaster.Id == id, a => a.SalesOrderReceivedMaster, d => d.SalesOrderReceivedMaster.ClientLocation, d => d.SalesOrderReceivedMaster.OfferOrderMaster.Client)
+        var dataDtails = await _commonUOW.SalesOrderReceivedDetailRepo.GetAll(a => a.SalesOrderReceivedMaster.OfferOrderMaster.Id == id && !a.IsDeleted && !a.SalesOrderReceivedMaster.IsDeleted, a => a.SalesOrderReceivedMaster, d => d.SalesOrderReceivedMaster.ClientLocation, d => d.SalesOrderReceivedMaster.OfferOrderMaster.Client)
                    .Select(a => new
                    {
                        DeliveryDate = a.SalesOrderReceivedMaster.DeliveryDate,
