@@ -89,7 +89,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["SourceNotFound"]);
             }
 
-            if (await _repo.AnyAsync(p => p.SalesPersonId == sourcePlan.SalesPersonId && ((p.DateFrom <= dto.DateTo) && (p.DateTo >= dto.DateFrom)
+            if (await _repo.AnyAsync(p => !p.IsDeleted && p.SalesPersonId == sourcePlan.SalesPersonId && ((p.DateFrom <= dto.DateTo) && (p.DateTo >= dto.DateFrom)
                                                                                           && p.Status != PlanStatus.Cancelled )))
             {
                 return _iGeneralResponseMessageService.ErrorMessage(_localizer["DateConflict"]);
