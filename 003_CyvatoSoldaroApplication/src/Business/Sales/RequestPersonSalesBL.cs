@@ -217,6 +217,10 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             if (updateLimitDto.RequestPersonStatus == RequestPersonStatus.Approved)
             {
                 var agentFound = await _commonUOW.AgentRepo.SingleOrDefaultAsync(a => a.AgentCode == request.ClientId);
+                if (agentFound is null)
+                {
+                    return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
+                }
                 agentFound.CreditLimit = updateLimitDto.Cost;
                 agentFound.UpdatedBy = _iCurrentUser.Id;
                 agentFound.UpdatedDate = _iClockService.Now;
