@@ -576,6 +576,21 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                     })
                     .FirstOrDefaultAsync();
 
+                if (grouped == null)
+                    return _iGeneralResponseMessageService.SuccessMessage(new
+                    {
+                        Draft = 0,
+                        Pending = 0,
+                        UnderReview = 0,
+                        Approved = 0,
+                        ChangeQuantity = 0,
+                        Assign = 0,
+                        RepareOrder = 0,
+                        Cancel = 0,
+                        Finished = 0,
+                        All = 0
+                    });
+
                 return _iGeneralResponseMessageService.SuccessMessage(new
                 {
                     grouped.Draft,
