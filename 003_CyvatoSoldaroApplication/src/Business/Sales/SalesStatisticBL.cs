@@ -415,9 +415,9 @@ public class SalesStatisticBL : ISalesStatisticBL
         for (int month = 1; month <= 12; month++)
         {
             var from = new DateTime(currentYear, month, 1);
-            // This is the last day of the month at midnight. Example: for February 2024, from is 1
-            // Feb and to is 29 Feb.
-            var to = from.AddMonths(1).AddDays(-1);
+            // This is the last moment of the last day of the month. Example: for February 2024,
+            // from is 1 Feb and to is the end of 29 Feb.
+            var to = from.AddMonths(1).AddTicks(-1);
 
             // 1. Total Sales from OfferOrderMaster
             decimal totalSales = await _commonUOW.OfferOrderMasterRepo
@@ -462,7 +462,7 @@ public class SalesStatisticBL : ISalesStatisticBL
         for (int month = 1; month <= 12; month++)
         {
             var from = new DateTime(currentYear, month, 1);
-            var to = from.AddMonths(1).AddDays(-1);
+            var to = from.AddMonths(1).AddTicks(-1);
 
             // Overlapping targets are counted here in the same way as sales targets: full Cost in
             // every month they touch.
@@ -532,17 +532,17 @@ public class SalesStatisticBL : ISalesStatisticBL
     }
 
     /// <summary>
-    /// Returns inclusive start and end days for a quarter. The end is midnight of the last day. A
+    /// Returns inclusive start and end days for a quarter. The end is the last moment of the last day. A
     /// null or unknown quarter throws ArgumentException, and the public methods do not catch it.
     /// </summary>
     private (DateTime StartDate, DateTime EndDate) GetQuarterDates(Quarter? quarter, int year)
     {
         return quarter switch
         {
-            Quarter.Q1 => (new DateTime(year, 1, 1), new DateTime(year, 3, 31)),
-            Quarter.Q2 => (new DateTime(year, 4, 1), new DateTime(year, 6, 30)),
-            Quarter.Q3 => (new DateTime(year, 7, 1), new DateTime(year, 9, 30)),
-            Quarter.Q4 => (new DateTime(year, 10, 1), new DateTime(year, 12, 31)),
+            Quarter.Q1 => (new DateTime(year, 1, 1), new DateTime(year, 3, 31).AddTicks(TimeSpan.TicksPerDay - 1)),
+            Quarter.Q2 => (new DateTime(year, 4, 1), new DateTime(year, 6, 30).AddTicks(TimeSpan.TicksPerDay - 1)),
+            Quarter.Q3 => (new DateTime(year, 7, 1), new DateTime(year, 9, 30).AddTicks(TimeSpan.TicksPerDay - 1)),
+            Quarter.Q4 => (new DateTime(year, 10, 1), new DateTime(year, 12, 31).AddTicks(TimeSpan.TicksPerDay - 1)),
             _ => throw new ArgumentException("Invalid quarter value")
         };
     }
