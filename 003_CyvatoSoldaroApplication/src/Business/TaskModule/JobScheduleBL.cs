@@ -90,15 +90,16 @@ namespace Cyvato.Soldaro.Application.Business.TaskModule
 
             if (paginationParam.DateFrom != null)
             {
-                // Both bounds compare against midnight, so DateTo excludes runs later than 00:00
-                // on that day; schedules that have never run, with a null LastRunDateTime, drop
-                // out whenever either bound is given.
+                // DateFrom compares against midnight and DateTo against the following midnight,
+                // so the whole end day is included; schedules that have never run, with a null
+                // LastRunDateTime, drop out whenever either bound is given.
                 filter = filter.And(task => task.LastRunDateTime >= paginationParam.DateFrom.Value.Date);
             }
 
             if (paginationParam.DateTo != null)
             {
-                filter = filter.And(task => task.LastRunDateTime <= paginationParam.DateTo.Value.Date);
+                var dateToExclusive = paginationParam.DateTo.Value.Date.AddDays(1);
+                filter = filter.And(task => task.LastRunDateTime < dateToExclusive);
             }
             entities = entities.Where(filter);
         }
@@ -187,9 +188,11 @@ namespace Cyvato.Soldaro.Application.Business.TaskModule
         private string GenerateCronExpression(TimeSpan runAtSpecificTime)
         {
             // The requested time is shifted forward one hour before it becomes a cron field, so
-            // 08:30 yields "30 9 * * *". A time of 23:00 or later rolls past midnight, sets Days
-            // to 1 and throws instead of wrapping.
+            // 08:30 yields "30 9 * * *". A time of 23:00 or later wraps past midnight, so 23:30
+            // yields "30 0 * * *".
             runAtSpecificTime = runAtSpecificTime.Add(TimeSpan.FromHours(1));
+            if (runAtSpecificTime.Days == 1 && runAtSpecificTime.Hours == 0)
+                runAtSpecificTime = runAtSpecificTime.Subtract(TimeSpan.FromDays(1));
 
             // Ensure the time is within valid ranges
             if (runAtSpecificTime.Days > 0)
@@ -232,6 +235,8 @@ namespace Cyvato.Soldaro.Application.Business.TaskModule
             {
                 if (hasSpecificTime)
                 {
+                    var parts = cronExpression.Split(' ');
+                    cronExpression = $"{parts[0]} * * * {parts[4]}";
                     RecurringJob.AddOrUpdate(jobSchedule.JobName,
                         () => HangfireJobExecutor.ExecuteJob(jobSchedule.JobName),
                         cronExpression,
@@ -284,6 +289,11 @@ namespace Cyvato.Soldaro.Application.Business.TaskModule
             {
                 if (hasSpecificTime)
                 {
+                    if (!(jobSchedule.SelectedDays is { Length: > 0 }))
+                    {
+                        var parts = cronExpression.Split(' ');
+                        cronExpression = $"{parts[0]} {parts[1]} * * 1";
+                    }
                     RecurringJob.AddOrUpdate(jobSchedule.JobName,
                         () => HangfireJobExecutor.ExecuteJob(jobSchedule.JobName),
                         cronExpression,
@@ -317,6 +327,8 @@ namespace Cyvato.Soldaro.Application.Business.TaskModule
             {
                 if (hasSpecificTime)
                 {
+                    var parts = cronExpression.Split(' ');
+                    cronExpression = $"{parts[0]} {parts[1]} 1 * *";
                     RecurringJob.AddOrUpdate(jobSchedule.JobName,
                         () => HangfireJobExecutor.ExecuteJob(jobSchedule.JobName),
                         cronExpression,
@@ -350,15 +362,16 @@ namespace Cyvato.Soldaro.Application.Business.TaskModule
             {
                 if (hasSpecificTime)
                 {
-                    // Uses server-local time, not the schedule's time zone. A 09:00 target
+                    // Uses the current time in the schedule's time zone. A 09:00 target
                     // requested at 10:00 is pushed to 09:00 tomorrow, about 23 hours away.
-                    DateTime executionTime = DateTime.Today.Add(jobSchedule.RunAtSpecificTime.Value);
-                    if (executionTime < DateTime.Now)
+                    DateTime now = TimeZoneInfo.ConvertTime(DateTime.Now, timeZone);
+                    DateTime executionTime = now.Date.Add(jobSchedule.RunAtSpecificTime.Value);
+                    if (executionTime < now)
                     {
                         executionTime = executionTime.AddDays(1); // Schedule for the next day if the time has passed
                     }
 
-                    var delay = executionTime - DateTime.Now;
+                    var delay = executionTime - now;
                     BackgroundJob.Schedule(() => HangfireJobExecutor.ExecuteJob(jobSchedule.JobName), delay);
                 }
                 else
