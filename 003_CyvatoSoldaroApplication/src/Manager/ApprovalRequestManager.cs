@@ -384,8 +384,8 @@ namespace Cyvato.Soldaro.Application.Manager
         }
         /// <summary>
         /// The request is marked Approved and saved in the same SaveAllAsync as the new agent and
-        /// location. CreateCustomer swallows its own exceptions, so a failure while building the
-        /// customer still ends in a success response.
+        /// location. A failure while building the customer returns an error response and nothing
+        /// is saved.
         /// </summary>
         public async Task<GeneralResponse> OpenCustomerAccount(int id) {
             // Creator and City are included because CreateCustomer reads Creator.EmployeeCode and
@@ -399,7 +399,14 @@ namespace Cyvato.Soldaro.Application.Manager
                 request.Status = RequestPersonStatus.Approved;
                 _commonUOW.CustomerRequestRepo.Update(request);
 
-                await CreateCustomer(request);
+                try
+                {
+                    await CreateCustomer(request);
+                }
+                catch (Exception ex)
+                {
+                    return _generalResponseMessageService.ErrorMessage(ex.Message, 400);
+                }
                 await _commonUOW.SaveAllAsync();
             }
             return _generalResponseMessageService.SuccessMessage();
@@ -481,6 +488,7 @@ namespace Cyvato.Soldaro.Application.Manager
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
