@@ -105,9 +105,9 @@ namespace Cyvato.Soldaro.Application.Manager
 
         private async Task<List<int>> GetHolidays(SlotTaskDto slotTaskDto)
         {
-            // This keeps holidays whose start and end dates are both on or after DateFrom. It
+            // This keeps holidays that start on or before DateFrom and end on or after it. It
             // returns employee codes, not holiday ids.
-            var holidays = await _iJobUOW.EmployeeHolidayRepo.GetAll(a => a.DateFrom.Date >= slotTaskDto.DateFrom.Value.Date && a.DateTo.Date >= slotTaskDto.DateFrom.Value.Date)
+            var holidays = await _iJobUOW.EmployeeHolidayRepo.GetAll(a => a.DateFrom.Date <= slotTaskDto.DateFrom.Value.Date && a.DateTo.Date >= slotTaskDto.DateFrom.Value.Date)
             .Select(a => a.Employee.EmployeeCode)
                 .ToListAsync();
             return holidays;
@@ -366,10 +366,8 @@ namespace Cyvato.Soldaro.Application.Manager
             {
                 foreach (var workTime in team.WorkTimes)
                 {
-                    // Both checks test the same condition. When DateFrom and DateTo fall on the
-                    // same date, no default slots are added at all. Otherwise both dates get one
-                    // slot per work time.
-                    if (slotTaskDto.DateFrom.Value.Date != slotTaskDto.DateTo.Value.Date)
+                    // DateFrom always gets one slot per work time. DateTo gets its own slot only
+                    // when it falls on a different date.
                     {
                         AddTask(tasks, workTime, team, city, slotTaskDto.DateFrom.Value);
                     }
@@ -546,9 +544,9 @@ namespace Cyvato.Soldaro.Application.Manager
 
         private async Task<List<int>> GetHolidays()
         {
-            // Fetch employees with holidays starting from the current date
+            // Fetch employees with holidays covering the current date
             return await _commonUOW.EmployeeHolidayRepo
-                .GetAll(h => h.DateFrom >= DateTime.UtcNow.Date)
+                .GetAll(h => h.DateFrom.Date <= DateTime.UtcNow.Date && h.DateTo.Date >= DateTime.UtcNow.Date)
                 .Select(h => h.EmployeeId)
                 .ToListAsync();
         }
@@ -653,8 +651,8 @@ namespace Cyvato.Soldaro.Application.Manager
                     return;  // No campaigns to process
                 }
 
-                // Use Task.WhenAll for concurrent processing
-                await Task.WhenAll(campaigns.Select(async campaign =>
+                // Process campaigns one at a time on the shared unit of work
+                foreach (var campaign in campaigns)
                 {
                     try
                     {
@@ -666,7 +664,7 @@ namespace Cyvato.Soldaro.Application.Manager
                         // Log individual campaign processing error
                         _logger.GlobalError($"Error processing campaign {campaign.CampaignCode}: {ex.Message}", 500);
                     }
-                }));
+                }
             }
             catch (Exception ex)
             {
