@@ -66,10 +66,10 @@ namespace Cyvato.Soldaro.Application.Manager
 
                 var request = requestStep.ApprovalRequest;
 
-                // The creator is found through the user whose EmployeeCode equals the request's
-                // CreatorId. If no such user exists, the next query throws and the outer catch
-                // swallows it, so no notice is sent.
-                var creatorUser = await _commonUOW.UserRepo.GetByIdAsync(i => i.EmployeeCode == request.CreatorId);
+                // The creator is the user whose Id is the request's CreatorId. If no such user
+                // exists, the next query throws and the outer catch swallows it, so no notice is
+                // sent.
+                var creatorUser = await _commonUOW.UserRepo.GetByIdAsync(i => i.Id == request.CreatorId);
 
                 var creator = await _commonUOW.EmployeeRepo
                     .GetAll(e => e.EmployeeCode == creatorUser.EmployeeCode)
@@ -89,9 +89,8 @@ namespace Cyvato.Soldaro.Application.Manager
                 // The employee name is preferred over the user name, with "System" used when
                 // neither is found.
                 string approverName = approver?.EmployeeCodeNavigation?.EmployeeName ?? approver?.Name ?? "System";
-                // The creator notice goes to user id CreatorId and employee code
-                // creator.EmployeeCode, so CreatorId is treated as both the user id and the
-                // employee code.
+                // The creator notice goes to the looked-up user's id and employee code
+                // creator.EmployeeCode.
                 if (request.CreatorId != null)
                 {
                     // Notify Creator
@@ -121,7 +120,7 @@ namespace Cyvato.Soldaro.Application.Manager
                     }
 
 
-                    await _notificationRepo.CreateNotificationAsync(title, description, (int)request.CreatorId, creator.EmployeeCode, currentUser);
+                    await _notificationRepo.CreateNotificationAsync(title, description, creatorUser.Id, creator.EmployeeCode, currentUser);
                 }
                 // The department head is notified independently of whether the creator block above
                 // ran.
@@ -295,15 +294,15 @@ namespace Cyvato.Soldaro.Application.Manager
             var invoice = await _commonUOW.InvoiceMasterRepo.GetByIdAsync(i => i.SalesOrderId == order.Id);
 
             var driverUser = await _commonUOW.UserRepo.GetByIdAsync(i => i.EmployeeCode == order.TruckDriverId.Value);
-            // These lookups run before the head-of-department check below, so a driver with no
-            // position or no department head throws here rather than skipping the send. This
-            // method has no outer try, so such errors reach the caller.
-            var driverManager = await _commonUOW.UserRepo.GetByIdAsync(i => i.EmployeeCode == driverPosition.Department.HeadOfDepartment.Employee.EmployeeCode);
+            // The manager lookup runs inside the head-of-department check below, so a driver with
+            // no position or no department head skips the send. This method has no outer try,
+            // so lookup errors reach the caller.
 
             // Send PDF via WhatsApp to driver and manager
 
             if (driverPosition?.Department?.HeadOfDepartmentId != null)
             {
+                var driverManager = await _commonUOW.UserRepo.GetByIdAsync(i => i.EmployeeCode == driverPosition.Department.HeadOfDepartment.Employee.EmployeeCode);
                 var phones = new List<string>();
                 if (!string.IsNullOrEmpty(driverUser?.PhoneNumber))
                     phones.Add(driverUser.PhoneNumber);
