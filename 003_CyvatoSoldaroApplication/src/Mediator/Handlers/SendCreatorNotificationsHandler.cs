@@ -7,8 +7,8 @@ using Microsoft.AspNetCore.Http;
 namespace Cyvato.Soldaro.Application.Mediator.Handlers
 {
     /// <summary>
-    /// Turns an approval outcome into a notification for the request's creator and publishes it to
-    /// every registered handler.
+    /// Has the manager turn an approval outcome into a notification for the request's creator and
+    /// send it.
     /// </summary>
     public class SendCreatorNotificationsHandler : IRequestHandler<SendCreatorNotificationsCommand>
     {
@@ -23,17 +23,14 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
 
         public async Task Handle(SendCreatorNotificationsCommand request, CancellationToken cancellationToken)
         {
-            // The manager builds the notification and this handler only publishes it. Awaiting
-            // Publish means the command completes only after the notification handlers have run,
-            // and any exception they throw reaches the caller.
-            await _mediator.Publish(
-                _business.SendCreatorNotifications(
-                    request.RequestStep,
-                    request.CurrentUser,
-                    request.IsRejected,
-                    request.IsRollback,
-                    request.RollbackReason
-                )
+            // The manager builds and sends the notification. Awaiting it means the command completes
+            // only after it is sent, and any exception it throws reaches the caller.
+            await _business.SendCreatorNotifications(
+                request.RequestStep,
+                request.CurrentUser,
+                request.IsRejected,
+                request.IsRollback,
+                request.RollbackReason
             );
         }
     }
