@@ -5,7 +5,7 @@ using MediatR;
 namespace Cyvato.Soldaro.Application.Mediator.Handlers
 {
     /// <summary>
-    /// Builds a customer status notification and publishes it.
+    /// Has the manager build a customer status notification and send it.
     /// </summary>
     public class SendCustomerStatusNotificationHandler : IRequestHandler<SendCustomerStatusNotificationCommand>
     {
@@ -21,7 +21,7 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
         public async Task Handle(SendCustomerStatusNotificationCommand request, CancellationToken cancellationToken)
         {
             // The whole agent entity is passed on. The manager decides what the alert contains.
-            await _mediator.Publish(_business.SendCustomerStatusNotification(request.Customer));
+            await _business.SendCustomerStatusNotification(request.Customer);
         }
 
     }
