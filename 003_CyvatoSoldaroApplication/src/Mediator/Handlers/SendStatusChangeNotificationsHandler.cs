@@ -5,7 +5,7 @@ using MediatR;
 namespace Cyvato.Soldaro.Application.Mediator.Handlers
 {
     /// <summary>
-    /// Builds an order status change notification and publishes it.
+    /// Has the manager build an order status change notification and send it.
     /// </summary>
     public class SendStatusChangeNotificationsHandler : IRequestHandler<SendStatusChangeNotificationsCommand>
     {
@@ -20,9 +20,9 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
 
         public async Task Handle(SendStatusChangeNotificationsCommand request, CancellationToken cancellationToken)
         {
-            // Whatever the manager returns is published as is. The command finishes only once the
-            // notification handlers have completed.
-            await _mediator.Publish(_manager.SendStatusChangeNotificationsAsync(request.Order, request.NewStatus, request.CurrentUser));
+            // The manager builds and sends the notifications. The command finishes only once they
+            // are sent.
+            await _manager.SendStatusChangeNotificationsAsync(request.Order, request.NewStatus, request.CurrentUser);
 
         }
     }
