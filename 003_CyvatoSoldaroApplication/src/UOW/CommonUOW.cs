@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Microsoft.EntityFrameworkCore.Storage;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Application.Business.Lookup;
@@ -350,8 +351,9 @@ namespace Cyvato.Soldaro.Application.UOW
                 await _Context.SaveChangesAsync();
                 return 1;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Trace.TraceError(ex.ToString());
                 // Any failure ends here: concurrency, constraint or connection errors. After a
                 // failure the context still tracks the entities that did not save, so saving again
                 // with the same context tries the same changes again.
@@ -371,8 +373,9 @@ namespace Cyvato.Soldaro.Application.UOW
                 _Context.SaveChanges();
                 return 1;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Trace.TraceError(ex.ToString());
                 return 0;
             }
         }
