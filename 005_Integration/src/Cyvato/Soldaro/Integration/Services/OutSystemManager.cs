@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using Cyvato.Soldaro.Core.Common.Interface;
 using Cyvato.Soldaro.Core.Entities.Integration;
@@ -182,7 +183,7 @@ namespace Cyvato.Soldaro.Integration.Services
             var response = new CreateInvoiceServiceDto()
             {
                 api_id = dto.invoice.OrderCode.ToString(),
-                date = dto.invoice.CreatedDate.Date.ToString(),
+                date = dto.invoice.CreatedDate.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
                 lines = new List<LinesDto>()
             };
             response.payment_url = "https://shop.example/";
