@@ -78,10 +78,12 @@ namespace Soldaro.Infrastructure.Services
                 {
                     var client = new RestSharp.RestClient(url);
                     var request = new RestSharp.RestRequest(RestSharp.Method.GET);
-                    // Execute reports HTTP failures through the response object, so a gateway
-                    // error still returns true here.
-                    Console.WriteLine(client.Execute(request).Content);
-                    return true;
+                    // Execute reports HTTP failures through the response object, so the
+                    // response status decides the result.
+                    var response = client.Execute(request);
+                    Console.WriteLine(response.Content);
+                    return response.ResponseStatus == RestSharp.ResponseStatus.Completed
+                        && (int)response.StatusCode >= 200 && (int)response.StatusCode < 300;
                 }
                 catch (System.Net.WebException webEx) // Catch API-specific errors
                 {
