@@ -263,7 +263,7 @@ namespace Cyvato.Soldaro.Application.Manager
             {
                 // A non-head requester is replaced by the head of their own department, so the
                 // chain below always starts at a department head, never at the requester.
-                var headOfdepartment = await _commonUOW.PositionRepo.GetByIdAsync(p => p.DepartmentId == requesterPosition.DepartmentId && p.IsHead);
+                var headOfdepartment = await _commonUOW.PositionRepo.GetByIdAsync(p => p.DepartmentId == requesterPosition.DepartmentId && p.IsHead && !p.IsDeleted);
                 if (headOfdepartment == null)
                     return _generalResponseMessageService.ErrorMessage(_localizer["HeadOfDepartmentNotFound"], 400);
                 requesterPosition=headOfdepartment;
@@ -373,6 +373,8 @@ namespace Cyvato.Soldaro.Application.Manager
                 _commonUOW.RequestPersonSalesRepo.Update(request);
                 // The agent is matched by AgentCode against the request's ClientId.
                 var agent = await _commonUOW.AgentRepo.SingleOrDefaultAsync(a => a.AgentCode == request.ClientId);
+                if (agent == null)
+                    return _generalResponseMessageService.ErrorMessage(_localizer["notfound"], 400);
                 agent.CreditLimit = (int)request.Cost;
                 agent.UpdatedBy = _accssor.Id;
                 agent.UpdatedDate = _iClockService.Now;

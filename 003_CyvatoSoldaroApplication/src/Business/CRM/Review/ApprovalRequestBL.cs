@@ -169,7 +169,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
             }
             if (!requesterPosition.IsHead)
             {
-                var departmentHead = await _commonUOW.PositionRepo.GetByIdAsync(p => p.DepartmentId == requesterPosition.DepartmentId && p.IsHead);
+                var departmentHead = await _commonUOW.PositionRepo.GetByIdAsync(p => p.DepartmentId == requesterPosition.DepartmentId && p.IsHead && !p.IsDeleted);
                 if (departmentHead == null)
                 {
                     return _iGeneralResponseMessageService.ErrorMessage(_localizer["HeadOfDepartmentNotFound"], 400);
@@ -277,7 +277,9 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                     LogRowEdit(approvalRequest);
                     _commonUOW.ApprovalRequestRepo.Update(approvalRequest);
                     await _commonUOW.SaveAllAsync();
-                    await RequestEffectReferance(approvalRequest);
+                    var effect = await RequestEffectReferance(approvalRequest);
+                    if (!effect.Success)
+                        return effect;
                     await BackToRequest(approvalRequest, ApprovalStatus.Approved);
                     if(approvalRequest.Type == RequestType.SalesRequest)
                     {
