@@ -43,6 +43,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Sales
             return Ok(response);
         }
         [HttpPut("Edit/{id}")]
+        [Authorize(Policy = "requestPersonSales.view")]
         [ServiceFilter(typeof(ValidationFilterAttribute))]
         public async Task<IActionResult> Edit(int id, [FromBody] RequestPersonSalesEditDto RequestPersonSalesEditDto)
         {
@@ -51,6 +52,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Sales
         }
 
         [HttpPut("Send/{id}")]
+        [Authorize(Policy = "requestPersonSales.view")]
         public async Task<IActionResult> Send(int id)
         {
 
@@ -60,6 +62,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Sales
         }
 
         [HttpDelete("SoftDelete/{id}")]
+        [Authorize(Policy = "requestPersonSales.view")]
         public async Task<IActionResult> SoftDelete(int id)
         {
             var response = await _RequestPersonSalesService.DeleteSoftById(id);

@@ -24,6 +24,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Sales
             return Ok(response);
         }
         [HttpPost("Edit/{id}")]
+        [Authorize(Policy = "salesRequest.view")]
         [ServiceFilter(typeof(ValidationFilterAttribute))]
         public async Task<IActionResult> Edit(int id, [FromBody] EditSalesRequestDto dto)
         {
@@ -32,6 +33,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Sales
         }
 
         [HttpPut("Send/{id}")]
+        [Authorize(Policy = "salesRequest.view")]
         public async Task<IActionResult> Send(int id)
         {
             var response = await _SalesRequestService.Send(id);
@@ -39,6 +41,7 @@ namespace Cyvato.Soldaro.WebApi.Controllers.Sales
         }
 
         [HttpDelete("SoftDelete/{id}")]
+        [Authorize(Policy = "salesRequest.view")]
         public async Task<IActionResult> SoftDelete(int id)
         {
             var response = await _SalesRequestService.DeleteById(id);
