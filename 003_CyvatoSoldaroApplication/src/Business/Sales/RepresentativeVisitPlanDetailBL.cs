@@ -504,7 +504,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
         private async Task<SalesPerformanceDto> GetSalesPerformance(int salesPersonId, DateTime currentDate)
         {
             var monthStart = new DateTime(currentDate.Year, currentDate.Month, 1);
-            var monthEnd = monthStart.AddMonths(1).AddDays(-1);           
+            var monthEnd = monthStart.AddMonths(1).AddTicks(-1);           
            var totalSales = await _commonUOW.InvoiceMasterRepo.SumAsync(
                 i => i.CreationTime >= monthStart &&
                      i.CreationTime <= monthEnd &&
