@@ -218,10 +218,12 @@ public class CrmTests(ProgramFixture program)
         await admin.PutAsync($"/api/CustomerRequest/Send/{id}", null).Data();
         Assert.Equal((2, RequestPersonStatus.UnderReview), (Approvals(id), Row(id).Status));
         Assert.Equal(before + 1, (await admin.Get("/api/CustomerRequest/GetRequestCount")).GetProperty("presentRequest").GetInt32());
+        var stranger = await Crm.Admin(program, Unique("user"), "leads.view");
+        Assert.Equal(HttpStatusCode.Forbidden, (await stranger.DeleteAsync($"/api/CustomerRequest/Delete/{id}")).StatusCode);
+        Assert.False(Row(id).IsDeleted);
         await admin.DeleteAsync($"/api/CustomerRequest/Delete/{id}").Data();
         Assert.Empty((await admin.Post("/api/CustomerRequest", new { customerName = name }).Data()).EnumerateArray());
 
-        var stranger = await Crm.Admin(program, Unique("user"), "leads.view");
         Assert.Equal(HttpStatusCode.Forbidden, (await stranger.PostAsJsonAsync("/api/CustomerRequest", new { })).StatusCode);
     }
 
@@ -274,6 +276,7 @@ public class CrmTests(ProgramFixture program)
             new { id, employeeId = holder.EmployeeCode, dateFrom = from, dateTo = to, cost, quantity = 1, targetType = type, repeatType = 10, note = "n" };
         await admin.Post("/api/EmployeeTarget/register", Target("2032-01-10", "2032-01-20", 400)).Data();
         await admin.Post("/api/EmployeeTarget/register", Target("2032-01-01", "2032-01-31", 500)).Refused();
+        await admin.Post("/api/EmployeeTarget/register", Target("2032-01-15", "2032-01-25", 500)).Refused();
         await admin.Post("/api/EmployeeTarget/register", Target("2032-01-01", "2032-01-31", 600, (int)TargetType.Collection)).Data();
         var list = await admin.Post("/api/EmployeeTarget", new { employeeName = holder.Name, targetType = TargetType.OrderMaintenance }).Data();
         var first = list.One();
@@ -292,6 +295,7 @@ public class CrmTests(ProgramFixture program)
         await admin.Post("/api/TeamTarget/register", Team(-1, "2032-01-01", "2032-01-31")).Refused();
         await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-10", "2032-01-20")).Data();
         await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-01", "2032-01-31")).Refused();
+        await admin.Post("/api/TeamTarget/register", Team(teamId, "2032-01-15", "2032-01-25")).Refused();
         var teamTargets = await admin.Post("/api/TeamTarget", new { teamName = team }).Data();
         var teamTarget = teamTargets.One();
         Assert.Equal(team, teamTargets[0].S("teamName"));

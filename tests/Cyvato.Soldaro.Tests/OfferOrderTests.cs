@@ -120,6 +120,7 @@ public class OfferOrderTests(ProgramFixture program)
         Assert.Contains("Goods receipt", Encoding.Latin1.GetString(await c.GetByteArrayAsync($"/api/OrderReceived/PrintOrderReceived/{order.Id}")));
         await c.Del($"/api/OrderReceived/SoftDelete/{received.Id}");
         Assert.Empty((await driver.Ok("/api/OrderReceived", byClient)).Rows());
+        Assert.Equal(0m, program.Read(db => db.OfferOrderDetails.Single(d => d.OfferOrderMasterId == order.Id).DeliveryQuantity));
     }
 }
 

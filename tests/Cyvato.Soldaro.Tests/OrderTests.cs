@@ -137,6 +137,8 @@ public class OrderTests(ProgramFixture program)
         Assert.Equal((invoice, names[0], payment), (byOrder.GetProperty("invoiceCode").GetInt32(), byOrder.S("agentName"), byOrder.S("paymentTypeName")));
         Assert.Equal(names[5], byOrder.GetProperty("services").Items().Single().S("name"));
         Assert.Equal(second, (await client.GetAsync($"/api/Invoice/GetByInvoiceCode/{invoice}").Data()).GetProperty("orderCode").GetInt32());
+        var details = await client.GetAsync($"/api/Order/GetOrderDetails/{second}").Data();
+        Assert.Equal((invoice, names[0]), (details.GetProperty("invoiceData").GetProperty("invoiceCode").GetInt32(), details.S("agentName")));
     }
 
     [Fact]
@@ -210,6 +212,7 @@ public class OrderTests(ProgramFixture program)
 
         var filter = new { cityCode = p.City, dateFrom = Today, dateTo = Today.AddDays(1) };
         Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderSummaryChart", filter).Data()).GetProperty("totalOrder").GetInt32());
+        Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderSummaryChart", filter with { dateTo = Today }).Data()).GetProperty("totalOrder").GetInt32());
         Assert.Equal(240m, (await client.Post("/api/Order/GetDailySummary", filter).Json()).GetProperty("invoiceAmount").GetProperty("data")[0].GetDecimal());
         Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderTableSummaryChart", filter).Data())[0].GetProperty("numberOfOrders").GetInt32());
         Assert.Equal(1, Item(await client.Post("/api/Order/servicesByCategory", new[] { p.Category }).Data(), "code", extra).GetProperty("quantityValue").GetInt32());
@@ -275,6 +278,7 @@ public class OrderTests(ProgramFixture program)
         Assert.Single((await List(new { evaluationCode = code, isEvaluationAssign = true })).Items());
         await client.PostAsync("/api/Evaluation/SaveEvaluationFinish", Form(("EvaluationCode", code), ("TeamReqNum", 2), ("AgreedPrice", "500"))).Data();
         Assert.True(program.Read(db => db.TbEvaluations.Single(e => e.EvaluationCode == code).IsFinish && db.TbEvaluationFinishes.Any(f => f.EvaluationCode == code && f.AgreedPrice == "500")));
+        Assert.Single((await List(new { evaluationCode = code, isEvaluationFinish = true })).Items());
         await client.PutAsJsonAsync("/api/Evaluation/RemoveEvaluateOrder", new { id = code, cancelReasonCode = await rows.CancelReason() }).Data();
         Assert.True(program.Read(db => db.TbEvaluations.Single(e => e.EvaluationCode == code).IsCancel));
     }

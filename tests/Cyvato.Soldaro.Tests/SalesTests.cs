@@ -137,6 +137,7 @@ public class SalesTests(ProgramFixture program)
             salesRequestDetails = new[] { new { id = detail, itemId = item, clientQuantity = 4, approvedQuantity = approved, price = 50, discountType = 1, unitId = unit } },
         };
 
+        Assert.Equal(0, (await c.Get("/api/SalesRequest/SalesRequestCount")).I("all"));
         await c.Post("/api/SalesRequest/Register", new { clientId = client.Id }).Refused();
         // 4 x 50 less 10% = 180, VAT 27.
         var id = (await c.Ok("/api/SalesRequest/Register", Request(0))).Id();

@@ -50,9 +50,9 @@ public class TaskJobTests(ProgramFixture program)
         return await channel.Reader.ReadAsync(timeout.Token);
     }
 
-    private static object Schedule(string jobName, int jobType, int? shift = null, int[]? days = null, int? id = null) => new
+    private static object Schedule(string jobName, int jobType, int? shift = null, int[]? days = null, int? id = null, string time = "08:30:00") => new
     {
-        id, jobName, runAtSpecificTime = "08:30:00", jobType, eventSchedule = shift == null ? 5 : 1, shiftID = shift, moduleType = 1, selectedDays = days ?? [],
+        id, jobName, runAtSpecificTime = time, jobType, eventSchedule = shift == null ? 5 : 1, shiftID = shift, moduleType = 1, selectedDays = days ?? [],
     };
 
     [Fact]
@@ -77,12 +77,18 @@ public class TaskJobTests(ProgramFixture program)
         Assert.Equal("30 9 * * 1,3", Cron(name));
 
         Assert.Equal(HttpStatusCode.BadRequest, (await client.Post("/api/JobSchedule/register", new { jobName = Unique("no-time"), jobType = 1, selectedDays = Array.Empty<int>() })).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await program.CreateClient().Post("/api/JobSchedule/register", Schedule(Unique("anonymous"), 1))).StatusCode);
 
         await client.DeleteAsync($"/api/JobSchedule/{id}").Data();
         Assert.True(Cron(name) == null && program.Read(db => db.JobSchedules.Single(j => j.Id == id).IsDeleted));
         var hourly = Unique("hourly");
         await client.Post("/api/JobSchedule/register", Schedule(hourly, 2)).Data();
-        await client.Post("/api/JobSchedule/DeleteRange", new[] { program.Read(db => db.JobSchedules.Single(j => j.JobName == hourly).Id) }).Data();
+        Assert.Equal("30 * * * *", Cron(hourly));
+        // 23:30 shifted one hour forward wraps past midnight.
+        var late = Unique("late");
+        await client.Post("/api/JobSchedule/register", Schedule(late, 1, time: "23:30:00")).Data();
+        Assert.Equal("30 0 * * *", Cron(late));
+        await client.Post("/api/JobSchedule/DeleteRange", program.Read(db => db.JobSchedules.Where(j => j.JobName == hourly || j.JobName == late).Select(j => j.Id).ToArray())).Data();
         Assert.Null(Cron(hourly));
     }
 
@@ -136,6 +142,7 @@ public class TaskJobTests(ProgramFixture program)
         Assert.Equal(HttpStatusCode.OK, (await user.PutAsync($"/api/Notification/MarkAsRead/{id}", null)).StatusCode);
         Assert.True(program.Read(db => db.Notifications.Single(n => n.Id == id).DateView != null));
         Assert.Single((await user.GetAsync("/api/Notification/GetUserNotifications").Data()).GetProperty("taskManual").EnumerateArray());
+        Assert.Equal(HttpStatusCode.Unauthorized, (await program.CreateClient().PutAsync("/api/Notification/MarkAsReadAll", null)).StatusCode);
         await user.PutAsync("/api/Notification/MarkAsReadAll", null);
         Assert.False(program.Read(db => db.Notifications.Any(n => n.EmployeeId == employee && !n.IsRead)));
 

@@ -97,6 +97,9 @@ public class TaskTests(ProgramFixture program)
 
         Assert.Equal(HttpStatusCode.NoContent, (await client.DeleteAsync($"/api/Task/DeleteTask/{id}")).StatusCode);
         Assert.Equal(0, await TaskRows.Total(client.Post("/api/Task", new { pageNumber = 1, pageSize = 10, subject })));
+        var unassigned = Unique("Unassigned");
+        await client.Post("/api/Task/register", new { subject = unassigned, note = "note", dateStart = DateTime.Today, priority = 3, status = 1, taskType = 1 }).Data();
+        Assert.True(program.Read(db => db.TaskMasters.Any(t => t.Subject == unassigned)));
         var gone = await rows.Task(Unique("Scrap"), a, [b]);
         await client.Post("/api/Task/DeleteRange", new[] { gone }).Data();
         Assert.False(program.Read(db => db.TaskMasters.Any(t => t.Id == gone)));

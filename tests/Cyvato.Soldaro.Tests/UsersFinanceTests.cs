@@ -94,7 +94,7 @@ public class UsersFinanceTests(ProgramFixture program)
     public async Task Collections_refuse_a_zero_amount_number_on_by_serial_and_are_edited_and_deleted()
     {
         var client = await program.ClientAs();
-        var agent = await FinanceRows.Client(program, client);
+        var agent = await FinanceRows.Client(program, client, openBalance: 100, dept: 40);
         var payType = await FinanceRows.PaymentType(program, client);
         var refused = await FinanceRows.Collect(client, agent, payType, 0m).Json();
         Assert.False(refused.GetProperty("success").GetBoolean());
@@ -112,6 +112,9 @@ public class UsersFinanceTests(ProgramFixture program)
 
         await client.DeleteAsync($"/api/ClientCollection/SoftDelete/{rows[1].Id}").Data();
         Assert.Single((await client.Post("/api/ClientCollection", new { clientId = agent.AgentCode }).Data()).EnumerateArray());
+        // Deleting the 5 takes it off the credit, leaving the edited 12; the balance is 100 open less 40 owed plus 12.
+        var left = program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent.AgentCode));
+        Assert.Equal((12m, 72m), (left.Credit, left.TotalBalance));
     }
 
     [Fact]
@@ -173,6 +176,7 @@ public class UsersFinanceTests(ProgramFixture program)
         await client.DeleteAsync($"/api/InvoiceMaster/DeleteAttachmentByPath/{Uri.EscapeDataString(attachment.GetProperty("path").GetString()!)}").Data();
         Assert.Empty((await client.GetAsync($"/api/InvoiceMaster/GetInvoiceAttachments/{invoice.Id}").Data()).EnumerateArray());
 
+        Assert.Equal(System.Net.HttpStatusCode.Unauthorized, (await program.CreateClient().DeleteAsync($"/api/InvoiceMaster/SoftDelete/{invoice.Id}")).StatusCode);
         await client.DeleteAsync($"/api/InvoiceMaster/SoftDelete/{invoice.Id}").Data();
         Assert.Empty((await client.Post("/api/InvoiceMaster", new { clientId = agent.AgentCode }).Data()).EnumerateArray());
         Assert.True(program.Read(db => db.InvoiceMasters.Single(i => i.Id == invoice.Id).IsDeleted));
@@ -197,6 +201,7 @@ public class UsersFinanceTests(ProgramFixture program)
         await client.Post($"/api/Users/changepassword/{id}", new { password = "New-pass-123" }).Data();
         Assert.False(string.IsNullOrEmpty(program.Read(db => db.TbUsers.Single(u => u.Id == id).PasswordHash)));
 
+        Assert.Equal((System.Net.HttpStatusCode.Unauthorized, false), ((await program.CreateClient().DeleteAsync($"/api/Users/{id}")).StatusCode, program.Read(db => db.TbUsers.Single(u => u.Id == id).IsDeleted)));
         await client.DeleteAsync($"/api/Users/{id}").Data();
         Assert.False((await client.GetAsync($"/api/Users/{id}").Json()).GetProperty("success").GetBoolean());
         Assert.DoesNotContain((await client.GetAsync("/api/Users/GetDropDown").Data()).EnumerateArray(), u => u.GetProperty("id").GetInt32() == id);
