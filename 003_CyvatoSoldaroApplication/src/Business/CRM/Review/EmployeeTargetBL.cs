@@ -50,7 +50,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                 // employee overlaps the new date range. Dates are compared without their
                 // time parts.
                 var itemDB = await _commonUOW.EmployeeTargetRepo.GetAll(a =>
-                ((int)a.TargetType == (int)TRegister.TargetType) &&
+                (a.TargetType == TRegister.TargetType) &&
                 a.EmployeeId == TRegister.EmployeeId &&
                 (a.DateFrom.Date <= TRegister.DateTo.Date) && (a.DateTo.Date >= TRegister.DateFrom.Date)
                 && (!a.IsDeleted)).FirstOrDefaultAsync();
@@ -204,17 +204,17 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                     return 0;
                 }
 
-                if (!decimal.TryParse(taxNets[0], NumberStyles.Any, CultureInfo.InvariantCulture, out decimal taxNetBase))
+                if (!decimal.TryParse(taxNets[0], NumberStyles.Any, CultureInfo.InvariantCulture, out decimal orderTotal))
                 {
                     return 0;
                 }
 
-                if (!decimal.TryParse(taxNets[1], NumberStyles.Any, CultureInfo.InvariantCulture, out decimal taxNetDiscountPercentage))
+                if (!decimal.TryParse(taxNets[1], NumberStyles.Any, CultureInfo.InvariantCulture, out decimal tax))
                 {
                     return 0;
                 }
 
-                if (!decimal.TryParse(taxNets[2], NumberStyles.Any, CultureInfo.InvariantCulture, out decimal taxNetDiscountFix))
+                if (!decimal.TryParse(taxNets[2], NumberStyles.Any, CultureInfo.InvariantCulture, out decimal net))
                 {
                     return 0;
                 }
@@ -222,15 +222,15 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                 // The result always equals the third field minus the second; the first field
                 // cancels out. For example, "100#5#30" gives a discount of 100 - (30 - 5) = 75 and
                 // a contribution of 100 - 75 = 25.
-                decimal taxNetDiscount = taxNetBase - (taxNetDiscountFix - taxNetDiscountPercentage);
+                decimal discount = orderTotal - (net - tax);
 
-                return taxNetBase - taxNetDiscount;
+                return orderTotal - discount;
             });
 
             // The cost comes from the first undeleted OrderMaintenance target of the current
             // employee whose range touches the month. The result is 0 when there is none.
             var monthCost = await _commonUOW.EmployeeTargetRepo
-                .GetAll(e => !e.IsDeleted && e.EmployeeId == _iCurrentUser.EmployeeId && (int)e.TargetType == (int)TargetType.OrderMaintenance
+                .GetAll(e => !e.IsDeleted && e.EmployeeId == _iCurrentUser.EmployeeId && e.TargetType == TargetType.OrderMaintenance
                     && e.DateFrom.Date <= dateTo && e.DateTo.Date >= dateFrom)
                 .Select(e => e.Cost)
                 .FirstOrDefaultAsync();
