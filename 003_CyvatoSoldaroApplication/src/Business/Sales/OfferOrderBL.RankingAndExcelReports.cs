@@ -262,15 +262,15 @@ namespace Cyvato.Soldaro.Application.Business.Sales
 
         public async Task<GeneralResponse> Autorized(AutorizeOfferOrderDto dto)
         {
-            var railway = await _commonUOW.OfferOrderMasterRepo.SingleOrDefaultAsync(q =>
+            var offerOrder = await _commonUOW.OfferOrderMasterRepo.SingleOrDefaultAsync(q =>
                                         q.Id == dto.Id);
 
-            railway.ExpectedExportBLDate = dto.StatusDatedto;
-            railway.Durationoffilter = dto.DurationOfNavigation;
-            railway.Contract = dto.Contract;
-            railway.ScheduleOfVaccinationVessel = dto.ScheduleOfVaccinationVessel;
-            railway.ScheduleOfVesselPublication = dto.ScheduleOfVesselPublication;
-            _commonUOW.OfferOrderMasterRepo.Update(railway);
+            offerOrder.ExpectedExportBLDate = dto.StatusDatedto;
+            offerOrder.Durationoffilter = dto.DurationOfNavigation;
+            offerOrder.Contract = dto.Contract;
+            offerOrder.ScheduleOfVaccinationVessel = dto.ScheduleOfVaccinationVessel;
+            offerOrder.ScheduleOfVesselPublication = dto.ScheduleOfVesselPublication;
+            _commonUOW.OfferOrderMasterRepo.Update(offerOrder);
             await _commonUOW.OfferOrderMasterRepo.SaveAllAsync();
 
             return _iGeneralResponseMessageService.SuccessMessage();

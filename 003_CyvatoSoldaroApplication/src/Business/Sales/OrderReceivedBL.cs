@@ -246,23 +246,23 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
 
     public async override Task<GeneralResponse> DeleteById(int id)
     {
-        var mater = await _commonUOW.SalesOrderReceivedMasterRepo.GetAll(x => x.Id == id, d => d.Details).FirstOrDefaultAsync();
+        var master = await _commonUOW.SalesOrderReceivedMasterRepo.GetAll(x => x.Id == id, d => d.Details).FirstOrDefaultAsync();
 
-        if (mater is null)
+        if (master is null)
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
         }
 
-        RevertQuantity(mater);
-        mater.IsDeleted = true;
-        LogRowEdit(ref mater);
-        foreach (var item in mater.Details)
+        RevertQuantity(master);
+        master.IsDeleted = true;
+        LogRowEdit(ref master);
+        foreach (var item in master.Details)
         {
             item.IsDeleted = true;
             _commonUOW.SalesOrderReceivedDetailRepo.Update(item);
             LogRowEdit(item);
         }
-        _commonUOW.SalesOrderReceivedMasterRepo.Update(mater);
+        _commonUOW.SalesOrderReceivedMasterRepo.Update(master);
         await _commonUOW.SaveAllAsync();
 
         return _iGeneralResponseMessageService.SuccessMessage();
