@@ -368,9 +368,7 @@ namespace Cyvato.Soldaro.Application.Manager
                 {
                     // DateFrom always gets one slot per work time. DateTo gets its own slot only
                     // when it falls on a different date.
-                    {
-                        AddTask(tasks, workTime, team, city, slotTaskDto.DateFrom.Value);
-                    }
+                    AddTask(tasks, workTime, team, city, slotTaskDto.DateFrom.Value);
 
                     if (slotTaskDto.DateFrom.Value.Date != slotTaskDto.DateTo.Value.Date)
                     {
