@@ -13,12 +13,10 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
     public class SendCreatorNotificationsHandler : IRequestHandler<SendCreatorNotificationsCommand>
     {
         private readonly IOrderNotificationManager _business;
-        private readonly IMediator _mediator;
 
-        public SendCreatorNotificationsHandler(IOrderNotificationManager business, IMediator mediator)
+        public SendCreatorNotificationsHandler(IOrderNotificationManager business)
         {
             _business = business;
-            _mediator = mediator;
         }
 
         public async Task Handle(SendCreatorNotificationsCommand request, CancellationToken cancellationToken)

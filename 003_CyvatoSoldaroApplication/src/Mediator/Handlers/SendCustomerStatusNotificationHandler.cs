@@ -10,12 +10,10 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
     public class SendCustomerStatusNotificationHandler : IRequestHandler<SendCustomerStatusNotificationCommand>
     {
         private readonly IOrderNotificationManager _business;
-        private readonly IMediator _mediator;
 
-        public SendCustomerStatusNotificationHandler(IOrderNotificationManager business, IMediator mediator)
+        public SendCustomerStatusNotificationHandler(IOrderNotificationManager business)
         {
             _business = business;
-            _mediator = mediator;
         }
 
         public async Task Handle(SendCustomerStatusNotificationCommand request, CancellationToken cancellationToken)

@@ -9,12 +9,10 @@ namespace Cyvato.Soldaro.Application.Mediator.Handlers
     /// </summary>
     public class SendStatusChangeNotificationsHandler : IRequestHandler<SendStatusChangeNotificationsCommand>
     {
-        private readonly IMediator _mediator;
         private readonly IOrderNotificationManager _manager;
 
-        public SendStatusChangeNotificationsHandler(IMediator mediator, IOrderNotificationManager manager)
+        public SendStatusChangeNotificationsHandler(IOrderNotificationManager manager)
         {
-            _mediator = mediator;
             _manager = manager;
         }
 
