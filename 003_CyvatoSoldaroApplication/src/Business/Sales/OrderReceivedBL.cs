@@ -166,27 +166,15 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
         entity.VAT = (entity.TotalPriceBeforVAT - totalAddDiscount) * 0.15M;
         entity.NetPrice = entity.TotalPriceBeforVAT - totalAddDiscount + entity.VAT;
     }
-    private void RevertQuantity(SalesOrderReceivedMaster order)
+    // A direction of -1 takes the receipt's live lines back out of the delivered quantities.
+    void UpdateQuantity(SalesOrderReceivedMaster order, int direction = 1)
     {
         foreach (var item in order.Details.Where(d => !d.IsDeleted))
-        {
-            var orderDetail = _commonUOW.OfferOrderDetailRepo.GetAll(x => !x.IsDeleted && x.OfferOrderMasterId == order.OfferOrderMasterId && x.ItemId == item.ItemId).FirstOrDefault();
-            if (orderDetail is not null)
-            {
-                orderDetail.DeliveryQuantity -= item.Quantity;
-                LogRowEdit(orderDetail);
-                _commonUOW.OfferOrderDetailRepo.Update(orderDetail);
-            }
-        }
-    }
-    void UpdateQuantity(SalesOrderReceivedMaster order)
-    {
-        foreach (var item in order.Details)
         {
             var orderDetail = _commonUOW.OfferOrderDetailRepo.GetAll(x => !x.IsDeleted && x.OfferOrderMasterId == order.OfferOrderMasterId && x.ItemId == item.ItemId).FirstOrDefault() ?? null;
             if (orderDetail is not null)
             {
-                orderDetail.DeliveryQuantity += item.Quantity;
+                orderDetail.DeliveryQuantity += direction * item.Quantity;
                 LogRowEdit(orderDetail);
                 _commonUOW.OfferOrderDetailRepo.Update(orderDetail);
             }
@@ -201,7 +189,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
         }
 
-        RevertQuantity(element);
+        UpdateQuantity(element, -1);
         var entity = _mapper.Map(entityEdit, element);
         LogRowEdit(ref entity);
         CalcTotal(entity);
@@ -253,7 +241,7 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
         }
 
-        RevertQuantity(master);
+        UpdateQuantity(master, -1);
         master.IsDeleted = true;
         LogRowEdit(ref master);
         foreach (var item in master.Details)
