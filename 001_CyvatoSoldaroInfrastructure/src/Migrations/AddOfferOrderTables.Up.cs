@@ -14,11 +14,11 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // Link table assigning trucks to the cities they serve; the table is created with no
-            // schema argument, so it lands in the default schema, while the truck table is in
-            // "Sales".
+            // Link table assigning trucks to the cities they serve, in "Sales" beside the truck
+            // table.
             migrationBuilder.CreateTable(
                 name: "ShippingTruckCities",
+                schema: "Sales",
                 columns: table => new
                 {
                     ShippingTruckId = table.Column<int>(type: "int", nullable: false),
@@ -50,6 +50,7 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations
 
             migrationBuilder.CreateTable(
                 name: "ShippingTruckUnits",
+                schema: "Sales",
                 columns: table => new
                 {
                     ShippingTruckId = table.Column<int>(type: "int", nullable: false),
