@@ -122,6 +122,7 @@ public class TaskTests(ProgramFixture program)
         // Starting a step records a track and puts the task in progress; finishing one needs a live order.
         await client.Post("/api/Task/ChangeTaskStatus", new { id = steps[0].Id, taskStatus = 2 }).Data();
         Assert.Equal(Status.inProgress, program.Read(db => db.TaskMasters.Single(t => t.Id == id).Status));
+        Assert.False(await TaskRows.Ok(client.Post("/api/Task/ChangeTaskStatus", new { id = steps[0].Id, taskStatus = 7 })));
         var track = await client.GetAsync($"/api/Task/GetTaskTrack/{id}").Data();
         Assert.Single(track.GetProperty("taskDetails").EnumerateArray().Single(d => d.GetProperty("id").GetInt32() == steps[0].Id).GetProperty("taskTracks").EnumerateArray());
         Assert.False(await TaskRows.Ok(client.Post("/api/Task/ChangeTaskStatus", new { id = steps[0].Id, taskStatus = 4, orderId = 999999 })));
@@ -135,6 +136,26 @@ public class TaskTests(ProgramFixture program)
 
         Assert.Equal(HttpStatusCode.NoContent, (await client.DeleteAsync($"/api/Task/DeleteTaskDetail/{steps[2].Id}")).StatusCode);
         Assert.Equal(2, (await client.GetAsync($"/api/Task/{id}").Data()).GetProperty("taskDetails").GetArrayLength());
+    }
+
+    [Fact]
+    public async Task A_task_whose_steps_are_all_finished_stays_complete()
+    {
+        var client = await TaskRows.Manager(program);
+        var rows = new TaskRows(program, client);
+        var id = await rows.Task(Unique("Close"), await rows.Employee(Unique("Hala")));
+        await rows.Step(id, "only", 1);
+        var step = program.Read(db => db.TaskDetails.Single(d => d.TaskMasterId == id).Id);
+        var orders = new OrderRows(program, await program.ClientAs());
+        var place = await orders.Place();
+        var order = await orders.Order(place, await orders.Agent(place.City), DateTime.Today.AddDays(1));
+
+        // Finishing the only step completes the task; reporting it again leaves it complete.
+        foreach (var _ in new[] { 1, 2 })
+        {
+            await client.Post("/api/Task/ChangeTaskStatus", new { id = step, taskStatus = 4, orderId = order }).Data();
+            Assert.Equal(Status.complete, program.Read(db => db.TaskMasters.Single(t => t.Id == id).Status));
+        }
     }
 
     [Fact]

@@ -49,7 +49,8 @@ public partial class TaskBL
             task.OrderId = taskDetailStatusDto.OrderId;
             taskStatusN = TaskStatus.finished;
         }
-        
+        else
+            return _iGeneralResponseMessageService.ErrorMessage(_localizer["invalidInput"], 400);
 
         _commonUOW.TaskDetailRepo.Update(task);
         await _repo.SaveAllAsync();
@@ -86,7 +87,7 @@ public partial class TaskBL
             taskMaster.ActualDateStart = null;
             status = Status.notStart;
         }
-        else if (lengthOpen <= lengthTask && taskMaster.Status != Status.inProgress )
+        else if (lengthPosponeCancel < lengthTask && taskMaster.Status != Status.inProgress )
         {
             status = Status.inProgress;       
             taskMaster.ActualDateEnd = null;
