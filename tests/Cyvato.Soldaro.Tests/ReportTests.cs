@@ -28,9 +28,9 @@ public class ReportTests(ProgramFixture program)
     /// <summary>
     /// A sales person of this month: targets of 3000 sales, 100 collection and 4 new customers,
     /// one new client whose order of 200 (before VAT) became an invoice, and a collection of 40
-    /// taken by the sales person's own user.
+    /// taken by the sales person's own user. Without items there is no sales target.
     /// </summary>
-    private async Task<(TbEmployee Employee, TbAgent Client, HttpClient Seller)> SalesMonth()
+    private async Task<(TbEmployee Employee, TbAgent Client, HttpClient Seller)> SalesMonth(bool items = true)
     {
         var admin = await program.ClientAs();
         var employee = new TbEmployee { EmployeeName = Unique("Seller "), IsActive = true, EmployeeGroup = UserType.SalesPerson, CreatedDate = DateTime.Now };
@@ -38,7 +38,7 @@ public class ReportTests(ProgramFixture program)
         {
             employee.EmployeeCode = (db.TbEmployees.Max(e => (int?)e.EmployeeCode) ?? 0) + 1000;
             db.Add(employee);
-            foreach (var (type, cost, quantity) in new[] { (TargetType.Items, 3000m, 0m), (TargetType.Collection, 100m, 0m), (TargetType.CustomerOpen, 0m, 4m) })
+            foreach (var (type, cost, quantity) in new[] { (TargetType.Items, 3000m, 0m), (TargetType.Collection, 100m, 0m), (TargetType.CustomerOpen, 0m, 4m) }.Skip(items ? 0 : 1))
                 db.Add(new EmployeeTarget { Employee = employee, TargetType = type, Cost = cost, Quantity = quantity, Note = "", DateFrom = First, DateTo = Last.AddDays(1) });
             return db.SaveChanges();
         });
@@ -101,7 +101,8 @@ public class ReportTests(ProgramFixture program)
         var (employee, client, _) = await SalesMonth();
         var admin = await program.ClientAs();
         var code = employee.EmployeeCode;
-        var range = $"DateFrom={First:yyyy-MM-dd}&DateTo={Last:yyyy-MM-dd}T23:59:59";
+        // A range that ends today, at midnight as a date picker sends it, still holds today's sales.
+        var range = $"DateFrom={First:yyyy-MM-dd}&DateTo={DateTime.Today:yyyy-MM-dd}";
         async Task<string> Print(string report, string query) => Pdf.Text(await admin.GetByteArrayAsync($"/api/ReportBuilder/{report}?{query}"));
 
         var target = await Print("GetTargetSalseAndCollectionReport", $"{range}&SalesPersonId={code}");
@@ -109,6 +110,9 @@ public class ReportTests(ProgramFixture program)
         Assert.Contains(employee.EmployeeName, target);
         Assert.Matches(@"\| 3000(\.0+)? \|", target);
         Assert.Matches(@"\| 40(\.0+)? \|", target);
+        // The collection target stands without a sales target too.
+        var collector = (await SalesMonth(items: false)).Employee;
+        Assert.Matches(@"\| 100(\.0+)? \|", await Print("GetTargetSalseAndCollectionReport", $"{range}&SalesPersonId={collector.EmployeeCode}"));
 
         var active = await Print("ActiveAndInactiveCustomersReport", $"CustomerIds={client.AgentCode}");
         Assert.Contains($"{client.AgentName} | True | 1 |", active);

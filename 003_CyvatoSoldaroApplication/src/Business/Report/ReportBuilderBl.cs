@@ -75,6 +75,8 @@ namespace Cyvato.Soldaro.Application.Business.Report
 
             var people = await x.Select(a => new { a.EmployeeCode, a.EmployeeName })
                 .ToListAsync();
+            // Sales and collections run to the end of the last selected day.
+            var createdTo = param.DateTo.Date.AddDays(1).AddTicks(-1);
             foreach (var person in people)
             {
                 var dto = new TargetSalseAndCollectionReportDto();
@@ -139,7 +141,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                         await _commonUOW.OfferOrderMasterRepo.GetAll(a =>
                         a.SalsePersonId == person.EmployeeCode && !a.IsDeleted
                         && a.CreationTime >= param.DateFrom
-                        && a.CreationTime <= param.DateTo
+                        && a.CreationTime <= createdTo
                         && (OfferOrderStatus?)a.OfferOrderStatus == OfferOrderStatus.Finished,
                             a => a.Client, s => s.Client.CityCodeNavigation)
                         .WhereIf(cities.Any(),
@@ -149,7 +151,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                         await _commonUOW.OfferOrderMasterRepo.GetAll(a =>
                         a.SalsePersonId == person.EmployeeCode && !a.IsDeleted
                         && a.CreationTime >= param.DateFrom
-                        && a.CreationTime <= param.DateTo
+                        && a.CreationTime <= createdTo
                         && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Finished
                         && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Cancel)
                         .SumAsync(a => a.TotalPriceBeforVAT - a.TotalDiscount);
@@ -157,7 +159,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                         await _commonUOW.OfferOrderMasterRepo.GetAll(a =>
                         a.SalsePersonId == person.EmployeeCode && !a.IsDeleted
                         && a.CreationTime >= param.DateFrom
-                        && a.CreationTime <= param.DateTo
+                        && a.CreationTime <= createdTo
                         && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Finished
                         && (OfferOrderStatus?)a.OfferOrderStatus != OfferOrderStatus.Cancel,
                             a => a.Client, s => s.Client.CityCodeNavigation)
@@ -181,8 +183,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                     ResetTargetCollection(dto);
                 else
                 {
-                    dto.EmployeeTargetCollection =
-                        dto.EmployeeTargetCollection;
+                    dto.EmployeeTargetCollection = TargetCollection;
 
                     // Collections are credited to whoever created the collection record, matched
                     // by employee code, and not to the customer's salesperson. The city filter is
@@ -191,7 +192,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
                         !a.IsDeleted
                         && a.Creator.EmployeeCode == person.EmployeeCode
                         && a.CreationTime >= param.DateFrom
-                        && a.CreationTime <= param.DateTo)
+                        && a.CreationTime <= createdTo)
                         .SumAsync(a => a.Cost);
                     dto.ActualtCollection = q;
                     dto.PrecentageCollection = dto.EmployeeTargetCollection <= 0 ?
