@@ -508,7 +508,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
            var totalSales = await _commonUOW.InvoiceMasterRepo.SumAsync(
                 i => i.CreationTime >= monthStart &&
                      i.CreationTime <= monthEnd &&
-                     i.SalesOrderId == salesPersonId,
+                     i.OfferOrder.SalsePersonId == salesPersonId,
                 i => i.Net);
             return new SalesPerformanceDto
             {
