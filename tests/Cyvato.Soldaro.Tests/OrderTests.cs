@@ -117,7 +117,7 @@ public class OrderTests(ProgramFixture program)
     {
         var (client, rows, p, agent) = await Start();
         var (first, second) = (await rows.Order(p, agent, Today.AddDays(4)), await rows.Order(p, agent, Today.AddDays(5)));
-        await rows.Invoice(second, p, (p.Service, 100m, 2m));
+        await rows.Invoice(second, p, 1, (p.Service, 100m, 2m));
         var names = program.Read(db => new[] { db.TbAgents.Single(a => a.AgentCode == agent).AgentName, db.TbCities.Single(c => c.CityCode == p.City).CityName,
             db.TbChannels.Single(c => c.ChannelCode == p.Channel).ChannelName, db.TbTeams.Single(t => t.TeamCode == p.Team).TeamName,
             db.TbWorkTimes.Single(w => w.WorkTimeCode == p.Shift).WorkTime, db.TbServices.Single(s => s.ServiceCode == p.Service).ServiceName, "admin" });
@@ -127,7 +127,7 @@ public class OrderTests(ProgramFixture program)
         var listed = await client.Post("/api/Order", new { cityCode = p.City, filterType = "VisitDate", sortType = "asc" }).Data();
         Assert.Equal(new[] { first, second }, listed.Items().Select(o => o.GetProperty("orderCode").GetInt32()));
         Assert.Equal(names, new[] { "agentName", "cityName", "channelName", "teamNames", "workTimes", "servicesName", "creationUser" }.Select(n => listed[0].S(n)));
-        Assert.Equal((payment, "200#27.00#207.00"), (listed[1].S("paymentTypeName"), listed[1].S("totalTaxNet")));
+        Assert.Equal((payment, "200#28.50#218.50", "190"), (listed[1].S("paymentTypeName"), listed[1].S("totalTaxNet"), listed[1].S("priceAfterDiscount")));
         Assert.Equal(new[] { second }, await Codes("/api/Order", new { paymentTypeName = payment }));
         Assert.Equal(new[] { second, first }, await Codes("/api/Order", new { teamName = names[3], serviceName = names[5], filterType = "VisitDate", sortType = "desc" }));
         Assert.Equal(new[] { second, first }, await Codes("/api/Order/GetAfterSale", new { agentName = names[0] }));
@@ -424,9 +424,12 @@ public class OrderRows(ProgramFixture program, HttpClient client)
         (await client.PostAsync("/api/Order/RegisterNewOrder", Form(OrderForm(p, agent, visit, more))).Data()).GetProperty("id").GetInt32();
 
     /// <summary>Finishes an order with an invoice of (service, unit price, quantity) lines and a 10 % discount.</summary>
-    public Task Invoice(int order, Place p, params (int Service, decimal Price, decimal Quantity)[] lines) =>
+    public Task Invoice(int order, Place p, params (int Service, decimal Price, decimal Quantity)[] lines) => Invoice(order, p, 2, lines);
+
+    /// <summary>The same with a discount of 10 of this type (1 an amount, 2 a percentage).</summary>
+    public Task Invoice(int order, Place p, int discountType, params (int Service, decimal Price, decimal Quantity)[] lines) =>
         client.PostAsync("/api/Invoice/SaveInvoice", Form([("OrderCode", order), ("Order.OrderCode", order), ("PaymentTypeCode", p.PaymentType),
-            ("DiscountType", 2), ("DiscountAdd", 10), .. lines.SelectMany((l, i) => new (string, object?)[] { ($"InvoiceService[{i}].ServiceCode", l.Service),
+            ("DiscountType", discountType), ("DiscountAdd", 10), .. lines.SelectMany((l, i) => new (string, object?)[] { ($"InvoiceService[{i}].ServiceCode", l.Service),
             ($"InvoiceService[{i}].Price", l.Price), ($"InvoiceService[{i}].Quantity", l.Quantity) })])).Data();
 }
 

@@ -7,8 +7,8 @@ namespace Cyvato.Soldaro.Application.Dtos.Order;
 
 /// <summary>
 /// Read-only detail view of one order, flattened into display strings (team names, services, work
-/// times) plus status flags; PriceAfterDiscount is derived from TotalTaxNet and the two discount
-/// amounts.
+/// times) plus status flags; PriceAfterDiscount is derived from TotalTaxNet, the two discount
+/// amounts and the discount type.
 /// </summary>
 public class OrderDetailDto
 {
@@ -23,6 +23,7 @@ public class OrderDetailDto
     public DateTime? FinishDate { get; set; }
     public DateTime? ConfirmedDate { get; set; }   
     public decimal? DiscountAmount { get; set; }   
+    public DiscountType DiscountType { get; set; }
     public int? OfferCode { get; set; }
     public string? OfferNotes { get; set; }
     public string? DistrictName { get; set; }
@@ -82,9 +83,11 @@ public class OrderDetailDto
         if (!decimal.TryParse(totalParts[0], NumberStyles.Any, culture, out decimal total))
             return 0;
 
-        // Both discounts are added and treated as percentages of the total, whatever the discount
-        // type set elsewhere.
+        // Both discounts are added; unless the order's discount type is a percentage, they are an
+        // amount taken off the total, down to zero at most.
         decimal discount = (DiscountAmount ?? 0) + (DiscountAmountAdd ?? 0);
+        if (DiscountType != DiscountType.Precentage)
+            return Math.Round(Math.Max(total - discount, 0), 2);
         // Clamping keeps the price between zero and the full total: 130 becomes 100 (price 0) and
         // -5 becomes 0 (full price).
         discount = Math.Clamp(discount, 0, 100);
