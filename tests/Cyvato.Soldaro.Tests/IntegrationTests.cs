@@ -24,6 +24,15 @@ public class IntegrationTests(ProgramFixture program)
 
     private static string Mobile() => "9665" + Random.Shared.NextInt64(10_000_000, 99_999_999);
 
+    /// <summary>The one message the gateway took for this number; a job hands its messages to Hangfire, which sends them in the background.</summary>
+    private static async Task<string?> SentTo(string number)
+    {
+        bool To(JsonElement r) => r.GetProperty("numbers").EnumerateArray().Any(n => n.GetString() == number);
+        for (var i = 0; i < 100 && !Received("whatsapp").Any(To); i++)
+            await Task.Delay(300);
+        return Received("whatsapp").Single(To).GetProperty("message").GetString();
+    }
+
     /// <summary>The gateway account of the WhatsApp stand-in, entered through the settings route.</summary>
     private static async Task WhatsAppAccount(HttpClient client)
     {
@@ -79,12 +88,26 @@ public class IntegrationTests(ProgramFixture program)
 
         (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{job}")).EnsureSuccessStatusCode();
 
-        // The job hands each message to Hangfire, which sends it in the background.
-        var number = "966" + mobile[1..];
-        for (var i = 0; i < 100 && !Received("whatsapp").Any(r => r.GetProperty("numbers")[0].GetString() == number); i++)
-            await Task.Delay(300);
         var workTime = program.Read(db => db.TbWorkTimes.Single(w => w.WorkTimeCode == p.Shift).WorkTime);
-        Assert.Equal("Visit at " + workTime, Received("whatsapp").Single(r => r.GetProperty("numbers")[0].GetString() == number).GetProperty("message").GetString());
+        Assert.Equal("Visit at " + workTime, await SentTo("966" + mobile[1..]));
+    }
+
+    [Fact]
+    public async Task The_review_job_asks_the_client_of_an_order_finished_yesterday_for_a_review()
+    {
+        var client = await program.ClientAs();
+        await WhatsAppAccount(client);
+        await client.Post("/api/WhatsAppTemplate/Register", new { title = "Review", body = "Review {0}", type = 4, isActive = true }).Data();
+        var rows = new OrderRows(program, client);
+        var (p, mobile, job) = (await rows.Place(), OrderRows.Mobile(), Unique("reviews"));
+        var order = await rows.Order(p, await rows.Agent(p.City, mobile), DateTime.UtcNow.AddHours(3).Date.AddDays(-1));
+        await client.PutAsync($"/api/Order/AssignOrder/{order}", null).Data();
+        await rows.Invoice(order, p, (p.Service, 100m, 2m));
+        await client.Post("/api/JobSchedule/register", new { jobName = job, runAtSpecificTime = "08:30:00", jobType = 1, eventSchedule = 5, moduleType = 1, selectedDays = Array.Empty<int>() }).Data();
+
+        (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{job}")).EnsureSuccessStatusCode();
+
+        Assert.Equal($"Review https://app.service-portal.example/Order/Review?code={Encrypt($"{order}")}", await SentTo("966" + mobile[1..]));
     }
 
     [Fact]
@@ -157,16 +180,40 @@ public class IntegrationTests(ProgramFixture program)
         Assert.DoesNotContain(subject, (await client.Post("/api/MailApp", new { }).Data()).ToString());
     }
 
-    [Fact]
-    public async Task A_product_sync_sends_the_product_to_the_shop_and_keeps_the_shops_id()
+    /// <summary>The shop settings of the OutSystem stand-in, entered through the settings route.</summary>
+    private static async Task Shop(HttpClient client)
     {
-        var client = await program.ClientAs();
         var shop = await client.GetAsync("/api/OutSystem/GetWhatsAppSetting").Data();
         await client.Post($"/api/OutSystem/Edit/{shop.GetProperty("id").GetInt32()}", new
         {
             id = shop.GetProperty("id").GetInt32(), domain = "http://127.0.0.1:5103", authUrl = "/api/auth", productUrl = "/api/product", invoiceUrl = "/api/invoice",
             customerUrl = "/api/customer", companyId = "1", companyName = "Cyvato", apiKey = "dev-outsystem-key", clientServiceId = "1", currencyName = "SAR"
         }).Data();
+    }
+
+    [Fact]
+    public async Task An_invoice_goes_to_the_shop_with_the_unit_price_of_each_service()
+    {
+        var client = await program.ClientAs();
+        await Shop(client);
+        var rows = new OrderRows(program, client);
+        var p = await rows.Place();
+        var order = await rows.Order(p, await rows.Agent(p.City), DateTime.Today.AddDays(1));
+        client.DefaultRequestHeaders.AcceptLanguage.ParseAdd("en");
+        await rows.Invoice(order, p, (p.Service, 33.5m, 2m));
+
+        await client.PostAsync($"/api/Invoice/SendInvoice/{order}", null).Data();
+
+        var line = Received("outsystem").Last(r => r.GetProperty("kind").GetString() == "invoice" && r.GetProperty("body").GetProperty("api_id").GetString() == $"{order}")
+            .GetProperty("body").GetProperty("lines").EnumerateArray().Single();
+        Assert.Equal((33.5m, 2), (line.GetProperty("price").GetDecimal(), line.GetProperty("quantity").GetInt32()));
+    }
+
+    [Fact]
+    public async Task A_product_sync_sends_the_product_to_the_shop_and_keeps_the_shops_id()
+    {
+        var client = await program.ClientAs();
+        await Shop(client);
 
         var name = Unique("Product ");
         var code = await FinanceRows.Product(program, client, name);

@@ -687,6 +687,10 @@ namespace Cyvato.Soldaro.Application.Manager
 
             try
             {
+                // The campaign template goes to Hangfire for sending before the campaign is marked
+                // sent; a missing template throws here and leaves it unsent.
+                string message = _commonUOW.WhatsAppTemplateRepo.GetById(a => a.Type == MessageType.CampaignAGent).Body;
+                BackgroundJob.Enqueue(() => _whats.SendTextMessage(number, message, WhatsappType.Service));
                 // Update the send status for the campaign
                 var updateStatus = await UpdateSendStatusAsync(campaign.CampaignCode);
                 // A false result is only logged. The campaign stays unsent and is picked up again
@@ -760,10 +764,11 @@ namespace Cyvato.Soldaro.Application.Manager
                             // and is logged for that order only.
                             string reviewMessage = _commonUOW.WhatsAppTemplateRepo.GetById(a => a.Type == MessageType.Review).Body;
 
-                            // The formatted message is returned, but the result is not used here.
-                            GenerateVIPMessage(reviewMessage,
+                            string message = GenerateVIPMessage(reviewMessage,
                                             order.OrderCode.ToString(),
                                             address);
+                            BackgroundJob.Enqueue(() =>
+                                _whats.SendTextMessage("966" + order.AgentCodeNavigation.Mobile.Remove(0, 1), message, WhatsappType.Service));
                         }
                         catch (Exception ex)
                         {
