@@ -5,6 +5,8 @@ using Hangfire.Storage;
 using Microsoft.AspNetCore.Http.Connections;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
+using Cyvato.Soldaro.Core.Enums;
+using Cyvato.Soldaro.Infrastructure.Data;
 using Xunit;
 using static Cyvato.Soldaro.Tests.TaskRows;
 
@@ -112,6 +114,12 @@ public class TaskJobTests(ProgramFixture program)
         // The route runs the same work at once.
         Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{jobName}")).StatusCode);
         Assert.Equal(2, program.Read(db => db.TaskMasters.Count(t => t.Subject == subject)));
+        // The runs' closing audits read back as closes, not as starts.
+        using var scope = program.Services.CreateScope();
+        var closes = scope.ServiceProvider.GetRequiredService<AppHelperContext>().Audits
+            .Where(a => a.Message == $"finally for '{jobName}' finally").Select(a => a.Type).ToList();
+        Assert.NotEmpty(closes);
+        Assert.DoesNotContain(AuditType.appStart, closes);
     }
 
     [Fact]

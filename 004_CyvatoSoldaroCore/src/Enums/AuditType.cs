@@ -14,7 +14,7 @@ namespace Cyvato.Soldaro.Core.Enums
         login=5,
         logout=6,
         appStart = 7,
-        appClose=7,
+        appClose=9,
         signUp=8
     }
 }
