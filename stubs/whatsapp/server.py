@@ -4,9 +4,8 @@
 Usage: server.py [port=5104]; the account it accepts comes from WHATSAPP_MOBILE (default
 "966500000000"), WHATSAPP_PASSWORD ("dev-whatsapp-pass") and WHATSAPP_INSTANCE ("dev-instance").
 Listens on 127.0.0.1. Any GET path other than /_received is the stored Link; the query carries
-mobile, password, instanceid, message, numbers, json, type (1 text, 2 file) and fileurl. The file
-call joins the link with "&", so the query may start at the first "?" or "&", and a link that
-already holds a query string is fine for both calls.
+mobile, password, instanceid, message, numbers, json, type (1 text, 2 file) and fileurl, from the
+first "?" on; a link that already holds a query string is fine for both calls.
 Answers {"success":true,"status":200,"message":"sent","id":N,"numbers":[...]}; 401 on a wrong
 account, 400 without numbers or message (or fileurl for type 2).
 Every call is appended as one JSON line to data/received.jsonl; GET /_received returns them.
@@ -39,7 +38,7 @@ class Handler(JsonHandler):
 
     def do_GET(self):
         global last_id
-        path, query = re.match(r"([^?&]*)[?&]?(.*)", self.path, re.S).groups()
+        path, query = re.match(r"([^?]*)\??(.*)", self.path, re.S).groups()
         if path == "/_received":
             return self.send_received()
         q = dict(parse_qsl(query.replace("?", "&"), keep_blank_values=True))

@@ -68,9 +68,7 @@ namespace Soldaro.Infrastructure.Services
                 var instanceid = config.InstanceId;
                 var mobile = config.Mobile;
                 var password = config.Password;
-                // This URL joins config.Link to the parameters with "&" rather than "?", so it
-                // relies on the stored link already carrying a query string.
-                var apiUrl = $"{route}&mobile={mobile}&password={password}&instanceid={instanceid}";
+                var apiUrl = $"{route}?mobile={mobile}&password={password}&instanceid={instanceid}";
                 var encodedMessage = HttpUtility.UrlEncode(message);
                 // Construct the full URL
                 string url = $"{apiUrl}&message={encodedMessage}&numbers={recipient}&json=1&fileurl={fileUrl}&type=2";
