@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Microsoft.EntityFrameworkCore.Storage;
 using Cyvato.Soldaro.Application.IUOW;
 using Cyvato.Soldaro.Application.Business.Lookup;
@@ -353,7 +352,7 @@ namespace Cyvato.Soldaro.Application.UOW
             }
             catch (Exception ex)
             {
-                Trace.TraceError(ex.ToString());
+                _iLogCustom.GlobalError(ex.ToString(), 500);
                 // Any failure ends here: concurrency, constraint or connection errors. After a
                 // failure the context still tracks the entities that did not save, so saving again
                 // with the same context tries the same changes again.
@@ -375,7 +374,7 @@ namespace Cyvato.Soldaro.Application.UOW
             }
             catch (Exception ex)
             {
-                Trace.TraceError(ex.ToString());
+                _iLogCustom.GlobalError(ex.ToString(), 500);
                 return 0;
             }
         }

@@ -96,7 +96,7 @@ namespace Cyvato.Soldaro.Application.UOW
 
         /// <summary>
         /// Returns 1 when the save succeeds and 0 when SaveChangesAsync throws; the exception is
-        /// swallowed, so callers must check the result to notice a failed commit.
+        /// logged, and callers must check the result to notice a failed commit.
         /// </summary>
         public async Task<int> SaveAllAsync()
         {
@@ -107,8 +107,9 @@ namespace Cyvato.Soldaro.Application.UOW
                 await _Context.SaveChangesAsync();
                 return 1;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                _iLogCustom.GlobalError(ex.ToString(), 500);
                 return 0;
             }
         }
