@@ -131,7 +131,9 @@ public class ApprovalTests(ProgramFixture program)
         var top = await org.Department();
         var sub = await org.Department(top);
         var (topHead, subHead) = (await org.Holder(top, true), await org.Holder(sub, true));
-        await org.Setting(RequestType.ProductSalesRequest, true);
+        // A step the setting kept from before it became hierarchical takes no part.
+        await org.Setting(RequestType.ProductSalesRequest, false, topHead.PositionId);
+        await org.Setting(RequestType.ProductSalesRequest, true, topHead.PositionId);
 
         var id = await Request(admin, await org.Position(sub, false));
         Assert.Equal(new[] { subHead.PositionId, topHead.PositionId }, program.Read(db => db.ApprovalRequestSteps

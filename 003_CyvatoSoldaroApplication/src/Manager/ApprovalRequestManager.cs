@@ -95,9 +95,9 @@ namespace Cyvato.Soldaro.Application.Manager
                 int Key = 1;
                 // Steps are numbered by ApprovalStep.Order and not by insertion order. The first
                 // one (Key == 1) becomes WaitingForApproval and all others PreSteps, so only one approver is
-                // notified when the request is created. If the setting has no steps, nothing is
-                // created and nobody is notified.
-                foreach (var step in approvalSetting.ApprovalSettingSteps.OrderBy(s => s.ApprovalStep.Order))
+                // notified when the request is created. If the setting has no steps, or is
+                // hierarchical, nothing is created here and nobody is notified.
+                foreach (var step in approvalSetting.ApprovalSettingSteps.Where(s => !approvalSetting.IsHierarchy).OrderBy(s => s.ApprovalStep.Order))
                 {
                     var requestStep = new ApprovalRequestStep
                     {
@@ -132,9 +132,7 @@ namespace Cyvato.Soldaro.Application.Manager
                     Key++;
                 }
                 GeneralResponse result;
-                // In hierarchy mode the department-head steps are added after any configured
-                // steps, and their WaitingForApproval/PreSteps numbering starts again at 1. A request can
-                // therefore end up with two WaitingForApproval steps.
+                // In hierarchy mode the department-head steps are the request's only steps.
                 if (approvalSetting.IsHierarchy)
                 {
                     var hierarchyResult = await ProcessHierarchicalApproval(approvalRequest.Id);

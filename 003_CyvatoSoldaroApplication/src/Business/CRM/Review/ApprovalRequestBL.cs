@@ -108,7 +108,8 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
 
             int order = 1;
 
-            foreach (var settingStep in approvalSetting.ApprovalSettingSteps.OrderBy(s => s.ApprovalStep.Order))
+            // A hierarchical setting takes its steps from the department heads alone.
+            foreach (var settingStep in approvalSetting.ApprovalSettingSteps.Where(s => !approvalSetting.IsHierarchy).OrderBy(s => s.ApprovalStep.Order))
             {
                 var requestStep = new ApprovalRequestStep
                 {
