@@ -46,8 +46,7 @@ namespace Cyvato.Soldaro.Application.Business.Lookup
             entities = entities.Where(filterQuery);
         }
         /// <summary>
-        /// Returns active, non-deleted districts of a city. Each item's id is the CityCode, so all
-        /// items share the same id.
+        /// Returns active, non-deleted districts of a city, each with its DistrictCode as id.
         /// </summary>
         public async Task<GeneralResponse> GtByCityId(int id)
         {
