@@ -18,7 +18,7 @@ public class OfferOrderTests(ProgramFixture program)
         var (a, b) = (await program.Item(admin, 100, unit), await program.Item(admin, 50, unit));
         var c = await program.ClientAs(Unique("rep"), "salesOrder.view", new { type = "SalesPerson", employeeId = rep });
 
-        // Lines: 3 x 100 less 10% of the price = 290, 2 x 50 less 5 = 95; less 10 on the order = 375, VAT 56.25.
+        // Lines: 3 x 100 less 10% of the line = 270, 2 x 50 less 5 = 95; less 10 on the order = 355, VAT 53.25.
         var id = (await c.Ok("/api/OfferOrder/Register", new
         {
             clientId = client.Id, clientLocationId = client.Location, totalAddDiscount = 10, totalAddDiscountType = 1,
@@ -29,7 +29,7 @@ public class OfferOrderTests(ProgramFixture program)
             },
         })).Id();
         var order = await c.Get($"/api/OfferOrder/{id}");
-        Assert.Equal((5m, 25m, 375m, 56.25m, 431.25m), (order.D("totalQuantity"), order.D("totalDiscount"), order.D("totalPriceBeforVAT"), order.D("totalTax"), order.D("netPrice")));
+        Assert.Equal((5m, 45m, 355m, 53.25m, 408.25m), (order.D("totalQuantity"), order.D("totalDiscount"), order.D("totalPriceBeforVAT"), order.D("totalTax"), order.D("netPrice")));
         Assert.Equal((client.Name, rep), (order.S("clientName"), Saved(id).SalsePersonId!.Value));
         Assert.Contains(order.GetProperty("offerOrderDetails").Rows(), d => d.S("itemName")!.StartsWith("item-"));
 

@@ -45,7 +45,7 @@ public partial class OfferOrderBL : EntitiesBusinessCommon<OfferOrderMaster, Off
         foreach (var item in offerOrder.OfferOrderDetails)
         {
             item.ApprovedQuantity = isRegister ? item.ClientQuantity : item.ApprovedQuantity;
-            var discount = item.DiscountType == DiscountType.Cost ? item.Discount : item.Price * item.Discount / 100;
+            var discount = item.DiscountType == DiscountType.Cost ? item.Discount : item.Price * item.ApprovedQuantity * item.Discount / 100;
             var total = item.Price * item.ApprovedQuantity - discount;
             offerOrder.TotalQuantity += item.ApprovedQuantity;
             offerOrder.TotalDiscount += discount;

@@ -160,9 +160,9 @@ public class OrderReceivedBL : EntitiesBusinessCommon<SalesOrderReceivedMaster, 
     private void CalcTotal(SalesOrderReceivedMaster entity)
     {
         entity.TotalQuantity = entity.Details.Sum(x => x.Quantity);
-        entity.TotalPriceBeforVAT = entity.Details.Sum(x => (x.Quantity * x.Price) - x.Price.GetDiscountValue(x.DiscountType, x.Discount));
+        entity.TotalPriceBeforVAT = entity.Details.Sum(x => (x.Quantity * x.Price) - (x.Quantity * x.Price).GetDiscountValue(x.DiscountType, x.Discount));
         var totalAddDiscount = entity.TotalPriceBeforVAT.GetDiscountValue(entity.TotalAddDiscountType, entity.TotalAddDiscount);
-        entity.TotalDiscount = totalAddDiscount + entity.Details.Sum(x => x.Price.GetDiscountValue(x.DiscountType, x.Discount));
+        entity.TotalDiscount = totalAddDiscount + entity.Details.Sum(x => (x.Quantity * x.Price).GetDiscountValue(x.DiscountType, x.Discount));
         entity.VAT = (entity.TotalPriceBeforVAT - totalAddDiscount) * 0.15M;
         entity.NetPrice = entity.TotalPriceBeforVAT - totalAddDiscount + entity.VAT;
     }

@@ -276,7 +276,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
                 detail.ApprovedQuantity = isRegister ? detail.ClientQuantity : detail.ApprovedQuantity;
                 decimal discount = (detail.DiscountType == Core.Entities.Order.DiscountType.Cost)
                     ? detail.Discount
-                    : (detail.Price * (detail.Discount / 100));
+                    : (detail.Price * detail.ApprovedQuantity * (detail.Discount / 100));
                 decimal OrderPriceBeforVAT = (detail.Price * detail.ApprovedQuantity) - discount;
 
                 SalesRequest.TotalQuantity += detail.ApprovedQuantity;
