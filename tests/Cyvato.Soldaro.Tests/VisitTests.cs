@@ -39,8 +39,8 @@ public class VisitTests(ProgramFixture program)
         Assert.Equal((20, 1), (listed.I("status"), listed.I("visitsCount")));
         Assert.True((await c.Get("/api/RepresentativeVisitPlan/GetPLanStatusCount")).I("approvedCount") >= 1);
 
-        // A copy moves each visit a month on, as a scheduled visit of a draft plan; it must not overlap either.
-        var next = plan.From.AddMonths(1);
+        // A copy moves each visit as far as the new plan starts after the old, as a scheduled visit of a draft plan; it must not overlap either.
+        var next = plan.From.AddDays(40);
         var copy = (await c.Ok("/api/RepresentativeVisitPlan/CopyPlan", new { id = plan.Id, name = "next", dateFrom = next, dateTo = next.AddDays(6) })).Id();
         Assert.Equal((next, VisitStatus.Schedule), (Visit(VisitsOf(copy).Single()).Date, Visit(VisitsOf(copy).Single()).Status));
         await c.Post("/api/RepresentativeVisitPlan/CopyPlan", new { id = plan.Id, name = "x", dateFrom = plan.From, dateTo = plan.From }).Refused();

@@ -407,7 +407,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             {
                 var newVisit = new RepresentativeVisitPlanDetail();
                 newVisit.ClientId = visit.ClientId;
-                newVisit.Date = visit.Date.AddMonths(1);
+                newVisit.Date = visit.Date.AddDays((newDto.DateFrom.Date - dto.DateFrom.Date).Days);
                 newVisit.VisitTypeId = visit.VisitTypeId;
                 newVisit.Status = VisitStatus.Schedule;
                 newVisit.SalesPersonNote = visit.SalesPersonNote;
