@@ -198,7 +198,7 @@ namespace Cyvato.Soldaro.Integration.Services
                 var lines = new LinesDto
                 {
                     product_id = refId ?? service.ServiceCode,
-                    price = Math.Round(service.Price / (int)service.Quantity.Value , 0),
+                    price = service.Quantity > 0 ? Math.Round(service.Price / service.Quantity.Value, 2) : service.Price,
                     quantity = (int)service.Quantity.Value,
                     discount = dto.invoice.DiscountAdd ?? 0,
                     tax_ids = new List<int>
