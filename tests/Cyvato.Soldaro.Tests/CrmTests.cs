@@ -348,6 +348,9 @@ public class CrmTests(ProgramFixture program)
         var chart = await admin.Post("/api/ClientReview/ClientReviewChartCount", new { dateFrom = DateTime.Now.AddDays(-1), dateTo = DateTime.Now.AddDays(1), questionId }).Data();
         Assert.Equal(1, chart.GetProperty("typeCounts")[chart.GetProperty("types").Ids().ToList().IndexOf(bandId)].GetInt32());
 
+        // An answer that is no number still registers.
+        await admin.Post("/api/ClientReview/register", new { isCalc = true, clientId, clientPrice = 10, clientReviewAnswers = new[] { new { reviewQuestionId = questionId, value = "yes" } } }).Data();
+
         var stranger = await Crm.Admin(program, Unique("user"), "leads.view");
         Assert.Equal(HttpStatusCode.Forbidden, (await stranger.GetAsync("/api/ClientReview/ClientReviewLookUp")).StatusCode);
     }

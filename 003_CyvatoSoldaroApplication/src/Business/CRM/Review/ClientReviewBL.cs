@@ -167,10 +167,11 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
 
                 if (question == AnswerType.star || question == AnswerType.radio)
                 {
-                    var answerValue = int.Parse(clientReviewAnswer.Value);
+                    // An answer that is no number counts as 0, as an empty text answer does.
+                    int.TryParse(clientReviewAnswer.Value, out var answerValue);
                     var query = await _iCommonUOW.ClientReviewFinalResultRepo.GetAll(a => !a.IsDeleted
                          && a.IsActive && answerValue >= a.ScoreFrom
-                        && answerValue <= a.ScoreTo).Select(a => a.Id).FirstOrDefaultAsync();
+                        && answerValue <= a.ScoreTo).Select(a => (int?)a.Id).FirstOrDefaultAsync();
 
                     clientReviewAnswer.StartStatusId = clientReviewAnswer.EndStatusId = query;
                 }
@@ -180,7 +181,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                     var answerValue = string.IsNullOrEmpty(clientReviewAnswer.Value) ? 0 : 10;
                     var query = await _iCommonUOW.ClientReviewFinalResultRepo.GetAll(a => !a.IsDeleted
                          && a.IsActive && answerValue >= a.ScoreFrom
-                        && answerValue <= a.ScoreTo).Select(a => a.Id).FirstOrDefaultAsync();
+                        && answerValue <= a.ScoreTo).Select(a => (int?)a.Id).FirstOrDefaultAsync();
 
                     clientReviewAnswer.StartStatusId = clientReviewAnswer.EndStatusId = query;
 
