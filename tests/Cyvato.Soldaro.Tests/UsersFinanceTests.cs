@@ -168,6 +168,8 @@ public class UsersFinanceTests(ProgramFixture program)
         Assert.Equal(200, (await client.GetAsync($"/api/InvoiceMaster/{invoice.Id}").Data()).GetProperty("payments")[0].GetProperty("cost").GetDecimal());
         await client.DeleteAsync($"/api/InvoiceMaster/DeletePaymentSoftById/{paymentId}").Data();
         Assert.Empty((await client.GetAsync($"/api/InvoiceMaster/{invoice.Id}").Data()).GetProperty("payments").EnumerateArray());
+        // The deleted payment no longer counts against the total.
+        await client.PostAsync("/api/InvoiceMaster/AddPaymentToInvoice", FormOf(new { InvoiceMasterId = invoice.Id, Cost = 200m, PaymentTypeId = payType, Notes = "again" })).Data();
 
         var pdf = Pdf.Text(await client.GetByteArrayAsync($"/api/InvoiceMaster/Print/{invoice.Id}"));
         Assert.Contains(agent.AgentName, pdf);

@@ -241,7 +241,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["InvoiceNotFound"]);
         }
 
-        if (invoice.InvoicePayments.Sum(p => p.Cost) + paymentDto.Cost > invoice.Total)
+        if (invoice.InvoicePayments.Where(p => !p.IsDeleted).Sum(p => p.Cost) + paymentDto.Cost > invoice.Total)
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["TotalPaymentsExceedInvoiceTotal"]);
         }
@@ -274,7 +274,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["notfound"]);
         }
 
-        if (invoice.InvoicePayments.Sum(p => p.Id == paymentDto.Id ? 0 : p.Cost) + paymentDto.Cost > invoice.Total)
+        if (invoice.InvoicePayments.Where(p => !p.IsDeleted).Sum(p => p.Id == paymentDto.Id ? 0 : p.Cost) + paymentDto.Cost > invoice.Total)
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["TotalPaymentsExceedInvoiceTotal"]);
         }
