@@ -33,6 +33,13 @@ public class IntegrationTests(ProgramFixture program)
         return Received("whatsapp").Single(To).GetProperty("message").GetString();
     }
 
+    /// <summary>Registers a daily job of this event schedule and runs it at once through its route.</summary>
+    private static async Task RunJob(HttpClient client, string job, int eventSchedule)
+    {
+        await client.Post("/api/JobSchedule/register", new { jobName = job, runAtSpecificTime = "08:30:00", jobType = 1, eventSchedule, moduleType = 1, selectedDays = Array.Empty<int>() }).Data();
+        (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{job}")).EnsureSuccessStatusCode();
+    }
+
     /// <summary>The gateway account of the WhatsApp stand-in, entered through the settings route.</summary>
     private static async Task WhatsAppAccount(HttpClient client)
     {
@@ -82,11 +89,10 @@ public class IntegrationTests(ProgramFixture program)
         await WhatsAppAccount(client);
         await client.Post("/api/WhatsAppTemplate/Register", new { title = "Visit", body = "Visit at {0}", type = 5, isActive = true }).Data();
         var rows = new OrderRows(program, client);
-        var (p, mobile, job) = (await rows.Place(), OrderRows.Mobile(), Unique("visits"));
+        var (p, mobile) = (await rows.Place(), OrderRows.Mobile());
         await rows.Order(p, await rows.Agent(p.City, mobile), DateTime.UtcNow.Date.AddDays(1));
-        await client.Post("/api/JobSchedule/register", new { jobName = job, runAtSpecificTime = "08:30:00", jobType = 1, eventSchedule = 6, moduleType = 1, selectedDays = Array.Empty<int>() }).Data();
 
-        (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{job}")).EnsureSuccessStatusCode();
+        await RunJob(client, Unique("visits"), 6);
 
         var workTime = program.Read(db => db.TbWorkTimes.Single(w => w.WorkTimeCode == p.Shift).WorkTime);
         Assert.Equal("Visit at " + workTime, await SentTo("966" + mobile[1..]));
@@ -99,13 +105,12 @@ public class IntegrationTests(ProgramFixture program)
         await WhatsAppAccount(client);
         await client.Post("/api/WhatsAppTemplate/Register", new { title = "Review", body = "Review {0}", type = 4, isActive = true }).Data();
         var rows = new OrderRows(program, client);
-        var (p, mobile, job) = (await rows.Place(), OrderRows.Mobile(), Unique("reviews"));
+        var (p, mobile) = (await rows.Place(), OrderRows.Mobile());
         var order = await rows.Order(p, await rows.Agent(p.City, mobile), DateTime.UtcNow.AddHours(3).Date.AddDays(-1));
         await client.PutAsync($"/api/Order/AssignOrder/{order}", null).Data();
         await rows.Invoice(order, p, (p.Service, 100m, 2m));
-        await client.Post("/api/JobSchedule/register", new { jobName = job, runAtSpecificTime = "08:30:00", jobType = 1, eventSchedule = 5, moduleType = 1, selectedDays = Array.Empty<int>() }).Data();
 
-        (await client.GetAsync($"/api/JobSchedule/ExecuteJob/{job}")).EnsureSuccessStatusCode();
+        await RunJob(client, Unique("reviews"), 5);
 
         Assert.Equal($"Review https://app.service-portal.example/Order/Review?code={Encrypt($"{order}")}", await SentTo("966" + mobile[1..]));
     }
