@@ -115,6 +115,9 @@ public class UsersFinanceTests(ProgramFixture program)
         // Deleting the 5 takes it off the credit, leaving the edited 12; the balance is 100 open less 40 owed plus 12.
         var left = program.Read(db => db.TbAgents.Single(a => a.AgentCode == agent.AgentCode));
         Assert.Equal((12m, 72m), (left.Credit, left.TotalBalance));
+        // The next payment does not take the deleted payment's serial.
+        await FinanceRows.Collect(client, agent, payType, 3m).Data();
+        Assert.Equal(rows[1].Serial + 1, program.Read(db => db.ClientCollections.Where(c => c.ClientId == agent.AgentCode).Max(c => c.Serial)));
     }
 
     [Fact]
@@ -145,6 +148,7 @@ public class UsersFinanceTests(ProgramFixture program)
         form.Add(new ByteArrayContent("signed"u8.ToArray()) { Headers = { ContentType = new("image/png") } }, "Attachmens", "receipt.png");
 
         await client.PostAsync("/api/InvoiceMaster/FinishOrder", form).Data();
+        await client.PostAsync("/api/InvoiceMaster/FinishOrder", FormOf(new { OrderId = order.Id })).Refused();
 
         var invoice = program.Read(db => db.InvoiceMasters.Single(i => i.SalesOrderId == order.Id));
         Assert.Equal(200, invoice.Total);
@@ -174,6 +178,8 @@ public class UsersFinanceTests(ProgramFixture program)
         var pdf = Pdf.Text(await client.GetByteArrayAsync($"/api/InvoiceMaster/Print/{invoice.Id}"));
         Assert.Contains(agent.AgentName, pdf);
         Assert.Contains("Carton", pdf);
+        await client.GetAsync("/api/InvoiceMaster/999999").Refused();
+        Assert.DoesNotContain("Carton", Pdf.Text(await client.GetByteArrayAsync("/api/InvoiceMaster/Print/999999")));
 
         await client.DeleteAsync($"/api/InvoiceMaster/DeleteAttachmentByPath/{Uri.EscapeDataString(attachment.GetProperty("path").GetString()!)}").Data();
         Assert.Empty((await client.GetAsync($"/api/InvoiceMaster/GetInvoiceAttachments/{invoice.Id}").Data()).EnumerateArray());

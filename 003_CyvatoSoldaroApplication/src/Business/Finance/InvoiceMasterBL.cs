@@ -150,6 +150,9 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
 
         }).SingleOrDefault();
 
+        if (model == null)
+            return _iGeneralResponseMessageService.ErrorMessage(_localizer["InvoiceNotFound"], 400);
+
         var result = new InvoiceMasterGetDto
         {
             Id = model.InvoiceMaster.Id,
@@ -428,7 +431,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
 
         int dayDue = order?.OfferOrderMaster.Client.InvoiceDayDue ?? 60;
 
-        if (order == null)
+        if (order == null || await _commonUOW.InvoiceMasterRepo.AnyAsync(a => a.SalesOrderId == order.Id && !a.IsDeleted))
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["invalidInput"]);
         }
@@ -470,7 +473,7 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
         var order = await _commonUOW.SalesOrderReceivedMasterRepo.GetAll(a => a.Id == attachment.OrderId, s => s.Details, d => d.OfferOrderMaster
         , d => d.OfferOrderMaster.Client).FirstOrDefaultAsync();
 
-        if (order == null)
+        if (order == null || await _commonUOW.InvoiceMasterRepo.AnyAsync(a => a.SalesOrderId == order.Id && !a.IsDeleted))
         {
             return _iGeneralResponseMessageService.ErrorMessage(_localizer["invalidInput"]);
         }
@@ -566,6 +569,10 @@ public class InvoiceMasterBL : EntitiesBusinessCommon<InvoiceMaster, InvoiceMast
          , d => d.SalesOrder.Details
          , d => d.SalesOrder.OfferOrderMaster.Client)
          .FirstOrDefaultAsync();
+
+        // An unknown id prints an empty report, as the other prints do.
+        if (invoice == null)
+            return Report("Invoice.rdl", new List<object>(), new List<ReportParameter>());
 
         var dataset = await _commonUOW.SalesOrderReceivedDetailRepo.GetAll(a => a.SalesOrderReceivedMasterId == invoice.SalesOrderId
         , a => a.SalesOrderReceivedMaster

@@ -313,7 +313,7 @@ public class ClientCollectionBL : EntitiesBusinessCommon<ClientCollection, Clien
     {
         var year = DateTime.Now.Year % 100;
         var yearString = year.ToString();
-        var lastSerial = _commonUOW.ClientCollectionRepo.GetAll(a => !a.IsDeleted).OrderByDescending(a => a.Id)
+        var lastSerial = _commonUOW.ClientCollectionRepo.GetAll().OrderByDescending(a => a.Id)
             .Select(a => a.Serial).FirstOrDefault();
 
         if (lastSerial == null || lastSerial == 0)
