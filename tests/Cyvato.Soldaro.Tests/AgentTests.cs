@@ -33,6 +33,12 @@ public class AgentTests(ProgramFixture program)
             ("AgentLocations[0].Name", "Branch"))).Data();
         var locations = program.Read(db => db.TbAgentLocations.Where(l => l.AgentCode == agent).OrderBy(l => l.Name).ToList());
         Assert.Equal(new[] { ("Address", true, "24.7"), ("Branch", false, null) }, locations.Select(l => (l.Name, l.IsMain == true, l.Lat)));
+        // With a branch in the same city, an edit moves the main location and leaves the branch.
+        await client.PutAsync($"/api/Agent/Edit/{agent}", Form(("AgentCode", agent), ("AgentName", name), ("Mobile", mobile), ("CityCode", city),
+            ("NumberMunicipalLicense", licence), ("Lat", "24.8"), ("AgentLocations[0].AgentLocationCode", locations[1].Id), ("AgentLocations[0].CityCode", city),
+            ("AgentLocations[0].Name", "Branch"))).Data();
+        Assert.Equal(new[] { ("Address", true, "24.8"), ("Branch", false, null) },
+            program.Read(db => db.TbAgentLocations.Where(l => l.AgentCode == agent).OrderBy(l => l.Name).Select(l => new { l.Name, l.IsMain, l.Lat }).ToList()).Select(l => (l.Name, l.IsMain == true, l.Lat)));
         Assert.Equal(2, (await client.GetAsync($"/api/Agent/GetByMobile/{mobile}").Data()).GetProperty("locations").GetArrayLength());
     }
 

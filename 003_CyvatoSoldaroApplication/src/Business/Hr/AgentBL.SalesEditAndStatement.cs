@@ -126,10 +126,10 @@ namespace Cyvato.Soldaro.Application.Business.Hr
         }
         public async Task CheckLocation(int ClientId, string Lng, string Lat,int CityId)
         {
-            // At most one location may exist per agent and city; more than one makes
-            // SingleOrDefault throw. A matching row becomes the main location whatever it was
-            // before.
-            var entityLocation = await _iCommonUOW.AgentLocationRepo.SingleOrDefaultAsync(a => a.AgentCode == ClientId && a.CityCode == CityId);
+            // The main location of the agent in this city, else its first location there; that
+            // row becomes the main location.
+            var entityLocation = await _iCommonUOW.AgentLocationRepo.GetAll(a => a.AgentCode == ClientId && a.CityCode == CityId)
+                .OrderByDescending(a => a.IsMain == true).ThenBy(a => a.Id).FirstOrDefaultAsync();
             if (entityLocation != null)
             {
                 // An empty coordinate keeps the stored value, so a partial edit does not clear the
