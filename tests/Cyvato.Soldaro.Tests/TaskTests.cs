@@ -113,7 +113,7 @@ public class TaskTests(ProgramFixture program)
         var id = await rows.Task(Unique("Visit round"), await rows.Employee(Unique("Dana")));
         foreach (var name in new[] { "first", "second", "third" }) await rows.Step(id, name, 1);
         var steps = program.Read(db => db.TaskDetails.Where(d => d.TaskMasterId == id).OrderBy(d => d.Sort).Select(d => new { d.Id, d.Sort, d.TaskStatus }).ToList());
-        Assert.Equal(new[] { (1, TaskStatus.inProgress), (2, TaskStatus.inProgress), (3, TaskStatus.inProgress) }, steps.Select(s => (s.Sort, s.TaskStatus)));
+        Assert.Equal(new[] { (1, TaskStatus.notStart), (2, TaskStatus.notStart), (3, TaskStatus.notStart) }, steps.Select(s => (s.Sort, s.TaskStatus)));
 
         // Moving the third step to the first place shifts the others down.
         await client.Post("/api/Task/UpdateTaskDetailsOrder", new { taskMasterId = id, oldTaskDetailId = steps[2].Id, nextTaskDetailId = steps[0].Id }).Data();

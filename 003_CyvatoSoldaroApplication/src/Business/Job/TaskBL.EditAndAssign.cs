@@ -281,7 +281,7 @@ namespace Cyvato.Soldaro.Application.Business.Job
             {
                 var taskDetail = new TaskDetail
                 {
-                    TaskStatus = TaskStatus.inProgress,
+                    TaskStatus = taskDetailEditDto.TaskStatus,
                     Name = taskDetailEditDto.Name,
                     ShortName = taskDetailEditDto.Name,
                     Date = _iClockService.Now,
