@@ -213,7 +213,9 @@ public class OrderTests(ProgramFixture program)
         var filter = new { cityCode = p.City, dateFrom = Today, dateTo = Today.AddDays(1) };
         Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderSummaryChart", filter).Data()).GetProperty("totalOrder").GetInt32());
         Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderSummaryChart", filter with { dateTo = Today }).Data()).GetProperty("totalOrder").GetInt32());
-        Assert.Equal(240m, (await client.Post("/api/Order/GetDailySummary", filter).Json()).GetProperty("invoiceAmount").GetProperty("data")[0].GetDecimal());
+        // A day without orders keeps its place in the series.
+        var daily = await client.Post("/api/Order/GetDailySummary", filter with { dateFrom = Today.AddDays(-1) }).Json();
+        Assert.Equal(new[] { 0m, 240m, 0m }, daily.GetProperty("invoiceAmount").GetProperty("data").EnumerateArray().Select(d => d.GetDecimal()));
         Assert.Equal(1, (await client.Post("/api/Order/GetTotalOrderTableSummaryChart", filter).Data())[0].GetProperty("numberOfOrders").GetInt32());
         Assert.Equal(1, Item(await client.Post("/api/Order/servicesByCategory", new[] { p.Category }).Data(), "code", extra).GetProperty("quantityValue").GetInt32());
     }

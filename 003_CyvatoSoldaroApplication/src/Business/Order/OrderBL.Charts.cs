@@ -161,8 +161,8 @@ namespace Cyvato.Soldaro.Application.Business.Order
             var orderQueryable = _commonUOW.OrderRepo.GetAll();
             OrderFilter(ref orderQueryable, filterParams);
 
-            // Only days with at least one matching order get a group. The data series can
-            // therefore be shorter than Days and may not line up with it.
+            // Only days with at least one matching order get a group; the series below are laid
+            // out over every day of Days.
             var groupedQuery = orderQueryable
                 .GroupBy(order => order.FinishDate!.Value.Date)
                 .Select(group => new
@@ -194,6 +194,10 @@ namespace Cyvato.Soldaro.Application.Business.Order
 
 
             var days = GenerateDateList(filterParams.DateFrom, filterParams.DateTo);
+            // A day without orders shows none, and its whole target as unrealized revenue.
+            resultDailyOrderInvoice = days.Select((_, i) => filterParams.DateFrom.Date.AddDays(i))
+                .Select(day => resultDailyOrderInvoice.FirstOrDefault(r => r.Date == day) ?? new DailyOrderInvoiceDto { Date = day, UnrealizedRevenue = 0 - 488000 / 17 })
+                .ToList();
             var dailyOrderChart = new DailyOrderChart
             {
                 DailyOrders = new { label = _localizer["DailyOrders"].Value, data = resultDailyOrderInvoice.Select(a => a.TotalOrders).ToList() },

@@ -153,9 +153,7 @@ namespace Cyvato.Soldaro.Application.Business.Order
             }
             catch (Exception ex)
             {
-                // Any exception during the reads ends here. The caller then receives null instead
-                // of a response object.
-                return null;
+                return _responseMessageService.ErrorMessage(ex.Message);
             }
         }
     }
