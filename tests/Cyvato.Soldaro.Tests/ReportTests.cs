@@ -123,6 +123,10 @@ public class ReportTests(ProgramFixture program)
 
         var performance = await Print("PerformanceReport", $"{range}&SalesPersonId={code}");
         Assert.Contains(employee.EmployeeName, performance);
+        // An order of no store is left out of a store's report.
+        await Orders.Make(program, admin, rep: code);
+        var storeId = program.Read(db => db.OfferOrderMasters.Where(o => o.ClientId == client.AgentCode).Select(o => o.StoreId).Single());
+        Assert.Contains(employee.EmployeeName, await Print("PerformanceReport", $"{range}&SalesPersonId={code}&StoreIds={storeId}"));
 
         var items = await Print("CustomersAndItemsCountReport", $"CustomerIds={client.AgentCode}");
         Assert.Contains($"{client.AgentName} | 1 |", items);

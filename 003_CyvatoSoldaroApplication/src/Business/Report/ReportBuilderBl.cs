@@ -464,7 +464,7 @@ namespace Cyvato.Soldaro.Application.Business.Report
             if (param.CustomerIds != null && param.CustomerIds.Any())
                 all = all.Where(c => param.CustomerIds.Contains(c.Client.AgentCode)).ToList();
             if (param.StoreIds != null && param.StoreIds.Any())
-                all = all.Where(c => param.StoreIds.Contains(c.StoreId.Value)).ToList();
+                all = all.Where(c => c.StoreId.HasValue && param.StoreIds.Contains(c.StoreId.Value)).ToList();
 
             var customerPerformance = all
                 .GroupBy(o => o.ClientId)
