@@ -891,6 +891,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                 .Include(a => a.ApprovalTransactionType)
                 .Include(a => a.ApprovalRequestSteps)
                 .ThenInclude(s => s.Position)
+                .ThenInclude(p => p.Employee)
                 .FirstOrDefaultAsync();
 
             if (approval == null)
@@ -902,7 +903,7 @@ namespace Cyvato.Soldaro.Application.Business.CRM.Review
                 Status = approval.Status.ToString(),
                 Steps = approval.ApprovalRequestSteps.Select(s => new
                 {
-                    EmployeeName = s.ApprovalStep.Position.Employee.EmployeeName,
+                    EmployeeName = s.Position.Employee.EmployeeName,
                     Status = s.Status.ToString()
                 })
             };
