@@ -91,6 +91,11 @@ public class VisitTests(ProgramFixture program)
         Assert.Equal(TypeStatusVisit.Positive, Visit(id).Type);
         await c.Put($"/api/RepresentativeVisitPlanDetail/Edit/{id}", Body(3, id)).Data();
         Assert.Equal(plan.From.AddDays(3), Visit(id).Date);
+
+        // A user who sees the visits they made sees the one they add.
+        var creator = await program.ClientAs(Unique("rep"), "visits.view,visits.viewByCreate", new { type = "SalesPerson", employeeId = plan.Rep });
+        await creator.Ok("/api/RepresentativeVisitPlanDetail/Register", Body(4));
+        Assert.Equal(1, (await creator.Get("/api/RepresentativeVisitPlanDetail/GetVisitCount")).I("total"));
     }
 
     [Fact]

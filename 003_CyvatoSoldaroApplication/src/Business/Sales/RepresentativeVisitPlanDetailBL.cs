@@ -131,6 +131,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             }
             var visit = _mapper.Map<RepresentativeVisitPlanDetail>(dto);
             visit.Status = VisitStatus.Schedule;
+            LogRowRegister(ref visit);
             _repo.Add(visit);
             await _repo.SaveAllAsync();
             return _iGeneralResponseMessageService.SuccessMessage(visit.Id);
@@ -530,7 +531,7 @@ namespace Cyvato.Soldaro.Application.Business.Sales
             var predicate = PredicateBuilder.New<RepresentativeVisitPlanDetail>(true);
 
             // Default to today or later dates
-            predicate = predicate.And(x => x.Date >= DateTime.Today && x.Status == VisitStatus.Schedule);
+            predicate = predicate.And(x => !x.IsDeleted && x.Date >= DateTime.Today && x.Status == VisitStatus.Schedule);
 
             if (filter.ClientId.HasValue) predicate = predicate.And(x => x.ClientId == filter.ClientId.Value);
 
