@@ -11,37 +11,27 @@ namespace Cyvato.Soldaro.Infrastructure.Migrations
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
-            // Rollback drops every review table in the crm schema with all its rows, so the data
-            // cannot be recovered by running Up again.
-            migrationBuilder.DropTable(
-                name: "ClientReviewActionDoing",
-                schema: "crm");
+            // Drop the foreign key first, then the index, then the column. SQL Server refuses to
+            // drop a column that a constraint or index still uses, so this order reverses Up.
+            migrationBuilder.DropForeignKey(
+                name: "FK_ReviewCRMs_CRMs_CRMId",
+                table: "ReviewCRMs");
 
-            migrationBuilder.DropTable(
-                name: "ClientReviewAnswers",
-                schema: "crm");
+            migrationBuilder.DropIndex(
+                name: "IX_ReviewCRMs_CRMId",
+                table: "ReviewCRMs");
 
-            migrationBuilder.DropTable(
-                name: "ClientReviewTrack",
-                schema: "crm");
+            migrationBuilder.DropColumn(
+                name: "CRMId",
+                table: "ReviewCRMs");
 
-            migrationBuilder.DropTable(
-                name: "ReviewAnswers",
-                schema: "crm");
+            migrationBuilder.DropColumn(
+                name: "CRMUserId",
+                table: "ReviewCRMs");
 
-            // A table still referenced by a foreign key from another table cannot be dropped, so
-            // any referencing tables must be dropped before it.
-            migrationBuilder.DropTable(
-                name: "ClientReviews",
-                schema: "crm");
-
-            migrationBuilder.DropTable(
-                name: "ReviewQuestions",
-                schema: "crm");
-
-            migrationBuilder.DropTable(
-                name: "ClientReviewFinalResult",
-                schema: "crm");
+            migrationBuilder.DropColumn(
+                name: "IsSelfGenerated",
+                table: "ReviewCRMs");
         }
     }
 }
