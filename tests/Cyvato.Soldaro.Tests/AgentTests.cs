@@ -38,7 +38,7 @@ public class AgentTests(ProgramFixture program)
             ("NumberMunicipalLicense", licence), ("Lat", "24.8"), ("AgentLocations[0].AgentLocationCode", locations[1].Id), ("AgentLocations[0].CityCode", city),
             ("AgentLocations[0].Name", "Branch"))).Data();
         Assert.Equal(new[] { ("Address", true, "24.8"), ("Branch", false, null) },
-            program.Read(db => db.TbAgentLocations.Where(l => l.AgentCode == agent).OrderBy(l => l.Name).Select(l => new { l.Name, l.IsMain, l.Lat }).ToList()).Select(l => (l.Name, l.IsMain == true, l.Lat)));
+            program.Read(db => db.TbAgentLocations.Where(l => l.AgentCode == agent).OrderBy(l => l.Name).ToList()).Select(l => (l.Name, l.IsMain == true, l.Lat)));
         Assert.Equal(2, (await client.GetAsync($"/api/Agent/GetByMobile/{mobile}").Data()).GetProperty("locations").GetArrayLength());
     }
 
